@@ -1,0 +1,4263 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+public class GameAI : MonoBehaviour
+{
+    public static GameAI Instance;
+    public bool up;
+    public List<int> NearbyLlist = new List<int>();
+    public List<GameData.AI_Task> AI_Task = new List<GameData.AI_Task>();
+    public List<Vector3> ExplorePos = new List<Vector3>();
+    public List<GameData.City_AI> City_Fraction = new List<GameData.City_AI>();
+    public List<GameData.Unit_AI> Unit_Fraction = new List<GameData.Unit_AI>();
+    public GameData.Fog_AI[,] Fog_Fraction;
+    public Vector3 Escape = new Vector3();
+    public bool Escapebool;
+    public int unit_enemy;
+    public int unit_me;
+    public int unit_me_s;
+    public List<GameData.City_NearbyL_AI> NearbyL_Fraction = new List<GameData.City_NearbyL_AI>();
+    public List<GameData.UnitStepCount> UnitStepCounts = new List<GameData.UnitStepCount>();
+    public List<GameData.Occupied_AI> Occupied_Fraction = new List<GameData.Occupied_AI>();
+    public List<GameData.Unit_AI> FreeUnit = new List<GameData.Unit_AI>();
+    public GameData.Ai_back_init ai_Back_Init = new GameData.Ai_back_init();
+    public UnitInfo[] Tmp_UnitInfo;
+    bool repeat;
+    public Tile Attack_Or_Occupied_pos;
+    public bool AttackOrOccupied;
+    public Vector3 Explore_Pos = new Vector3();
+    public int Unit_City_StepCount;
+    void Awake()
+    {
+        Instance = this;
+        NearbyLlist.Add(6);
+        NearbyLlist.Add(8);
+        NearbyLlist.Add(10);
+        NearbyLlist.Add(12);
+    }
+    public IEnumerator GmaePlayerAI(int S)
+    {
+        Debug.LogWarning("AI开始");
+        GameManager.Instance.Completefile.Player = S;
+        if (GameManager.Instance.SettingsDate.NoviceTeaching)
+        {
+            bool up = false;
+            foreach (Tile Tile in Game.Instance.List[0].City)
+            {
+                if (Tile.Position == new Vector3(5, 6, 0) && Tile.CityInfo.info.Buildings.Contains(0))
+                {
+                    up = true;
+                }
+            }
+            if (up)
+            {
+                yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
+                Default(S);
+                Front(S);
+                yield return StartCoroutine(DefenseTask(S));
+            }
+        }
+        else
+        {
+            yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
+            Default(S);
+            Front(S);
+            yield return StartCoroutine(DefenseTask(S));
+        }
+    }
+    public void Default(int S)
+    {
+        ExplorePos.Clear();
+        for (int B = 0; B < AI_Task[S].Attack_City_AI.Count; B++)
+        {
+            if (AI_Task[S].Attack_City_AI[B].City.info.Camp == GameManager.Instance.CurrentCamp() || AI_Task[S].Attack_City_AI[B].City.info.Camp == -1)
+            {
+                AI_Task[S].Attack_City_AI.RemoveAt(B);
+                B--;
+                continue;
+            }
+            for (int C2 = 0; C2 < AI_Task[S].Attack_City_AI[B].Attack_Units.Count; C2++)
+            {
+                if (AI_Task[S].Attack_City_AI[B].Attack_Units[C2].Unit.Camp != GameManager.Instance.CurrentCamp())
+                {
+                    AI_Task[S].Attack_City_AI[B].Attack_Units.RemoveAt(C2);
+                    C2--;
+                }
+            }
+            AI_Task[S].Attack_City_AI[B].Confirm = false;
+            AI_Task[S].Attack_City_AI[B].Fraction = 0;
+        }
+        for (int D = 0; D < AI_Task[S].Defense_City_AI.Count; D++)
+        {
+            if (AI_Task[S].Defense_City_AI[D].City.info.Camp != GameManager.Instance.CurrentCamp())
+            {
+                AI_Task[S].Defense_City_AI.RemoveAt(D);
+                D--;
+                continue;
+            }
+            for (int E2 = 0; E2 < AI_Task[S].Defense_City_AI[D].Unit.Count; E2++)
+            {
+                Debug.Log(AI_Task[S].Defense_City_AI[D].Unit[E2].gameObject.name);
+                if (AI_Task[S].Defense_City_AI[D].Unit[E2].Unit.Camp != GameManager.Instance.CurrentCamp())
+                {
+                    AI_Task[S].Defense_City_AI[D].Unit.RemoveAt(E2);
+                    E2--;
+                }
+            }
+            AI_Task[S].Defense_City_AI[D].Confirm = false;
+            AI_Task[S].Defense_City_AI[D].Fraction = 0;
+
+        }
+        foreach (Tile Unit in Game.Instance.List[S].Unit)
+        {
+            Unit.UnitInfo.UnitInfoAI.Confirm = false;
+            Unit.UnitInfo.UnitInfoAI.Stationed = false;
+            if (Unit.UnitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore && !ExplorePos.Contains(Unit.UnitInfo.UnitInfoAI.GoPos) && Unit.UnitInfo.UnitInfoAI.Gopops)
+            {
+                ExplorePos.Add(Unit.UnitInfo.UnitInfoAI.GoPos);
+            }
+        }
+        foreach (Tile City in Game.Instance.List[S].City)
+        {
+            City.CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.StandBy;
+            City.CityInfo.CityInfoAI.Confirm = false;
+        }
+
+        City_Fraction.Clear();
+        Unit_Fraction.Clear();
+        Fog_Fraction = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
+        Escapebool = false;
+        NearbyL_Fraction.Clear();
+        UnitStepCounts.Clear();
+    }
+    public void Front(int S)
+    {
+        foreach (Tile city in Game.Instance.List[S].City)
+        {
+            GameData.City_AI City_AI = new GameData.City_AI();
+            City_AI.city = city.CityInfo;
+            int fraction = city.CityInfo.info.Grade + 1;
+            int incidence = 0;
+            for (int x = (int)city.Position.x - 6; x <= (int)city.Position.x + 6; x++)
+            {
+                for (int y = (int)city.Position.y - 6; y <= (int)city.Position.y + 6; y++)
+                {
+                    if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null)
+                        {
+                            if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.x != x)
+                            {
+                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.y != y)
+                                {
+                                    if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                    {
+                                        incidence++;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            switch (incidence)
+            {
+                case 2: fraction += 1; break;
+                case 3: fraction += 2; break;
+            }
+            City_AI.fraction = fraction;
+            City_Fraction.Add(City_AI);
+        }
+        foreach (Tile Unit in MapGenerator.Instance.GridMap.Unit)
+        {
+            if (Unit.UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
+            {
+                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Unit.Position.x, (int)Unit.Position.y] == 1)
+                {
+                    GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                    Unit_AI.unit = Unit.UnitInfo;
+                    if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.City)
+                    {
+                        Unit_AI.fraction += 2;
+                    }
+                    else if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    {
+                        Unit_AI.fraction++;
+                    }
+                    bool far1 = true;
+                    bool far2 = true;
+                    for (int x = (int)Unit.Position.x - 4; x <= (int)Unit.Position.x + 4; x++)
+                    {
+                        for (int y = (int)Unit.Position.y - 4; y <= (int)Unit.Position.y + 4; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+
+                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null && MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                {
+                                    if (Mathf.Abs(x - Unit.Position.x) > 2f)
+                                    {
+                                        if (Mathf.Abs(y - Unit.Position.y) > 2f)
+                                        {
+                                            if (far1)
+                                            {
+                                                Unit_AI.fraction++;
+                                                far1 = false;
+                                            }
+                                            continue;
+                                        }
+                                    }
+                                    if (far2)
+                                    {
+                                        Unit_AI.fraction += 2;
+                                        far2 = false;
+                                    }
+
+                                }
+                                if (!far1 && !far2)
+                                {
+                                    break;
+                                }
+                            }
+
+                        }
+                        if (!far1 && !far2)
+                        {
+                            break;
+                        }
+                    }
+                    if ((float)Unit.UnitInfo.Unit.HP / (float)Unit.UnitInfo.Unit.life < 0.8f)
+                    {
+                        if ((float)Unit.UnitInfo.Unit.HP / (float)Unit.UnitInfo.Unit.life < 0.4f)
+                        {
+                            Unit_AI.fraction += 3;
+                        }
+                        else
+                        {
+                            Unit_AI.fraction++;
+                        }
+                    }
+                    foreach (GameData.Attack_City_AI A in AI_Task[S].Attack_City_AI)
+                    {
+                        Vector2 Distance = A.City.Tile.Position - Unit.Position;
+                        if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
+                        {
+                            Unit_AI.fraction += 2;
+                            break;
+                        }
+                    }
+                    int E = 0;
+                    int R = 0;
+                    for (int x = (int)Unit.Position.x - 3; x <= (int)Unit.Position.x + 3; x++)
+                    {
+                        for (int y = (int)Unit.Position.y - 3; y <= (int)Unit.Position.y + 3; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                                {
+                                    if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 1)
+                                    {
+                                        if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                                        {
+                                            R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        }
+                                        else
+                                        {
+                                            E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (E > R)
+                    {
+                        Unit_AI.fraction--;
+                        if (E - 4 > R)
+                        {
+                            Unit_AI.fraction--;
+                        }
+                    }
+                    if (E < R)
+                    {
+                        Unit_AI.fraction++;
+                        if (E + 4 < R)
+                        {
+                            Unit_AI.fraction += 2;
+                        }
+                    }
+                    Unit_Fraction.Add(Unit_AI);
+                }
+            }
+
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population > 10)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
+            {
+                foreach (GameData.Unit_AI U in Unit_Fraction)
+                {
+                    U.fraction += 2;
+                }
+            }
+        }
+        foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+            {
+                bool Exploredindividual = false;
+                for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
+                {
+                    for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 0)
+                            {
+                                Exploredindividual = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+                if (Exploredindividual)
+                {
+
+                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[(int)Map.Position.x, (int)Map.Position.y] != 1)
+                    {
+                        GameData.Fog_AI Fog_AI = new GameData.Fog_AI();
+                        Fog_AI.Fog = Map;
+                        if (Map.Position.x == MapGenerator.Instance.width || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.width || Map.Position.y == 0)
+                        {
+                            Fog_AI.fraction--;
+                        }
+                        bool __far1 = true;
+                        bool __far2 = true;
+                        for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
+                        {
+                            for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null && GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 1)
+                                    {
+                                        if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
+                                        {
+                                            __far1 = false;
+                                            break;
+                                        }
+                                        else
+                                        {
+                                            __far2 = false;
+                                            break;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (!__far1)
+                        {
+                            Fog_AI.fraction--;
+                        }
+                        if (!__far2)
+                        {
+                            Fog_AI.fraction -= 2;
+                        }
+                        for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
+                        {
+                            for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] == 1)
+                                    {
+                                        Fog_AI.fraction--;
+                                    }
+                                }
+                            }
+                        }
+                        bool City_Far1 = false;
+                        for (int x = (int)Map.Position.x - 4; x <= (int)Map.Position.x + 4; x++)
+                        {
+                            for (int y = (int)Map.Position.y - 4; y <= (int)Map.Position.y + 4; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+                                    if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null && MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                    {
+                                        City_Far1 = true;
+                                    }
+                                }
+                            }
+                            if (City_Far1)
+                            {
+                                break;
+                            }
+                        }
+                        if (City_Far1)
+                        {
+                            Fog_AI.fraction++;
+                        }
+                        int nearby = 0;
+                        for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
+                        {
+                            for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+                                    if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 0)
+                                    {
+                                        nearby++;
+                                    }
+                                }
+                            }
+                        }
+                        if (nearby >= 2)
+                        {
+                            Fog_AI.fraction++;
+                        }
+                        if (nearby >= 4)
+                        {
+                            Fog_AI.fraction++;
+                        }
+                        if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)Map.Position.x, (int)Map.Position.y] == 2)
+                        {
+                            Fog_AI.fraction++;
+                        }
+                        if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)Map.Position.x, (int)Map.Position.y] != 0)
+                        {
+                            Fog_AI.fraction++;
+                        }
+                        Fog_Fraction[(int)Map.Position.x, (int)Map.Position.y] = Fog_AI;
+                    }
+                }
+            }
+        }
+        //城市开局优先级
+        bool Ag_city = false;
+        foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
+        {
+            if (Map.MapInfo.City)
+            {
+                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+                {
+                    if (MapGenerator.Instance.GridMap.CityZ[(int)Map.Position.x * MapGenerator.Instance.height + (int)Map.Position.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)Map.Position.x * MapGenerator.Instance.height + (int)Map.Position.y].CityInfo.info.Camp != -1)
+                        {
+                            Ag_city = true;
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+        if (!Ag_city)
+        {
+            for (int y = 0; y < MapGenerator.Instance.height; y++)
+            {
+                for (int x = 0; x < MapGenerator.Instance.width; x++)
+                {
+                    if (Fog_Fraction[y, x] != null)
+                    {
+                        Fog_Fraction[y, x].fraction += 2;
+                    }
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 防御任务
+    /// </summary>
+    /// <returns></returns>
+    public IEnumerator DefenseTask(int S)
+    {
+        Debug.Log("防御任务开始");
+        City_Fraction.Sort((GameData.City_AI student1, GameData.City_AI student2) =>
+        {
+            return student1.fraction > student2.fraction ? -1 : 1;
+        });
+        foreach (GameData.City_AI City_AI in City_Fraction)
+        {
+            unit_enemy = 0;
+            unit_me = 0;
+            unit_me_s = 0;
+            FreeUnit.Clear();
+            if (Defense_cit_unit_3(City_AI))
+            {
+                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
+                Unit_me(City_AI);
+                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
+                FreeUnitCalculate(City_AI);
+                Debug.Log(unit_me);
+                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s + " " + FreeUnit.Count);
+
+                FreeUnit.Sort((GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+                {
+                    return student1.fraction > student2.fraction ? -1 : 1;
+                });
+
+
+                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[S].City.Count >= 2)
+                {
+                    Defense_Task_delete(City_AI);
+                    continue;
+                }
+                else if (unit_enemy - unit_me < -1)
+                {
+                    City_Save_Stop(City_AI);
+                    break;
+                }
+                else if (FreeUnit.Count > 0)
+                {
+                    for (int i = 0; i < FreeUnit.Count; i++)
+                    {
+                        if (FreeUnit[i].unit.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
+                        {
+                            foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+                            {
+                                if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+                                {
+                                    unit_me += FreeUnit[i].FightingPower;
+                                    Defense_City_AI.Unit.Add(FreeUnit[i].unit);
+                                    FreeUnit.RemoveAt(i);
+                                    i--;
+                                    break;
+                                }
+                            }
+                            if (unit_enemy - unit_me < -1)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                    if (unit_enemy - unit_me < -1)
+                    {
+                        City_Save_Stop(City_AI);
+                        break;
+                    }
+                    else
+                    {
+                        for (int i = 0; i < FreeUnit.Count; i++)
+                        {
+                            foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+                            {
+                                if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+                                {
+                                    unit_me += FreeUnit[i].FightingPower;
+                                    Defense_City_AI.Unit.Add(FreeUnit[i].unit);
+                                    FreeUnit.RemoveAt(i);
+                                    i--;
+                                    break;
+                                }
+                            }
+                            if (unit_enemy - unit_me < -1)
+                            {
+                                break;
+                            }
+                        }
+                        City_Save_Stop(City_AI);
+                        break;
+                    }
+                }
+                else
+                {
+                    City_Save_Stop(City_AI);
+                    break;
+                }
+            }
+            else
+            {
+                Defense_Task_delete(City_AI);
+            }
+        }
+        City_Fraction.Clear();
+        FreeUnit.Clear();
+        Unit_Fraction.Clear();
+        yield return StartCoroutine(AttackTask(S));
+    }
+    public bool Defense_cit_unit_3(GameData.City_AI City_AI)
+    {
+        int i = 0;
+        for (int x = (int)City_AI.city.Tile.Position.x - 4; x <= (int)City_AI.city.Tile.Position.x + 4; x++)
+        {
+            for (int y = (int)City_AI.city.Tile.Position.y - 4; y <= (int)City_AI.city.Tile.Position.y + 4; y++)
+            {
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                {
+                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                    {
+                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != City_AI.city.info.Camp)
+                            {
+                                unit_enemy += Mathf.RoundToInt(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life);
+                                if (x != (int)City_AI.city.Tile.Position.x - 4 && x != (int)City_AI.city.Tile.Position.x + 4)
+                                {
+                                    if (y != (int)City_AI.city.Tile.Position.y - 4 && y != (int)City_AI.city.Tile.Position.y + 4)
+                                    {
+                                        i++;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        if (i > 0)
+        {
+            return true;
+        }
+        else
+        {
+            if (!Escapebool)
+            {
+                Escape = City_AI.city.Tile.Position;
+                Escapebool = true;
+            }
+            return false;
+        }
+    }
+    public void Defense_Task_delete(GameData.City_AI City_AI)
+    {
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+            {
+                foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                {
+                    Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                    Unit.UnitInfoAI.Gopops = false;
+                }
+                AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Remove(Defense_City_AI);
+                break;
+            }
+        }
+    }
+    public void Unit_me(GameData.City_AI City_AI)
+    {
+        bool havecity = false;
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+            {
+                havecity = true;
+                foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                {
+
+                    unit_me += Mathf.RoundToInt((Unit.Unit.Population * (float)Unit.Unit.HP / Unit.Unit.life));
+                }
+            }
+        }
+        if (!havecity)
+        {
+            Debug.Log("加入" + GameManager.Instance.CurrentPlayer());
+            GameData.Defense_City_AI Defense_City_AI = new GameData.Defense_City_AI();
+            Defense_City_AI.City = City_AI.city;
+            Defense_City_AI.Confirm = false;
+            AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Add(Defense_City_AI);
+        }
+    }
+    public void FreeUnitCalculate(GameData.City_AI City_AI)
+    {
+        unit_me_s += unit_me;
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+            {
+                for (int x = (int)City_AI.city.Tile.Position.x - 8; x <= (int)City_AI.city.Tile.Position.x + 8; x++)
+                {
+                    for (int y = (int)City_AI.city.Tile.Position.y - 8; y <= (int)City_AI.city.Tile.Position.y + 8; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp == City_AI.city.info.Camp)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile >= 2)
+                                    {
+                                        if (!MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.UnitInfoAI.Confirm)
+                                        {
+                                            bool Have = false;
+                                            foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                                            {
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo == Unit)
+                                                {
+                                                    Have = true;
+                                                    break;
+                                                }
+                                            }
+                                            if (!Have)
+                                            {
+                                                GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                                                Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
+                                                if (Mathf.Abs(x - City_AI.city.Tile.Position.x) < Mathf.Abs(y - City_AI.city.Tile.Position.y))
+                                                {
+                                                    Unit_AI.fraction = (int)Mathf.Abs(x - City_AI.city.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                }
+                                                else
+                                                {
+                                                    Unit_AI.fraction = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                }
+                                                Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                                                unit_me_s += Unit_AI.FightingPower;
+                                                FreeUnit.Add(Unit_AI);
+
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+    public void City_Save_Stop(GameData.City_AI City_AI)
+    {
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City.info.id == City_AI.city.info.id)
+            {
+                foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                {
+                    Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Defense;
+                    Unit.UnitInfoAI.GoPos = City_AI.city.Tile.Position;
+                    Debug.Log(Unit.gameObject.name + " " + City_AI.city.Tile.Position);
+                    Unit.UnitInfoAI.Confirm = true;
+                }
+                Defense_City_AI.Confirm = true;
+            }
+            Defense_City_AI.Fraction = City_AI.fraction;
+            Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
+        }
+    }
+    /// <summary>
+    /// 攻击任务
+    /// </summary>
+    /// <returns></returns>
+    public IEnumerator AttackTask(int S)
+    {
+        NearbyL_Fraction.Sort((GameData.City_NearbyL_AI student1, GameData.City_NearbyL_AI student2) =>
+        {
+            return student1.fraction > student2.fraction ? -1 : 1;
+        }
+       );
+        foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
+        {
+            if (Map.MapInfo.City)
+            {
+                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+                {
+                    if (Map.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && Map.CityInfo.info.Camp != -1)
+                    {
+                        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+                        {
+                            if (Map.Position == NearbyL_AI.pos)
+                            {
+                                yield return StartCoroutine(_CityAttack(Map, S));
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+        {
+            bool have = false;
+            foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[S].Attack_City_AI)
+            {
+                if (NearbyL_AI.pos == Attack_City_AI.City.Tile.Position)
+                {
+                    have = true;
+                    break;
+                }
+            }
+            if (!have)
+            {
+                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y].Tile, S));
+            }
+        }
+    }
+    public IEnumerator _CityAttack(Tile tile, int S)
+    {
+        bool have = false;
+        foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[S].Attack_City_AI)
+        {
+            if (tile.Position == Attack_City_AI.City.Tile.Position)
+            {
+                if (!Attack_City_AI.Confirm)
+                {
+                    have = true;
+                    yield return StartCoroutine(CityAttack(Attack_City_AI));
+                    break;
+                }
+            }
+        }
+        if (!have)
+        {
+            GameData.Attack_City_AI Attack_City_AI = new GameData.Attack_City_AI();
+            Attack_City_AI.City = tile.CityInfo;
+            Attack_City_AI.Confirm = false;
+            AI_Task[S].Attack_City_AI.Add(Attack_City_AI);
+            yield return StartCoroutine(CityAttack(AI_Task[S].Attack_City_AI[AI_Task[S].Attack_City_AI.Count - 1]));
+        }
+    }
+    public IEnumerator CityAttack(GameData.Attack_City_AI Attack_City_AI)
+    {
+        Debug.Log(Attack_City_AI.City.name);
+        Attack_city_unit_4(Attack_City_AI);
+        if (unit_enemy - unit_me > -9)
+        {
+            FreeUnit.Clear();
+            FreeUnitCalculate(Attack_City_AI);
+            Debug.Log(unit_enemy + " " + unit_me_s);
+            if (unit_enemy - unit_me_s > -1)
+            {
+                Attack_Task_delete(Attack_City_AI);
+            }
+            else
+            {
+                FreeUnit.Sort((GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+                {
+                    return student1.fraction > student2.fraction ? -1 : 1;
+                });
+                if (FreeUnit.Count > 0)
+                {
+                    for (int i = 0; i < FreeUnit.Count; i++)
+                    {
+                        if (FreeUnit[i].unit.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
+                        {
+                            foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+                            {
+                                if (Attack_City_AI_2 == Attack_City_AI)
+                                {
+                                    unit_me += FreeUnit[i].FightingPower;
+                                    Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
+                                    FreeUnit.RemoveAt(i);
+                                    i--;
+                                    break;
+                                }
+                            }
+                            if (unit_enemy - unit_me < -1)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                    if (unit_enemy - unit_me < -1)
+                    {
+                        Attack_Save_Stop(Attack_City_AI);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < FreeUnit.Count; i++)
+                        {
+                            foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+                            {
+                                if (Attack_City_AI_2 == Attack_City_AI)
+                                {
+                                    unit_me += FreeUnit[i].FightingPower;
+                                    Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
+                                    FreeUnit.RemoveAt(i);
+                                    i--;
+                                    break;
+                                }
+                            }
+                            if (unit_enemy - unit_me < -1)
+                            {
+                                break;
+                            }
+                        }
+                        Attack_Save_Stop(Attack_City_AI);
+                    }
+                }
+                else
+                {
+                    Attack_Save_Stop(Attack_City_AI);
+                }
+            }
+        }
+        else
+        {
+            Attack_Save_Stop(Attack_City_AI);
+        }
+        yield return null;
+    }
+    public void Attack_city_unit_4(GameData.Attack_City_AI Attack_City_AI)
+    {
+        unit_enemy = 0;
+        unit_me = 0;
+        unit_me_s = 0;
+        for (int x = (int)Attack_City_AI.City.Tile.Position.x - 4; x <= (int)Attack_City_AI.City.Tile.Position.x + 4; x++)
+        {
+            for (int y = (int)Attack_City_AI.City.Tile.Position.y - 4; y <= (int)Attack_City_AI.City.Tile.Position.y + 4; y++)
+            {
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                {
+                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                    {
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                            {
+                                unit_enemy += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < Attack_City_AI.Attack_Units.Count; i++)
+        {
+            if (!Attack_City_AI.Attack_Units[i].UnitInfoAI.Confirm)
+            {
+                unit_me += Mathf.RoundToInt(Attack_City_AI.Attack_Units[i].Unit.Population * (float)Attack_City_AI.Attack_Units[i].Unit.HP / Attack_City_AI.Attack_Units[i].Unit.life);
+            }
+            else
+            {
+                Attack_City_AI.Attack_Units.RemoveAt(i);
+                i--;
+            }
+        }
+    }
+    public void Attack_Save_Stop(GameData.Attack_City_AI Attack_City_AI)
+    {
+        foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+        {
+            if (Attack_City_AI_2.City.info.id == Attack_City_AI.City.info.id)
+            {
+                GameData.UnitStepCount UnitStepCount = new GameData.UnitStepCount();
+                UnitStepCount.pos = Attack_City_AI_2.City.Tile.Position;
+                foreach (UnitInfo Attack_Unit in Attack_City_AI_2.Attack_Units)
+                {
+                    if (Mathf.Abs(Attack_City_AI_2.City.Tile.Position.x - Attack_Unit.Tile.Position.x) < Mathf.Abs(Attack_City_AI_2.City.Tile.Position.y - Attack_Unit.Tile.Position.y))
+                    {
+                        if (UnitStepCount.StepCount < (int)Mathf.Abs(Attack_City_AI_2.City.Tile.Position.x - Attack_Unit.Tile.Position.x) / Attack_Unit.Unit.Mobile)
+                        {
+                            UnitStepCount.StepCount = (int)Mathf.Abs(Attack_City_AI_2.City.Tile.Position.x - Attack_Unit.Tile.Position.x) / Attack_Unit.Unit.Mobile;
+                        }
+                    }
+                    else
+                    {
+                        if (UnitStepCount.StepCount < (int)Mathf.Abs(Attack_City_AI_2.City.Tile.Position.y - Attack_Unit.Tile.Position.y) / Attack_Unit.Unit.Mobile)
+                        {
+                            UnitStepCount.StepCount = (int)Mathf.Abs(Attack_City_AI_2.City.Tile.Position.y - Attack_Unit.Tile.Position.y) / Attack_Unit.Unit.Mobile;
+                        }
+                    }
+                    Attack_Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Attack;
+                    Attack_Unit.UnitInfoAI.GoPos = Attack_City_AI.City.Tile.Position;
+                    Attack_Unit.UnitInfoAI.Confirm = true;
+                }
+                UnitStepCounts.Add(UnitStepCount);
+                Attack_City_AI_2.Confirm = true;
+            }
+        }
+    }
+    public void FreeUnitCalculate(GameData.Attack_City_AI Attack_City_AI)
+    {
+        unit_me_s += unit_me;
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City.info.id == Attack_City_AI.City.info.id)
+            {
+                for (int x = (int)Attack_City_AI.City.Tile.Position.x - 8; x <= (int)Attack_City_AI.City.Tile.Position.x + 8; x++)
+                {
+                    for (int y = (int)Attack_City_AI.City.Tile.Position.y - 8; y <= (int)Attack_City_AI.City.Tile.Position.y + 8; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile >= 2)
+                                    {
+                                        if (!MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.UnitInfoAI.Confirm)
+                                        {
+                                            bool Have = false;
+                                            foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                                            {
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo == Unit)
+                                                {
+                                                    Have = true;
+                                                    break;
+                                                }
+                                            }
+                                            if (!Have)
+                                            {
+                                                GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                                                Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
+                                                if (Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) < Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y))
+                                                {
+                                                    Unit_AI.fraction = (int)Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                }
+                                                else
+                                                {
+                                                    Unit_AI.fraction = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                }
+                                                Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                                                unit_me_s += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
+                                                                     MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                                                FreeUnit.Add(Unit_AI);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+    public void Attack_Task_delete(GameData.Attack_City_AI Attack_City_AI)
+    {
+        foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+        {
+            if (Attack_City_AI_2.City == Attack_City_AI.City)
+            {
+                foreach (UnitInfo Unit in Attack_City_AI_2.Attack_Units)
+                {
+                    Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                    Unit.UnitInfoAI.Gopops = false;
+                }
+                AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI.Remove(Attack_City_AI_2);
+                break;
+            }
+        }
+    }
+    /// <summary>
+    /// 城市行为
+    /// </summary>
+    /// <returns></returns>
+    public IEnumerator _CityAction(int S)
+    {
+        Debug.Log("城市行为预测");
+        Game.Instance.InitVirtualResources();
+        AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Sort((GameData.Defense_City_AI student1, GameData.Defense_City_AI student2) =>
+        {
+            return student1.Fraction > student2.Fraction ? -1 : 1;
+        }
+        );
+        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        {
+            CityAIDetermination(AI_Task[S].Defense_City_AI[i].City);
+        }
+        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        {
+            yield return StartCoroutine(Stationed(AI_Task[S].Defense_City_AI[i]));
+        }
+        foreach (Tile Tile in Game.Instance.List[S].City)
+        {
+            if (!Tile.CityInfo.CityInfoAI.Confirm)
+            {
+                CityAIDetermination(Tile.CityInfo);
+            }
+        }
+        Debug.Log("城市行为预测2");
+        yield return StartCoroutine(_UnitAction(S));
+    }
+    public void CityAIDetermination(CityInfo CityInfo)
+    {
+        if (CityInfo.info.Riot)
+        {
+            return;
+        }
+        Debug.Log(CityInfo.info.Name);
+        int Priority = 4;
+        CityInfo.CityInfoAI.Confirm = true;
+        ai_Back_Init = Game.Instance.CityImit(CityInfo);
+        if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && Game.Instance.Roundlimit - GameManager.Instance.Completefile.GameSettings.Round <= 5)
+        {
+            for (int i = 0; i < ai_Back_Init.PutUpPriority.Count; i++)
+            {
+                ai_Back_Init.PutUpPriority[i] -= 3;
+            }
+        }
+        bool have = false;
+        bool InEnemy = false;
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City == CityInfo)
+            {
+                if (Defense_City_AI.PoorCombatPower > -1)
+                {
+                    Priority -= 3;
+                }
+                for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
+                {
+                    ai_Back_Init.TrainingPriority[i] += 2;
+                }
+                bool B = false;
+                bool F = false;
+                for (int x = (int)CityInfo.Tile.Position.x - 2; x <= (int)CityInfo.Tile.Position.x + 2; x++)
+                {
+                    if (!B)
+                    {
+                        for (int y = (int)CityInfo.Tile.Position.y - 2; y <= (int)CityInfo.Tile.Position.y + 2; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (x == (int)CityInfo.Tile.Position.x - 1 || x != (int)CityInfo.Tile.Position.x + 1 || y != (int)CityInfo.Tile.Position.y - 1 || y != (int)CityInfo.Tile.Position.y + 1)
+                                {
+                                    if (x != (int)CityInfo.Tile.Position.x)
+                                    {
+                                        if ((int)CityInfo.Tile.Position.y != y)
+                                        {
+                                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                            {
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
+                                                {
+                                                    B = true;
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
+                                    {
+                                        F = true;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (F)
+                {
+                    for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
+                    {
+                        ai_Back_Init.TrainingPriority[i] += 3;
+                    }
+                }
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(CityInfo.Tile.Position)] != null)
+                {
+                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(CityInfo.Tile.Position)].UnitInfo.Unit.Camp != CityInfo.info.Camp)
+                    {
+                        CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.StandBy;
+                    }
+                    else
+                    {
+                        for (int i = 0; i < ai_Back_Init.PutUp.Count; i++)
+                        {
+                            if (ai_Back_Init.PutUp[i] == 1 || ai_Back_Init.PutUp[i] == 3)
+                            {
+                                ai_Back_Init.PutUpPriority[i] += 3;
+                            }
+                        }
+                    }
+                }
+                have = true;
+                break;
+            }
+        }
+        if (!have)
+        {
+            for (int x = (int)CityInfo.Tile.Position.x - 4; x <= (int)CityInfo.Tile.Position.x + 4; x++)
+            {
+                for (int y = (int)CityInfo.Tile.Position.y - 4; y <= (int)CityInfo.Tile.Position.y + 4; y++)
+                {
+                    if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * x + y] != null)
+                        {
+                            if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * x + y].CityInfo.info.Camp != CityInfo.info.Camp)
+                            {
+                                InEnemy = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        if (InEnemy)
+        {
+            Priority++;
+        }
+        //人口优先级
+        if (Game.Instance.tmpgold > 25)
+        {
+            if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
+            {
+                Priority += 2;
+            }
+        }
+        //是否危险
+        if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count > 6)
+        {
+            have = false;
+            for (int x = (int)CityInfo.Tile.Position.x - 5; x <= (int)CityInfo.Tile.Position.x + 5; x++)
+            {
+                for (int y = (int)CityInfo.Tile.Position.y - 5; y <= (int)CityInfo.Tile.Position.y + 5; y++)
+                {
+                    if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                    {
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
+                            {
+                                have = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            if (have)
+            {
+                Priority -= 2;
+            }
+        }
+        //扩张城市人口限制优先级           
+        if (Game.Instance.PopulationDifference - Game.Instance.ActualPopulation < 3)
+        {
+            for (int u = 0; u < ai_Back_Init.PutUp.Count; u++)
+            {
+                if (ai_Back_Init.PutUp[u] == 14 || ai_Back_Init.PutUp[u] == 0 || ai_Back_Init.PutUp[u] == 15)
+                    ai_Back_Init.PutUpPriority[u] += 2;
+            }
+        }
+        //训练限制人口优先级  
+        int TraiBo = 0;
+        if (Game.Instance.PopulationDifference <= 10)
+        {
+            switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+            {
+                case 0:
+                    TraiBo = Mathf.RoundToInt(0.4f * Game.Instance.PopulationDifference);
+                    break;
+                case 1:
+                    TraiBo = Mathf.RoundToInt(1 + 0.5f * Game.Instance.PopulationDifference);
+                    break;
+                case 2:
+                    TraiBo = Mathf.RoundToInt(1 + 0.6f * Game.Instance.PopulationDifference);
+                    break;
+                case 3:
+                    TraiBo = Mathf.RoundToInt(1 + 0.7f * Game.Instance.PopulationDifference);
+                    break;
+                case 4:
+                    TraiBo = 9;
+                    break;
+            }
+        }
+        else if (Game.Instance.PopulationDifference > 10 && Game.Instance.PopulationDifference <= 50)
+        {
+            switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+            {
+                case 0:
+                    TraiBo = Mathf.RoundToInt(5 + 0.4f * Game.Instance.PopulationDifference);
+                    break;
+                case 1:
+                    TraiBo = Mathf.RoundToInt(5 + 0.5f * Game.Instance.PopulationDifference);
+                    break;
+                case 2:
+                    TraiBo = Mathf.RoundToInt(5 + 0.7f * Game.Instance.PopulationDifference);
+                    break;
+                case 3:
+                    TraiBo = Mathf.RoundToInt(5 + 0.8f * Game.Instance.PopulationDifference);
+                    break;
+                case 4:
+                    TraiBo = Game.Instance.PopulationDifference - 2;
+                    break;
+            }
+        }
+        else if (Game.Instance.PopulationDifference > 50)
+        {
+            switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+            {
+                case 0:
+                    TraiBo = Mathf.RoundToInt(0.5f * Game.Instance.PopulationDifference);
+                    break;
+                case 1:
+                    TraiBo = Mathf.RoundToInt(0.6f * Game.Instance.PopulationDifference);
+                    break;
+                case 2:
+                    TraiBo = Mathf.RoundToInt(0.8f * Game.Instance.PopulationDifference);
+                    break;
+                case 3:
+                    TraiBo = Mathf.RoundToInt(0.9f * Game.Instance.PopulationDifference);
+                    break;
+                case 4:
+                    TraiBo = Game.Instance.PopulationDifference - 4;
+                    break;
+            }
+        }
+        if (Game.Instance.ActualPopulation > TraiBo)
+        {
+            for (int u = 0; u < ai_Back_Init.TrainingPriority.Count; u++)
+            {
+                ai_Back_Init.TrainingPriority[u] -= 4;
+            }
+        }
+        int[] Number = new int[4];
+        foreach (Tile Unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+        {
+            Number[Unit.UnitInfo.Unit.ID]++;
+        }
+        for (int u = 0; u < ai_Back_Init.Training.Count; u++)
+        {
+            if (Number[u] < 3)
+            {
+                ai_Back_Init.TrainingPriority[u]++;
+            }
+        }
+        //驻扎军队
+        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        {
+            if (Defense_City_AI.City == CityInfo)
+            {
+                for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
+                {
+                    ai_Back_Init.TrainingPriority[i] += 3;
+                }
+                break;
+            }
+        }
+        have = false;
+        if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.tmpcrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3])
+            {
+                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                {
+                    have = true;
+                }
+            }
+            else
+            {
+                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                {
+                    have = true;
+                }
+            }
+        }
+        //获取优先级最大的
+        int id = -1;
+        int PriorityUp = 1;
+        if (ai_Back_Init.Training.Count > 0)
+        {
+            for (int t = 0; t < ai_Back_Init.Training.Count; t++)
+            {
+                if (ai_Back_Init.TrainingPriority[t] > PriorityUp)
+                {
+                    PriorityUp = ai_Back_Init.TrainingPriority[t];
+                }
+            }
+        }
+        if (ai_Back_Init.PutUp.Count > 0)
+        {
+            for (int u = 0; u < ai_Back_Init.PutUp.Count; u++)
+            {
+                if (ai_Back_Init.PutUpPriority[u] > PriorityUp)
+                {
+                    PriorityUp = ai_Back_Init.PutUpPriority[u];
+                }
+            }
+        }
+        if (have && PriorityUp <= Priority)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3])
+            {
+                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                {
+                    CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
+                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.tmpgold -= (int)(CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f);
+                }
+            }
+            else
+            {
+                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                {
+                    CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
+                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.tmpgold -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
+                }
+            }
+        }
+        else if (PriorityUp > Priority || !have)
+        {
+            int TrainingConut = 0;
+            int PutUpConut = 0;
+            for (int t = 0; t < ai_Back_Init.Training.Count; t++)
+            {
+                if (ai_Back_Init.TrainingPriority[t] == PriorityUp)
+                {
+                    TrainingConut++;
+                }
+            }
+            for (int t = 0; t < ai_Back_Init.PutUp.Count; t++)
+            {
+                if (ai_Back_Init.PutUpPriority[t] == PriorityUp)
+                {
+                    PutUpConut++;
+                }
+            }
+            Debug.Log(TrainingConut + " " + PutUpConut);
+            int R = UnityEngine.Random.Range(0, PutUpConut + TrainingConut);
+            Debug.Log(R + " " + PriorityUp);
+            for (int s = 0; s < ai_Back_Init.TrainingPriority.Count; s++)
+            {
+                Debug.Log(ai_Back_Init.TrainingPriority[s]);
+            }
+            if (R < TrainingConut)
+            {
+                TrainingConut = 0;
+                for (int i = 0; i < ai_Back_Init.Training.Count; i++)
+                {
+                    if (ai_Back_Init.TrainingPriority[i] == PriorityUp)
+                    {
+                        if (TrainingConut == R)
+                        {
+                            id = ai_Back_Init.Training[i];
+                            CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.Training;
+                            CityInfo.CityInfoAI.id = id - (CityInfo.info.Camp * 4);
+                            GameData.InitUnit InitUnit = GameHelper.Instance.Price(false, id - (CityInfo.info.Camp * 4), id - (CityInfo.info.Camp * 4), CityInfo);
+                            Game.Instance.tmpgold -= InitUnit.Gold;
+                            Game.Instance.tmpcrystal -= InitUnit.Crystal;
+                            Game.Instance.ActualPopulation += InitUnit.Population;
+                        }
+                        TrainingConut++;
+                    }
+                }
+            }
+            else
+            {
+                PutUpConut = TrainingConut;
+                for (int i = 0; i < ai_Back_Init.PutUp.Count; i++)
+                {
+                    if (ai_Back_Init.PutUpPriority[i] == PriorityUp)
+                    {
+                        if (PutUpConut == R)
+                        {
+                            id = ai_Back_Init.PutUp[i];
+                            CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.PutUp;
+                            GameData.IniuBuilding InitBuilding = GameHelper.Instance.Price(id, CityInfo);
+                            CityInfo.CityInfoAI.id = id;
+                            Game.Instance.tmpgold -= InitBuilding.Gold;
+                            Game.Instance.tmpcrystal -= InitBuilding.Crystal;
+                        }
+                        PutUpConut++;
+                    }
+                }
+            }
+        }
+    }
+    public IEnumerator Stationed(GameData.Defense_City_AI Defense_City_AI)
+    {
+        if (Defense_City_AI.City.CityInfoAI.CityStatus != GameData.CityStatus.Training)
+        {
+            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Defense_City_AI.City.Tile.Position)] == null)
+            {
+                //边防
+                Debug.LogError("进行");
+                float distance = 4;
+                Tile tile = null;
+                int i = -1;
+                for (int x2 = 0; x2 < Defense_City_AI.Unit.Count; x2++)
+                {
+                    if (Vector3.Distance(Defense_City_AI.City.Tile.Position, Defense_City_AI.Unit[x2].Tile.Position) <= distance)
+                    {
+                        distance = Vector3.Distance(Defense_City_AI.City.Tile.Position, Defense_City_AI.Unit[x2].Tile.Position);
+                        i = x2;
+                    }
+                }
+                Debug.Log(i);
+                bool Stationed = false;
+                if (i != -1)
+                {
+                    Debug.Log(distance + " " + Vector3.Distance(Defense_City_AI.Unit[i].Tile.Position, Defense_City_AI.City.Tile.Position));
+                    if (distance == Vector3.Distance(Defense_City_AI.Unit[i].Tile.Position, Defense_City_AI.City.Tile.Position))
+                    {
+                        if (Mathf.Abs(Defense_City_AI.Unit[i].Tile.Position.x - Defense_City_AI.City.Tile.Position.x) < Defense_City_AI.Unit[i].Unit.MovingForc)
+                        {
+                            if (Mathf.Abs(Defense_City_AI.Unit[i].Tile.Position.y - Defense_City_AI.City.Tile.Position.y) < Defense_City_AI.Unit[i].Unit.MovingForc)
+                            {
+                                Stationed = true;
+                                if (Defense_City_AI.Unit[i].UnitInfoAI.GoPos != Defense_City_AI.City.Tile.Position)
+                                {
+                                    Debug.LogError("出问题");
+                                }
+                                Defense_City_AI.Unit[i].UnitInfoAI.GoPos = Defense_City_AI.City.Tile.Position;
+                                Defense_City_AI.Unit[i].UnitInfoAI.Stationed = true;
+                                yield return StartCoroutine(GoCityUnit(Defense_City_AI.Unit[i]));
+                            }
+                        }
+                    }
+                }
+                if (!Stationed)
+                {
+                    for (int x = (int)Defense_City_AI.City.Tile.Position.x - 4; x <= (int)Defense_City_AI.City.Tile.Position.x + 4; x++)
+                    {
+                        for (int y = (int)Defense_City_AI.City.Tile.Position.y - 4; y <= (int)Defense_City_AI.City.Tile.Position.y + 4; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                Debug.Log(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)]);
+                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)] != null)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)].UnitInfo.Unit.Camp == Defense_City_AI.City.info.Camp)
+                                    {
+                                        if (Vector3.Distance(Defense_City_AI.City.Tile.Position, MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)].Position) <= distance)
+                                        {
+                                            distance = Vector3.Distance(Defense_City_AI.City.Tile.Position, MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)].Position);
+                                            Debug.Log(x + " " + y);
+                                            tile = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(x, y)];
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (tile != null)
+                    {
+                        if (distance == Vector3.Distance(tile.Position, Defense_City_AI.City.Tile.Position))
+                        {
+                            if (Mathf.Abs(tile.Position.x - Defense_City_AI.City.Tile.Position.x) < tile.UnitInfo.Unit.MovingForc)
+                            {
+                                if (Mathf.Abs(tile.Position.y - Defense_City_AI.City.Tile.Position.y) < tile.UnitInfo.Unit.MovingForc)
+                                {
+                                    tile.UnitInfo.UnitInfoAI.GoPos = Defense_City_AI.City.Tile.Position;
+                                    tile.UnitInfo.UnitInfoAI.Stationed = true;
+                                    yield return StartCoroutine(GoCityUnit(tile.UnitInfo));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Defense_City_AI.City.Tile.Position)] != null)
+                {
+                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Defense_City_AI.City.Tile.Position)].UnitInfo.Unit.Camp == Defense_City_AI.City.info.Camp)
+                    {
+                        MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Defense_City_AI.City.Tile.Position)].UnitInfo.UnitInfoAI.Stationed = true;
+                    }
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 兵种任务
+    /// </summary>
+    /// <returns></returns>
+    public IEnumerator _UnitAction(int S)
+    {
+
+        int TMP_S = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+        List<UnitInfo> SS = new List<UnitInfo>();
+        foreach (Tile Tile2 in Game.Instance.List[S].Unit)
+        {
+            Tile2.UnitInfo.UnitInfoAI.Confirm = true;
+            SS.Add(Tile2.UnitInfo);
+            if (Tile2.UnitInfo.Unit.Camp != TMP_S)
+            {
+                Debug.LogError("sssssss");
+            }
+            Debug.Log(Tile2.gameObject.name + " " + Tile2.UnitInfo.Unit.Camp);
+        }
+        Tmp_UnitInfo = SS.ToArray();
+        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        {
+            if (Tmp_UnitInfo[i] != null)
+            {
+                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
+                {
+                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    {
+                        yield return StartCoroutine(UnitDefense(Tmp_UnitInfo[i]));
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        {
+            if (Tmp_UnitInfo[i] != null)
+            {
+                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Attack)
+                {
+                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    {
+                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        {
+                            yield return StartCoroutine(UnitAttack(Tmp_UnitInfo[i]));
+                        }
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        {
+            if (Tmp_UnitInfo[i] != null)
+            {
+                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
+                {
+                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    {
+                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        {
+                            Debug.Log(Tmp_UnitInfo[i]);
+                            yield return StartCoroutine(UnitExplore(Tmp_UnitInfo[i]));
+                        }
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        {
+            if (Tmp_UnitInfo[i] != null)
+            {
+                if (!Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                {
+                    if (Tmp_UnitInfo[i].Unit.MovingForc >= 1)
+                    {
+                        yield return StartCoroutine(MobileReply(Tmp_UnitInfo[i]));
+                    }
+                }
+            }
+        }
+        Tmp_UnitInfo = null;
+        yield return StartCoroutine(CityAction(GameManager.Instance.SetCmapGetPlayr(TMP_S)));
+    }
+    public IEnumerator CityAction(int S)
+    {
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population < Game.Instance.PopulationDifference)
+        {
+            Debug.LogError("ssssssssssss");
+        }
+        Debug.Log("城市行为" + S);
+        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        {
+            if (!AI_Task[S].Defense_City_AI[i].City.Riot)
+            {
+                if (AI_Task[S].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
+                {
+                    PutUpGold(AI_Task[S].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[S].Defense_City_AI[i].City);
+
+                }
+                if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Task[S].Defense_City_AI[i].City.Tile.Position.x * MapGenerator.Instance.height + (int)AI_Task[S].Defense_City_AI[i].City.Tile.Position.y] == null)
+                {
+                    if (AI_Task[S].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                    {
+                        Training(AI_Task[S].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[S].Defense_City_AI[i].City);
+                    }
+                }
+            }
+        }
+        Debug.Log("城市行为2" + S);
+        foreach (Tile Tile in Game.Instance.List[S].City)
+        {
+            if (!Tile.CityInfo.info.use)
+            {
+                if (!Tile.CityInfo.info.Riot)
+                {
+                    Debug.Log(Tile.CityInfo.info.Name + " " + Tile.CityInfo.CityInfoAI.CityStatus);
+                    if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
+                    {
+                        PutUpGold(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
+                    }
+                    if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                    {
+                        Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)Tile.CityInfo.Tile.Position.x * MapGenerator.Instance.height + (int)Tile.CityInfo.Tile.Position.y]);
+                        if (MapGenerator.Instance.GridMap.UnitZ[(int)Tile.CityInfo.Tile.Position.x * MapGenerator.Instance.height + (int)Tile.CityInfo.Tile.Position.y] == null)
+                        {
+                            Training(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
+                        }
+                    }
+                }
+            }
+        }
+        Debug.Log("城市行为3" + S);
+        foreach (Tile Tile in Game.Instance.List[S].City)
+        {
+            if (!Tile.CityInfo.info.use)
+            {
+                if (!Tile.CityInfo.info.Riot)
+                {
+                    Debug.Log(Tile.CityInfo.info.Name + " " + Tile.CityInfo.CityInfoAI.CityStatus);
+                    if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.CityUp)
+                    {
+                        Tile.CityInfo.UpGrade();
+                    }
+                }
+            }
+        }
+
+        yield return null;
+    }
+    public void PutUpGold(int ID, CityInfo CityInfo)
+    {
+        GameData.IniuBuilding IniuBuilding = GameHelper.Instance.Price(ID, CityInfo);
+        if (Game.Instance.GetGold() - IniuBuilding.Gold >= 0)
+        {
+            if (Game.Instance.GetCrystal() - IniuBuilding.Crystal >= 0)
+            {
+                Game.Instance.SetNusGold(IniuBuilding.Gold, IniuBuilding.CityInfo.info.Camp);
+                Game.Instance.SetNusCrystal(IniuBuilding.Crystal, IniuBuilding.CityInfo.info.Camp);
+                IniuBuilding.CityInfo.info.use = true;
+                switch (IniuBuilding.ID)
+                {
+                    case 14:
+                        Game.Instance.SetaddPopulation(1, IniuBuilding.CityInfo.info.Camp); break;
+                    case 0:
+                    case 6:
+                    case 15:
+                        Game.Instance.SetaddPopulation(2, IniuBuilding.CityInfo.info.Camp); break;
+                }
+                IniuBuilding.CityInfo.info.Buildings.Add(IniuBuilding.ID);
+            }
+        }
+    }
+    public void Training(int ID, CityInfo CityInfo)
+    {
+        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(CityInfo.Tile.Position)] != null)
+        {
+            Debug.Log("ss");
+            return;
+        }
+        GameData.InitUnit InitUnit = GameHelper.Instance.Price(false, ID, ID, CityInfo);
+        if (Game.Instance.GetGold() - InitUnit.Gold >= 0)
+        {
+            if (Game.Instance.GetCrystal() - InitUnit.Crystal >= 0)
+            {
+                Game.Instance.SetNusGold(InitUnit.Gold, InitUnit.CityInfo.info.Camp);
+                Game.Instance.SetNusCrystal(InitUnit.Crystal, InitUnit.CityInfo.info.Camp);
+                InitUnit.CityInfo.info.use = true;
+                if (InitUnit.Hero)
+                {
+                    InitUnit.CityInfo.info.useHero = true;
+                }
+                Debug.Log("CCC");
+                UnitInfo UnitInfo = MapGenerator.Instance.GridMap.initTestUnit(InitUnit.Hero, InitUnit.CityInfo.GetComponent<Tile>().Position, InitUnit.CityInfo.info.Camp, InitUnit.ID, InitUnit.CityInfo.info.Grade, InitUnit.CityInfo.info.Buildings, false);
+                Debug.Log(UnitInfo.gameObject.name);
+                if (CityInfo.Tile.Activation)
+                {
+                    UnitInfo.Activation(true);
+                }
+            }
+        }
+        else
+        {
+            Debug.LogError("ssssssssss");
+        }
+    }
+    public IEnumerator UnitDefense(UnitInfo unitInfo)
+    {
+        yield return StartCoroutine(OccupationBeforeMoving(unitInfo));
+        do
+        {
+            Debug.Log(unitInfo.gameObject.name);
+            repeat = false;
+            if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && unitInfo.Unit.MovingForc > 0)
+            {
+                bool distance = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
+                bool life0_8F = !lifeValue(unitInfo, 0.8f);
+                bool IsHaveUnit = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+                bool UnitishaveUnit = Attack_ishaveenemy(unitInfo);
+                if (IsHaveUnit && unitInfo.UnitInfoAI.Stationed)
+                {
+                        if (unitInfo.Tile.Position == unitInfo.UnitInfoAI.GoPos)
+                        {
+                            if (!unitInfo.Unit.ISAttack)
+                            {
+                                if (unitInfo.UnitInfoAI.Stationed)
+                                {
+                                    Debug.LogError("测试点");
+                                    if (unitInfo.Unit.HP != unitInfo.Unit.life)
+                                    {
+                                        yield return StartCoroutine(Reply(unitInfo));
+                                    }
+                                    else
+                                    {
+                                        List<GameData.AI_Highlights> TMP = new List<GameData.AI_Highlights>();
+                                        MapGenerator.Instance.AttackRange(unitInfo);
+                                        if (unitInfo.Unit.AttackMode == GameData.Unit.Mode.OnlyAttack)
+                                        {
+                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            {
+                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                {
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    {
+                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                    }
+                                                }
+                                            }
+                                            int T = UnityEngine.Random.Range(0, TMP.Count);
+                                            if (TMP.Count > 0)
+                                            {
+                                                if (TMP.Count <= 2)
+                                                {
+                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    yield return StartCoroutine(Attack(unitInfo));
+                                                    continue;
+                                                }
+                                            }
+                                            TMP.Clear();
+                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            {
+                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                {
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    {
+                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                    }
+                                                }
+                                            }
+                                            T = UnityEngine.Random.Range(0, TMP.Count);
+                                            if (TMP.Count > 0)
+                                            {
+                                                if (TMP.Count <= 2)
+                                                {
+                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    yield return StartCoroutine(Attack(unitInfo));
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            {
+                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                {
+                                                    if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.x - unitInfo.Tile.Position.x) >= 2)
+                                                    {
+                                                        if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.y - unitInfo.Tile.Position.y) >= 2)
+                                                        {
+                                                            if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                            {
+                                                                TMP.Add(MapGenerator.Instance.attack[A]);
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            if (TMP.Count != 0)
+                                            {
+                                                if (TMP.Count <= 2)
+                                                {
+                                                    int T = UnityEngine.Random.Range(0, TMP.Count);
+                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    yield return StartCoroutine(Attack(unitInfo));
+                                                    continue;
+                                                }
+                                            }
+                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            {
+                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                {
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    {
+                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        {
+                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            int T = UnityEngine.Random.Range(0, TMP.Count);
+                                            if (TMP.Count > 0)
+                                            {
+                                                if (TMP.Count <= 2)
+                                                {
+                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    yield return StartCoroutine(Attack(unitInfo));
+                                                    continue;
+                                                }
+                                            }
+                                            TMP.Clear();
+                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            {
+                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                {
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    {
+                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        {
+                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            T = UnityEngine.Random.Range(0, TMP.Count);
+                                            if (TMP.Count > 0)
+                                            {
+                                                if (TMP.Count <= 2)
+                                                {
+                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    yield return StartCoroutine(Attack(unitInfo));
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                }
+                else if (distance)
+                {
+                    if (IsHaveUnit)
+                    {
+                        if (UnitOccupied(unitInfo))
+                        {
+                            yield return StartCoroutine(Occupied(unitInfo));
+                        }
+                        else if (UnitishaveUnit)
+                        {
+                            yield return StartCoroutine(UnitDefense4(unitInfo));
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(UnitDefense2(unitInfo));
+                        }
+                    }
+                    else if (life0_8F)
+                    {
+                        yield return StartCoroutine(UnitDefense3(unitInfo));
+                    }
+                    else
+                    {
+                        Debug.Log("转换为探索");
+                        if (Explore(unitInfo))
+                        {
+                            unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.Gopops = true;
+                        }
+                        else if (unitInfo.Unit.HP != unitInfo.Unit.life)
+                        {
+                            yield return StartCoroutine(MobileReply(unitInfo));
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(SupplementaryMovement(unitInfo));
+                        }
+                    }
+                }
+                else
+                {
+                    yield return StartCoroutine(UnitDefense2(unitInfo));
+                }
+            }
+        } while (repeat);
+
+
+        yield return null;
+    }
+    public IEnumerator UnitDefense2(UnitInfo unitInfo)
+    {
+        bool life0_4F = !lifeValue(unitInfo, 0.4f);
+        if (life0_4F)
+        {
+            yield return StartCoroutine(MobileReply(unitInfo));
+        }
+        else
+        {
+            bool IsHaveUnit2 = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+            bool UnitishaveUnit2 = Attack_ishaveenemy(unitInfo);
+            if (IsHaveUnit2)
+            {
+                yield return StartCoroutine(GoCityNearbyUnit(unitInfo));
+            }
+            else if (UnitishaveUnit2)
+            {
+                yield return StartCoroutine(UnitDefense4(unitInfo));
+            }
+            else
+            {
+                bool life0_8F = !lifeValue(unitInfo, 0.8f);
+                if (life0_8F)
+                {
+                    yield return StartCoroutine(UnitDefense3(unitInfo));
+                }
+                else
+                {
+                    Debug.Log("转换为探索");
+                    if (Explore(unitInfo))
+                    {
+                        unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                        unitInfo.UnitInfoAI.Gopops = true;
+                    }
+                    else if (unitInfo.Unit.HP != unitInfo.Unit.life)
+                    {
+                        yield return StartCoroutine(MobileReply(unitInfo));
+                    }
+                    else
+                    {
+                        yield return StartCoroutine(SupplementaryMovement(unitInfo));
+                    }
+                }
+            }
+        }
+    }
+    public IEnumerator UnitDefense3(UnitInfo unitInfo)
+    {
+        if (Safety(unitInfo))
+        {
+            yield return StartCoroutine(MobileReply(unitInfo));
+        }
+        else
+        {
+            yield return StartCoroutine(EscapeAction(unitInfo));
+        }
+    }
+    public IEnumerator UnitDefense4(UnitInfo unitInfo)
+    {
+        if (Attack_Or_Occupied(unitInfo))
+        {
+            if (AttackOrOccupied)
+            {
+                yield return StartCoroutine(Occupied(unitInfo));
+            }
+            else
+            {
+                yield return StartCoroutine(Attack(unitInfo));
+            }
+        }
+        else
+        {
+            bool life0_8F = !lifeValue(unitInfo, 0.8f);
+            if (life0_8F)
+            {
+                yield return StartCoroutine(UnitDefense3(unitInfo));
+            }
+            else
+            {
+                Debug.Log("转换为探索");
+                if (Explore(unitInfo))
+                {
+                    unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                    unitInfo.UnitInfoAI.Gopops = true;
+                }
+                else if (unitInfo.Unit.HP != unitInfo.Unit.life)
+                {
+                    yield return StartCoroutine(MobileReply(unitInfo));
+                }
+                else
+                {
+                    yield return StartCoroutine(SupplementaryMovement(unitInfo));
+                }
+            }
+        }
+        yield return null;
+    }
+    public IEnumerator UnitAttack(UnitInfo unitInfo)
+    {
+        yield return StartCoroutine(OccupationBeforeMoving(unitInfo));
+        do
+        {
+            Debug.Log(unitInfo.gameObject.name);
+            repeat = false;
+            if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+            {
+
+                Debug.Log("攻击" + unitInfo.name);
+                repeat = false;
+                if (!StepCount(unitInfo))
+                {
+                    if (Attack_Or_Occupied(unitInfo))
+                    {
+                        if (AttackOrOccupied)
+                        {
+                            yield return StartCoroutine(Occupied(unitInfo));
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(Attack(unitInfo));
+                        }
+                    }
+                    else
+                    {
+                        yield return StartCoroutine(UnitAttack2(unitInfo));
+                    }
+                }
+                else
+                {
+                    if (Unit_City_StepCount > 3)
+                    {
+                        MapGenerator.Instance.AttackRange(unitInfo);
+                        if (Explore_AttackOrOccupied(unitInfo, 4))
+                        {
+                            if (AttackOrOccupied)
+                            {
+                                yield return StartCoroutine(Occupied(unitInfo));
+                            }
+                            else
+                            {
+                                yield return StartCoroutine(Attack(unitInfo));
+                            }
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(UnitAttack2(unitInfo));
+                        }
+                    }
+                    else
+                    {
+                        if (Attack_Or_Occupied(unitInfo))
+                        {
+                            if (AttackOrOccupied)
+                            {
+                                yield return StartCoroutine(Occupied(unitInfo));
+                            }
+                            else
+                            {
+                                yield return StartCoroutine(Attack(unitInfo));
+                            }
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(UnitAttack2(unitInfo));
+                        }
+                    }
+                }
+            }
+        } while (repeat);
+    }
+    public IEnumerator UnitAttack2(UnitInfo unitInfo)
+    {
+        bool life0_4F = !lifeValue(unitInfo, 0.4f);
+        if (life0_4F)
+        {
+            if (Safety(unitInfo))
+            {
+                yield return StartCoroutine(MobileReply(unitInfo));
+            }
+            else
+            {
+                yield return StartCoroutine(EscapeAction(unitInfo));
+            }
+        }
+        else
+        {
+            if (City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo))
+            {
+                yield return StartCoroutine(GoCity_4_Unit(unitInfo));
+            }
+            else
+            {
+                if (CityCmap(unitInfo))
+                {
+                    yield return StartCoroutine(GoCityUnit(unitInfo));
+                }
+                else
+                {
+                    bool life0_8F = !lifeValue(unitInfo, 1);
+                    if (life0_8F)
+                    {
+                        yield return StartCoroutine(MobileReply(unitInfo));
+                    }
+                    else
+                    {
+                        if (Explore(unitInfo))
+                        {
+                            unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.Gopops = true;
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(SupplementaryMovement(unitInfo));
+                        }
+                    }
+                }
+            }
+        }
+    }
+    public IEnumerator UnitExplore(UnitInfo unitInfo)
+    {
+        yield return StartCoroutine(OccupationBeforeMoving(unitInfo));
+        AttackOrOccupied = false;
+        Attack_Or_Occupied_pos = null;
+        do
+        {
+            repeat = false;
+            if (unitInfo != null)
+            {
+                if (unitInfo.Unit.HP > 0)
+                {
+                    int haveEnemyOROccupied = UnitStep(unitInfo);
+                    Debug.Log(haveEnemyOROccupied);
+                    bool life0_8F = !lifeValue(unitInfo, 0.8f);
+                    switch (haveEnemyOROccupied)
+                    {
+                        //0攻击1占领2探索3回复
+                        case 0:
+                            yield return StartCoroutine(Attack(unitInfo));
+                            break;
+                        case 1:
+                            yield return StartCoroutine(Occupied(unitInfo));
+                            break;
+                        case 2:
+                            unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.GoPos = Attack_Or_Occupied_pos.Position;
+                            yield return StartCoroutine(GoExplore(unitInfo));
+                            break;
+                        case 3:
+                            if (life0_8F)
+                            {
+                                Debug.Log("环境安全判断");
+                                if (Safety(unitInfo))
+                                {
+                                    yield return StartCoroutine(MobileReply(unitInfo));
+                                }
+                                else
+                                {
+                                    yield return StartCoroutine(EscapeAction(unitInfo));
+                                }
+                            }
+                            else
+                            {
+                                Debug.Log("探索任务判断");
+                                Debug.Log(Explore(unitInfo));
+                                if (Explore(unitInfo))
+                                {
+                                    unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                                    unitInfo.UnitInfoAI.Gopops = true;
+                                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                    yield return StartCoroutine(GoExplore(unitInfo));
+                                }
+                                Debug.Log("完成");
+                            }
+                            break;
+                    }
+                    Debug.Log(unitInfo.Unit.HP > 0);
+                    if (unitInfo.Unit.HP > 0 && unitInfo.Unit.MovingForc > 0)
+                    {
+                        if (HaveMisty(unitInfo))
+                        {
+                            if (Explore_AttackOrOccupied(unitInfo, 4))
+                            {
+                                if (AttackOrOccupied)
+                                {
+                                    yield return StartCoroutine(Occupied(unitInfo));
+                                }
+                                else
+                                {
+                                    yield return StartCoroutine(Attack(unitInfo));
+                                }
+                            }
+                            else
+                            {
+                                if (life0_8F)
+                                {
+                                    Debug.Log("环境安全判断");
+                                    if (Safety(unitInfo))
+                                    {
+                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                    }
+                                    else
+                                    {
+                                        yield return StartCoroutine(EscapeAction(unitInfo));
+                                    }
+                                }
+                                else
+                                {
+                                    Debug.Log("探索任务判断");
+                                    if (Explore(unitInfo))
+                                    {
+                                        unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        yield return StartCoroutine(GoExplore(unitInfo));
+                                    }
+                                    else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
+                                    {
+                                        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                                        {
+                                            List<Vector3> tmp = new List<Vector3>();
+                                            for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
+                                            {
+                                                for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
+                                                {
+                                                    if (x != unitInfo.Tile.Position.x)
+                                                    {
+                                                        if (y != unitInfo.Tile.Position.y)
+                                                        {
+                                                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                                            {
+                                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(new Vector3(x, y, unitInfo.Tile.Position.z))] == null)
+                                                                {
+                                                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] != 1)
+                                                                    {
+                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                    }
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            int m = UnityEngine.Random.Range(0, tmp.Count);
+                                            if (tmp.Count > 0)
+                                            {
+                                                int mobile = 0;
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                {
+                                                    mobile = unitInfo.Unit.MovingForc - 2;
+                                                }
+                                                else
+                                                {
+                                                    mobile = unitInfo.Unit.MovingForc - 1;
+                                                }
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (Explore_AttackOrOccupied(unitInfo, 1))
+                            {
+                                if (AttackOrOccupied)
+                                {
+                                    yield return StartCoroutine(Occupied(unitInfo));
+                                }
+                                else
+                                {
+                                    Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSSS" + Tmp_UnitInfo.Length);
+                                    yield return StartCoroutine(Attack(unitInfo));
+                                }
+                            }
+                            else
+                            {
+                                Debug.Log("探索任务判断");
+                                if (life0_8F)
+                                {
+                                    Debug.Log("环境安全判断");
+                                    if (Safety(unitInfo))
+                                    {
+                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                    }
+                                    else
+                                    {
+                                        yield return StartCoroutine(EscapeAction(unitInfo));
+                                    }
+                                }
+                                else
+                                {
+                                    Debug.Log("探索任务判断");
+                                    Debug.Log(Explore(unitInfo));
+                                    if (Explore(unitInfo))
+                                    {
+                                        unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        yield return StartCoroutine(GoExplore(unitInfo));
+                                    }
+                                    else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
+                                    {
+                                        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                                        {
+                                            List<Vector3> tmp = new List<Vector3>();
+                                            for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
+                                            {
+                                                for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
+                                                {
+                                                    if (x != unitInfo.Tile.Position.x)
+                                                    {
+                                                        if (y != unitInfo.Tile.Position.y)
+                                                        {
+                                                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                                            {
+                                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(new Vector3(x, y, unitInfo.Tile.Position.z))] == null)
+                                                                {
+                                                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] != 1)
+                                                                    {
+                                                                        Debug.Log(MapGenerator.Instance.GridMap.Get(new Vector3(x, y, unitInfo.Tile.Position.z)));
+                                                                        Debug.Log(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                    }
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            int m = UnityEngine.Random.Range(0, tmp.Count);
+                                            if (tmp.Count > 0)
+                                            {
+                                                int mobile = 0;
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                {
+                                                    mobile = unitInfo.Unit.MovingForc - 2;
+                                                }
+                                                else
+                                                {
+                                                    mobile = unitInfo.Unit.MovingForc - 1;
+                                                }
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tmp[m])] != null)
+                                                {
+                                                    Debug.LogError(tmp[m]);
+                                                }
+                                                Debug.Log(tmp[m]);
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        } while (repeat);
+    }
+    public bool UnitOccupied(UnitInfo unitInfo)
+    {
+        MapGenerator.Instance.AttackRange(unitInfo);
+        Occupied_Fraction.Clear();
+        if (MapGenerator.Instance.occupied.Count != 0)
+        {
+            foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
+            {
+                GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
+                Occupied_AI.Tile = MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y];
+                if (GameManager.Instance.Completefile.GameSettings.Round <= 4 && GameManager.Instance.Completefile.GameSettings.GameDifficulty > 1)
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (AI_Highlights.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+                else
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (AI_Highlights.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    {
+                        switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
+                        {
+                            case GameData.ResourcePoint.MagicalRelics:
+                            case GameData.ResourcePoint.Tribe:
+                                Occupied_AI.fraction += 3; break;
+                            default: break;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+            }
+            Occupied_Fraction.Sort(
+                (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                {
+                    return student1.fraction > student2.fraction ? -1 : 1;
+                }
+                );
+            if (Occupied_Fraction.Count > 0)
+            {
+                Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+                return true;
+            }
+        }
+        return false;
+    }
+    public bool HaveMisty(UnitInfo unitInfo)
+    {
+        for (int x = (int)unitInfo.UnitInfoAI.GoPos.x - 1; x <= (int)unitInfo.UnitInfoAI.GoPos.x + 1; x++)
+        {
+            for (int y = (int)unitInfo.UnitInfoAI.GoPos.y - 1; y <= (int)unitInfo.UnitInfoAI.GoPos.y + 1; y++)
+            {
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                {
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 0)
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+        return false;
+    }
+    public bool Distance(Vector3 go, Vector3 pos, int distance)
+    {
+        bool Out = false;
+        if (Mathf.Abs(go.x - pos.x) <= distance || Mathf.Abs(go.y - pos.y) <= distance)
+        {
+            Out = true;
+        }
+        return Out;
+    }
+    public bool lifeValue(UnitInfo UnitInfo, float s)
+    {
+        if ((float)UnitInfo.Unit.HP / (float)UnitInfo.Unit.life > s)
+        {
+            return true;
+        }
+        return false;
+    }
+    public bool City_IsHaveUnit(CityInfo v)
+    {
+        for (int x = (int)v.Tile.Position.x - 4; x <= (int)v.Tile.Position.x + 4; x++)
+        {
+            for (int y = (int)v.Tile.Position.y - 4; y <= (int)v.Tile.Position.y + 4; y++)
+            {
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                {
+                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                    {
+                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != v.info.Camp)
+                            {
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return false;
+    }
+    public bool Attack_ishaveenemy(UnitInfo v)
+    {
+        MapGenerator.Instance.AttackRange(v);
+        if (MapGenerator.Instance.attack.Count > 0 || MapGenerator.Instance.occupied.Count > 0)
+        {
+            return true;
+        }
+        return false;
+    }
+    public bool Explore(UnitInfo v)
+    {
+        bool Out = true;
+        int[] move = { 1, 2, 3, 4 };
+        int T = 0;
+        do
+        {
+            int nuMax = 0;
+            for (int x = (int)v.Tile.Position.x - move[T]; x <= (int)v.Tile.Position.x + move[T]; x++)
+            {
+                for (int y = (int)v.Tile.Position.y - move[T]; y <= (int)v.Tile.Position.y + move[T]; y++)
+                {
+                    if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                    {
+                        if (Fog_Fraction[x, y] != null)
+                        {
+                            if (Fog_Fraction[x, y].fraction >= 1)
+                            {
+                                if (Fog_Fraction[x, y].fraction > nuMax)
+                                {
+                                    Out = false;
+                                    nuMax = Fog_Fraction[x, y].fraction;
+                                    Fog_Fraction[x, y] = null;
+                                    Explore_Pos = new Vector3(x, y, 0);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            if (!Out)
+            {
+                return true;
+            }
+            else
+            {
+                if (T <= 2)
+                {
+                    T++;
+                }
+                else
+                {
+                    Out = false;
+                    return false;
+                }
+            }
+        } while (Out);
+        return false;
+    }
+    public bool Safety(UnitInfo v)
+    {
+        Debug.Log(v);
+        for (int x = (int)v.Tile.Position.x - 4; x <= (int)v.Tile.Position.x + 4; x++)
+        {
+            for (int y = (int)v.Tile.Position.y - 4; y <= (int)v.Tile.Position.y + 4; y++)
+            {
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                {
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)v.Tile.Position.x, (int)v.Tile.Position.y] == 1)
+                    {
+                        if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != v.Unit.Camp)
+                            {
+                                MapGenerator.Instance.AttackRange(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo);
+                                foreach (GameData.AI_Highlights attack in MapGenerator.Instance.attack)
+                                {
+                                    if (attack.attack == v.Tile.Position)
+                                    {
+                                        return false;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return true;
+    }
+    public bool Attack_Or_Occupied(UnitInfo unitInfo)
+    {
+        MapGenerator.Instance.AttackRange(unitInfo);
+        Unit_Fraction.Clear();
+        Occupied_Fraction.Clear();
+        if (MapGenerator.Instance.attack.Count != 0)
+        {
+            foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
+            {
+                GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo;
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Tile.Position != AI_Highlights.player_pos)
+                {
+                    Debug.Log(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Tile.Position);
+                    Debug.LogError("坐标不一直" + AI_Highlights.player_pos + MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.name);
+                    Debug.Log(MapGenerator.Instance.attack.Count);
+                    foreach (GameData.AI_Highlights A in MapGenerator.Instance.attack)
+                    {
+                        Debug.Log(A.player_pos);
+                    }
+                    MapGenerator.Instance.LitUp();
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                }
+                if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
+                {
+                    Unit_AI.fraction += 2;
+                }
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                {
+                    Unit_AI.fraction++;
+                }
+                for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
+                {
+                    for (int y1 = (int)AI_Highlights.player_pos.y - 4; y1 <= (int)AI_Highlights.player_pos.y + 4; y1++)
+                    {
+                        if (x1 >= 0 && x1 < MapGenerator.Instance.width && y1 >= 0 && y1 < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                {
+                                    if (Mathf.Abs(x1 - AI_Highlights.player_pos.x) > 2f)
+                                    {
+                                        if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
+                                        {
+                                            Unit_AI.fraction++;
+                                            continue;
+                                        }
+                                    }
+                                    Unit_AI.fraction += 2;
+
+                                }
+                            }
+                        }
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                {
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    {
+                        Unit_AI.fraction += 3;
+                    }
+                    else
+                    {
+                        Unit_AI.fraction++;
+                    }
+                }
+                foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+                {
+                    Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
+                    if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
+                    {
+                        Unit_AI.fraction += 2;
+                        break;
+                    }
+                }
+                int E = 0;
+                int R = 0;
+                for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
+                {
+                    for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                            {
+                                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                                    {
+                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                    else
+                                    {
+                                        E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (E > R)
+                {
+                    Unit_AI.fraction--;
+                    if (E - 4 > R)
+                    {
+                        Unit_AI.fraction--;
+                    }
+                }
+                if (E < R)
+                {
+                    Unit_AI.fraction++;
+                    if (E + 4 < R)
+                    {
+                        Unit_AI.fraction += 2;
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                {
+                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                }
+                bool Unit33far = true;
+                for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
+                {
+                    if (Unit33far)
+                    {
+                        for (int y = (int)AI_Highlights.player_pos.y - 2; y <= (int)AI_Highlights.player_pos.y + 2; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
+                                    {
+                                        Unit33far = false;
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (Unit33far)
+                {
+                    Unit_AI.fraction += -1;
+                }
+                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                {
+                    Unit_AI.fraction += -3;
+                }
+
+                Unit_Fraction.Add(Unit_AI);
+            }
+            Unit_Fraction.Sort(
+               (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+               {
+                   return student1.fraction > student2.fraction ? -1 : 1;
+               }
+               );
+        }
+        if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
+        {
+            for (int i = 0; i < Unit_Fraction.Count; i++)
+            {
+                Unit_Fraction[i].fraction += 2;
+            }
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
+        {
+            for (int i = 0; i < Unit_Fraction.Count; i++)
+            {
+                Unit_Fraction[i].fraction += 2;
+            }
+        }
+        if (MapGenerator.Instance.occupied.Count != 0)
+        {
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
+                Occupied_AI.Tile = MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.height * (int)occupied.player_pos.x + (int)occupied.player_pos.y];
+                if (GameManager.Instance.Completefile.GameSettings.Round <= 4 && GameManager.Instance.Completefile.GameSettings.GameDifficulty > 1)
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        bool far = true;
+                        for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
+                        {
+                            for (int y = (int)occupied.player_pos.y - 2; y <= (int)occupied.player_pos.y + 2; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                    {
+                                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                        {
+                                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp)
+                                            {
+                                                far = false;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (far)
+                        {
+                            Occupied_AI.fraction += 2;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+                else
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        bool far = true;
+                        for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
+                        {
+                            for (int y = (int)occupied.player_pos.y - 2; y <= (int)occupied.player_pos.y + 2; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                    {
+                                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                        {
+                                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp)
+                                            {
+                                                far = false;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (far)
+                        {
+                            Occupied_AI.fraction += 2;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    {
+                        switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
+                        {
+                            case GameData.ResourcePoint.MagicalRelics:
+                            case GameData.ResourcePoint.Tribe:
+                                Occupied_AI.fraction += 3; break;
+                            default: break;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+
+            }
+            Occupied_Fraction.Sort(
+                           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                           {
+                               return student1.fraction > student2.fraction ? -1 : 1;
+                           }
+                           );
+        }
+        int fraction = 0;
+        bool doOut = false;
+        if (Unit_Fraction.Count > 0)
+        {
+            fraction = Unit_Fraction[0].fraction;
+            AttackOrOccupied = false;
+            doOut = true;
+            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+        }
+        else if (Occupied_Fraction.Count > 0)
+        {
+            fraction = Occupied_Fraction[0].fraction;
+            AttackOrOccupied = true;
+            doOut = true;
+            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+        }
+        for (int s = 0; s < Unit_Fraction.Count; s++)
+        {
+            if (Unit_Fraction[s].fraction > fraction)
+            {
+                AttackOrOccupied = false;
+                fraction = Unit_Fraction[s].fraction;
+                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+            }
+        }
+        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        {
+            if (Occupied_Fraction[s].fraction > fraction)
+            {
+                AttackOrOccupied = true;
+                fraction = Occupied_Fraction[s].fraction;
+                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+            }
+        }
+        if (!doOut)
+        {
+            return false;
+        }
+        return true;
+    }
+    public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int Index)
+    {
+        Debug.Log(Attack_Or_Occupied_pos);
+        Unit_Fraction.Clear();
+        Occupied_Fraction.Clear();
+        Debug.Log(unitInfo.Unit.MovingForc);
+        foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
+        {
+            Debug.Log(AI_Highlights.player_pos);
+        }
+        MapGenerator.Instance.AttackRange(unitInfo);
+        if (MapGenerator.Instance.attack.Count != 0)
+        {
+            Unit_Fraction.Clear();
+            foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
+            {
+                GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo;
+                Debug.Log(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y]);
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Tile.Position != AI_Highlights.player_pos)
+                {
+                    Debug.LogError("坐标不一直");
+                    Debug.Log(MapGenerator.Instance.attack.Count);
+                    foreach (GameData.AI_Highlights A in MapGenerator.Instance.attack)
+                    {
+                        Debug.Log(A.player_pos);
+                    }
+                    MapGenerator.Instance.LitUp();
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                }
+                if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
+                {
+                    Unit_AI.fraction += 2;
+                }
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                {
+                    Unit_AI.fraction++;
+                }
+                for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
+                {
+                    for (int y1 = (int)AI_Highlights.player_pos.y - 4; y1 <= (int)AI_Highlights.player_pos.y + 4; y1++)
+                    {
+                        if (x1 >= 0 && x1 < MapGenerator.Instance.width && y1 >= 0 && y1 < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                {
+                                    if (Mathf.Abs(x1 - AI_Highlights.player_pos.x) > 2f)
+                                    {
+                                        if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
+                                        {
+                                            Unit_AI.fraction++;
+                                            continue;
+                                        }
+                                    }
+                                    Unit_AI.fraction += 2;
+
+                                }
+                            }
+                        }
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                {
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    {
+                        Unit_AI.fraction += 3;
+                    }
+                    else
+                    {
+                        Unit_AI.fraction++;
+                    }
+                }
+                foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+                {
+                    Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
+                    if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
+                    {
+                        Unit_AI.fraction += 2;
+                        break;
+                    }
+                }
+                int E = 0;
+                int R = 0;
+                for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
+                {
+                    for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                            {
+                                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                                    {
+                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                    else
+                                    {
+                                        E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (E > R)
+                {
+                    Unit_AI.fraction--;
+                    if (E - 4 > R)
+                    {
+                        Unit_AI.fraction--;
+                    }
+                }
+                if (E < R)
+                {
+                    Unit_AI.fraction++;
+                    if (E + 4 < R)
+                    {
+                        Unit_AI.fraction += 2;
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                {
+                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                }
+                bool Unit33far = true;
+                for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
+                {
+                    if (Unit33far)
+                    {
+                        for (int y = (int)AI_Highlights.player_pos.y - 2; y <= (int)AI_Highlights.player_pos.y + 2; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
+                                    {
+                                        Unit33far = false;
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (Unit33far)
+                {
+                    Unit_AI.fraction += -1;
+                }
+                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                {
+                    Unit_AI.fraction += -3;
+                }
+                Unit_Fraction.Add(Unit_AI);
+            }
+            Unit_Fraction.Sort(
+               (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+               {
+                   return student1.fraction > student2.fraction ? -1 : 1;
+               }
+               );
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
+        {
+            for (int s = 0; s < Unit_Fraction.Count; s++)
+            {
+                Unit_Fraction[s].fraction += 2;
+            }
+        }
+        if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
+        {
+            for (int i = 0; i < Unit_Fraction.Count; i++)
+            {
+                Unit_Fraction[i].fraction += 2;
+            }
+        }
+        if (MapGenerator.Instance.occupied.Count != 0)
+        {
+            Occupied_Fraction.Clear();
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                Debug.Log(occupied.player_pos);
+                GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
+                Occupied_AI.Tile = MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.height * (int)occupied.player_pos.x + (int)occupied.player_pos.y];
+                if (GameManager.Instance.Completefile.GameSettings.Round <= 4 && GameManager.Instance.Completefile.GameSettings.GameDifficulty > 1)
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        bool far = true;
+                        for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
+                        {
+                            for (int y = (int)occupied.player_pos.y - 2; y <= (int)occupied.player_pos.y + 2; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                    {
+                                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                        {
+                                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp)
+                                            {
+                                                far = false;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (far)
+                        {
+                            Occupied_AI.fraction += 2;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+                else
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        bool far = true;
+                        for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
+                        {
+                            for (int y = (int)occupied.player_pos.y - 2; y <= (int)occupied.player_pos.y + 2; y++)
+                            {
+                                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                                {
+
+                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y] != null)
+                                    {
+                                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                        {
+                                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp)
+                                            {
+                                                far = false;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (far)
+                        {
+                            Occupied_AI.fraction += 2;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    {
+                        switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
+                        {
+                            case GameData.ResourcePoint.MagicalRelics:
+                            case GameData.ResourcePoint.Tribe:
+                                Occupied_AI.fraction += 3; break;
+                            default: break;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+            }
+            Occupied_Fraction.Sort(
+           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+           {
+               return student1.fraction > student2.fraction ? -1 : 1;
+           }
+           );
+        }
+        int fraction = 0;
+        bool doOut = false;
+        if (Unit_Fraction.Count > 0)
+        {
+            fraction = Unit_Fraction[0].fraction;
+            AttackOrOccupied = false;
+            doOut = true;
+            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+        }
+        else if (Occupied_Fraction.Count > 0)
+        {
+            fraction = Occupied_Fraction[0].fraction;
+            AttackOrOccupied = true;
+            doOut = true;
+            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+        }
+        for (int s = 0; s < Unit_Fraction.Count; s++)
+        {
+            if (Unit_Fraction[s].fraction > fraction)
+            {
+                AttackOrOccupied = false;
+                fraction = Unit_Fraction[s].fraction;
+                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+            }
+        }
+        Debug.Log(Attack_Or_Occupied_pos);
+        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        {
+            if (Occupied_Fraction[s].fraction > fraction)
+            {
+                AttackOrOccupied = true;
+                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                fraction = Occupied_Fraction[s].fraction;
+            }
+        }
+        Debug.Log(Attack_Or_Occupied_pos);
+        if (!doOut || fraction <= Index)
+        {
+            return false;
+        }
+        Debug.Log(Attack_Or_Occupied_pos);
+        return true;
+    }
+    public bool StepCount(UnitInfo v)
+    {
+        int F = 0;
+        int T = 0;
+        foreach (GameData.UnitStepCount UnitStepCount in UnitStepCounts)
+        {
+            if (UnitStepCount.pos == v.UnitInfoAI.GoPos)
+            {
+                F = UnitStepCount.StepCount;
+            }
+        }
+        if (Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x) < Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y))
+        {
+            Unit_City_StepCount = (int)Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x);
+            T = (int)Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x) / 2;
+        }
+        else
+        {
+            Unit_City_StepCount = (int)Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y);
+            T = (int)Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y) / 2;
+        }
+        if (Mathf.Abs(F - T) >= 3)
+        {
+            return true;
+        }
+        return false;
+    }
+    public bool CityCmap(UnitInfo unitInfo)
+    {
+        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
+        {
+            return false;
+        }
+        return true;
+    }
+    public int UnitStep(UnitInfo unitInfo)
+    {
+        Unit_Fraction.Clear();
+        Occupied_Fraction.Clear();
+        MapGenerator.Instance.AttackRange(unitInfo);
+        if (MapGenerator.Instance.attack.Count != 0)
+        {
+            Unit_Fraction.Clear();
+            foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
+            {
+                GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
+                Debug.Log(MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y);
+                Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo;
+                Debug.Log(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y]);
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Tile.Position != AI_Highlights.player_pos)
+                {
+                    Debug.LogError("坐标不一直");
+                    Debug.Log(MapGenerator.Instance.attack.Count);
+                    foreach (GameData.AI_Highlights A in MapGenerator.Instance.attack)
+                    {
+                        Debug.Log(A.player_pos);
+                    }
+                    MapGenerator.Instance.LitUp();
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                    Debug.LogError("坐标不一直");
+                }
+                if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
+                {
+                    Unit_AI.fraction += 2;
+                }
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                {
+                    Unit_AI.fraction++;
+                }
+                for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
+                {
+                    for (int y1 = (int)AI_Highlights.player_pos.y - 4; y1 <= (int)AI_Highlights.player_pos.y + 4; y1++)
+                    {
+                        if (x1 >= 0 && x1 < MapGenerator.Instance.width && y1 >= 0 && y1 < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.CityZ[x1 * MapGenerator.Instance.height + y1].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
+                                {
+                                    if (Mathf.Abs(x1 - AI_Highlights.player_pos.x) > 2f)
+                                    {
+                                        if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
+                                        {
+                                            Unit_AI.fraction++;
+                                            continue;
+                                        }
+                                    }
+                                    Unit_AI.fraction += 2;
+                                }
+                            }
+                        }
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                {
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    {
+                        Unit_AI.fraction += 3;
+                    }
+                    else
+                    {
+                        Unit_AI.fraction++;
+                    }
+                }
+                foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
+                {
+                    Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
+                    if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
+                    {
+                        Unit_AI.fraction += 2;
+                        break;
+                    }
+                }
+                int R = 0;
+                int T = 0;
+                for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
+                {
+                    for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
+                    {
+                        if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                            {
+                                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                                    {
+                                        T += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                    else
+                                    {
+                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+                if (R > T)
+                {
+                    Unit_AI.fraction--;
+                    if (R - 4 > T)
+                    {
+                        Unit_AI.fraction--;
+                    }
+                }
+                if (R < T)
+                {
+                    Unit_AI.fraction++;
+                    if (R + 4 < T)
+                    {
+                        Unit_AI.fraction += 2;
+                    }
+                }
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                {
+                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                }
+                bool far = true;
+                for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
+                {
+                    if (far)
+                    {
+                        for (int y = (int)AI_Highlights.player_pos.y - 2; y <= (int)AI_Highlights.player_pos.y + 2; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
+                                    {
+                                        far = false;
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                if (far)
+                {
+                    Unit_AI.fraction += -1;
+                }
+                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life < 0.8f)
+                {
+                    if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                    {
+                        Unit_AI.fraction += -4;
+                    }
+                    else
+                    {
+                        Unit_AI.fraction += -1;
+                    }
+                }
+                Unit_Fraction.Add(Unit_AI);
+            }
+            Unit_Fraction.Sort(
+              (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+              {
+                  return student1.fraction > student2.fraction ? -1 : 1;
+              }
+              );
+        }
+        if (MapGenerator.Instance.occupied.Count != 0)
+        {
+            Occupied_Fraction.Clear();
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
+                Occupied_AI.Tile = MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.height * (int)occupied.player_pos.x + (int)occupied.player_pos.y];
+                if (GameManager.Instance.Completefile.GameSettings.Round <= 4 && GameManager.Instance.Completefile.GameSettings.GameDifficulty > 1)
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+                else
+                {
+                    if (Occupied_AI.Tile.MapInfo.City)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                        }
+                        if (occupied.player_pos == unitInfo.Tile.Position)
+                        {
+                            Occupied_AI.fraction += 3;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    {
+                        switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
+                        {
+                            case GameData.ResourcePoint.MagicalRelics:
+                            case GameData.ResourcePoint.Tribe:
+                                Occupied_AI.fraction += 3; break;
+                            default: break;
+                        }
+                        Occupied_Fraction.Add(Occupied_AI);
+                    }
+                }
+            }
+            Occupied_Fraction.Sort(
+           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+           {
+               return student1.fraction > student2.fraction ? -1 : 1;
+           }
+           );
+        }
+        if (GameManager.Instance.Completefile.GameSettings.Round > 8)
+        {
+            foreach (GameData.Occupied_AI O in Occupied_Fraction)
+            {
+                O.fraction -= 3;
+            }
+            foreach (GameData.Unit_AI U in Unit_Fraction)
+            {
+                U.fraction -= 3;
+            }
+        }
+        int fraction = 0;
+        bool doOut = false;
+        int s2 = 0;
+        if (Unit_Fraction.Count > 0)
+        {
+            fraction = Unit_Fraction[0].fraction;
+            s2 = 0;
+            doOut = true;
+            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+        }
+        else if (Occupied_Fraction.Count > 0)
+        {
+            fraction = Occupied_Fraction[0].fraction;
+            s2 = 1;
+            doOut = true;
+            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+        }
+        for (int s = 0; s < Unit_Fraction.Count; s++)
+        {
+            if (Unit_Fraction[s].fraction > fraction)
+            {
+                s2 = 0;
+                fraction = Unit_Fraction[s].fraction;
+                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+            }
+        }
+        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        {
+            if (Occupied_Fraction[s].fraction > fraction)
+            {
+                s2 = 1;
+                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                fraction = Occupied_Fraction[s].fraction;
+            }
+        }
+        int M = unitInfo.Unit.MovingForc;
+        if (!doOut && M > 0)
+        {
+            for (int i = 0; i <= 7; i++)
+            {
+                if (i != 0)
+                {
+                    unitInfo.Unit.MovingForc = i;
+                    MapGenerator.Instance.AttackRange(unitInfo);
+                }
+                foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+                {
+                    if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y] != null)
+                    {
+                        if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction > fraction)
+                        {
+                            doOut = true;
+                            s2 = 2;
+                            Attack_Or_Occupied_pos = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
+                            fraction = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction;
+                        }
+                    }
+                }
+                foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+                {
+                    if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y] != null)
+                    {
+                        if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction > fraction)
+                        {
+                            doOut = true;
+                            s2 = 2;
+                            Attack_Or_Occupied_pos = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
+                            fraction = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction;
+                        }
+                    }
+                }
+
+                if (doOut)
+                {
+                    Debug.Log(M);
+                    unitInfo.Unit.MovingForc = M;
+                    return 2;
+                }
+            }
+            if (!doOut)
+            {
+                unitInfo.Unit.MovingForc = M;
+                return 3;
+            }
+
+        }
+        return 4;
+    }
+
+    public IEnumerator Reply(UnitInfo UnitInfo)
+    {
+        if (UnitInfo.Unit.MovingForc >= 1)
+        {
+            Debug.Log("回复");
+            UnitInfo.MovinForc(0);
+            bool Is_City = false;
+            foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
+            {
+                if (City.CityInfo.Tile.Position == UnitInfo.Tile.Position)
+                {
+                    if (City.CityInfo.info.Camp == UnitInfo.Unit.Camp)
+                    {
+                        Is_City = true;
+                        if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.4f * UnitInfo.Unit.HP))
+                        {
+                            UnitInfo.AddHp(Mathf.RoundToInt(0.4f * UnitInfo.Unit.HP));
+                        }
+                        else
+                        {
+                            UnitInfo.AddHp(UnitInfo.Unit.life - UnitInfo.Unit.HP);
+                        }
+                        break;
+                    }
+                }
+            }
+            if (!Is_City)
+            {
+                if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.2f * UnitInfo.Unit.HP))
+                {
+                    UnitInfo.AddHp(Mathf.RoundToInt(0.2f * UnitInfo.Unit.HP));
+                }
+                else
+                {
+                    UnitInfo.AddHp(UnitInfo.Unit.life - UnitInfo.Unit.HP);
+                }
+            }
+        }
+
+        yield return null;
+    }
+    public IEnumerator GoCityNearbyUnit(UnitInfo UnitInfo)
+    {
+        Debug.Log("向一个距离城市最近的敌人单位移动" + UnitInfo.gameObject.name + string.Empty + UnitInfo.UnitInfoAI.GoPos + " " + UnitInfo.Tile.Position);
+        Debug.Log(Mathf.Abs(UnitInfo.Tile.Position.x - UnitInfo.UnitInfoAI.GoPos.x) != 1 && Mathf.Abs(UnitInfo.Tile.Position.y - UnitInfo.UnitInfoAI.GoPos.y) != 1);
+        if (Mathf.Abs(UnitInfo.Tile.Position.x - UnitInfo.UnitInfoAI.GoPos.x) != 1)
+        {
+            if (Mathf.Abs(UnitInfo.Tile.Position.y - UnitInfo.UnitInfoAI.GoPos.y) != 1)
+            {
+                bool ishave = true;
+                int s = 0;
+                List<Tile> tmp_unit = new List<Tile>();
+                do
+                {
+                    for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+                    {
+                        for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                        {
+                            if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                            {
+                                if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                                {
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                                    {
+                                        if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
+                                        {
+                                            tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (tmp_unit.Count == 0)
+                    {
+                        if (s >= 4)
+                        {
+                            ishave = false;
+                        }
+                        else
+                        {
+                            s++;
+                        }
+                    }
+                    else
+                    {
+                        ishave = false;
+                    }
+
+                } while (ishave);
+                Debug.Log(tmp_unit.Count);
+                if (tmp_unit.Count != 0)
+                {
+                    Tile Tile = tmp_unit[0];
+                    float Distance = 100;
+                    foreach (Tile tmp in tmp_unit)
+                    {
+                        if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+                        {
+                            Tile = tmp;
+                            Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+                        }
+                    }
+
+                    MapGenerator.Instance.AttackRange(UnitInfo);
+                    Debug.Log(MapGenerator.Instance.occupied.Count + string.Empty + MapGenerator.Instance.attack.Count + " " + MapGenerator.Instance.mobile.Count);
+                    bool tybe = false;
+                    GameData.AI_Highlights AI_Highlights = null;
+                    Distance = 100;
+                    foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+                    {
+                        if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+                        {
+                            AI_Highlights = occupied;
+                            tybe = false;
+                            Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+                        }
+                    }
+                    foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+                    {
+                        if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+                        {
+                            AI_Highlights = mobile;
+                            tybe = true;
+                            Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+                        }
+                    }
+                    if (AI_Highlights != null)
+                    {
+                        Debug.Log(tybe);
+                        if (tybe)
+                        {
+                            Debug.Log(AI_Highlights.player_pos + " " + UnitInfo.Tile.Position);
+                            yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+                        }
+                        else
+                        {
+                            yield return StartCoroutine(MobileAttack.instance.GoOccupation(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+                        }
+                    }
+                }
+                yield break;
+            }
+        }
+        if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
+        {
+            StartCoroutine(Reply(UnitInfo));
+        }
+    }
+    public IEnumerator SupplementaryMovement(UnitInfo UnitInfo)
+    {
+        Debug.Log("补充移动");
+        UnitInfo.UnitInfoAI.Confirm = false;
+        yield return null;
+    }
+    public IEnumerator EscapeAction(UnitInfo UnitInfo)
+    {
+        Debug.Log("逃跑");
+        if (Escapebool)
+        {
+            MapGenerator.Instance.AttackRange(UnitInfo);
+            float Distance = 100;
+            bool tybe = false;
+            GameData.AI_Highlights AI_Highlights = null;
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Escape)) < Distance)
+                {
+                    AI_Highlights = occupied;
+                    tybe = false;
+                    Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Escape));
+                }
+            }
+            foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+            {
+                if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Escape)) < Distance)
+                {
+                    AI_Highlights = mobile;
+                    tybe = true;
+                    Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Escape));
+                }
+            }
+            if (tybe)
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+            else if (MapGenerator.Instance.occupied.Count > 0)
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoOccupation(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+        }
+        else
+        {
+            yield return StartCoroutine(MobileReply(UnitInfo));
+        }
+        Debug.Log("如果不能逃跑 就进行回复");
+    }
+    public IEnumerator MobileReply(UnitInfo UnitInfo)
+    {
+        if (MapGenerator.Instance.GridMap.CityZ[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.height + (int)UnitInfo.Tile.Position.y] != null)
+        {
+            if (MapGenerator.Instance.GridMap.CityZ[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.height + (int)UnitInfo.Tile.Position.y].CityInfo.info.Camp == UnitInfo.Unit.Camp)
+            {
+                if (MapGenerator.Instance.GridMap.CityZ[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.height + (int)UnitInfo.Tile.Position.y].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                {
+                    if (UnitInfo.Unit.MovingForc >= 1)
+                    {
+                        MapGenerator.Instance.AttackRange(UnitInfo);
+                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count - 1);
+                        yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                    }
+                    else
+                    {
+                        yield return StartCoroutine(Reply(UnitInfo));
+                    }
+                }
+                else
+                {
+                    yield return StartCoroutine(Reply(UnitInfo));
+                }
+                yield break;
+            }
+        }
+        yield return StartCoroutine(Reply(UnitInfo));
+    }
+    public IEnumerator Attack(UnitInfo unitInfo)
+    {
+        Debug.Log("攻击" + unitInfo.Unit.MovingForc);
+        if (Attack_Or_Occupied_pos != null)
+        {
+            int Mat_mobile = 0;
+            Vector3 Attack = new Vector3();
+            bool attack_one = true;
+            foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
+            {
+                if (AI_Highlights.player_pos == Attack_Or_Occupied_pos.Position)
+                {
+                    attack_one = false;
+                    Mat_mobile = AI_Highlights.Attack_pos_Mobile;
+                    Attack = AI_Highlights.attack;
+                }
+            }
+            Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)Attack_Or_Occupied_pos.Position.x * MapGenerator.Instance.height + (int)Attack_Or_Occupied_pos.Position.y].name);
+            yield return StartCoroutine(MobileAttack.instance.GoAttack(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Attack, Mat_mobile));
+            if (unitInfo != null)
+            {
+                if (unitInfo.Unit.MovingForc >= 1)
+                {
+                    if (unitInfo.Unit.HP > 0)
+                    {
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Attack)] == null)
+                        {
+                            if (unitInfo.Unit.ISAttack)
+                            {
+                                repeat = true;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        yield return null;
+    }
+    public IEnumerator Occupied(UnitInfo unitInfo)
+    {
+        Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + Attack_Or_Occupied_pos.Position);
+        if (unitInfo.Tile.Position != Attack_Or_Occupied_pos.Position)
+        {
+            int Mat_mobile = 0;
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                if (occupied.player_pos == Attack_Or_Occupied_pos.Position)
+                {
+                    Mat_mobile = occupied.mobile;
+                }
+            }
+            yield return StartCoroutine(MobileAttack.instance.GoOccupation(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Mat_mobile));
+        }
+        else
+        {
+            Debug.Log("当前位置占领");
+        }
+        Debug.Log(unitInfo.Unit.MovingForc >= 1);
+        if (unitInfo.Unit.MovingForc >= 1)
+        {
+            unitInfo.SubMovingForc(1);
+            Debug.Log("占领");
+            yield return StartCoroutine(MobileAttack.instance.UiOccupied(unitInfo.Tile.Position));
+            if (Game.Instance.Ending) { StopAllCoroutines(); yield return 0; }
+            Debug.Log("占领S");
+            yield return new WaitUntil(() =>
+            {
+                bool Out = true;
+                return Instance.up == Out;
+            });
+        }
+        Debug.Log(unitInfo.Unit.MovingForc >= 1);
+        if (unitInfo.Unit.MovingForc >= 1)
+        {
+            if (unitInfo.Unit.Counterattack)
+            {
+                repeat = true;
+            }
+        }
+
+    }
+    public IEnumerator GoCity_4_Unit(UnitInfo UnitInfo)
+    {
+        Debug.Log("向目标敌人单位移动（城市距离4以内分数最高的敌人单位）");
+        bool ishave = true;
+        int s = 1;
+        List<Tile> tmp_unit = new List<Tile>();
+        do
+        {
+            for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+            {
+                for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                {
+                    if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
+                    {
+                        if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
+                            {
+                                if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
+                                {
+                                    tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            if (tmp_unit.Count == 0)
+            {
+                if (s >= 4)
+                {
+                    ishave = false;
+                }
+                else
+                {
+                    s++;
+                }
+            }
+            else
+            {
+                ishave = false;
+            }
+
+        } while (ishave);
+        Tile Tile = null;
+        float Distance = 100;
+        foreach (Tile tmp in tmp_unit)
+        {
+            if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+            {
+                Tile = tmp;
+                Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+            }
+        }
+        MapGenerator.Instance.AttackRange(UnitInfo);
+        bool tybe = false;
+        GameData.AI_Highlights AI_Highlights = null;
+        Distance = 100;
+        foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+        {
+            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+            {
+                AI_Highlights = occupied;
+                tybe = false;
+                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+            }
+        }
+        foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+        {
+            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+            {
+                AI_Highlights = mobile;
+                tybe = true;
+                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+            }
+        }
+        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
+        {
+            if (tybe)
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+            else
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoOccupation(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+        }
+        else
+        {
+            if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
+            {
+                StartCoroutine(MobileReply(UnitInfo));
+            }
+        }
+        yield return null;
+    }
+    public IEnumerator GoCityUnit(UnitInfo UnitInfo)
+    {
+        Debug.Log("向目标城市移动");
+        MapGenerator.Instance.AttackRange(UnitInfo);
+        bool tybe = false;
+        GameData.AI_Highlights AI_Highlights = null;
+        float Distance = 100;
+        foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+        {
+            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
+            {
+                AI_Highlights = occupied;
+                tybe = false;
+                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos));
+            }
+        }
+        foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+        {
+            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
+            {
+                AI_Highlights = mobile;
+                tybe = true;
+                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
+            }
+        }
+        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
+        {
+            if (tybe)
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+            else if (AI_Highlights != null)
+            {
+                yield return StartCoroutine(MobileAttack.instance.GoOccupation(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+            }
+        }
+        else
+        {
+            if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
+            {
+                StartCoroutine(MobileReply(UnitInfo));
+            }
+        }
+        yield return null;
+    }
+    public IEnumerator GoExplore(UnitInfo UnitInfo)
+    {
+        if (UnitInfo.UnitInfoAI.Gopops)
+        {
+            bool continued = true;
+            MapGenerator.Instance.AttackRange(UnitInfo);
+            foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+            {
+                if (occupied.player_pos == UnitInfo.UnitInfoAI.GoPos)
+                {
+                    Debug.Log("占领");
+                    yield return StartCoroutine(MobileAttack.instance.GoOccupation(UnitInfo.UnitInfoAI.GoPos, UnitInfo.Tile, occupied.mobile));
+                    continued = false;
+                    break;
+                }
+            }
+            foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+            {
+                if (mobile.player_pos == UnitInfo.UnitInfoAI.GoPos)
+                {
+                    yield return StartCoroutine(MobileAttack.instance.GoPos(UnitInfo.UnitInfoAI.GoPos, UnitInfo.Tile, mobile.mobile));
+                    continued = false;
+                    break;
+                }
+            }
+            if (continued)
+            {
+                bool tybe = false;
+                GameData.AI_Highlights AI_Highlights = null;
+                float Distance = 100;
+                foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+                {
+                    if (Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
+                    {
+                        AI_Highlights = occupied;
+                        tybe = false;
+                        Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos));
+                    }
+                }
+                foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
+                {
+                    if (Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
+                    {
+                        AI_Highlights = mobile;
+                        tybe = true;
+                        Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
+                    }
+                }
+                if (AI_Highlights != null)
+                {
+                    if (tybe)
+                    {
+                        yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+                    }
+                    else
+                    {
+                        yield return StartCoroutine(MobileAttack.instance.GoOccupation(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
+                    }
+                }
+            }
+        }
+    }
+    public IEnumerator OccupationBeforeMoving(UnitInfo UnitInfo)
+    {
+        if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+        {
+            if (!UnitInfo.UnitInfoAI.Stationed)
+            {
+                if (UnitInfo.Unit.MovingForc > 0)
+                {
+                    if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)] != null)
+                    {
+                        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                        {
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)] != UnitInfo)
+                            {
+                                Attack_Or_Occupied_pos = MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)];
+                                yield return StartCoroutine(Occupied(UnitInfo));
+                                yield break;
+                            }
+                        }
+                    }
+                    if (UnitInfo.Unit.MovingForc >= 2)
+                    {
+                        MapGenerator.Instance.AttackRange(UnitInfo);
+
+                        Occupied_Fraction.Clear();
+                        foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
+                        {
+                            GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
+                            Occupied_AI.Tile = MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.height * (int)occupied.player_pos.x + (int)occupied.player_pos.y];
+                            Debug.Log(Occupied_AI.Tile.Position);
+                            if (GameManager.Instance.Completefile.GameSettings.Round <= 4 && GameManager.Instance.Completefile.GameSettings.GameDifficulty > 1)
+                            {
+                                if (Occupied_AI.Tile.MapInfo.City)
+                                {
+                                    if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                                    {
+                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                    }
+                                    if (occupied.player_pos == UnitInfo.Tile.Position)
+                                    {
+                                        Occupied_AI.fraction += 3;
+                                    }
+                                    Occupied_Fraction.Add(Occupied_AI);
+                                }
+                            }
+                            else
+                            {
+                                if (Occupied_AI.Tile.MapInfo.City)
+                                {
+                                    if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
+                                    {
+                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                    }
+                                    if (occupied.player_pos == UnitInfo.Tile.Position)
+                                    {
+                                        Occupied_AI.fraction += 3;
+                                    }
+                                    Occupied_Fraction.Add(Occupied_AI);
+                                }
+                                else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                                {
+                                    switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
+                                    {
+                                        case GameData.ResourcePoint.MagicalRelics:
+                                        case GameData.ResourcePoint.Tribe:
+                                            Occupied_AI.fraction += 3; break;
+                                        default: break;
+                                    }
+                                    Occupied_Fraction.Add(Occupied_AI);
+                                }
+                            }
+                        }
+                        Occupied_Fraction.Sort(
+                       (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                       {
+                           return student1.fraction > student2.fraction ? -1 : 1;
+                       }
+                       );
+                    }
+                    if (Occupied_Fraction.Count > 0)
+                    {
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Fraction[0].Tile.Position)] == null)
+                        {
+                            Debug.Log(Occupied_Fraction[0].Tile);
+                            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+                            Occupied_Fraction.Clear();
+                            yield return StartCoroutine(Occupied(UnitInfo));
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

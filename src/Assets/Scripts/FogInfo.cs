@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FogInfo : MonoBehaviour {
+	public void Destroy()
+    {
+        GetComponent<PoolDestroyObject>().DestroyObject();
+    }
+}

@@ -1,0 +1,787 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using static GameData;
+using static GameHelper;
+
+public class GameHelper : MonoBehaviour
+{
+    public static GameHelper Instance;
+    //游戏贴图
+    public GameSprites GameSprites;
+
+    public CityTybe CityTybe;
+    public UnitTybe UnitTybe;
+
+    //城镇名字
+    public List<string> Citry = new List<string>();
+
+    private void Awake()
+    {
+        Instance = this;
+        string CitryC= "黑水城|背信之城|铁拳城|温泉关|彩虹城|荒木堡|银月要塞|火焰堡|千门城|算盘城|星星谷|龙门镇|蘑菇屯|幻影城|磐石城|痛苦之城|鲤鱼堡|银风要塞|沉睡之城|木棉镇|龙骨城|铁娘子城|灰鹰要塞" +
+            "|神迹城|枯木堡|铁锁城|神风要塞|千姬城|火鸡城|小丑城|铁棍堡|飞霞堡|海鸥要塞|冷风屯|水晶堡|黄金之都|兔子屯|神迹之都|学园之都|酒都" +
+            "|寡妇堡|魔眼城|银翼城|神木城|海燕镇|大鱼要塞|酒桶城|绿城|乌鸦堡|孔雀城|高地城|白石城|顿沃城|寂静之城|翡翠城|瓦特拉|火云城|艾崖城|阿巴登|库巴";
+        string CitryEn = "Blackwater|Breach|Ironfirst|Hot Gates|Rainbow|Desolate|Silvermoon|Blazburg|THS Gate|Abacusburg|Starville|Loongmen|Mushroom|Miragpolis|Rockpolis|Miserypolis|Carpburg|Silverwing|Deepsleep|Kapokton|Dragonbone|Lronlady|Eagle Gates" +
+            "|Miraclville|Witherbark|Ironlock|Kamikazchi|Qianji|Turkeyton|Clownville|Ironbarville|Joffrville|Seagullburg|Coldwind|Crystalburg|Goldenstan|Rabbiton|Miraclberg|Acadastan|Alcoholberg" +
+            "|Widowton|Magiceye|Silverwing|Divintree|Salangton|Giganticfish|Caskberg|Greenstan|Crowstan|Peacock|Highland|Whitestone|Dunwall|Silentville|Emerald|Vatra|Firecloud|Aiea|Abadon|Kuba";
+
+        string[] v = null;
+        if ((Language)GameManager.Instance.SettingsDate.language == Language.Chinese)
+        {
+            v = CitryC.Split('|');
+        }
+        else
+        {
+            v = CitryEn.Split('|');
+        }
+        for (int i = 0; i < v.Length; i++)
+        {
+            Citry.Add(v[i]);
+        }
+    }
+
+    internal int GetCityName()
+    {
+        int v= Random.Range(0,Citry.Count);
+       
+        return v;
+    }
+    public string GetCityName(int ID)
+    {
+        string v = Citry[ID];
+        Citry.RemoveAt(ID);
+        return v;
+    }
+    public void DestroyCityName()
+    {
+        Citry = null ;
+    }
+
+    public void initBanner(BannerInfo BannerInfo, int Cmap, GameData.Banner Banner)
+    {
+        BannerInfo.Banner = Banner;
+        int v = 0;
+        int v1 = 0;
+        if ( Cmap != -1)
+        {
+            v = Cmap + 1;
+        }
+        else
+        {
+            v = 0;
+        }
+        switch (Banner)
+        {
+            case GameData.Banner.CrystalMine:
+                v1 = 0;
+                break;
+            case GameData.Banner.Farm:
+                v1 = 1;
+                break;
+            case GameData.Banner.GoldMine:
+                v1 = 2;
+                break;
+            default:
+                break;
+        }
+
+        BannerInfo.spriteRenderer.sprite = Instance.GameSprites.Map.Banner[v1].Sprite[v];
+    }
+    public GameData.UnitList GetUnitList(int Cmap, int Id, bool hero)
+    {
+        foreach (var item in UnitTybe.UnitList)
+        {
+            if (hero)
+            {
+                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Hero)
+                {
+                    GameData.UnitList v = (UnitList)item.Clone();
+                    v.skill = new List<int>(item.skill);
+                    v.allheroskill = new List<int>(item.allheroskill);
+                    return v;
+                }
+            }
+            else
+            {
+                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.NormalUnit)
+                {
+                    GameData.UnitList v = (UnitList)item.Clone();
+                    v.skill = new List<int>(item.skill);
+                    v.allheroskill = new List<int>(item.allheroskill);
+                    return v;
+                }
+            }
+
+        }
+
+
+        return null;
+    }
+
+    public GameData.Unit Price(bool Hero, int cmap, int id, int inteID,int Grade,List<int> buildings)
+    {
+        GameData.Unit Price = new GameData.Unit();
+        Price.Camp = cmap;
+        Price.ID = id;
+        Price.Grade = 0;
+        Price.inteID = inteID;
+
+        Price.Name = LocalizationManager.Get("unit_" + cmap + "_" + id + "_" + Hero.ToString());
+        GameData.UnitList UnitList = GetUnitList(cmap, id, Hero);
+       
+        if (!Hero)
+        {
+            Price.Sprite = Instance.GameSprites.Map.Unit[cmap].Sprite[id];
+            Price.Arms = Instance.GameSprites.Map.Arms[cmap].Sprite[id];
+        }
+        else
+        {
+            //英雄
+        }
+
+        Price.life = UnitList.life;
+        Price.LifeGrows = UnitList.lifegrows;
+        Price.Attack = UnitList.attack;
+        Price.AttackGrows = UnitList.attackgrows;
+        Price.AttackRange = UnitList.attackrange;
+        Price.Mobile = UnitList.mobile;
+        Price.Population = UnitList.population;
+        Price.UnitType = UnitList.unittype;
+        Price.AttackMode = UnitList.attackmode;
+        Price.AllHeroSkills = UnitList.allheroskill;
+        Price.SKill = UnitList.skill;
+
+        if (Price.SKill.Contains(15))
+        {
+            Price.sk15 = true;
+        }
+
+
+        int exp = 0;
+
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[6]&& !Price.sk15)
+        {
+            Price.SKill.Add(15);
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[5]&&Grade >= 2)
+        {
+            exp++;
+        }
+        foreach (var item in buildings)
+        {
+            switch (item)
+            {
+                case 9:
+                    bool Q = false;
+                    foreach (var item1 in Price.SKill)
+                    {
+                        if (item1 == 11)
+                            Q= true;
+                    }
+                    if(!Q)
+                    Price.SKill.Add(11);
+                    break;
+                case 10:
+                    exp += 2;
+                    break;
+                default:
+                    break;
+            }
+        }
+        OnUpexp(exp, Price);
+        Price.HP = Price.life;
+        Price.MovingForc = Price.Mobile;
+
+        return Price;
+    }
+    public void OnUpexp(int EXP, Unit Unit)
+    {
+        if (Unit.UnitType == UnitType.NormalUnit)
+        {
+            if (Unit.Grade >= 1)
+            {
+                return;
+            }
+            bool UpExp = false;
+
+            Unit.Exp += EXP;
+            if (Unit.Exp > 3)
+            {
+                Unit.Exp = 3;
+            }
+
+            do
+            {
+                UpExp = false;
+                switch (Unit.Grade)
+                {
+                    case 0:
+                        Unit.UpExp = 3;
+                        break;
+                }
+                if (Unit.Exp >= Unit.UpExp && EXP != 0 && Unit.Grade < 1)
+                {
+                    Unit.Grade++;
+                    Unit.life += Unit.LifeGrows;
+                    Unit.Attack += Unit.AttackGrows;
+                    Unit.HP = Unit.life;
+                    switch (Unit.Grade)
+                    {
+                        case 0:
+                            Unit.UpExp = 3;
+                            break;
+                    }
+                    if (Unit.Exp > Unit.UpExp)
+                    {
+                        UpExp = true;
+                    }
+                }
+            } while (UpExp);
+        }
+
+    }
+    public GameData.MapSpriteInfo Price(MapInfo MapInfo)
+    {
+        GameData.MapSpriteInfo Price = new GameData.MapSpriteInfo();
+
+        switch (MapInfo.Fog)
+        {
+            case Fog.NO:
+                switch (MapInfo.WaterAndland)
+                {
+                    case WaterAndland.Water:
+                        Price.Sprite = Instance.GameSprites.Map.Water[0];
+                        Price.Info = LocalizationManager.Get("map_water") + "\n" + LocalizationManager.Get("mapdetail_water");
+                        break;
+                    case WaterAndland.Land:
+
+                        switch (MapInfo.LandType)
+                        {
+                            case LandType.FlatGround:
+                                switch (MapInfo.ParcelColor)
+                                {
+                                    case ParcelColor.OwnMapColor:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player1:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player2:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player3:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player4:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player5:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player6:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_flat");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[0];
+                                                break;
+                                            case ResourcePoint.CrystalMine:
+                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[1];
+                                                break;
+                                            case ResourcePoint.Farm:
+                                                Price.Info = LocalizationManager.Get("map_farmland");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[2];
+                                                break;
+                                            case ResourcePoint.MagicalRelics:
+                                                Price.Info = LocalizationManager.Get("map_remains");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[3];
+                                                break;
+                                            case ResourcePoint.Tribe:
+                                                Price.Info = LocalizationManager.Get("map_tribe");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[4];
+                                                break;
+
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                break;
+                            case LandType.Mountains:
+                                switch (MapInfo.ParcelColor)
+                                {
+                                    case ParcelColor.OwnMapColor:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player1:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player2:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player3:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player4:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player5:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    case ParcelColor.Player6:
+                                        switch (MapInfo.ResourcePoint)
+                                        {
+                                            case ResourcePoint.DoesNotExist:
+                                                Price.Info = LocalizationManager.Get("map_mountain");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[5];
+                                                break;
+                                            case ResourcePoint.GoldMine:
+                                                Price.Info = LocalizationManager.Get("map_gold_mine");
+                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[6];
+                                                break;
+                                            default:
+                                                break;
+                                        }
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                break;
+                            case LandType.woodland:
+                                switch (MapInfo.ParcelColor)
+                                {
+                                    case ParcelColor.OwnMapColor:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player1:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player2:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player3:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player4:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player5:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    case ParcelColor.Player6:
+                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[7];
+                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                break;
+                            default:
+                                break;
+                        }
+
+                        switch (MapInfo.ResourcePoint)
+                        {
+                            case ResourcePoint.DoesNotExist:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
+                                break;
+                            case ResourcePoint.CrystalMine:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_crystal_mine");
+                                break;
+                            case ResourcePoint.Farm:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_farmland");
+                                break;
+                            case ResourcePoint.MagicalRelics:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_remains");
+                                break;
+                            case ResourcePoint.Tribe:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_tribe");
+                                break;
+
+                            default:
+                                break;
+                        }
+                        break;
+                    default:
+                        break;
+                }
+                break;
+            case Fog.Yes:
+                Price.Sprite = Instance.GameSprites.Map.Fog;
+                Price.Info = LocalizationManager.Get("map_fog");
+                break;
+            default:
+                break;
+        }
+
+        return Price;
+    }
+
+    public string GetSkill(List<int> SKill, List<int> HeroSKill)
+    {
+        StringBuilder SB = new StringBuilder();
+
+        foreach (var item in SKill)
+        {
+            SB.Append(LocalizationManager.Get("skill" + item.ToString()));
+            SB.Append(":\n");
+            SB.Append(LocalizationManager.Get("skill" + item.ToString() + "_text"));
+            SB.Append("\n");
+        }
+        return SB.ToString();
+    }
+    public string GetStatus(List<Status> status)
+    {
+        StringBuilder SB = new StringBuilder();
+        foreach (var item in status)
+        {
+            SB.Append(LocalizationManager.Get("status" + item.ToString()) + "\n");
+            SB.Append(LocalizationManager.Get("duration") + ":" + item.Time + "\n");
+        }
+
+        return SB.ToString();
+    }
+    public GameData.IniuBuilding Price(int number,CityInfo CityInfo)
+    {
+        GameData.IniuBuilding buildinginfo = new GameData.IniuBuilding();
+        buildinginfo.ID = number;
+        buildinginfo.CityInfo = CityInfo;
+        buildinginfo.UISprite = Instance.GameSprites.UI.UIBuilding[number];
+        buildinginfo.Sprite = Instance.GameSprites.UI.Building[number];
+        buildinginfo.Name = LocalizationManager.Get("building_" + number);
+        foreach (var item in CityTybe.BuildingIngo)
+        {
+            if (item.id == number)
+            {
+                buildinginfo.Gold = item.gold;
+                buildinginfo.Crystal = item.crystal;
+                break;
+            }
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[6])
+        {
+            buildinginfo.Gold -= 3;
+            if (buildinginfo.Gold < 0)
+            {
+                buildinginfo.Gold = 0;
+            }
+        }
+
+        if (GameManager.Instance.Completefile.GameSettings.GameDifficulty >= 1
+            && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        {
+            buildinginfo.Gold = Mathf.RoundToInt(buildinginfo.Gold * 0.4f);
+
+            if (buildinginfo.Gold < 0)
+            {
+                buildinginfo.Gold = 0;
+            }
+
+            if (buildinginfo.Crystal != 0)
+            {
+                buildinginfo.Crystal = Mathf.RoundToInt(buildinginfo.Crystal * 0.4f);
+                if (buildinginfo.Crystal < 0)
+                {
+                    buildinginfo.Crystal = 0;
+                }
+            }
+
+        }
+
+        return buildinginfo;
+    }
+    public GameData.InitUnit Price(bool Hero, int ID, int V, CityInfo CityInfo)
+    {
+        GameData.InitUnit InitUnit = new GameData.InitUnit();
+        InitUnit.Hero = Hero;
+        InitUnit.ID = ID;
+        InitUnit.CityInfo = CityInfo;
+
+        if (!Hero)
+        {
+            InitUnit.intUnlockleve = CityInfo.info.Unlocklevel[V];
+            InitUnit.Sprite = Instance.GameSprites.UI.Unit[CityInfo.info.Camp].Sprite[ID];
+            InitUnit.UiSprite = Instance.GameSprites.UI.UIUnit[CityInfo.info.Camp].Sprite[ID];
+            InitUnit.Name = LocalizationManager.Get("unit_" + CityInfo.info.Camp.ToString() + "_" + ID.ToString() + "_" + Hero.ToString());
+            GameData.UnitList UnitList = GetUnitList(CityInfo.info.Camp, ID, Hero);
+            InitUnit.Gold = UnitList.gold;
+            InitUnit.Population = UnitList.population;
+            InitUnit.Crystal = UnitList.crystal;
+            InitUnit.Info = LocalizationManager.Get("unitgrade") + ":" + (ID + 1).ToString() + "\n"
+                    + LocalizationManager.Get("attack") + ":" + UnitList.attack + "\n"
+                    + LocalizationManager.Get("hp") + ":" + UnitList.life + "/" + UnitList.life + "\n"
+                    + LocalizationManager.Get("mobile") + ":" + UnitList.mobile + "\n";
+            if (UnitList.skill.Count != 0)
+                foreach (var item in UnitList.skill)
+                {
+                    InitUnit.Info += "\n" + LocalizationManager.Get("skill") + ":\n" + LocalizationManager.Get("skill" + item.ToString());
+                    InitUnit.SkillDescription += LocalizationManager.Get("skill") + ":" + LocalizationManager.Get("skill" + item.ToString()) + "\n"
+                        + LocalizationManager.Get("skill" + item.ToString() + "_text") + "\n";
+                }
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_3[1] && ID > 1)
+            {
+                InitUnit.Gold -= 2;
+            }
+            if (InitUnit.Gold < 0)
+            {
+                InitUnit.Gold = 0;
+            }
+            InitUnit.skillcout = UnitList.skill.Count;
+            return InitUnit;
+        }
+        else
+        {
+            return InitUnit;
+        }
+    }
+    public GameData.IniuBuilding Price(int number)
+    {
+        GameData.IniuBuilding buildinginfo = new GameData.IniuBuilding();
+
+        buildinginfo.Sprite = Instance.GameSprites.UI.Building[number];
+        foreach (var item in CityTybe.BuildingIngo)
+        {
+            if (item.id == number)
+            {
+                buildinginfo.Gold = item.gold;
+                buildinginfo.Crystal = item.crystal;
+                break;
+            }
+        }
+        buildinginfo.Name = LocalizationManager.Get("building_" + number);
+        buildinginfo.ID = number;
+        return buildinginfo;
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class MapInfo : MonoBehaviour {
+    public GameData.Fog Fog = GameData.Fog.Yes;
+    public GameData.LandType LandType;
+    public GameData.ParcelColor ParcelColor;
+    public GameData.WaterAndland WaterAndland = GameData.WaterAndland.land;
+    public GameData.Castle Castle;
+    public GameData.ResourcePoint ResourcePoint;
+    public SpriteRenderer SpriteRenderer;
+    public bool City;
+    public int Cmap = -1;
+
+    public Tile Tile;
+    public PolygonCollider2D PolygonCollider2D;
+    public void Inte(GameData.WaterAndland WaterAndland)
+    {
+        this.WaterAndland = WaterAndland;
+        LandType = GameData.LandType.FlatGround;
+        ParcelColor = GameData.ParcelColor.OwnMapColor;
+        Castle = GameData.Castle.DoesNotExist;
+        ResourcePoint = GameData.ResourcePoint.DoesNotExist;
+    }
+    public void Inte(GameData.LandType LandType)
+    {
+        this.LandType = LandType;
+    }
+    public void Inte(GameData.ResourcePoint ResourcePoint)
+    {
+        this.ResourcePoint = ResourcePoint;
+        if (ResourcePoint != GameData.ResourcePoint.DoesNotExist)
+        {
+            MapGenerator.Instance.GridMap.Resources.Add(this.GetComponent<Tile>());
+        }
+    }
+    public void Inte(GameData.ParcelColor ParcelColor)
+    {
+        this.ParcelColor = ParcelColor;
+    }
+    public void Inte(Sprite sprite)
+    {
+        SpriteRenderer.sprite = sprite;
+    }
+    public void SetFog()
+    {
+        Fog = GameData.Fog.Yes;
+        Inte(GameHelper.Instance.GameSprites.Map.Fog);
+    }
+    public void Activation(bool activation)
+    {
+        Tile.Activation = activation;
+        SpriteRenderer.enabled = activation;
+        PolygonCollider2D.enabled = activation;
+    }
+}

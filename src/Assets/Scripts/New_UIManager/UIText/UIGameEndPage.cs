@@ -1,0 +1,756 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TinyTeam.UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// 游戏结束界面业务逻辑
+/// </summary>
+public class UIGameEndPage : TTUIPage
+{
+    /// <summary>
+    /// 创建 UIGameEndPage 的新实例。
+    /// 构造函数：设置窗口类型，显示类型和碰撞类型
+    /// </summary>
+    public UIGameEndPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
+    {
+        // 设置界面资源路径
+        uiPath = "Game/UIGameEnd";
+    }
+
+    public GameObject[] gam=new GameObject[3];
+    /// <summary>
+    /// 页面组件初始化
+    /// </summary>
+    /// <param name="go"></param>
+    public override void Awake(GameObject go)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            gam[i] = transform.GetChild(i).gameObject;
+            gam[i].SetActive(false);
+        }
+    }
+    public bool win;
+
+    /// <summary>
+    /// 根据对局结果显示结束页面
+    /// </summary>
+    public override void Refresh()
+    {
+        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && GameManager.Instance.Completefile.GameSettings.Round == Game.Instance.Roundlimit + 1)
+            {
+                SingleTimeArrival();
+                return;
+            }
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Game.Instance.Camp)].AI)
+            {
+                    int Num = 0;
+                    for (int i = 0; i < Game.Instance.List.Count; i++)
+                    {
+                        if (Game.Instance.List[i].City.Count > 0)
+                        {
+                            Num++;
+                        }
+                    }
+                if (Num == 1)
+                {
+                    transitionAI();
+                }
+                else
+                {
+                    AudioManager.Instance.PlayNewSound("cmapdeose", false, false, null, GameData.AudioTybe.Sound);
+                    SingAIFailuer();
+                }
+            }
+            else
+            {
+                Debug.LogError("支配失败");
+                AudioManager.Instance.PlayNewSound("gameg", false, false, null, GameData.AudioTybe.Sound);
+                SingleFailure();
+            }
+        }
+       
+    }
+
+    /// <summary>
+    /// 计时到处理
+    /// </summary>
+    public void SingleTimeArrival()
+    {
+        Game.Instance.Ending = true;
+        List<int> list = new List<int>();
+        int Max = 0;
+        bool IsOurTeam = false;
+        int Index = -1;
+        for (int i = 0; i < 6; i++)
+        {
+            if (i <= GameManager.Instance.Completefile.Playeinfo.Count - 1)
+            {
+                list.Add(GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints);
+                if (GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints >= Max)
+                {
+                    Max = GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints;
+                }
+                gam[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(true);
+            }
+            else
+            {
+                gam[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(false);
+            }
+
+        }
+        list.Sort((student1, student2) =>
+        {
+            return student1 > student2 ? -1 : 1;
+        });
+        List<int> list1 = new List<int>();
+        for (int l = 0; l < list.Count; l++)
+        {
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+            {
+                if (list[l] == GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints && (!list1.Contains(i)))
+                {
+                    list1.Add(i);
+                    if (GameManager.Instance.Completefile.Playeinfo[i].AI)
+                    {
+                        gam[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "(" + LocalizationManager.Get("computer") + ")" + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
+                    }
+                    else
+                    {
+                        gam[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
+                    }
+                    break;
+
+                }
+
+            }
+        }
+        list.Clear();
+        for (int i = 0; i < 6; i++)
+        {
+            if (i <= GameManager.Instance.Completefile.Playeinfo.Count - 1)
+            {
+                list.Add(GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints);
+            }
+        }
+        for (int i = list.Count - 1; i >= 0; i--)
+        {
+            if (list[i] == Max)
+            {
+                if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
+                {
+                    IsOurTeam = true;
+                }
+                Index = i;
+            }
+        }
+        if (IsOurTeam)
+        {
+            AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
+            gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
+            gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
+            gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
+            gam[0].transform.GetChild(3).GetChild(7).gameObject.SetActive(true);
+            gam[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
+            int Round = Game.Instance.Roundlimit;
+            int Referrer = 0;
+            int sc = 0;
+            int TotalBullet = 0;
+            foreach (var item in GameManager.Instance.Completefile.Playeinfo)
+            {
+                if (!item.AI)
+                {
+                    TotalBullet = item.VictoryPoints;
+                }
+                sc += item.VictoryPoints;
+            }
+            sc = Mathf.RoundToInt((float)TotalBullet / (float)sc * 90);
+            Referrer += sc;
+            gam[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + sc.ToString();
+            sc = 0;
+            if (GameManager.Instance.Completefile.Playeinfo[Index].lossUnit != 0)
+            {
+                if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f) > 60)
+                {
+                    sc = 60;
+                }
+                else
+                {
+                    sc = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f);
+                }
+            }
+            else
+            {
+                sc = 60;
+            }
+            gam[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + sc.ToString();
+            Referrer += sc;
+            sc = 0;
+            switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+            {
+                case 0:
+                    sc = 5;
+                    break;
+                case 1:
+                    sc = 15;
+                    break;
+                case 2:
+                    sc = 30;
+                    break;
+                case 3:
+                    sc = 60;
+                    break;
+                case 4:
+                    sc = 100;
+                    break;
+
+            }
+            Referrer += sc;
+            gam[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + sc.ToString();
+            gam[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + Referrer.ToString();
+            for (int i = 7; i < 14; i++)
+            {
+                gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
+            }
+            GameData.Rankings rankings = new GameData.Rankings();
+            rankings.Name = GameManager.Instance.Completefile.Playeinfo[Index].Name;
+            rankings.Rounds = GameManager.Instance.Completefile.GameSettings.Round;
+            rankings.Defficulty = LocalizationManager.Get("difficulty" + (GameManager.Instance.Completefile.GameSettings.GameDifficulty+1).ToString());
+            rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[Index].Camp;
+            if (GameManager.Instance.Completefile.Playeinfo[Index].AI)
+            {
+                for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+                {
+                    if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
+                    {
+                        rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[i].Camp;
+                    }
+                }
+            }
+            rankings.Score = Referrer;
+            GameManager.Instance.GameRanking.DominateAndSingle.Add(rankings);
+            {
+                if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 2)
+                {
+                    Game.Instance.AddAchievement(3);
+                }
+                else if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 3)
+                {
+                    Game.Instance.AddAchievement(4);
+                }
+                else if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 4)
+                {
+                    switch (GameManager.Instance.Completefile.Playeinfo[Index].Camp)
+                    {
+                        case 0:
+                            PlayerPrefs.SetInt("cmap0", 0);
+                            break;
+                        case 1:
+                            PlayerPrefs.SetInt("cmap1", 0);
+                            break;
+                        case 2:
+                            PlayerPrefs.SetInt("cmap2", 0);
+                            break;
+                        case 3:
+                            PlayerPrefs.SetInt("cmap3", 0);
+                            break;
+                        case 4:
+                            PlayerPrefs.SetInt("cmap4", 0);
+                            break;
+                        case 5:
+                            PlayerPrefs.SetInt("cmap5", 0);
+                            break;
+
+                    }
+                    if (PlayerPrefs.HasKey("cmap0")&& PlayerPrefs.HasKey("cmap1")&& PlayerPrefs.HasKey("cmap3")&& PlayerPrefs.HasKey("cmap4"))
+                    {
+                        Game.Instance.AddAchievement(5);
+                    }
+                    else
+                    {
+                        switch (GameManager.Instance.Completefile.Playeinfo[Index].Camp)
+                        {
+                            case 0:
+                                PlayerPrefs.SetInt("cmap0", 0);
+                                break;
+                            case 1:
+                                PlayerPrefs.SetInt("cmap1", 0);
+                                break;
+                            case 2:
+                                PlayerPrefs.SetInt("cmap2", 0);
+                                break;
+                            case 3:
+                                PlayerPrefs.SetInt("cmap3", 0);
+                                break;
+                            case 4:
+                                PlayerPrefs.SetInt("cmap4", 0);
+                                break;
+                            case 5:
+                                PlayerPrefs.SetInt("cmap5", 0);
+                                break;
+
+                        }
+                    }
+                }
+                if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Conquer)
+                {
+                    int Conquer = 0;
+                    if (PlayerPrefs.HasKey("Conquer"))
+                    {
+                        Conquer = PlayerPrefs.GetInt("Conquer", 0);
+                        Conquer++;
+                        if (Conquer == 10)
+                        {
+                            Game.Instance.AddAchievement(1);
+                        }
+                        PlayerPrefs.SetInt("Conquer", Conquer);
+                    }
+                    else
+                    {
+                        PlayerPrefs.SetInt("Conquer", 1);
+                    }
+                }
+                if (PlayerPrefs.HasKey("win"))
+                {
+                    int win = PlayerPrefs.GetInt("win", 0);
+                    win++;
+                    if (win == 3)
+                    {
+                        Game.Instance.AddAchievement(0);
+                    }
+                    else if (win == 99)
+                    {
+                        Game.Instance.AddAchievement(6);
+                    }
+                    PlayerPrefs.SetInt("win", win);
+
+                }
+                else
+                {
+                    PlayerPrefs.SetInt("win", 1);
+                }
+            }
+            int i1 = 0, i2 = 0, i3 = 0, i4 = 0;
+            foreach (var item in Game.Instance.List[Index].Unit)
+            {
+                switch (item.UnitInfo.Unit.ID)
+                {
+                    case 0:
+                        i1++;
+                        break;
+                    case 1:
+                        i2++;
+                        break;
+                    case 2:
+                        i3++;
+                        break;
+                    case 3:
+                        i4++;
+                        break;
+                }
+            }
+            if (i3 == 0 && i4 == 0)
+            {
+                Game.Instance.AddAchievement(9);
+            }
+        }
+        else
+        {
+            AudioManager.Instance.PlayNewSound("gameg", false, false, null, GameData.AudioTybe.Sound);
+            gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[1];
+            gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("failure1");
+            gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("failure2");
+            for (int i = 7; i < 14; i++)
+            {
+                gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
+            }
+            Game.Instance.AddAchievement(2);
+        }
+        gam[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
+        gam[0].transform.GetChild(3).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("victory_points");
+        gam[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
+        {
+            Quit();
+        });
+        gam[0].gameObject.SetActive(true);
+        gam[1].gameObject.SetActive(false);
+    }
+    /// <summary>
+    /// 单机失败页
+    /// </summary>
+    public void SingleFailure()
+    {
+        Game.Instance.Ending = true;
+        gam[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").ToString().Replace("\\n", "\n");
+        gam[1].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        gam[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        gam[1].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=> {
+            Quit();
+        });
+        gam[1].SetActive(true);
+        Game.Instance.AddAchievement(2);
+        
+    }
+    /// <summary>
+    /// 过渡AI
+    /// </summary>
+    public void transitionAI()
+    {
+        Game.Instance.Ending = true;
+        gam[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_"+Game.Instance.Camp) + LocalizationManager.Get("failure5");
+        gam[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        gam[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
+            AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
+            Game.Instance.DestroyPlayer(Game.Instance.Camp);
+            gam[2].SetActive(false);
+            SingleMOde0Win();
+        });
+        gam[2].SetActive(true);
+    }
+    /// <summary>
+    /// 单机模式0胜利处理
+    /// </summary>
+    public void SingleMOde0Win()
+    {
+        AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
+        Debug.LogError("支配胜利");
+        int IndexFiter = 0;
+        for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+        {
+            if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
+            {
+                IndexFiter = i;
+            }
+        }
+        Game.Instance.Ending = true;
+        gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
+        gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
+        gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
+        for (int i = 0; i < 7; i++)
+        {
+            gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
+        }
+        gam[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
+        int Round = Game.Instance.Roundlimit;
+        int Referrer = 0;
+        int sc = 0;
+        float Divisor = 0;
+        switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps)
+        {
+            case 0:
+                Divisor = 15;
+                break;
+            case 1:
+                Divisor = 22;
+                break;
+            case 2:
+                Divisor = 30;
+                break;
+            case 3:
+                Divisor = 40;
+                break;
+            case 4:
+                Divisor = 50;
+                break;
+        }
+        sc = Mathf.RoundToInt(Divisor / (GameManager.Instance.Completefile.GameSettings.Round) * 32);
+        if (sc > 90)
+        {
+            sc = 90;
+        }
+        Referrer += sc;
+        gam[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + sc.ToString();
+        sc = 0;
+        if (GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit != 0)
+        {
+            if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit * 12) > 60)
+            {
+                sc = 60;
+            }
+            else
+            {
+                sc = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit * 12);
+            }
+        }
+        else
+        {
+            sc = 60;
+        }
+        gam[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + sc.ToString();
+        Referrer += sc;
+        sc = 0;
+        switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+        {
+            case 0:
+                sc = 5;
+                break;
+            case 1:
+                sc = 15;
+                break;
+            case 2:
+                sc = 30;
+                break;
+            case 3:
+                sc = 60;
+                break;
+            case 4:
+                sc = 100;
+                break;
+
+        }
+        Referrer += sc;
+        gam[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + sc.ToString();
+        gam[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + Referrer.ToString();
+        for (int i = 7; i < 14; i++)
+        {
+            gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
+        }
+
+
+        gam[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
+        gam[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
+        {
+            Quit();
+        });
+        if (!GameManager.Instance.SettingsDate.NoviceTeaching)
+        {
+            GameData.Rankings rankings = new GameData.Rankings();
+            rankings.Name = GameManager.Instance.Completefile.Playeinfo[IndexFiter].Name;
+            rankings.Rounds = GameManager.Instance.Completefile.GameSettings.Round;
+            rankings.Defficulty = LocalizationManager.Get("difficulty" + (GameManager.Instance.Completefile.GameSettings.GameDifficulty + 1).ToString());
+            rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp;
+            if (GameManager.Instance.Completefile.Playeinfo[IndexFiter].AI)
+            {
+                for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+                {
+                    if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
+                    {
+                        rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[i].Camp;
+                    }
+                }
+            }
+            rankings.Score = Referrer;
+            GameManager.Instance.GameRanking.ConquerAndSingle.Add(rankings);
+            if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 2)
+            {
+                Game.Instance.AddAchievement(3);
+            }
+            else if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 3)
+            {
+                Game.Instance.AddAchievement(4);
+            }
+            else if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 4)
+            {
+                switch (GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp)
+                {
+                    case 0:
+                        PlayerPrefs.SetInt("cmap0", 0);
+                        break;
+                    case 1:
+                        PlayerPrefs.SetInt("cmap1", 0);
+                        break;
+                    case 2:
+                        PlayerPrefs.SetInt("cmap2", 0);
+                        break;
+                    case 3:
+                        PlayerPrefs.SetInt("cmap3", 0);
+                        break;
+                    case 4:
+                        PlayerPrefs.SetInt("cmap4", 0);
+                        break;
+                    case 5:
+                        PlayerPrefs.SetInt("cmap5", 0);
+                        break;
+
+                }
+                if (PlayerPrefs.HasKey("cmap0") && PlayerPrefs.HasKey("cmap1") && PlayerPrefs.HasKey("cmap3") && PlayerPrefs.HasKey("cmap4"))
+                {
+                    Game.Instance.AddAchievement(5);
+                }
+                else
+                {
+                    Debug.Log(GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp);
+                    switch (GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp)
+                    {
+                        case 0:
+                            PlayerPrefs.SetInt("cmap0", 0);
+                            break;
+                        case 1:
+                            PlayerPrefs.SetInt("cmap1", 0);
+                            break;
+                        case 2:
+                            PlayerPrefs.SetInt("cmap2", 0);
+                            break;
+                        case 3:
+                            PlayerPrefs.SetInt("cmap3", 0);
+                            break;
+                        case 4:
+                            PlayerPrefs.SetInt("cmap4", 0);
+                            break;
+                        case 5:
+                            PlayerPrefs.SetInt("cmap5", 0);
+                            break;
+
+                    }
+                }
+            }
+            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Conquer)
+            {
+                int Conquer = 0;
+                if (PlayerPrefs.HasKey("Conquer"))
+                {
+                    Conquer = PlayerPrefs.GetInt("Conquer", 0);
+                    Conquer++;
+                    if (Conquer == 10)
+                    {
+                        Game.Instance.AddAchievement(1);
+                    }
+                    PlayerPrefs.SetInt("Conquer", Conquer);
+                }
+                else
+                {
+                    PlayerPrefs.SetInt("Conquer", 1);
+                }
+            }
+            else
+            {
+                if (GameManager.Instance.Completefile.GameSettings.Round + 1 < Game.Instance.Roundlimit)
+                {
+                    int Conquer = 0;
+                    if (PlayerPrefs.HasKey("Conquer"))
+                    {
+                        Conquer = PlayerPrefs.GetInt("Conquer", 0);
+                        Conquer++;
+                        if (Conquer == 10)
+                        {
+                            Game.Instance.AddAchievement(1);
+                        }
+                        PlayerPrefs.SetInt("Conquer", Conquer);
+                    }
+                    else
+                    {
+                        PlayerPrefs.SetInt("Conquer", 1);
+                    }
+                }
+            }
+            if (PlayerPrefs.HasKey("win"))
+            {
+                int win = PlayerPrefs.GetInt("win", 0);
+                win++;
+                if (win == 3)
+                {
+                    Game.Instance.AddAchievement(0);
+                }
+                else if (win == 99)
+                {
+                    Game.Instance.AddAchievement(6);
+                }
+                PlayerPrefs.SetInt("win", win);
+
+            }
+            else
+            {
+                PlayerPrefs.SetInt("win", 1);
+            }
+            int i1 = 0, i2 = 0, i3 = 0, i4 = 0;
+            foreach (var item in Game.Instance.List[IndexFiter].Unit)
+            {
+                switch (item.UnitInfo.Unit.ID)
+                {
+                    case 0:
+                        i1++;
+                        break;
+                    case 1:
+                        i2++;
+                        break;
+                    case 2:
+                        i3++;
+                        break;
+                    case 3:
+                        i4++;
+                        break;
+                }
+            }
+            if (i3 == 0 && i4 == 0)
+            {
+                Game.Instance.AddAchievement(9);
+            }
+        }
+        win = true;
+        gam[0].gameObject.SetActive(true);
+        gam[1].gameObject.SetActive(false);
+
+    }
+    /// <summary>
+    /// 弹出AI过渡窗口
+    /// </summary>
+    public void SingAIFailuer()
+    {
+        GameAI.Instance.up = false;
+        gam[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
+        gam[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        gam[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
+            AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
+            Game.Instance.DestroyPlayer(Game.Instance.Camp);
+            GameAI.Instance.up = true;
+            Game.Instance.STOP = false;
+            gam[2].SetActive(false);
+            Hide();
+        });
+        gam[2].SetActive(true);
+    }
+
+    public void Quit()
+    {
+        if (GameManager.Instance.SettingsDate.NoviceTeaching)
+        {
+            GameManager.Instance.SettingsDate.NoviceTeaching = false;
+            GameManager.Instance.SettingsDate.Wins--;
+            GameManager.Instance.SettingsDate.CompleteNewbieGuide = true;
+            GameManager.Instance.SaveSettings();
+        }
+        if (win)
+        {
+            GameManager.Instance.SettingsDate.Wins += 1;
+        }
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
+        {
+            for (int i = 0; i < GameManager.Instance.GameData.Archive1.Count; i++)
+            {
+                if (GameManager.Instance.GameData.Archive1[i].Player == GameManager.Instance.Completefile.GameSettings.Player)
+                {
+                    GameManager.Instance.Remove(GameData.GameTybe.Single, i);
+                  GameManager.Instance.SaveData();
+                    GameManager.Instance.SaveRankings();
+                   
+                }
+
+            }
+        }
+        else
+        {
+            for (int i = 0; i < GameManager.Instance.GameData.Archive2.Count; i++)
+            {
+                if (GameManager.Instance.GameData.Archive2[i].Player == GameManager.Instance.Completefile.GameSettings.Player)
+                {
+                    GameManager.Instance.GameData.Archive2.RemoveAt(i);
+                }
+
+            }
+        }
+        GameManager.Instance.Completefile = null;
+        UnityEngine.Object.Destroy(GameObject.Find("<Pooling>").gameObject);
+        SceneManager.LoadScene("MuenUI");
+    }
+}

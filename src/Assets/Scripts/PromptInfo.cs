@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Prompt : MonoBehaviour {
+	public void Destroy()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class UnitInfoAI : MonoBehaviour
+{
+    public GameData.Ai_Unit_Task ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+    public bool Confirm = false;
+    public Vector3 GoPos = new Vector3();
+
+    public bool Gopops = false;
+    public bool Stationed = false;
+
+
+    public void Init()
+    {
+        ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
+        Confirm = false;
+        Gopops = false;
+        Stationed = false;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class list : MonoBehaviour
+{
+    public int S;
+    public int tybe;
+}

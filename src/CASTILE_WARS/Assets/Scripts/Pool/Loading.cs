@@ -1,0 +1,2008 @@
+using System;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class Loading : MonoBehaviour {
+    public static Loading instance;
+    Slider Slider;
+    public int schedule = 0;
+    int progress = 0;
+    AsyncOperation async;
+    [HideInInspector]
+    public int width;
+    [HideInInspector]
+    public int height;
+    [HideInInspector]
+    public string seed;
+    [HideInInspector]
+    public bool useRandomSeed;
+
+    [Range(0, 100)]
+    [HideInInspector]
+    public int randomFillPercent;
+    [HideInInspector]
+    public int bout;
+    [HideInInspector]
+    public int smooth;
+    [HideInInspector]
+    public int range;
+
+    [Range(0, 100)]
+    [HideInInspector]
+    public int randomMountains;
+    [Range(0, 100)]
+    [HideInInspector]
+    public int randomwoodlands;
+    [HideInInspector]
+    public int CrystalMine;
+    [HideInInspector]
+    public int GoldMine;
+    [HideInInspector]
+    public int Farmer;
+    [HideInInspector]
+    public int Remains;
+    [HideInInspector]
+    public int Rribe;
+    [HideInInspector]
+    public int Castle;
+    public Util_PoolLoading Util_PoolLoading;
+    public Text Text;
+    int City;
+    int Resource;
+    int ResourceS;
+
+    public bool Scene = true;
+    void Awake()
+    {
+        instance = this;
+        transform.Find("Text").GetComponent<Text>().text = LocalizationManager.Get("loading");
+        Slider = transform.Find("Slider").GetComponent<Slider>();
+        int n = UnityEngine.Random.Range(1,10);
+        Text.text = LocalizationManager.Get("tips_" + n);
+        if (!GameManager.Instance.SettingsDate.NoviceTeaching)
+        {
+            initMap();
+        }
+        else
+        {
+             Util_PoolLoading.OnPoolAwake(0,0,0,0,0);
+        }
+    }
+    IEnumerator LoadScene()
+    {
+        async = SceneManager.LoadSceneAsync("Game");
+        yield return async;
+    }
+    void Update() 
+    {
+        if (async != null)
+            Slider.value = (int)(async.progress * 100 * 0.34f) + 66f;  
+        else
+        {
+            Slider.value = schedule * 6;
+            if (schedule==11 && Scene)
+            {
+                Scene = false;
+                StartCoroutine(LoadScene());//异步进行
+            }
+        }
+    }
+
+    #region 地图初始化
+    public void initMap() 
+    {
+        if (GameManager.Instance.Completefile.GameSettings.Order == null)
+        {
+            for (int i=0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+            {
+                GameManager.Instance. Completefile.Playeinfo[i].VictoryPoints++;
+            }
+            Generate();
+            Util_PoolLoading.OnPoolAwake(width, height, City, Resource, ResourceS);
+        }
+        else
+        {
+            switch (GameManager.Instance.Completefile .GameSettings.NumberOfCamps)
+            {
+                case 0:
+                    height = width = 12;
+                    break;
+                case 1:
+                    height = width = 15;
+                    break;
+                case 2:
+                    height = width = 18;
+                    break;
+                case 3:
+                    height = width = 21;
+                    break;
+                case 4:
+                    height = width = 25;
+                    break;
+            }
+            for (int i = 0; i < width; i++)
+            {
+                for (int j = 0; j < height; j++)
+                {
+                    if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 1 || 
+                        GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 2 ||
+                        GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 3)
+                    {
+                        Resource++;
+                    }
+                    if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
+                    {
+                        ResourceS++;
+                    }
+                } 
+            } 
+            Util_PoolLoading.OnPoolAwake(width, height, GameManager.Instance.Completefile.GameSettings.City.Length, Resource, ResourceS);
+        }
+    }
+    public void Generate() //生成地图
+    {
+        Default();//对地图格局进行赋值
+        inst_MapWaterAndland(); //生成地图地形
+        inst_MapCity();//生成主城地理
+        inst_MapMountainAndWoodland();//生成大地图背景
+        inst_MapParcelColor();//生成地图阵营的染色
+        inst_MapNeutralUnit();//生成野怪单位
+    }
+    public void Default()
+    {
+        switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps)
+        {
+            case 0:
+                height = width = 12;
+                break;
+            case 1:
+                height = width = 15;
+                break;
+            case 2:
+                height = width = 18;
+                break;
+            case 3:
+                height = width = 21;
+                break;
+            case 4:
+                height = width = 25;
+                break;
+        }
+        int[] wb = null;
+        List<int> CampSprite = new List<int>();
+        for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+        {
+            CampSprite.Add(GameManager.Instance.Completefile.Playeinfo[i].Camp + 1);
+        }
+        Rrrrandom(ref CampSprite);
+        wb = CampSprite.ToArray();/// 转换列表到数组
+        GameManager.Instance.Completefile.GameSettings.Order = wb;//顺序
+    }
+    void Rrrrandom(ref List<int> CampSprite)
+    {
+        System.Random random = new System.Random(System.DateTime.Now.Millisecond);//用 date.lisenconds
+        for (int i = 0; i < CampSprite.Count; i++)
+        {
+            int dex = random.Next(0, CampSprite.Count);//随机下坐标
+            int iddd = random.Next(0, CampSprite.Count);
+            iddd = random.Next(0, CampSprite.Count);
+            int tmep_ = CampSprite[dex];
+            CampSprite[dex] = CampSprite[iddd];
+            CampSprite[iddd] = tmep_;
+        }
+    }
+    /// <summary>
+    /// 生成地图地形（陆地，大海，主城）
+    /// </summary>
+    public void  inst_MapWaterAndland()
+    {
+        useRandomSeed = true;
+        randomFillPercent =  UnityEngine.Random.Range(19, 22);
+        smooth = 5;
+        bout = 10;
+        GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[width, height];
+        List<int[,]> data = new List<int[,]>();
+        List<float> data_ = new List<float>();
+        int outs = 0;
+        for (int i = 0; i < bout; i++)
+        {
+            outs++;
+            int[,] maps = new int[width, height];
+            RandomFillMap(maps);
+            for (int j = 0; j < smooth; j++)
+            {
+                SmoothMap(maps);
+            }
+            int count = 0;
+            for (int x = 0; x < width; x++)
+            {
+                for (int y = 0; y < height; y++)
+                {
+                    if(maps[x,y]== 1)
+                    {
+                        count++;
+                    }
+                }
+            }
+            data.Add(maps);
+            data_.Add(Mathf.Abs(((float)count / (float)(width * height)) - 0.25f));
+            if (randomFillPercent / 100f < (float)count / (float)(width * height) && (float)count / (float)(width * height) < (randomFillPercent + 10) / 100f || outs>= bout)
+            { 
+                if (outs >= bout)
+                {
+                    int jk = 0;
+                    float one =data_[0];
+                    for (int k = 0; k < data_.Count; k++)
+                    {
+                        if (one > data_[k])
+                        {
+                            jk = k;
+                            one = data_[k];
+                        }
+                    }
+                    GameManager.Instance.Completefile.GameSettings.MapWaterAndland = data[jk];
+                    data = null;
+                    data_ = null;
+                    return;
+                }
+                GameManager.Instance.Completefile.GameSettings.MapWaterAndland = maps;
+                data = null;
+                data_ = null;
+                return;
+            }
+        }
+    }
+    private  void RandomFillMap(int[,] _MAP)
+    {
+        if (useRandomSeed)
+        {
+            seed = Time.time.ToString() + UnityEngine.Random.Range(0, 10);
+        }
+        System.Random pseudoRandom = new System.Random(seed.GetHashCode());
+
+        for (int x = 0; x < width; x++)
+        {
+            for (int y = 0; y < height; y++)
+            {
+                _MAP[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
+            }
+        }
+    }
+
+    private void SmoothMap(int[,] _MAP)
+    {
+        for (int x = 0; x < width; x++)
+        {
+            for (int y = 0; y < height; y++)
+            {
+                int surroundingWallCount = GetSurroundingWallCount(x, y, _MAP);
+
+                if (surroundingWallCount > 4)
+                {
+                    _MAP[x, y] = 1;
+                }
+                else if (surroundingWallCount < 4)
+                {
+                    _MAP[x, y] = 0;
+                }
+            }
+        }
+    }
+    private int GetSurroundingWallCount(int gridX, int gridY, int[,] t)
+    {
+        int wallCount = 0;
+        for (int neighbourX = gridX - 1; neighbourX <= gridX + 1; neighbourX++)
+        {
+            for (int neighbourY = gridY - 1; neighbourY <= gridY + 1; neighbourY++)
+            {
+                if (neighbourX >= 0 && neighbourX < width && neighbourY >= 0 && neighbourY < height)
+                {
+                    if (neighbourX != gridX || neighbourY != gridY)
+                    {
+                        if (t[neighbourX, neighbourY] != 0)
+                        {
+                            wallCount++;
+                        }
+                    }
+                }
+                else
+                {
+                    wallCount++;
+                }
+            }
+        }
+        return wallCount;
+    }
+    /// <summary>
+    /// 初始化主城
+    /// </summary>
+    public void inst_MapCity()
+    {
+        range = 6;
+        //初始化地理数据
+        GameManager.Instance.Completefile.GameSettings.MapCity = new int[width, height];
+        switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps + 2)
+        {
+            case 2:
+                //生成象限 的坐标
+                int Quadrant_1_and_2 =0;
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (i != 4 && j != 4 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                        {
+                            Quadrant_1_and_2 += 1;
+                        }
+                    }
+                }
+                for (int i = 7; i < 11; i++)
+                {
+                    for (int j = 7; j < 11; j++)
+                    {
+                        if (i != 7 && j != 7 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                        {
+                            Quadrant_1_and_2 +=1;
+                        }
+                    }
+                }
+
+                //除去不能放置主城  2 4
+
+                int Quadrant = 0;
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 7; j < 11; j++)
+                    {
+                        if (i != 4 && j != 7 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                        {
+                            Quadrant += 1;
+                        }
+                    }
+                }
+                for (int i = 7; i < 11; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (i != 7 && j != 5 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                        {
+                            Quadrant += 1;
+                        }
+                    }
+                }
+                Debug.Log(Quadrant_1_and_2 + "     " + Quadrant);
+                bool Cycle = false;
+                int x = 0; int y = 0;
+                if (Quadrant_1_and_2 > Quadrant) //1和 2 象限多
+                { 
+                    do
+                    {
+                        x = UnityEngine.Random.Range(1, 5);
+                        y = UnityEngine.Random.Range(1, 5);
+                        if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
+                        {
+                            Cycle = true;
+                        }
+                        else
+                        {
+                            Cycle = false;
+                        }
+                    } while (Cycle);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
+                    //左右
+                }
+                else if(Quadrant_1_and_2 < Quadrant) //7 & 8 象限多
+                {
+                    do
+                    {
+                        x = UnityEngine.Random.Range(1, 5);
+                        y = UnityEngine.Random.Range(7, 11);
+                        if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
+                        {
+                            Cycle = true;
+                        }
+                        else
+                        {
+                            Cycle = false;
+                        }
+                    } while (Cycle ); 
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range, y - range] = 2;
+                    //上 下
+                }
+                else if (Quadrant_1_and_2 == Quadrant) //相同
+                {
+                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
+                    if (Quadrant_one == 0)
+                    {
+                        do
+                        {
+                            x = UnityEngine.Random.Range(1, 5);
+                            y = UnityEngine.Random.Range(7, 11);
+                            if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
+                            {
+                                Cycle = true;
+                            }
+                            else
+                            {
+                                Cycle = false;
+                            }
+                        } while (Cycle);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y - range] = 2;
+                    }
+                    else
+                    {
+                        do
+                        {
+                            x = UnityEngine.Random.Range(1, 5);
+                            y = UnityEngine.Random.Range(1, 5);
+                            if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
+                            {
+                                Cycle = true;
+                            }
+                            else
+                            {
+                                Cycle = false;
+                            }
+                        } while (Cycle);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
+                    }
+                }
+                break;
+            case 3:
+                int Quadrant_1_17_4=0;
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_1_17_4++;
+                        }
+                    }
+                }
+                for (int i = 5; i < 10; i++)
+                {
+                    for (int j = 10; j < 14; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_1_17_4++;
+                        }
+                    }
+                }
+                for (int i = 10; i < 14; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_1_17_4++;
+                        }
+                    }
+                }
+
+                int Quadrant_9_6_3 = 0;
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 10; j < 14; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_9_6_3++;
+                        }
+                    }
+                }
+                for (int i = 5; i < 10; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_9_6_3++;
+                        }
+                    }
+                }
+                for (int i = 10; i < 14; i++)
+                {
+                    for (int j = 10; j < 14; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_9_6_3++;
+                        }
+                    }
+                }
+
+                int Quadrant_7_8_5 = 0;
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 10; j < 14; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_7_8_5++;
+                        }
+                    }
+                }
+                for (int i = 10; i < 14; i++)
+                {
+                    for (int j = 5; j < 10; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_7_8_5++;
+                        }
+                    }
+                }
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_7_8_5++;
+                        }
+                    }
+                }
+
+                int Quadrant_3_2_1 = 0;
+                for (int i = 10; i < 14; i++)
+                {
+                    for (int j = 10; j < 14; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_3_2_1++;
+                        }
+                    }
+                }
+                for (int i = 1; i < 5; i++)
+                {
+                    for (int j = 5; j < 10; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_3_2_1++;
+                        }
+                    }
+                }
+                for (int i = 10; i < 14; i++)
+                {
+                    for (int j = 1; j < 5; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quadrant_3_2_1++;
+                        }
+                    }
+                }
+
+
+                int[] s = new int[4] { Quadrant_1_17_4, Quadrant_9_6_3, Quadrant_7_8_5, Quadrant_3_2_1 };
+                Array.Sort(s);
+                x = 0;
+                y = 0;
+                if (Quadrant_1_17_4 == s[3])
+                {
+                    x = UnityEngine.Random.Range(1, 5);
+                    y = UnityEngine.Random.Range(1, 5);
+                    int o = 0;
+                    int p = 0;
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x+o<1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y+p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //1  17
+
+                    o = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 1.5 + p >=14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y + range * 1.5) + p] = 2;
+
+                    do
+                    {
+                        o =UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + o >=14);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + 1 + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o),y +1+ p] = 3;
+                }
+                else if (Quadrant_9_6_3 == s[3])
+                {
+                    x = UnityEngine.Random.Range(1, 5);
+                    y = UnityEngine.Random.Range(10, 14);
+                    int o = 0;
+                    int p = 0;
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + p >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //9
+
+                    o = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range * 1.5 + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y - range * 1.5) + p] = 2;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o >=14);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y - 1 + p >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - 1 + p] = 3;
+                    Debug.Log("Quadrant_7_2_9  ");
+                }
+                else if (Quadrant_7_8_5 == s[3])
+                {
+                    x = UnityEngine.Random.Range(1, 5);
+                    y = UnityEngine.Random.Range(10, 14);
+                    int o = 0;
+                    int p = 0;
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + p >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //7
+
+                    p = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + o >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - range / 2 + p] = 2;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + 1 + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5 )+ p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + 1 + o, (int)(y - range * 1.5) + p] = 3;
+                    Debug.Log("Quadrant_7_6_1");
+                }
+                else if (Quadrant_3_2_1 == s[3])
+                {
+                    x = UnityEngine.Random.Range(10, 14);
+                    y = UnityEngine.Random.Range(10, 14);
+                    int o = 0;
+                    int p = 0;
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o >= 14);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + p >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //3
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(x - range * 1.5) + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range / 2 - 1 + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x - range * 1.5) + o, y - range / 2 - 1 + p] = 2;
+
+                    o = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5) + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range / 2 + o + 1, (int)(y - range * 1.5) + p] = 3;
+                    Debug.Log("Quadrant_9_4_3");
+                }
+                break;
+            case 4:
+                int Quandrant_16_9_4 = 16;
+                for (int i = 1; i < 6; i++)
+                {
+                    for (int j = 1; j < 6; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_16_9_4++;
+                        }
+                    }
+                }
+                for (int i = 12; i < 17; i++)
+                {
+                    for (int j = 1; j < 6; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_16_9_4++;
+                        }
+                    }
+                }
+                for (int i = 12; i < 17; i++)
+                {
+                    for (int j = 12; j < 17; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_16_9_4++;
+                        }
+                    }
+                }
+                for (int i = 1; i < 6; i++)
+                {
+                    for (int j = 12; j < 17; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_16_9_4++;
+                        }
+                    }
+                }
+
+                int Quandrant_8_7_11 = 0;
+                for (int i = 6; i < 12; i++)
+                {
+                    for (int j = 1; j < 6; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_8_7_11++;
+                        }
+                    }
+                }
+                for (int i = 6; i < 12; i++)
+                {
+                    for (int j = 12; j < 17; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_8_7_11++;
+                        }
+                    }
+                }
+                for (int i = 1; i < 6; i++)
+                {
+                    for (int j = 5; j < 10; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_8_7_11++;
+                        }
+                    }
+                }
+                for (int i = 12; i < 17; i++)
+                {
+                    for (int j = 5; j < 10; j++)
+                    {
+                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        {
+                            Quandrant_8_7_11++;
+                        }
+                    }
+                }
+                //17  11
+                if (Quandrant_16_9_4 > Quandrant_8_7_11) //17 象限
+                { 
+                    x = UnityEngine.Random.Range(1, 5);
+                    y = UnityEngine.Random.Range(1, 5);
+                    int o = 0;
+                    int p = 0;
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + o >= 17);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y  + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o,y + p] = 2;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + o < 1);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2  + p >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + o >= 17);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                }
+                else if (Quandrant_16_9_4 == Quandrant_8_7_11)
+                {
+                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
+                    if (Quadrant_one == 0)
+                    {
+                        x = UnityEngine.Random.Range(1, 5);
+                        y = UnityEngine.Random.Range(1, 5);
+                        int o = 0;
+                        int p = 0;
+                        do
+                        {
+                            o = UnityEngine.Random.Range(-1, 2);
+                        } while (x + o < 1);
+                        do
+                        {
+                            p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + p < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+
+                        do
+                        {
+                            o = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + o >= 17);
+                        do
+                        {
+                            p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + p < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + p] = 2;
+
+                        do
+                        {
+                            o = UnityEngine.Random.Range(-1, 2);
+                        } while (x + o < 1);
+                        do
+                        {
+                            p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + p >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+
+                        do
+                        {
+                            o = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + o >= 17);
+                        do
+                        {
+                            p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + p < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                    }
+                    else
+                    {
+                        x = UnityEngine.Random.Range(7, 12);
+                        y = UnityEngine.Random.Range(1, 5);
+                        int o = 0;
+                        int p = 0;
+                        o = UnityEngine.Random.Range(-1, 2);
+                        do
+                        {
+                             p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + p < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+
+                        do
+                        {
+                             o = UnityEngine.Random.Range(-1, 2);
+                        } while (x- range + o <1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o,  y + range] = 2;
+
+                        o = UnityEngine.Random.Range(-1, 2);
+                        do
+                        {
+                            p = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + p >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o,y + range * 2 + p] = 3;
+
+                        do
+                        {
+                            o = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range + o < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p] = 4;
+                    }
+                }
+                if (Quandrant_16_9_4 < Quandrant_8_7_11)//11
+                { //左右
+                    x = UnityEngine.Random.Range(7, 12);
+                    y = UnityEngine.Random.Range(1, 5);
+                    int o = 0;
+                    int p = 0;
+                    o = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + p < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x - range + o < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o, y + range] = 2;
+
+                    o = UnityEngine.Random.Range(-1, 2);
+                    do
+                    {
+                        p = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + p >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+
+                    do
+                    {
+                        o = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range + o < 1);
+                    p = UnityEngine.Random.Range(-1, 2);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p ] = 4;
+                }
+
+                break;
+            case 5:
+                range = 9;
+                float Stepper = UnityEngine.Random.value;
+                 Cycle = true;
+                 int ote=0;
+                 int otee=0;
+                do {
+                    ote =(int) (11  + range * Mathf.Sin( Mathf.PI * 2  + Stepper)+ UnityEngine.Random.Range(-1, 0));
+                    otee = (int)(11   + range * Mathf.Cos( Mathf.PI * 2 + Stepper ))+UnityEngine.Random.Range(-1, 0);
+                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 1;
+                        Cycle = false;
+                    }
+                } while (Cycle);
+                Cycle = true;
+                do { 
+                    ote = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    otee = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 2;
+                        Cycle = false;
+                    }
+                } while (Cycle);
+                Cycle = true;
+                do
+                {
+                    ote = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    otee = (int)(11 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 3;
+                        Cycle = false;
+                    }
+                } while (Cycle);
+                Cycle = true;
+                do
+                {
+                    ote = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    otee = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 4;
+                        Cycle = false;
+                    }
+                } while (Cycle);
+                Cycle = true;
+                do
+                {
+                    ote = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    otee = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 5;
+                        Cycle = false;
+                    }
+                } while (Cycle);
+                break;
+            case 6:
+                int rrander = UnityEngine.Random.Range(0, 2);
+                 ote = 0;
+                 otee = 0;
+                if (rrander == 0)
+                {
+                    range = 9;
+                    Stepper = UnityEngine.Random.value;
+                    for (int i = 1; i < 7; i++)
+                    {
+                        Cycle = true;
+                        do
+                        {
+                            switch (i)
+                            {
+                                case 1:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2   + Stepper) + UnityEngine.Random.Range(-1, 0));
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2  + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 2:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper))+UnityEngine.Random.Range(-1, 0);  
+                                    break;
+                                case 3:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 4:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.2f + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 5:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 6:
+                                    ote =13+  UnityEngine.Random.Range(-1, 2);
+                                    otee =13+ UnityEngine.Random.Range(-1, 2);
+                                    break;
+                            }
+                            if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                            {
+                                Cycle = false;
+                            }
+                        } while (Cycle);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = i;
+                    }
+                }
+                else
+                {
+                    range = 10;
+                    int rrnpp = 0;
+                    Stepper = UnityEngine.Random.value;
+                    for (int i = 1; i < 7; i++)
+                    {
+                        Cycle = true;
+                        range = 10;
+                        do
+                        {
+                            switch (i)
+                            {
+                                case 1:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 + Stepper));
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 + Stepper));                            
+                                    break;
+                                case 2:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 3:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 4:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI +  Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI  + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 5:
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                                case 6:    
+                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    break;
+                            }
+                            if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                            {
+                                Cycle = false;
+                            }
+                            rrnpp++;
+                            if (rrnpp >= 10)
+                            {
+                                range-=1; 
+                            }
+                        } while (Cycle);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = i;
+                    }
+                }
+                break;
+        }
+        //地图地形数格局的设置
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    City++;
+                    int rotation = 1;
+                    int count = 0;
+                    do
+                    {
+                        count = 0;
+                        for (int k = i - rotation; k <= i + rotation; k++)
+                        {
+                            for (int l = j - rotation; l <= j + rotation; l++)
+                            {
+                                if (k >= 0 && k < width && l >= 0 && l < height)
+                                {
+                                    GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] = 0;
+                                }
+                            }
+                        }
+                        rotation += 1;
+                        for (int k = i - rotation; k <= i + rotation; k++)
+                        {
+                            for (int l = j - rotation; l <= j + rotation; l++)
+                            {
+                                if (k >= 0 && k < width && l >= 0 && l < height)
+                                {
+                                    if (k == i + rotation || k == i - rotation)
+                                    {
+                                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
+                                        {
+                                            count += 1;
+                                        }
+                                        break;
+                                    }
+                                    else if (l == j - rotation || l == j + rotation)
+                                    {
+                                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
+                                        {
+                                            count += 1;
+                                        }
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                    } while (count <= 1);
+                }                
+            }
+        }
+    }
+
+    /// <summary>
+    /// 生成地图背景（山地，森林）
+    /// </summary>
+    public void  inst_MapMountainAndWoodland()
+    {
+        randomMountains = UnityEngine.Random.Range(12, 19);
+        randomwoodlands = UnityEngine.Random.Range(12, 19);
+        System.Random pseudoRandom = new System.Random(seed.GetHashCode()); 
+        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands = new int[width, height];
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                {
+                    if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                    {
+                        int RandomNumber = pseudoRandom.Next(0, 100);
+                        if (RandomNumber > randomMountains + randomwoodlands)
+                        {
+                            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] = 0;
+                        }
+                        else if (RandomNumber > randomMountains && RandomNumber <= randomMountains + randomwoodlands)
+                        {
+                            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] = 1;
+                        }
+                        else
+                        {
+                            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] = 2;
+                        }
+                    }
+                    else
+                    {
+                        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] = 999;
+                    }
+                }
+                else
+                {
+                    GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] = 999;
+                }
+            }
+        } 
+        //山丘 和森林
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    int count = 0; bool cyculer = false;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        if (cyculer)
+                            break;
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (cyculer)
+                                break;
+                            if (k >= 0 && k < width && l >= 0 && l < height )
+                            {
+                                if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
+                                {
+                                    count++;
+                                    if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
+                                    {
+                                        cyculer = true;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (cyculer == false)
+                    {
+                        int Dimension = UnityEngine.Random.Range(1, count);
+                        for (int k = i - 3; k <= i + 3; k++)
+                        {
+                            if (cyculer) 
+                                break;
+                            for (int l = j - 1; l <= j + 1; l++)
+                            {
+                                if (cyculer)
+                                    break;
+                                if (k >= 0 && k < width && l >= 0 && l < height )
+                                {
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && count== Dimension)
+                                    {
+                                        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 1;
+                                        cyculer = true;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    int count = 0;
+                    bool cyculer = false;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        if (cyculer) 
+                            break;
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (cyculer)                            
+                                break;
+                            if (k >= 0 && k < width && l >= 0 && l < height )
+                            {
+                                if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
+                                {
+                                    count++;
+                                    if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
+                                    {
+                                        cyculer = true;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (cyculer == false)
+                    {
+                        int Dimension = UnityEngine.Random.Range(1, count);
+                        for (int k = i - 3; k <= i + 3; k++)
+                        {
+                            if (cyculer) 
+                                break;
+                            for (int l = j - 1; l <= j + 1; l++)
+                            {
+                                if (cyculer)
+                                    break;
+                                if (k >= 0 && k < width && l >= 0 && l < height)
+                                {
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && count == Dimension)
+                                    {
+                                        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 0;
+                                        cyculer = true;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 对地图格局进行包围染色
+    /// </summary>
+    public void  inst_MapParcelColor()
+    {
+        List<int> CampSprite = new List<int>();
+        for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+        {
+            CampSprite.Add(GameManager.Instance.Completefile.GameSettings.Order [i]);
+        }
+        GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[width, height];
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    GameManager.Instance.Completefile.GameSettings.MapCity[i, j] = CampSprite[0];
+                    int range = UnityEngine.Random.Range(5, 6);
+                    int[,] map = new int[range * 2 + 1, range * 2 + 1];
+                    map = RandomColoerMap(map, range);
+                    //细胞炎处理数据迭代  实现主城周围障碍物
+                    for (int j7 = 0; j7 < smooth; j7++)
+                    {
+                        map = SmoothColoerMap(map, range);
+                    }
+                    int k1 = 0, k2 = 0;
+                    for (int k = i - range; k <= i + range; k++) //数格子
+                    {
+                        for (int l = j - range; l <= j + range; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height )
+                            {
+                                if (map[k1, k2] == 0)
+                                {
+                                    if (GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] != 0)
+                                    {
+                                        int shaker = UnityEngine.Random.Range(0, 2);
+                                        if (shaker == 0)
+                                        {
+                                            GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = CampSprite[0];
+                                        }
+                                    }
+                                    else
+                                    {
+                                        GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = CampSprite[0];
+                                    }
+                                }
+                            }
+                            k2++;
+                        }
+                        k1++; k2 = 0;
+                    }
+                    GameManager.Instance.Completefile.GameSettings.MapParcelColor[i, j] = CampSprite[0];
+                    CampSprite.RemoveAt(0);
+                }                
+            }
+        }
+    }
+    private int[,] RandomColoerMap(int[,] _MAP ,int w)
+    {
+        if (useRandomSeed)
+        {
+            seed = Time.time.ToString() + UnityEngine.Random.Range(0, 10);
+        }
+        System.Random pseudoRandom = new System.Random(seed.GetHashCode() + UnityEngine.Random.Range(0, 10));
+
+        for (int x = 0; x < w * 2 + 1; x++)
+        {
+            for (int y = 0; y < w * 2 + 1; y++)
+            {
+                _MAP[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
+            }
+        }
+        return _MAP;
+    }
+
+    private int[,] SmoothColoerMap(int[,] _MAP ,int w)
+    {
+        for (int x = 0; x < w * 2 + 1; x++)
+        {
+            for (int y = 0; y < w * 2 + 1; y++)
+            {
+                int surroundingWallCount = GetSurroundingColoerCount(x, y, _MAP, w);
+
+                if (surroundingWallCount > 4)
+                {
+                    int shaker = UnityEngine.Random.Range(0, 2);
+                    if (shaker ==0)
+                    {
+                        _MAP[x, y] = 1;
+                    }
+                }
+                else if (surroundingWallCount < 4)
+                {
+                    int shaker = UnityEngine.Random.Range(0, 2);
+                    if (shaker == 0)
+                    {
+                        _MAP[x, y] = 0;
+                    }
+                }
+            }
+        }
+        return _MAP;
+    }
+    private int GetSurroundingColoerCount(int gridX, int gridY, int[,] t,int w)
+    {
+        int wallCount = 0;
+        for (int neighbourX = gridX - 1; neighbourX <= gridX + 1; neighbourX++)
+        {
+            for (int neighbourY = gridY - 1; neighbourY <= gridY + 1; neighbourY++)
+            {
+                if (neighbourX >= 0 && neighbourX <  w * 2 + 1  && neighbourY >= 0 && neighbourY < w * 2 + 1 )
+                {
+                    if (neighbourX != gridX || neighbourY != gridY)
+                    {
+                        if (t[neighbourX, neighbourY] != 0)
+                        {
+                            wallCount++;
+                        }
+                    }
+                }
+                else
+                {
+                    wallCount++;
+                }
+            }
+        }
+        return wallCount;
+    }
+
+    public void inst_MapNeutralUnit()
+    {
+        GameManager.Instance.Completefile.GameSettings.MapResourcePoint = new int[width, height];
+        switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps)
+        {
+            case 0:
+                CrystalMine = 1;
+                GoldMine = 1;
+                Farmer = 3;
+                int mount = UnityEngine.Random.Range(3, 4);
+
+                for (int i = 0; i < mount; i++)
+                {
+                    int roleStatePos = UnityEngine.Random.Range(0, 3);
+                    switch (roleStatePos)
+                    {
+                        case 0:
+                            CrystalMine += 1; break;
+                        case 1:
+                            GoldMine += 1; break;
+                        case 2:
+                            Farmer += 1; break;
+                    }
+                }
+
+                Remains = UnityEngine.Random.Range(4, 7);
+                Rribe = UnityEngine.Random.Range(4, 6);
+                Castle = UnityEngine.Random.Range(4, 7);
+                break;
+            case 1:
+                CrystalMine = 3;
+                GoldMine =3;
+                Farmer = 6;
+                mount = UnityEngine.Random.Range(3, 4);
+
+                for (int i = 0; i < mount; i++)
+                {
+                    int roleStatePos = UnityEngine.Random.Range(0, 3);
+                    switch (roleStatePos)
+                    {
+                        case 0:
+                            CrystalMine += 1; break;
+                        case 1:
+                            GoldMine += 1; break;
+                        case 2:
+                            Farmer += 1; break;
+                    }
+                }
+
+                Remains =UnityEngine.Random.Range(7, 10);
+                Rribe =UnityEngine.Random.Range(7, 9);
+                Castle =UnityEngine.Random.Range(6, 10);
+                break;
+            case 2:
+                CrystalMine = 3;
+                GoldMine =3;
+                Farmer =7;
+                mount = UnityEngine.Random.Range(5, 8);
+
+                for (int i = 0; i < mount; i++)
+                {
+                    int roleStatePos = UnityEngine.Random.Range(0, 3);
+                    switch (roleStatePos)
+                    {
+                        case 0:
+                            CrystalMine += 1; break;
+                        case 1:
+                            GoldMine += 1; break;
+                        case 2:
+                            Farmer += 1; break;
+                    }
+                }
+
+                Remains =UnityEngine.Random.Range(9, 13);
+                Rribe = UnityEngine.Random.Range(8, 12);
+                Castle =UnityEngine.Random.Range(9, 15);
+                break;
+            case 3:
+                CrystalMine =5;
+                GoldMine =5;
+                Farmer = 10;
+                mount = UnityEngine.Random.Range(4, 8);
+
+                for (int i = 0; i < mount; i++)
+                {
+                    int roleStatePos = UnityEngine.Random.Range(0, 3);
+                    switch (roleStatePos)
+                    {
+                        case 0:
+                            CrystalMine += 1; break;
+                        case 1:
+                            GoldMine += 1; break;
+                        case 2:
+                            Farmer += 1; break;
+                    }
+                }
+
+                Remains = UnityEngine.Random.Range(11, 17);
+                Rribe = UnityEngine.Random.Range(11, 16);
+                Castle = UnityEngine.Random.Range(16, 22);
+                break;
+            case 4:
+                CrystalMine = 8;
+                GoldMine = 8;
+                Farmer = 16;
+                mount = UnityEngine.Random.Range(4, 8);
+
+                for (int i = 0; i < mount; i++)
+                {
+                    int roleStatePos = UnityEngine.Random.Range(0, 3);
+                    switch (roleStatePos)
+                    {
+                        case 0:
+                            CrystalMine += 1; break;
+                        case 1:
+                            GoldMine += 1; break;
+                        case 2:
+                            Farmer += 1; break;
+                    }
+                }
+
+                Remains = UnityEngine.Random.Range(17, 24);
+                Rribe = UnityEngine.Random.Range(17, 24);
+                Castle = UnityEngine.Random.Range(18, 26);
+                break;
+        }
+        //1 铁矿**
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    int count = 0;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height)
+                            {
+                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 2)
+                                {
+                                    count++;
+                                }
+                            }
+                        }
+                    }
+                    int Dimension = UnityEngine.Random.Range(1, count);
+                    count = 0;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height )
+                            {
+                              if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 2)
+                                {
+                                    count++;
+                                    if (Dimension == count)
+                                    {
+                                        GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 1;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        //2
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
+                {
+                    int count = 0;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height)
+                            {
+                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
+                                {
+                                    count++;
+                                }
+                            }
+                        }
+                    }
+                    int Dimension = UnityEngine.Random.Range(1, count);
+                    count = 0;
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        for (int l = j - 1; l <= j + 1; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height)
+                            {
+                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
+                                {
+                                    count++;
+                                    if (Dimension == count)
+                                    {
+                                        GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 2;
+                                    }
+                                }
+                            }
+                        }
+                    } 
+                }
+            }
+        }
+        ///大地图物产
+
+        int Quadrant_one = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
+                {
+                    Quadrant_one++;
+                }
+            }
+        }
+        int[] number = RandomRrray(Quadrant_one, GoldMine);
+        Array.Sort(number);
+        Quadrant_one = 0;
+        int num = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
+                {
+                    Quadrant_one++;
+                    if (num < number.Length)
+                    {
+                        if (Quadrant_one == number[num])
+                        {
+                            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 1;
+                            num++;
+                        }
+                    }
+                }                    
+            }
+        }
+
+        int Quadrant_two = 0; 
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_two++;
+                }
+            }
+        }
+        number = RandomRrray(Quadrant_two, CrystalMine);
+        Array.Sort(number);
+        Quadrant_two = 0;
+        num = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_two++;
+                    if (num < number.Length)
+                    {
+                        if (Quadrant_two == number[num])
+                        {
+                            num++;
+                            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 2;
+                        }
+                    }                       
+                }
+            }
+        }
+
+        int Quadrant_Three = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Three++;
+                }
+            }
+        }
+        number = RandomRrray(Quadrant_Three, Farmer);
+        Array.Sort(number);
+        Quadrant_Three = 0;
+        num = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Three++;
+                    if (num < number.Length)
+                    {
+                        if (Quadrant_Three == number[num])
+                        {
+                            num++;
+                            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 3;
+                        }
+                    }                       
+                }
+            }
+        }
+
+        int Quadrant_Four = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Four++;
+                }
+            }
+        }
+        number = RandomRrray(Quadrant_Four, Remains);
+        Array.Sort(number);
+        Quadrant_Four = 0;
+        num = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Four++;
+                    if (num < number.Length)
+                    {
+                        if (Quadrant_Four == number[num])
+                        {
+                            num++;
+                            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 4;
+                        }
+                    }
+                }
+            }
+        }
+
+        int Quadrant_Five = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Five++;
+                }
+            }
+        }
+        number = RandomRrray(Quadrant_Five, Rribe);
+        Array.Sort(number);
+        Quadrant_Five = 0;
+        num = 0;
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Five++;
+                    if (num < number.Length)
+                    {
+                        if (Quadrant_Five == number[num])
+                        {
+                            num++;
+                            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 5;
+                        }
+                    }
+                }
+            }
+        }
+        int[,] Quadrant_Six = new int[width, height]; 
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                {
+                    Quadrant_Six[i, j] = 1;
+                }
+                else
+                {
+                    Quadrant_Six[i, j] = 0;
+                }
+            }
+        }
+
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0) 
+                {
+                    for (int k = i - 3; k <= i + 3; k++)
+                    {
+                        for(int l = j - 3; l <= j + 3; l++)
+                        {
+                            if (k >= 0 && k < width && l >= 0 && l < height)
+                            {
+                                Quadrant_Six[k, l] = 0;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
+                {
+                    Quadrant_Six[i, j] = 0;
+                }
+            }
+        }
+        for (int i7 = 0; i7 < Castle; i7++)
+        {
+            Quadrant_Three = 0;
+            for (int i = 0; i < width; i++)
+            {
+                for (int j = 0; j < height; j++)
+                {
+                    if (Quadrant_Six[i, j] == 1)
+                    {
+                        Quadrant_Three += 1;
+                    }
+                }
+            }
+            if (Quadrant_Three > 0)
+            {
+                int shaker = UnityEngine.Random.Range(0, Quadrant_Three);
+                    Quadrant_Three = 0;
+                for (int i = 0; i < width; i++)
+                {
+                    for (int j = 0; j < height; j++)
+                    {
+                        if (Quadrant_Six[i, j] == 1)
+                        {
+                            Quadrant_Three += 1;
+                            if (Quadrant_Three == shaker)
+                            {
+                                GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] = 6;
+                                for (int k = i - 2; k <= i + 2; k++)
+                                {
+                                    for (int l = j - 2; l <= j + 2; l++)
+                                    {
+                                        if (k >= 0 && k < width && l >= 0 && l < height)
+                                        {
+                                            Quadrant_Six[k, l] = 0;
+                                        }
+                                    }
+                                }
+
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        for (int i = 0; i < width; i++)
+        {
+            for (int j = 0; j < height; j++)
+            {
+                if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 1 || 
+                    GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 2 ||
+                    GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 3)
+                {
+                    Resource+=1;
+                }
+                if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
+                {
+                    ResourceS += 1;
+                }
+                if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 6)
+                {
+                    City += 1;
+                }
+            }
+        }
+    }
+    public int[] RandomRrray(int length, int CrystalMine)
+    {
+        int[] temp = new int[CrystalMine];
+
+        for (int i = 0; i < CrystalMine; i++)
+        {
+
+            int rand = UnityEngine.Random.Range(0, length);//随机
+
+            bool isok = false;
+            for (int j = 0; j < temp.Length; j++)
+            {
+
+                if (temp[j] == rand)
+                {
+                    isok = true;
+                    break;
+                }
+
+            }
+            if (!isok)
+            {
+
+                temp[i] = rand;
+
+            }
+            else
+            {
+
+                i--;
+
+            }
+
+
+        }
+        return temp;
+
+
+    }
+    #endregion
+}

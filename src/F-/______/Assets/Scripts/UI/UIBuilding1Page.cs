@@ -1,0 +1,88 @@
+using UnityEngine;
+using TinyTeam.UI;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class UIBuilding1Page : TTUIPage
+{
+    public Button Back;
+    public Button Button;
+    public Text GoldText;
+    public Text CrystalText;
+
+    public Text Name;
+    public Text Info;
+
+    public Text ButtonText;
+    public GameData.IniuBuilding IniuBuilding;
+
+    public Image Sprite;
+    public UIBuilding1Page()
+        : base(UIType.Normal, UIMode.DoNothing, UICollider.Normal) {
+        uiPath = "Game/UI_8";
+    }
+    public override void Awake(GameObject go)
+    {
+        GoldText = transform.GetChild(0).Find("GoldText").GetComponent<Text>();
+        CrystalText = transform.GetChild(0).Find("CrystalText").GetComponent<Text>();
+
+        Name = transform.GetChild(0).Find("Name").GetComponent<Text>();
+        Info = transform.GetChild(0).Find("Info").GetComponent<Text>();
+
+        Back = transform.GetChild(0).Find("Back").GetComponent<Button>();
+        Back = transform.GetChild(0).Find("Back").GetComponent<Button>();
+        transform.GetChild(0).Find("Button").gameObject.SetActive(false);
+        Sprite = transform.GetChild(0).Find("Sprite").GetComponent<Image>();
+
+
+
+
+
+        Back.onClick.AddListener(() =>
+        {
+            AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
+            Hide();
+        });
+
+        if (GameManager.Instance.iPhone == GameData.IPhone.Yes)
+        {
+                transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x, -682);
+        }
+
+
+    }
+
+    public override void Refresh() {
+        if (data != null)
+        {
+            IniuBuilding = (GameData.IniuBuilding)data;
+        }
+        Name.text = IniuBuilding.Name;
+        GoldText.text = IniuBuilding.Gold.ToString();
+        CrystalText.text = IniuBuilding.Crystal.ToString();
+        if (IniuBuilding.Gold==0)
+        {
+            GoldText.gameObject.SetActive(false);
+            transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
+        }
+        else
+        {
+            GoldText.GetComponent<RectTransform>().anchoredPosition = new Vector2(415, -50);
+            transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(365, -50);
+        }
+        if (IniuBuilding.Crystal == 0)
+        {
+            CrystalText.gameObject.SetActive(false);
+            transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
+        }
+        if (IniuBuilding.Crystal == 0|| IniuBuilding.Gold != 0)
+        {
+            transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(475, -50);
+            GoldText.GetComponent<RectTransform>().anchoredPosition = new Vector2(525, -50);
+            CrystalText.gameObject.SetActive(false);
+            transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
+        }
+        Info.text = LocalizationManager.Get("building_init_" + IniuBuilding.ID);
+        Sprite.sprite = IniuBuilding.Sprite;
+    }
+}

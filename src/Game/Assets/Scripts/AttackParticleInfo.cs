@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AttackParticlesInfo : MonoBehaviour {
+    public bool AI;
+    public SpriteRenderer SpriteRenderer;
+}

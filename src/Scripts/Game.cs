@@ -1,0 +1,2164 @@
+using GameData;
+using Newtonsoft.Json;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using TinyTeam.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Game : MonoBehaviour
+{
+    public static Game Instance;
+    public GameAI GameAI;
+    public int Roundlimit;
+    /// <summary>
+    /// 打开菜单标志
+    /// </summary>
+    public bool Menu = false;
+    /// <summary>
+    /// 选择的单位
+    /// </summary>
+    private int Unit = -1;
+    /// <summary>
+    /// 结束
+    /// </summary>
+    public bool Ending = false;
+    /// <summary>
+    /// 成就
+    /// </summary>
+    public GameObject Achievement;
+    /// <summary>
+    /// 成就弹窗
+    /// </summary>
+    public AchievementDisplay achievementDisplay = null;
+    /// <summary>
+    /// 选择的单位
+    /// </summary>
+    public UnitDisplay UnitDisplay = UnitDisplay.NoAction;
+    /// <summary>
+    /// 按钮信息传递
+    /// </summary>
+    public UiMenu UiMenu = new UiMenu(true, true, false);
+    /// <summary>
+    /// 打败
+    /// </summary>
+    public int Camp;
+    /// <summary>
+    /// 字符展示待机
+    /// </summary>
+    public bool STOP;
+    /// <summary>
+    /// 成就队列
+    /// </summary>
+    public List<int> achievements = new List<int>();
+    public bool PerformAi = false;
+    /// <summary>
+    /// 用户
+    /// </summary>
+    public List<PlayerUnit> List = new List<PlayerUnit>();
+    /// <summary>
+    /// 资源记录
+    /// </summary>
+    public int tmpgold, tmpcrystal;
+    public int PopulationDifference;
+    public int ActualPopulation;
+    public bool TMP;
+    private void Awake()
+    {
+        if (PlayerPrefs.HasKey("ronds"))
+        {
+            PlayerPrefs.DeleteKey("ronds");
+        }
+        Instance = this;
+        GameAI = GetComponent<GameAI>();
+    }
+    private void Start()
+    {
+        if (GameManager.Instance.SettingsDate.NoviceTeaching)
+        {
+            Roundlimit = 15;
+            CameraController.Instance.minx = -12f;
+            CameraController.Instance.miny = 0f;
+            CameraController.Instance.maxy = 12f;
+            MapGenerator.Instance.width = 10;
+            MapGenerator.Instance.height = 10;
+            MapGenerator.Instance.NoviceTeaching();
+        }
+        else
+        {
+            switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps)
+            {
+                case 0:
+                    Roundlimit = 15;
+                    CameraController.Instance.minx = -12f;
+                    CameraController.Instance.miny = 0f;
+                    CameraController.Instance.maxy = 12f;
+                    MapGenerator.Instance.width = 12;
+                    MapGenerator.Instance.height = 12;
+                    break;
+                case 1:
+                    Roundlimit = 22;
+                    CameraController.Instance.minx = -15f;
+                    CameraController.Instance.maxx = 15f;
+                    CameraController.Instance.miny = 0f;
+                    CameraController.Instance.maxy = 14f;
+                    MapGenerator.Instance.width = 15;
+                    MapGenerator.Instance.height = 15;
+                    break;
+                case 2:
+                    Roundlimit = 30;
+                    CameraController.Instance.minx = -18f;
+                    CameraController.Instance.maxx = 18f;
+                    CameraController.Instance.miny = 0f;
+                    CameraController.Instance.maxy = 18f;
+                    MapGenerator.Instance.width = 18;
+                    MapGenerator.Instance.height = 18;
+                    break;
+                case 3:
+                    Roundlimit = 40;
+                    CameraController.Instance.minx = -21f;
+                    CameraController.Instance.maxx = 21f;
+                    CameraController.Instance.miny = 0f;
+                    CameraController.Instance.maxy = 20f;
+                    MapGenerator.Instance.width = 21;
+                    MapGenerator.Instance.height = 21;
+                    break;
+                case 4:
+                    Roundlimit = 50;
+                    CameraController.Instance.minx = -25f;
+                    CameraController.Instance.maxx = 25f;
+                    CameraController.Instance.miny = 0f;
+                    CameraController.Instance.maxy = 25f;
+                    MapGenerator.Instance.width = 25;
+                    MapGenerator.Instance.height = 25;
+                    break;
+            }
+
+        }
+        TTUIPage.allPages.Clear();
+        TTUIPage.ClearNodes();
+        List.Clear();
+        GameAI.AI_Task.Clear();
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            List.Add(new PlayerUnit());
+            GameAI.AI_Task.Add(new AI_Task());
+        }
+        CameraController.Instance.Generate();
+        MapGenerator.Instance.Generate();
+        DifficultySetting();
+        TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        TTUIPage.ShowPage<UIGameoverPage>();
+        GameManager.Instance.UItybe = UItybe.Game;
+        GameManager.Instance.UpMusic();
+        if (!GameManager.Instance.Completefile.GameSettings.Archive)
+        {
+            GameManager.Instance.SaveCompletefile();
+        }
+    }
+    /// <summary>
+    /// 难度设置
+    /// </summary>
+    public void DifficultySetting()
+    {
+        switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+        {
+            case 3:
+                for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+                {
+                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && List[i].City.Count >= 1)
+                    {
+                        List[i].City[0].CityInfo.info.Buildings.Add(0);
+                        GameManager.Instance.Completefile.Playeinfo[i].Population += 2;
+                        List[i].City[0].CityInfo.setGrade(1);
+                    }
+                }
+                break;
+            case 4:
+                for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+                {
+                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && List[i].City.Count >= 1)
+                    {
+                        List[i].City[0].CityInfo.info.Buildings.Add(0);
+                        GameManager.Instance.Completefile.Playeinfo[i].Population += 2;
+                        List[i].City[0].CityInfo.setGrade(2);
+                    }
+                }
+                break;
+        }
+    }
+    /// <summary>
+    /// 获取金币
+    /// </summary>
+    /// <returns></returns>
+    public int GetGold()
+    {
+        return GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Gold;
+    }
+    /// <summary>
+    /// 获取水晶
+    /// </summary>
+    /// <returns></returns>
+    public int GetCrystal()
+    {
+        return GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Crystal;
+    }
+    /// <summary>
+    /// 获取资源点
+    /// </summary>
+    /// <param name="cityInfo"></param>
+    public void GetCampAt(CityInfo cityInfo)
+    {
+        var pro = GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp);
+        List[pro].City.Add(cityInfo.Tile);
+        if (!cityInfo.info.Riot)
+        {
+            foreach (var i in cityInfo.info.Buildings)
+            {
+                switch (i)
+                {
+                    case 14:
+                        GameManager.Instance.Completefile.Playeinfo[pro].Population += 1;
+                        break;
+                    case 15:
+                    case 0:
+                    case 6:
+                        GameManager.Instance.Completefile.Playeinfo[pro].Population += 2;
+                        break;
+                }
+            }
+            GameManager.Instance.Completefile.Playeinfo[pro].Population += CityGetPopulation(cityInfo);
+            if (cityInfo.info.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[pro].AI)
+            {
+                if (cityInfo.Tile.Activation)
+                {
+                    TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 城市获取人口
+    /// </summary>
+    /// <param name="cityInfo"></param>
+    /// <returns></returns>
+    public int CityGetPopulation(CityInfo cityInfo)
+    {
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].AI)
+        {
+            return 2;
+        }
+        else
+        {
+            switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+            {
+                case 0:
+                case 1:
+                    return 2;
+                case 2:
+                    return 3;
+                case 3:
+                case 4:
+                    return 4;
+                default:
+                    return 0;
+            }
+        }
+    }
+    /// <summary>
+    /// 获取单位拥有的方格
+    /// </summary>
+    /// <param name="UnitInfo"></param>
+    public void GetCampAt(UnitInfo UnitInfo)
+    {
+        var pro = GameManager.Instance.SetCmapGetPlayr(UnitInfo.Unit.Camp);
+        List[pro].Unit.Add(UnitInfo.Tile);
+        GameManager.Instance.Completefile.Playeinfo[pro].ActualPopulation += UnitInfo.Unit.Population;
+        if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[pro].AI)
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+    }
+    /// <summary>
+    /// 花费金币
+    /// </summary>
+    /// <param name="NUS"></param>
+    /// <param name="cmap"></param>
+    public void SetNusGold(int NUS, int cmap)
+    {
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        GameManager.Instance.Completefile.Playeinfo[fx].Gold -= NUS;
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+    }
+    /// <summary>
+    /// 花费晶体
+    /// </summary>
+    /// <param name="NUS"></param>
+    /// <param name="cmap"></param>
+    public void SetNusCrystal(int NUS, int cmap)
+    {
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        GameManager.Instance.Completefile.Playeinfo[fx].Crystal -= NUS;
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+    }
+    /// <summary>
+    /// 增加金币
+    /// </summary>
+    /// <param name="NUS"></param>
+    public void SetaddGold(int NUS, int cmap)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Gold += NUS;
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+    }
+    /// <summary>
+    /// 增加水晶
+    /// </summary>
+    /// <param name="NUS"></param>
+    public void SetaddCrystal(int NUS, int cmap)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Crystal += NUS;
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+    }
+    /// <summary>
+    /// 增加人口
+    /// </summary>
+    /// <param name="NUS"></param>
+    public void SetaddPopulation(int NUS, int cmap)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population += NUS;
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+    }
+    /// <summary>
+    /// 加入研究值
+    /// </summary>
+    /// <param name="Number"></param>
+    /// <param name="cmap"></param>
+    public void SetAddResearchNumber(int Number, int cmap)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber += Number;
+        bool skil;
+        do
+        {
+            skil = false;
+            switch (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Number)
+            {
+                case 0:
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 5;
+                    break;
+                case 1:
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 7;
+                    break;
+                case 2:
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 9;
+                    break;
+                case 3:
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 15;
+                    break;
+                default:
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 20;
+                    break;
+            }
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber >= GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio)
+            {
+                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber -= GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio;
+                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned++;
+                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Number++;
+                switch (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Number)
+                {
+                    case 0:
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 5;
+                        break;
+                    case 1:
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 7;
+                        break;
+                    case 2:
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 9;
+                        break;
+                    case 3:
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 15;
+                        break;
+                    default:
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio = 20;
+                        break;
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber >= GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio)
+                {
+                    skil = true;
+                }
+            }
+        } while (skil);
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                fx = i;
+                break;
+            }
+        }
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
+        {
+            Instance.UiMenu.PolicyRed = true;
+            if (Instance.Menu)
+            {
+                TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuPage>();
+            }
+        }
+    }
+    public void Open(int S)
+    {
+        Debug.Log("打开首页");
+        if (!GameManager.Instance.Completefile.Playeinfo[S].AI)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat && GameManager.Instance.Completefile.GameSettings.Round != 1)
+            {
+                TinyTeam.UI.TTUIPage.ShowPage<UIDominatePromptPage>();
+            }
+            UiMenu.open = true;
+            UiMenu.NextRed = false;
+            Instance.PerformAi = false;
+            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned >= 1)
+            {
+                UiMenu.PolicyRed = true;
+            }
+            else
+            {
+                UiMenu.PolicyRed = false;
+            }
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuPage>();
+            CameraController.Instance.UseMode = false;
+        }
+    }
+    /// <summary>
+    /// 查看拥有的单位
+    /// </summary>
+    public void OnUnit()
+    {
+        if (List[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
+        {
+            return;
+        }
+        bool skil = false;
+        do
+        {
+            Unit++;
+            var Tepmp = Unit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
+            var determine = false;
+            switch (UnitDisplay)
+            {
+                case UnitDisplay.NoAction:
+                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    {
+                        if (i.UnitInfo.Unit.Outline == Outline.Initial)
+                        {
+                            determine = true;
+                        }
+                    }
+                    if (determine)
+                    {
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.Outline == Outline.Initial)
+                        {
+                            AudioManager.Instance.PlayNewSound("checked");
+                            TTUIPage.ClosePage<UIGameMenuPage>();
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            CameraController.Instance.stratification = Stratification.Unit;
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            skil = false;
+                        }
+                        else
+                        {
+                            skil = true;
+                        }
+
+                    }
+                    else
+                    {
+                        UnitDisplay = UnitDisplay.InAction;
+                        skil = true;
+                    }
+                    break;
+                case UnitDisplay.InAction:
+                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    {
+                        if (i.UnitInfo.Unit.MovingForc > 0)
+                        {
+                            determine = true;
+                        }
+                    }
+                    if (determine)
+                    {
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.MovingForc > 0)
+                        {
+                            Debug.Log(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp]);
+                            AudioManager.Instance.PlayNewSound("checked");
+                            TTUIPage.ClosePage<UIGameMenuPage>();
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            CameraController.Instance.stratification = Stratification.Unit;
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            skil = false;
+                        }
+                        else
+                        {
+                            skil = true;
+                        }
+                    }
+                    else
+                    {
+                        UnitDisplay = UnitDisplay.EndOfAction;
+                        skil = true;
+                    }
+                    break;
+                case UnitDisplay.EndOfAction:
+                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    {
+                        if (i.UnitInfo.Unit.MovingForc <= 0)
+                        {
+                            determine = true;
+                        }
+                    }
+                    if (determine)
+                    {
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.MovingForc <= 0)
+                        {
+                            AudioManager.Instance.PlayNewSound("checked");
+                            TTUIPage.ClosePage<UIGameMenuPage>();
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            CameraController.Instance.stratification = Stratification.Unit;
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            skil = false;
+                        }
+                        else
+                        {
+                            skil = true;
+                        }
+                    }
+                    break;
+                default:
+                    break;
+            }
+        } while (skil);
+    }
+    /// <summary>
+    /// 下个回合
+    /// </summary>
+    public void OnNext()
+    {
+        Debug.Log("CS");
+        if (!PerformAi)
+        {
+            PerformAi = true;
+            StartCoroutine(Next());
+        }
+    }
+    /// <summary>
+    /// 下个回合
+    /// </summary>
+    public IEnumerator Next()
+    {
+        CameraController.Instance.SaveCameraPos();
+        //存档
+        GameManager.Instance.SaveCompletefile();
+        //取消选中
+        CameraController.Instance.UseMode = true;
+        UnitDisplay = UnitDisplay.NoAction;
+
+        yield return StartCoroutine(DealBeforeTurn(GameManager.Instance.Completefile.Player));
+        MapGenerator.Instance.AI.Clear();
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat)
+        {
+        }
+        else
+        {
+            UiMenu.open = false;
+            TTUIPage.ShowPage<UIGameMenuPage>(UiMenu);
+            int Player = GameManager.Instance.Completefile.Player;
+            bool Next = false;
+            do
+            {
+                Player = (Player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[Player].AI)
+                {
+                    MapGenerator.Instance.PlaerMap(Player);
+                    Next = true;
+                }
+                else
+                {
+                    StartCoroutine(MapGenerator.Instance.AIgo());
+                    Next = false;
+                }
+            } while (Next);
+        }
+    }
+    /// <summary>
+    /// 回合前处理
+    /// </summary>
+    /// <param name="IsPlayer"></param>
+    public IEnumerator DealBeforeTurn(int IsPlayer)
+    {
+        bool tmp = false;
+        List<int> Unit = new List<int>();
+        foreach (var i in List[IsPlayer].Unit)
+        {
+            Unit.Add(i.UnitInfo.Unit.Population);
+            foreach (var j in i.UnitInfo.Unit.SKill)
+            {
+                if (j == 7)
+                {
+                    tmp = true;
+                    if (i.UnitInfo.Unit.HP != i.UnitInfo.Unit.life)
+                    {
+                        if (i.UnitInfo.Unit.HP + 10 >= i.UnitInfo.Unit.life)
+                        {
+                            i.UnitInfo.AddHp(i.UnitInfo.Unit.life - i.UnitInfo.Unit.HP);
+                        }
+                        else
+                        {
+                            i.UnitInfo.AddHp(10);
+                        }
+                    }
+                }
+            }
+        }
+        if (tmp && !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        {
+            yield return new WaitForSeconds(2);
+        }
+    }
+    /// <summary>
+    /// 删除单位
+    /// </summary>
+    /// <param name="IsPlayer"></param>
+    public void DeleteUNIT(int IsPlayer)
+    {
+        bool Delete = false;
+        List<int> Unit = new List<int>();
+        int[] unitNumber = new int[4] { 0, 0, 0, 0 };
+        foreach (var i in List[IsPlayer].Unit)
+        {
+            Unit.Add(i.UnitInfo.Unit.Population);
+        }
+        do
+        {
+            Delete = false;
+            int Nuitpopulation = GameManager.Instance.Completefile.Playeinfo[IsPlayer].ActualPopulation - GameManager.Instance.Completefile.Playeinfo[IsPlayer].Population;
+            if (Nuitpopulation > 0)
+            {
+                int dress = 0;
+                if (Nuitpopulation >= 1 && Nuitpopulation <= 5)
+                {
+                    dress = 3;
+                }
+                else if (Nuitpopulation >= 6 && Nuitpopulation <= 10)
+                {
+                    dress = 4;
+                }
+                else if (Nuitpopulation >= 11 && Nuitpopulation <= 15)
+                {
+                    dress = 5;
+                }
+                else if (Nuitpopulation > 15)
+                {
+                    dress = 6;
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold - Nuitpopulation * dress >= 0)
+                {
+                    GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold -= Nuitpopulation;
+                    if (!GameManager.Instance.Completefile.Playeinfo[IsPlayer].AI)
+                    {
+                        TTUIPage.ShowPage<UIGameMenuInfoPage>();
+                    }
+                }
+                else
+                {
+                    int tmp = 0;
+                    int Tmp2 = 0;
+                    for (int i = 0; i < Unit.Count; i++)
+                    {
+                        if (Tmp2 < Unit[i])
+                        {
+                            tmp = i;
+                            Tmp2 = Unit[i];
+                        }
+                    }
+                    Debug.Log(List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID);
+                    unitNumber[List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID]++;
+                    DestroyUnit(List[IsPlayer].Unit[tmp].UnitInfo);
+                    Delete = true;
+                }
+
+            }
+
+        } while (Delete);
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        {
+            bool Prompt = false;
+            foreach (var j in unitNumber)
+            {
+                if (j != 0)
+                {
+                    TTUIPage.ShowPage<UIUnitDeletePage>(unitNumber);
+                    break;
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 下一位置
+    /// </summary>
+    /// <param name="S"></param>
+    public IEnumerator AddNext(int S)
+    {
+        Debug.Log("前");
+        yield return null;
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        {
+            AddPolicy(S);
+        }
+        if (S == 0)
+        {
+            GameManager.Instance.Completefile.GameSettings.Round++;
+            if (GameManager.Instance.Completefile.GameSettings.Round > 70)
+            {
+                Instance.AddAchievement(8);
+            }
+            if (GameManager.Instance.Completefile.GameSettings.Round == Roundlimit + 1 && GameManager.Instance.Completefile.GameSettings.GameMode == GameMode.Dominate)
+            {
+                TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
+                StopAllCoroutines();
+                yield return 0;
+            }
+        }
+
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[1])
+        {
+            SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+        }
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[6])
+        {
+            SetaddGold(Mathf.RoundToInt((GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation) * 0.5f), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+        }
+        SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+        foreach (var i in List[S].City)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+            {
+                switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
+                {
+                    case 2:
+                        SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        break;
+                    case 3:
+                        SetaddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        break;
+                    case 4:
+                        SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        break;
+                }
+            }
+            if (i.CityInfo.info.Riot)
+            {
+                i.CityInfo.info.RtotTime--;
+                if (i.CityInfo.info.RtotTime == 0)
+                {
+                    i.CityInfo.info.Riot = false;
+                    i.CityInfo.info.PreviousCamp = -1;
+                    i.CityInfo.info.Havecity = -1;
+                    //恢复原始建筑和等级
+                    i.CityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[i.CityInfo.info.Camp].Unlocklevel);
+                    i.CityInfo.info.Buildinglist = new List<GameData.Buildinglist>(GameHelper.Instance.CityTybe.CityList[i.CityInfo.info.Camp].Buildinglist);
+                    foreach (var j in GameHelper.Instance.CityTybe.CityList)
+                    {
+                        if (j.Camp == i.CityInfo.info.Camp)
+                        {
+                            List<int> NewBuildings = new List<int>();
+                            foreach (var q in j.Buildinglist)
+                            {
+                                foreach (var k in q.Building)
+                                {
+                                    NewBuildings.Add(k);
+                                }
+                            }
+                            for (int k = 0; k < i.CityInfo.info.Buildings.Count; k++)
+                            {
+                                if (!NewBuildings.Contains(i.CityInfo.info.Buildings[k]))
+                                {
+                                    i.CityInfo.info.Buildings.RemoveAt(k);
+                                    k--;
+                                }
+                            }
+                            for (int k = 0; k < i.CityInfo.info.Buildings.Count; k++)
+                            {
+                                switch (i.CityInfo.info.Buildings[k])
+                                {
+                                    case 0:
+                                    case 6:
+                                    case 15:
+                                        i.CityInfo.info.Buildings.RemoveAt(k);
+                                        k--;
+                                        break;
+                                    case 1:
+                                    case 3:
+                                    case 4:
+                                    case 5:
+                                    case 7:
+                                    case 8:
+                                    case 9:
+                                    case 10:
+                                    case 11:
+                                    case 12:
+                                    case 13:
+                                        i.CityInfo.info.Buildings.RemoveAt(k);
+                                        k--;
+                                        break;
+                                    case 14:
+                                        i.CityInfo.info.Buildings.RemoveAt(k);
+                                        k--;
+                                        break;
+                                }
+                            }
+                            break;
+                        }
+                    }
+                    i.CityInfo.DownGrade();
+                    foreach (var k in i.CityInfo.info.Buildings)
+                    {
+                        switch (k)
+                        {
+                            case 15:
+                            case 0:
+                            case 6:
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].Population += 2;
+                                break;
+                            case 14:
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].Population += 1;
+                                break;
+                        }
+                    }
+                    SetaddPopulation(Instance.CityGetPopulation(i.CityInfo), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    i.CityInfo.Activation(i.CityInfo.Tile.Activation);
+                }
+            }
+            if (!i.CityInfo.info.Riot)
+            {
+                bool royal_Palace = false;
+                bool Library = false;
+                bool School = false;
+                bool International_Stock_Exchange = false;
+                bool Imperial_News_Station = false;
+                bool Universal_Theater = false;
+                bool Hall_of_Sciences = false;
+
+                foreach (var j in i.CityInfo.info.Buildings)
+                {
+                    switch (j)
+                    {
+                        case 0:
+                            royal_Palace = true;
+                            break;
+                        case 3:
+                            Library = true;
+                            break;
+                        case 5:
+                            School = true;
+                            break;
+                        case 7:
+                            International_Stock_Exchange = true;
+                            break;
+                        case 13:
+                            Imperial_News_Station = true;
+                            break;
+                        case 14:
+                            Universal_Theater = true;
+                            break;
+                        case 15:
+                            Hall_of_Sciences = true;
+                            break;
+                    }
+                }
+                int gold = i.CityInfo.info.Grade + 1;
+                int crystal = 0;
+                if (Library)
+                {
+                    gold += 2;
+                }
+                if (International_Stock_Exchange)
+                {
+                    crystal += 1;
+                }
+                if (Imperial_News_Station)
+                {
+                    SetAddResearchNumber(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    crystal += 1;
+                }
+                if (Universal_Theater)
+                {
+                    gold += 2;
+                }
+                if (School)
+                {
+                    SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+
+                }
+                if (Hall_of_Sciences)
+                {
+                    SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[0])
+                {
+                    gold += 1;
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[5] && i.CityInfo.info.Grade >= 2)
+                {
+                    gold += 3;
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[5] && i.CityInfo.info.Grade >= 3)
+                {
+                    if (i.CityInfo.info.Camp != (int)Camps.Spright)
+                    {
+                        crystal += 1;
+                    }
+                    else
+                    {
+                        gold += 2;
+                        crystal += 1;
+                    }
+                }
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[2] && i.CityInfo.info.Camp == (int)Camps.mechanical)
+                {
+                    gold += 2;
+                }
+                else if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[2] && MapGenerator.Instance.GridMap.GetUnitZ(i.CityInfo.info.Camp, i.GetComponent<Tile>().Position))
+                {
+                    gold += 1;
+                }
+
+                SetaddGold(gold, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                SetaddCrystal(crystal, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                i.CityInfo.info.use = false;
+                i.CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[0];
+            }
+            else
+            {
+                i.CityInfo.info.use = true;
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].AI)
+                {
+                    i.CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
+                }
+            }
+        }
+        foreach (var i in MapGenerator.Instance.GridMap.Unit)
+        {
+            if (!i.UnitInfo.Unit.SKill.Contains(4))
+            {
+                i.UnitInfo.Unit.Counterattack = true;
+            }
+        }
+        foreach (var i in List[S].Unit)
+        {
+            if (!i.UnitInfo.Unit.SKill.Contains(4))
+            {
+                i.UnitInfo.Unit.Counterattack = true;
+            }
+            i.UnitInfo.Unit.ISAttack = false;
+            i.UnitInfo.Unit.IsMobile = true;
+            i.UnitInfo.Unit.MovingForc = i.UnitInfo.Unit.Mobile;
+            for (int j = 0; j < i.UnitInfo.Unit.Status.Count; j++)
+            {
+                i.UnitInfo.Unit.Status[j].Time--;
+                if (i.UnitInfo.Unit.Status[j].Time == 0)
+                {
+                    i.UnitInfo.Unit.Status.RemoveAt(j);
+                    j--;
+                }
+            }
+            var fozen = false;
+            foreach (var j in i.UnitInfo.Unit.Status)
+            {
+                switch (j.Tybe)
+                {
+                    case 1:
+                        i.UnitInfo.Unit.MovingForc = 1;
+                        break;
+                    case 2:
+                        i.UnitInfo.Unit.MovingForc = 0;
+                        i.UnitInfo.Unit.Counterattack = false;
+                        i.UnitInfo.Unit.IsMobile = false;
+                        fozen = true;
+                        break;
+                    case 3:
+                        i.UnitInfo.Unit.MovingForc = 0;
+                        i.UnitInfo.Unit.IsMobile = false;
+                        break;
+                    case 11:
+                        i.UnitInfo.Unit.Counterattack = false;
+                        break;
+                    default:
+                        break;
+                }
+            }
+            if (i.UnitInfo.Unit.MovingForc > 0)
+            {
+                if (fozen)
+                {
+                    if (i.UnitInfo.Unit.Outline != Outline.Frozen)
+                    {
+                        i.UnitInfo.Outline(Outline.Frozen);
+                    }
+                }
+                else
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.UnitInfo.Unit.Camp)].AI)
+                {
+                    i.UnitInfo.Outline(Outline.Initial);
+                }
+
+            }
+            else
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.UnitInfo.Unit.Camp)].AI)
+            {
+                i.UnitInfo.Outline(Outline.NoMoving);
+
+            }
+        }
+        int Cmap = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+        foreach (var i in List[S].Farmland)
+        {
+            if (Cmap == 0)
+            {
+                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[4])
+                {
+                    SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                }
+            }
+        }
+        foreach (var i in List[S].GoldMine)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[2])
+            {
+                SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            }
+            else
+            {
+                SetaddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            }
+        }
+        foreach (var i in List[S].CrystalMine)
+        {
+            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[3])
+            {
+                SetaddCrystal(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            }
+            else
+            {
+                SetaddCrystal(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            }
+        }
+    }
+    /// <summary>
+    /// 添加政策
+    /// </summary>
+    public void AddPolicy(int S)
+    {
+        if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned > 1)
+        {
+            List<sk> Skil = new List<sk>();
+            //Skil_1
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1.Length; i++)
+            {
+                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[i])
+                {
+                    switch (i)
+                    {
+                        case 0:
+                        case 1:
+                            Skil.Add(new sk(1, i));
+                            break;
+                        case 2:
+                        case 3:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true)
+                            {
+                                Skil.Add(new sk(1, i));
+                            }
+                            break;
+                        case 4:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                            {
+                                Skil.Add(new sk(1, i));
+                            }
+                            break;
+                        case 5:
+                        case 6:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                            {
+                                Skil.Add(new sk(1, i));
+                            }
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            }
+            //Skil_2
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2.Length; i++)
+            {
+                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[i])
+                {
+
+                    switch (i)
+                    {
+                        case 0:
+                        case 1:
+                            Skil.Add(new sk(2, i));
+                            break;
+                        case 2:
+                        case 3:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true)
+                            {
+                                Skil.Add(new sk(2, i));
+                            }
+                            break;
+                        case 4:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                            {
+                                Skil.Add(new sk(2, i));
+                            }
+                            break;
+                        case 5:
+                        case 6:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                            {
+                                Skil.Add(new sk(2, i));
+                            }
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            }
+            //Skil_3
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3.Length; i++)
+            {
+                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[i])
+                {
+
+                    switch (i)
+                    {
+                        case 0:
+                        case 1:
+                            Skil.Add(new sk(3, i));
+                            break;
+                        case 2:
+                        case 3:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true)
+                            {
+                                Skil.Add(new sk(3, i));
+                            }
+                            break;
+                        case 4:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                            {
+                                Skil.Add(new sk(3, i));
+                            }
+                            break;
+                        case 5:
+                        case 6:
+                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                            {
+                                Skil.Add(new sk(3, i));
+                            }
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            }
+            int Radomdress = UnityEngine.Random.Range(0, Skil.Count);
+            switch (Skil[Radomdress].tybe)
+            {
+                case 1:
+                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id])
+                    {
+                        switch (Skil[Radomdress].id)
+                        {
+                            case 0:
+                            case 1:
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                break;
+                            case 2:
+                            case 3:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 4:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 5:
+                            case 6:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                    break;
+                case 2:
+                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id])
+                    {
+                        switch (Skil[Radomdress].id)
+                        {
+                            case 0:
+                            case 1:
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                break;
+                            case 2:
+                            case 3:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 4:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 5:
+                            case 6:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                    break;
+                case 3:
+                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id])
+                    {
+                        switch (Skil[Radomdress].id)
+                        {
+                            case 0:
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += 3;
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+
+                                break;
+                            case 1:
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                break;
+                            case 2:
+                            case 3:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 4:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 5:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            case 6:
+                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                {
+                                    foreach (var i in Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                                    {
+                                        bool have = false;
+                                        foreach (var j in i.UnitInfo.Unit.SKill)
+                                        {
+                                            if (j == 15)
+                                            {
+                                                have = true;
+                                            }
+                                        }
+                                        if (!have)
+                                        {
+                                            i.UnitInfo.Unit.SKill.Add(15);
+                                        }
+                                    }
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                }
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                    break;
+            }
+        }
+    }
+    /// <summary>
+    /// 获得胜利点数
+    /// </summary>
+    /// <param name="Cmap"></param>
+    /// <param name="s"></param>
+    public void VictoryPoints(int Cmap, int s)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Cmap)].VictoryPoints += s;
+    }
+    /// <summary>
+    /// 获得胜利点数
+    /// </summary>
+    /// <param name="Grade"></param>
+    public int GetVictoryPoints(int Grade)
+    {
+        return Grade;
+    }
+    /// <summary>
+    /// 占领判定
+    /// </summary>
+    /// <param name="cmap"></param>
+    /// <param name="tile"></param>
+    /// <param name="resourcePoint"></param>
+    public void Occupie(int cmap, Tile tile, ResourcePoint resourcePoint)
+    {
+        int p = -1;
+        int p2 = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Cmap)
+            {
+                p = i;
+            }
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            {
+                p2 = i;
+            }
+        }
+        if (p == -1)
+        {
+            switch (resourcePoint)
+            {
+                case ResourcePoint.CrystalMine:
+                    List[p2].CrystalMine.Add(tile);
+                    break;
+                case ResourcePoint.Farm:
+                    List[p2].Farmland.Add(tile);
+                    break;
+                case ResourcePoint.GoldMine:
+                    List[p2].GoldMine.Add(tile);
+                    break;
+                default:
+                    break;
+            }
+            VictoryPoints(GameManager.Instance.CurrentCamp(), 1);
+        }
+        else
+        {
+            //删除胜利点数
+            if (GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints > 1)
+            {
+                GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints -= 1;
+            }
+            VictoryPoints(cmap, 1);
+            if (!GameManager.Instance.Completefile.Playeinfo[p2].AI)
+            {
+                AudioManager.Instance.PlayNewSound("resource");
+            }
+            switch (resourcePoint)
+            {
+                case ResourcePoint.CrystalMine:
+                    if (List[p].CrystalMine.Count != 0)
+                    {
+                        for (int i = 0; i < Instance.List[p].CrystalMine.Count; i++)
+                        {
+                            if (tile.Position == Instance.List[p].CrystalMine[i].Position)
+                            {
+                                Instance.List[p].CrystalMine.RemoveAt(i);
+                                Instance.List[p2].CrystalMine.Add(tile);
+
+                                break;
+                            }
+                        }
+                    }
+                    break;
+                case ResourcePoint.Farm:
+                    if (List[p].Farmland.Count != 0)
+                    {
+                        for (int i = 0; i < Instance.List[p].Farmland.Count; i++)
+                        {
+                            if (tile.Position == Instance.List[p].Farmland[i].Position)
+                            {
+                                if (GameManager.Instance.Completefile.Playeinfo[p].SkillTree.Skil_1[4])
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[p].Population -= 2;
+                                }
+                                else
+                                {
+                                    GameManager.Instance.Completefile.Playeinfo[p].Population -= 1;
+                                }
+                                Instance.List[p].Farmland.RemoveAt(i);
+                                Instance.List[p2].Farmland.Add(tile);
+
+                                break;
+                            }
+                        }
+                    }
+                    break;
+                case ResourcePoint.GoldMine:
+                    if (List[p].GoldMine.Count != 0)
+                    {
+                        for (int i = 0; i < Instance.List[p].GoldMine.Count; i++)
+                        {
+                            if (tile.Position == Instance.List[p].GoldMine[i].Position)
+                            {
+                                Instance.List[p].GoldMine.RemoveAt(i);
+                                Instance.List[p2].GoldMine.Add(tile);
+                                break;
+                            }
+                        }
+                    }
+
+                    break;
+                default:
+                    break;
+            }
+        }
+    }
+    /// <summary>
+    /// 城市占领判定
+    /// </summary>
+    /// <param name="cmap"></param>
+    /// <param name="cityInfo"></param>
+    public void Occupie(int cmap, CityInfo cityInfo)
+    {
+        int p = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cityInfo.info.Camp)
+            {
+                p = i;
+                break;
+            }
+        }
+        if (p == -1)
+        {
+            cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
+            cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
+            cityInfo.info.Buildings = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Buildings);
+            cityInfo.info.Camp = cmap;
+            cityInfo.Init(true);
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
+            {
+                Instance.SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            }
+            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].VictoryPoints++;
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+            {
+                TinyTeam.UI.TTUIPage.ShowPage<UIGameUnitPage>();
+                AudioManager.Instance.PlayNewSound("cityoccupied");
+                MapGenerator.Instance.GridMap.inteBuff(0, cityInfo.Tile.Position, Buff.Occupied);
+            }
+        }
+        else
+        {
+            if (Instance.List[p].City.Count != 0)
+            {
+                for (int i = 0; i < Instance.List[p].City.Count; i++)
+                {
+                    if (cityInfo.info.id == Instance.List[p].City[i].CityInfo.info.id)
+                    {
+                        Instance.List[p].City.RemoveAt(i);
+                        if (GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints > GetVictoryPoints(cityInfo.info.Grade))
+                        {
+                            GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints -= GetVictoryPoints(cityInfo.info.Grade);
+                        }
+                        VictoryPoints(cmap, GetVictoryPoints(cityInfo.info.Grade));
+                        if (cmap == cityInfo.info.Havecity && cityInfo.info.Riot)
+                        {
+                            int pans = cityInfo.info.Camp;
+                            cityInfo.info.PreviousCamp = pans;
+                            cityInfo.info.Camp = cmap;
+                            cityInfo.info.Riot = false;
+                            cityInfo.Init(true);
+                            cityInfo.Activation(cityInfo.Tile.Activation);
+                            //恢复原先的社会管理和原有的建筑
+                            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AI)
+                            {
+                                TinyTeam.UI.TTUIPage.ShowPage<UIRecoveryPage>(cityInfo);
+                            }
+                        }
+                        else
+                        {
+                            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI != true)
+                            {
+                                int pans = cityInfo.info.Camp;
+                                cityInfo.info.PreviousCamp = pans;
+                                if (cityInfo.info.Riot == false)
+                                {
+                                    cityInfo.info.Havecity = pans;
+                                }
+                                cityInfo.info.Camp = cmap;
+                                TinyTeam.UI.TTUIPage.ShowPage<UIIsRiotPage>(cityInfo);
+                                break;
+                            }
+                            else
+                            {
+                                int pans = cityInfo.info.Camp;
+                                cityInfo.info.PreviousCamp = pans;
+                                if (cityInfo.info.Riot == false)
+                                {
+                                    cityInfo.info.Havecity = pans;
+                                }
+                                bool state = cityInfo.info.Riot;
+                                int tmp = 1;
+
+                                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
+                                {
+                                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[1])
+                                    {
+                                        Instance.SetaddGold(6, cmap);
+                                    }
+                                    else
+                                    {
+                                        Instance.SetaddGold(3, cmap);
+                                    }
+                                }
+                                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
+                                {
+                                    tmp -= 1;
+                                    if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
+                                    {
+                                        MapGenerator.Instance.GridMap.Cmpa_4_Riot(cityInfo.Tile.Position);
+                                    }
+                                }
+                                cityInfo.info.RtotTime = tmp;
+                                //恢复原始建筑和等级
+                                if (cityInfo.info.RtotTime <= 0)
+                                {
+                                    cityInfo.info.Riot = false;
+                                    //原始属性的重组
+                                    cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
+                                    cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
+                                    if (!state)
+                                    {
+                                        foreach (var i2 in GameHelper.Instance.CityTybe.CityList)
+                                        {
+                                            if (i2.Camp == cmap)
+                                            {
+                                                List<int> NewBuildings = new List<int>();
+                                                foreach (var j in i2.Buildinglist)
+                                                {
+                                                    foreach (var k in j.Building)
+                                                    {
+                                                        NewBuildings.Add(k);
+                                                    }
+                                                }
+                                                for (int k = 0; k < cityInfo.info.Buildings.Count; k++)
+                                                {
+                                                    if (!NewBuildings.Contains(cityInfo.info.Buildings[k]))
+                                                    {
+                                                        cityInfo.info.Buildings.RemoveAt(k);
+                                                        k--;
+                                                    }
+                                                }
+                                                for (int k = 0; k < cityInfo.info.Buildings.Count; k++)
+                                                {
+                                                    switch (cityInfo.info.Buildings[k])
+                                                    {
+                                                        case 0:
+                                                        case 6:
+                                                        case 15:
+                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 2;
+                                                            cityInfo.info.Buildings.RemoveAt(k);
+                                                            k--;
+                                                            break;
+                                                        case 1:
+                                                        case 3:
+                                                        case 4:
+                                                        case 5:
+                                                        case 7:
+                                                        case 8:
+                                                        case 9:
+                                                        case 10:
+                                                        case 11:
+                                                        case 12:
+                                                        case 13:
+                                                            cityInfo.info.Buildings.RemoveAt(k);
+                                                            k--;
+                                                            break;
+                                                        case 14:
+                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 1;
+                                                            cityInfo.info.Buildings.RemoveAt(k);
+                                                            k--;
+                                                            break;
+                                                    }
+                                                }
+                                                break;
+                                            }
+                                        }
+                                        //人口的减去
+                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
+                                    }
+                                    cityInfo.DownGrade();
+                                }
+                                else
+                                {
+                                    cityInfo.info.Riot = true;
+                                    if (!state)
+                                    {
+                                        foreach (var i2 in cityInfo.info.Buildings)
+                                        {
+                                            switch (i2)
+                                            {
+                                                case 15:
+                                                case 0:
+                                                case 6:
+                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 2;
+                                                    break;
+                                                case 14:
+                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 1;
+                                                    break;
+                                            }
+                                        }
+                                        //人口的减去
+                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
+                                    }
+                                }
+                                cityInfo.info.Camp = cmap;
+                            }
+                            cityInfo.Activation(cityInfo.Tile.Activation);
+                            if (Instance.List[p].City.Count == 0)
+                            {
+                                Instance.Camp = GameManager.Instance.Completefile.Playeinfo[p].Camp;
+                                TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
+                            }
+
+                            cityInfo.Init(true);
+                        }
+                        break;
+                    }
+                }
+            }
+        }
+
+    }
+    /// <summary>
+    /// 虚拟资源
+    /// </summary>
+    public void InitVirtualResources()
+    {
+        tmpgold = GetGold();
+        tmpcrystal = GetCrystal();
+        PopulationDifference = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population;
+        ActualPopulation = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation;
+    }
+    /// <summary>
+    /// 模拟城市
+    /// </summary>
+    /// <param name="CityInfo"></param>
+    /// <returns></returns>
+    public Ai_back_init CityImit(CityInfo CityInfo)
+    {
+        Ai_back_init A = new Ai_back_init();
+        //按照城市等级遍历建筑
+        bool tmp = false;
+        for (int j = 0; j < CityInfo.info.Grade; j++)
+        {
+            for (int i = 0; i < CityInfo.info.Buildinglist[j].Building.Count; i++)
+            {
+                tmp = false;
+                bool isLibrary = false;
+                bool isSchool = false;
+                bool haveLibrary = false;
+                bool haveSchool = false;
+                //判断是否已经建造
+                foreach (var k in CityInfo.info.Buildings)
+                {
+                    if (k == CityInfo.info.Buildinglist[j].Building[i])
+                    {
+                        tmp = true;
+                    }
+                    if (k == (int)GameData.Building.library)
+                    {
+                        isLibrary = true;
+                    }
+                    if (k == (int)GameData.Building.school)
+
+                    {
+                        isSchool = true;
+                    }
+
+                }
+                if (!tmp)
+                {
+                    if (isLibrary || isSchool)
+                    {
+                        foreach (var k in CityInfo.info.Buildings)
+                        {
+                            if (k == (int)GameData.Building.school)
+
+                            {
+                                haveLibrary = true;
+
+                            }
+                            if (k == (int)GameData.Building.library)
+                            {
+                                haveSchool = true;
+
+                            }
+                        }
+                        if (haveSchool && !haveLibrary || !haveSchool && haveLibrary)
+                        {
+                            break;
+                        }
+                    }
+
+                    GameData.IniuBuilding initUnits = GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo);
+                    if (initUnits.Gold < tmpgold)
+                    {
+                        A.PutUp.Add(CityInfo.info.Buildinglist[j].Building[i]);
+                        A.PutUpPriority.Add(GameHelper.Instance.CityTybe.CityPriority[CityInfo.info.Buildinglist[j].Building[i]]);
+                    }
+                }
+
+            }
+
+        }
+        //等级可训练的兵种列表
+        int Numble = 0;
+        for (int i = 0; i < CityInfo.info.Unlocklevel.Count; i++)
+        {
+            if (CityInfo.info.Grade >= CityInfo.info.Unlocklevel[i])
+            {
+                InitUnit initUnit = GameHelper.Instance.Price(false, Numble, i, CityInfo);
+                Numble++;
+                if (tmpgold >= initUnit.Gold && tmpcrystal >= initUnit.Crystal && PopulationDifference - ActualPopulation >= initUnit.Population)
+                {
+                    A.Training.Add(CityInfo.info.Camp * 4 + initUnit.ID);
+                    A.TrainingPriority.Add(GameHelper.Instance.CityTybe.UnitPriority[CityInfo.info.Camp * 4 + initUnit.ID]);
+                }
+            }
+        }
+        return A;
+    }
+    /// <summary>
+    /// 获得杀害点数
+    /// </summary>
+    /// <param name="cmap"></param>
+    /// <param name="s"></param>
+    public void unitVictoryPoints(int cmap, int s)
+    {
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AnnihilatedUnit += s;
+    }
+    /// <summary>
+    /// 回收
+    /// </summary>
+    /// <param name="unitInfo"></param>
+    public void Recycling(UnitInfo unitInfo)
+    {
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
+            {
+                fx = i;
+            }
+        }
+        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
+        List[fx].Unit.Remove(unitInfo.Tile);
+        MapGenerator.Instance.GridMap.Unit.Remove(unitInfo.Tile);
+        MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] = null;
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance && unitInfo.transform.GetChild(4) != null)
+        {
+            Destroy(unitInfo.transform.GetChild(4).gameObject);
+        }
+        unitInfo.GetComponent<PoolDestroyObject>().DestroyObject(false, 0f);
+    }
+    /// <summary>
+    /// 销毁单位
+    /// </summary>
+    /// <param name="unitInfo"></param>
+    internal void DestroyUnit(UnitInfo unitInfo)
+    {
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
+            {
+                fx = i;
+            }
+        }
+        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
+        GameManager.Instance.Completefile.Playeinfo[fx].lossUnit++;
+        List[fx].Unit.Remove(unitInfo.Tile);
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(unitInfo.Unit.Camp)].AI)
+        {
+            //删除数值模拟存储的单位的信息
+            foreach (var j in GameAI.Instance.AI_Task)
+            {
+                for (int k = 0; k < j.Attack_City_AI.Count; k++)
+                {
+                    for (int i = 0; i < j.Attack_City_AI[k].Attack_Units.Count; i++)
+                    {
+                        if (j.Attack_City_AI[k].Attack_Units[i] == unitInfo)
+                        {
+                            j.Attack_City_AI[k].Attack_Units.RemoveAt(i);
+                        }
+                    }
+                }
+                for (int k = 0; k < j.Defense_City_AI.Count; k++)
+                {
+                    for (int i = 0; i < j.Defense_City_AI[k].Unit.Count; i++)
+                    {
+                        if (j.Defense_City_AI[k].Unit[i] == unitInfo)
+                        {
+                            j.Defense_City_AI[k].Unit.RemoveAt(i);
+                        }
+                    }
+                }
+
+            }
+        }
+        if (GameAI.Instance.Tmp_UnitInfo != null)
+        {
+            for (int i = 0; i < GameAI.Instance.Tmp_UnitInfo.Length; i++)
+            {
+                if (GameAI.Instance.Tmp_UnitInfo[i] == unitInfo)
+                {
+                    GameAI.Instance.Tmp_UnitInfo[i] = null;
+                }
+            }
+        }
+
+        MapGenerator.Instance.GridMap.Unit.Remove(unitInfo.Tile);
+        MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] = null;
+        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
+        {
+            MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].GetComponent<PolygonCollider2D>().enabled = true;
+        }
+        else
+        {
+            MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].GetComponent<PolygonCollider2D>().enabled = true;
+        }
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance && unitInfo.transform.GetChild(4) != null)
+        {
+            Destroy(unitInfo.transform.GetChild(4).gameObject);
+        }
+        unitInfo.GetComponent<PoolDestroyObject>().DestroyObject(false, 0f);
+    }
+    /// <summary>
+    /// 销毁单位
+    /// </summary>
+    /// <param name="unitInfo"></param>
+    internal void DestroyUnit(int camp, UnitInfo unitInfo)
+    {
+        int fx = -1;
+        for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
+        {
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
+            {
+                fx = i;
+            }
+        }
+        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
+        GameManager.Instance.Completefile.Playeinfo[fx].lossUnit++;
+        List[fx].Unit.Remove(unitInfo.Tile);
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
+        }
+        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance)
+        {
+            Destroy(unitInfo.transform.GetChild(4).gameObject);
+        }
+        Conversion(4, 0, unitInfo);
+    }
+    public void DestroyPlayer(int cmap)
+    {
+        int TMP = GameManager.Instance.SetCmapGetPlayr(cmap);
+        for (int i = 0; i < List[TMP].City.Count; i++)
+        {
+            List[TMP].City[i].CityInfo.OnReset();
+        }
+        var unitlist = new List<UnitInfo>();
+        foreach (var i in Game.Instance.List[TMP].Unit)
+        {
+            unitlist.Add(i.UnitInfo);
+        }
+        var arr = unitlist.ToArray();
+        for (int i = 0; i < arr.Length; i++)
+        {
+            for (int j = 0; j < MapGenerator.Instance.GridMap.Bubble.Count; j++)
+            {
+                Debug.Log(j);
+                Debug.Log(MapGenerator.Instance.GridMap.Bubble[j].BubbleInfo.Unit.UnitInfo + " " + arr[i]);
+                if (MapGenerator.Instance.GridMap.Bubble[j].BubbleInfo.Unit.UnitInfo == arr[i])
+                {
+                    MapGenerator.Instance.GridMap.Bubble[j].GetComponent<PoolDestroyObject>().DestroyObject(false, 0f);
+                    MapGenerator.Instance.GridMap.Bubble.RemoveAt(j);
+                }
+            }
+            Instance.DestroyUnit(arr[i]);
+        }
+        for (int j = 0; j < Instance.List[TMP].GoldMine.Count; j++)
+        {
+            Instance.List[TMP].GoldMine[j].MapInfo.Cmap = -1;
+            for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
+            {
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].GoldMine[j].Position)
+                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
+            }
+        }
+        for (int j = 0; j < Instance.List[TMP].CrystalMine.Count; j++)
+        {
+            Instance.List[TMP].CrystalMine[j].MapInfo.Cmap = -1;
+            for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
+            {
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].CrystalMine[j].Position)
+                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
+            }
+        }
+        for (int j = 0; j < Instance.List[TMP].Farmland.Count; j++)
+        {
+            Instance.List[TMP].Farmland[j].MapInfo.Cmap = -1;
+            for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
+            {
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].Farmland[j].Position)
+                    MapGenerator.Instance.GridMap.Banner[k].GetComponent<BannerInfo>().inte(-1);
+            }
+        }
+        List.RemoveAt(TMP);
+        int X = GameManager.Instance.CurrentCamp();
+        GameManager.Instance.Completefile.Playeinfo.RemoveAt(TMP);
+        GameAI.Instance.AI_Task.RemoveAt(TMP);
+        GameManager.Instance.Completefile.GameSettings.Camps = new int[GameManager.Instance.Completefile.Playeinfo.Count];
+        for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
+        {
+            GameManager.Instance.Completefile.GameSettings.Camps[i] = GameManager.Instance.Completefile.Playeinfo[i].Camp;
+            if (X == GameManager.Instance.Completefile.Playeinfo[i].Camp)
+            {
+                GameManager.Instance.Completefile.Player = i;
+            }
+        }
+    }
+    public void Conversion(int camp, int id, UnitInfo unitInfo)
+    {
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(unitInfo.Unit.Camp)].AI)
+        {
+            //删除数值模拟存储的单位的信息
+            foreach (var j in GameAI.Instance.AI_Task)
+            {
+                for (int k = 0; k < j.Attack_City_AI.Count; k++)
+                {
+                    for (int i = 0; i < j.Attack_City_AI[k].Attack_Units.Count; i++)
+                    {
+                        if (j.Attack_City_AI[k].Attack_Units[i] == unitInfo)
+                        {
+                            j.Attack_City_AI[k].Attack_Units.RemoveAt(i);
+                        }
+                    }
+                }
+                for (int k = 0; k < j.Defense_City_AI.Count; k++)
+                {
+                    for (int i = 0; i < j.Defense_City_AI[k].Unit.Count; i++)
+                    {
+                        if (j.Defense_City_AI[k].Unit[i] == unitInfo)
+                        {
+                            j.Defense_City_AI[k].Unit.RemoveAt(i);
+                        }
+                    }
+                }
+
+            }
+        }
+        if (GameAI.Instance.Tmp_UnitInfo != null)
+        {
+            for (int i = 0; i < GameAI.Instance.Tmp_UnitInfo.Length; i++)
+            {
+                if (GameAI.Instance.Tmp_UnitInfo[i] == unitInfo)
+                {
+                    GameAI.Instance.Tmp_UnitInfo[i] = null;
+                }
+            }
+        }
+        GameObject Anim = Instantiate(GameHelper.Instance.GameSprites.Map.UnitAINM[4 * camp], unitInfo.transform);
+        Anim.name = "Anim";
+        Anim.gameObject.SetActive(false);
+        int grade = 0;
+        if (unitInfo.Unit.Grade > 2)
+        {
+            grade = 1;
+        }
+        unitVictoryPoints(camp, 1);
+        unitInfo.Unit = GameHelper.Instance.Price(false, 4, 0, unitInfo.Unit.inteID, 0, new System.Collections.Generic.List<int>());
+        if (grade == 1)
+        {
+            unitInfo.AddExp(3, false);
+        }
+        unitInfo.Init(true);
+        unitInfo.GetNaem();
+        unitInfo.Unit.MovingForc = 2;
+        unitInfo.Activation(true);
+        unitInfo.Outline(Outline.Initial);
+        //判断是否为被占领区
+        if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Cmap != unitInfo.Unit.Camp)
+        {
+            //获取资源点
+            switch (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint)
+            {
+                case ResourcePoint.MagicalRelics:
+                    MapGenerator.Instance.GridMap.initBubble(unitInfo.Tile.Position, GameData.Bubble.Remains, unitInfo.Tile, false);
+                    break;
+                case ResourcePoint.Tribe:
+                    MapGenerator.Instance.GridMap.initBubble(unitInfo.Tile.Position, GameData.Bubble.Tribe, unitInfo.Tile, false);
+                    break;
+                case ResourcePoint.DoesNotExist:
+                    if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.City)
+                    {
+                        foreach (var i in MapGenerator.Instance.GridMap.City)
+                        {
+                            if (i.Position == unitInfo.Tile.Position)
+                            {
+                                MapGenerator.Instance.GridMap.initBubble(unitInfo.Tile.Position, GameData.Bubble.other, unitInfo.Tile, false);
+                            }
+                        }
+                    }
+                    break;
+                default:
+                    MapGenerator.Instance.GridMap.initBubble(unitInfo.Tile.Position, GameData.Bubble.other, unitInfo.Tile, false);
+                    break;
+            }
+        }
+    }
+    /// <summary>
+    /// 添加成就
+    /// </summary>
+    /// <param name="X"></param>
+    public void AddAchievement(int X)
+    {
+        if (GameManager.Instance.GameAchievements.achievementlist[X])
+        {
+            return;
+        }
+        if (achievementDisplay == null)
+        {
+            GameObject go = GameObject.Instantiate(Achievement, GameObject.Find("UIRoot").GetComponent<RectTransform>());
+            go.GetComponent<RectTransform>().SetAsLastSibling();
+            achievementDisplay = go.GetComponent<AchievementDisplay>();
+            achievementDisplay.Init();
+        }
+        GameManager.Instance.GameAchievements.achievementlist[X] = true;
+        GameManager.Instance.SaveAchievements();
+        achievements.Add(X);
+        if (!achievementDisplay.up)
+        {
+            achievementDisplay.Display();
+        }
+    }
+    private void Update()
+    {
+        if (TMP)
+        {
+            TMP = false;
+            if (!achievementDisplay.up)
+            {
+                achievementDisplay.Display();
+            }
+        }
+    }
+}
