@@ -94,7 +94,7 @@ public class MobileAttack : MonoBehaviour
         {
             this.tmp_AI = true;
             bool ai = false;
-            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
                 do
                 {
@@ -138,7 +138,7 @@ public class MobileAttack : MonoBehaviour
         this.Slope(AttackUnit.Position, vector3);
         this.tmp_GoTile = AttackUnit;
         this.tmp_GoPos = vector3;
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             int tmp_isPlayer = GameManager.Instance.Completefile.Player;
             this.tmp_AI = true;
@@ -168,7 +168,7 @@ public class MobileAttack : MonoBehaviour
     public IEnumerator UnitAttackParticles(Tile AttackUnit, Vector3 vector3)
     {
         this.Slope(AttackUnit.Position, vector3);
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             int tmp_isPlayer = GameManager.Instance.Completefile.Player;
             this.tmp_AI = true;
@@ -667,7 +667,7 @@ public class MobileAttack : MonoBehaviour
             if (MapGenerator.Instance.GridMap.Bubble[i].BubbleInfo.Tile.Position == position)
             {
                 MapGenerator.Instance.GridMap.Bubble[i].BubbleInfo.Unit.UnitInfo.SubMovingForc(1);
-                if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+                if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
                     foreach (var s in GameManager.Instance.Completefile.Playeinfo)
                     {
@@ -903,7 +903,7 @@ public class MobileAttack : MonoBehaviour
             {
                 int tmp = GameManager.Instance.Completefile.Player;
                 int[,] Fog = null;
-                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI && GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI && GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
                     bool Ai = false;
                     do
@@ -928,7 +928,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.OwnMapColor:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -941,7 +941,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player1:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -954,7 +954,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player2:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -967,7 +967,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player3:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -980,7 +980,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player4:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -993,7 +993,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player5:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -1006,7 +1006,7 @@ public class MobileAttack : MonoBehaviour
                         case GameData.ParcelColor.Player6:
                             switch (m.Castle)
                             {
-                                case GameData.Castle.DoesNotSell:
+                                case GameData.Castle.DoesNotExist:
                                     switch (m.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
@@ -1037,7 +1037,7 @@ public class MobileAttack : MonoBehaviour
             CameraController.Instance.UseMode = true;
             MapGenerator.Instance.resetVision();
         }
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             foreach (var s in GameManager.Instance.Completefile.Playeinfo)
             {
@@ -1230,7 +1230,7 @@ public class MobileAttack : MonoBehaviour
         Unit_New_Attack_Pos = new Vector3(vector3.x + X, vector3.y + Y, vector3.z);
         yield return null;
         UnitInfo be_Attack_tile = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(be_Attack_tile.Unit.Camp)].AI)
             {
@@ -1259,7 +1259,7 @@ public class MobileAttack : MonoBehaviour
                 }
             }
         }
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             int tmp_isPlayer = GameManager.Instance.Completefile.Player;
             bool ai = false;
@@ -1297,7 +1297,7 @@ public class MobileAttack : MonoBehaviour
             Speed(GameData.UnitSpeed.Normal);
         }
         Debug.Log(tile.UnitInfo.Unit.MovingForc);
-        if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.melee)
+        if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
         {
             if (tile.Activation)
             {
@@ -1418,7 +1418,7 @@ public class MobileAttack : MonoBehaviour
                 Display = be_Attack_tile.DestroyUnit(tile.UnitInfo, false);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + Unit_Attack_Pos + " " + tile.Position + " " + (int)Unit_Attack_Pos.x * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y);
-                if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.melee)
+                if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
                 {
                     if (!MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.City)
                     {
@@ -1661,7 +1661,7 @@ public class MobileAttack : MonoBehaviour
             }
             Debug.Log("攻击模式" + GOply);
             Unit_New_Attack_Pos = new Vector3(vector3.x + X, vector3.y + Y, vector3.z);
-            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Attack.Unit.Camp)].AI)
                 {
@@ -1690,7 +1690,7 @@ public class MobileAttack : MonoBehaviour
                     }
                 }
             }
-            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Player)
+            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
                 int tmp_isPlayer = GameManager.Instance.Completefile.Player;
                 bool ai = false;
@@ -1727,7 +1727,7 @@ public class MobileAttack : MonoBehaviour
             {
                 Speed(GameData.UnitSpeed.Normal);
             }
-            if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.melee)
+            if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
             {
                 if (tile.Activation)
                 {

@@ -31,7 +31,7 @@ public class UIGameMapinfoPage : TTUIPage
         Back = transform.GetChild(0).GetChild(2).GetComponent<Button>();
         Back.onClick.AddListener(()=> { AudioManager.Instance.PlayNewSound("cancel", false, false, null, GameData.AudioTybe.Sound);  Hide(); ShowPage<UIGameMenuPage>(); });
 
-        if(GameManager.Instance.iPhone == GameData.iPhoneType.No)
+        if(GameManager.Instance.iPhone == GameData.IPhone.Default)
         {
             gameObject.GetComponent<GridLayoutGroup>().cellSize = new Vector2(750, 250);
             transform.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(130, 150);

@@ -139,7 +139,7 @@ public class UIGameUnitPage : TTUIPage
                 Rest.transform.Find("Text").GetComponent<Text>().text = LocalizationManager.Get("activation");
             }
         });
-        if(GameManager.Instance.iPhone == GameData.iPhoneType.No)
+        if(GameManager.Instance.iPhone == GameData.IPhone.Default)
         {
             //如果是Pc版，需要关闭组件
             gameObject.GetComponent<GridLayoutGroup>().enabled = false;
@@ -179,7 +179,7 @@ public class UIGameUnitPage : TTUIPage
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp == UnitInfo.Unit.Camp)
         {
            //如果是Pc版，需要重新计算坐标
-            if (GameManager.Instance.iPhone == GameData.iPhoneType.No)
+            if (GameManager.Instance.iPhone == GameData.IPhone.Default)
             {
                 transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, 115);
                 transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(750, 230);
@@ -273,7 +273,7 @@ public class UIGameUnitPage : TTUIPage
         }
         else
         {
-            if(GameManager.Instance.iPhone == GameData.iPhoneType.No)
+            if(GameManager.Instance.iPhone == GameData.IPhone.Default)
             {
                 transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, 127.55f);
                 transform.GetChild(1).GetComponent<RectTransform>().sizeDelta = new Vector2(750, 255.09f);

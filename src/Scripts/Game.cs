@@ -1855,7 +1855,7 @@ public class Game : MonoBehaviour
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
-        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance && unitInfo.transform.GetChild(4) != null)
+        if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee && unitInfo.transform.GetChild(4) != null)
         {
             Destroy(unitInfo.transform.GetChild(4).gameObject);
         }
@@ -1935,7 +1935,7 @@ public class Game : MonoBehaviour
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
-        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance && unitInfo.transform.GetChild(4) != null)
+        if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee && unitInfo.transform.GetChild(4) != null)
         {
             Destroy(unitInfo.transform.GetChild(4).gameObject);
         }
@@ -1962,7 +1962,7 @@ public class Game : MonoBehaviour
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
-        if (unitInfo.Unit.AttackMode == TinyTeam.UI.AttackMode.distance)
+        if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
         {
             Destroy(unitInfo.transform.GetChild(4).gameObject);
         }

@@ -121,7 +121,9 @@ namespace GameData
     public enum IPhone
     {
         iPhoneX, //异形屏手机
-        Default //正常手机
+        Default, //正常手机
+        Pad, //平板
+        未知 //未知设备
 
     }
 

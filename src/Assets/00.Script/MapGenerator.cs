@@ -685,7 +685,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.OwnMapColor:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -714,7 +714,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player1:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -743,7 +743,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player2:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -772,7 +772,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player3:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -801,7 +801,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player4:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -830,7 +830,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player5:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -859,7 +859,7 @@ public class MapGenerator : MonoBehaviour
                                     case ParcelColor.Player6:
                                         switch (info.Castle)
                                         { //模式不存在城市
-                                            case Castle.doesNotExist:
+                                            case Castle.DoesNotExist:
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
@@ -1299,7 +1299,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.OwnMapColor:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1328,7 +1328,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player1:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1357,7 +1357,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player2:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1386,7 +1386,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player3:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1415,7 +1415,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player4:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1444,7 +1444,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player5:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
@@ -1473,7 +1473,7 @@ public class MapGenerator : MonoBehaviour
                         case ParcelColor.Player6:
                             switch (info.Castle)
                             { //模式不存在城市
-                                case Castle.doesNotExist:
+                                case Castle.DoesNotExist:
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:

@@ -74,7 +74,7 @@ public class CityInfo : MonoBehaviour {
         {
             if (info.Riot)
             {
-                if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.PVE)
+                if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
                     for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
                     {

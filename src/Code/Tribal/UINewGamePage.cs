@@ -135,7 +135,7 @@ public class UINewGamePage : TTUIPage
         switch (GameTybe)
         {
             case GameData.GameTybe.Single:
-                if (GameManager.Instance.SettingsDate.language == GameData.Language.English)
+                if (GameManager.Instance.SettingsDate.language == GameData.languages.English)
                 {
                     UINameText.fontStyle = FontStyle.Bold;
                 }

@@ -117,7 +117,7 @@ public class UIRankingPage : TTUIPage
 
     public override void Refresh()
     {
-        if (GameManager.Instance.SettingsDate.language == GameData.Language.English)
+        if (GameManager.Instance.SettingsDate.language == GameData.languages.English)
         {
             UINameText.fontStyle = FontStyle.Bold;
         }

@@ -21,7 +21,7 @@ public class UIRiotPage : TTUIPage
             AudioManager.Instance.PlayNewSound("checked");
             Hide();
         });
-        if(GameManager.Instance.iPhone==GameData.Phone.X)
+        if(GameManager.Instance.iPhone==GameData.IPhone.iPhoneX)
         {
              transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition=new Vector2(0,750f);
         }

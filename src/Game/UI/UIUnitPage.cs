@@ -55,7 +55,7 @@ public class UIUnitPage : TTUIPage
             AudioManager.Instance.PlayNewSound("checked");
             GameUI.Instance.OnUiInitUnIt(InitUnit);
         });
-        if(GameManager.Instance.iPhone==GameData.Phone.X)
+        if(GameManager.Instance.iPhone==GameData.IPhone.iPhoneX)
         {
             transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition=new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x,-682);
         }

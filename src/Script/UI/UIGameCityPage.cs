@@ -63,7 +63,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
             Hide();
             ShowPage<UIGameMenuPage>();
         });
-        if (GameManager.Instance.iPhone == false)
+        if (GameManager.Instance.iPhone == GameData.IPhone.Default)
         {
             gameObject.GetComponent<GridLayoutGroup>().enabled = false;
             transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, 135);
@@ -109,7 +109,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp == CityInfo.info.Camp)
             {
 
-                if (GameManager.Instance.iPhone == false)
+                if (GameManager.Instance.iPhone == GameData.IPhone.Default)
                 {
                     transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, 355);
                     transform.GetChild(1).GetComponent<RectTransform>().sizeDelta = new Vector2(750, 170);
@@ -362,7 +362,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
             }
             else
             {
-                if (GameManager.Instance.iPhone == false)
+                if (GameManager.Instance.iPhone == GameData.IPhone.Default)
                 {
                     transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, 127.55f);
                     transform.GetChild(1).GetComponent<RectTransform>().sizeDelta = new Vector2(750, 255.09f);

@@ -288,7 +288,7 @@ public class UIPolicyPage : TTUIPage
 
         switch (GameManager.Instance.iPhone)
         {
-            case IPhone.Iphone_X:
+            case IPhone.iPhoneX:
                 transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PilicyBG[0];
                 transform.GetChild(0).GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PilicyBG[1];
                 transform.GetChild(0).GetChild(2).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PilicyBG[2];
@@ -321,7 +321,7 @@ public class UIPolicyPage : TTUIPage
                 transform.GetChild(5).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(5).GetComponent<RectTransform>().anchoredPosition.x, 200);
                 transform.GetChild(13).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -750);
                 break;
-            case IPhone.Iphone_Normal:
+            case IPhone.Default:
                 break;
         }
 

@@ -179,7 +179,7 @@ public class GridMap : MonoBehaviour
             GameObject.Destroy(t.transform.GetChild(4).gameObject);//销毁战斗UI
         }
 
-        if (Tile.UnitInfo.Unit.AttackMode == GameData.AttackInfoTyle.Action)
+        if (Tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
         {
             GameObject m_Anim = null;
             if (!Hero)
@@ -240,10 +240,10 @@ public class GridMap : MonoBehaviour
 
         unit.Sprite = GameHelper.Instance.GameSprites.Map.Unit[unit.Camp].Sprite[unit.ID];
         unit.Arms = GameHelper.Instance.GameSprites.Map.Arms[unit.Camp].Sprite[unit.ID];
-        if (Tile.UnitInfo.Unit.AttackMode == GameData.AttackInfoTyle.Action)
+        if (Tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
         {
             GameObject m_Anim = null;
-            if (unit.UnitType == GameData.UnitType.Commander)
+            if (unit.UnitType == GameData.UnitType.Soldier)
             {
                 m_Anim = GameObject.Instantiate(GameHelper.Instance.GameSprites.Map.UnitAINM[4 * unit.Camp + unit.ID], Tile.transform);
                 m_Anim.name = "Anim";
@@ -375,7 +375,7 @@ public class GridMap : MonoBehaviour
         Tile.BuffInfo.init();
         Tile.BuffInfo.Buff = buff;
         bool XS = false;
-        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameMode.单机)
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
 
             int sq = GameManager.Instance.Completefile.Player;
@@ -674,7 +674,7 @@ public class GridMap : MonoBehaviour
         pos = new Vector3(pos.x, pos.y, 0);
         ToPos = new Vector3(ToPos.x, ToPos.y, 0);
         t.transform.eulerAngles = new Vector3(0, 0, MobileAttack.instance.Angle(pos, ToPos));
-        if (UnitType == GameData.UnitType.Commander)
+        if (UnitType == GameData.UnitType.Soldier)
         {
             t.GetComponent<SpriteRenderer>().sprite = GameHelper.Instance.GameSprites.Map.UnitAttackParticles[cmap * 4 + id];
         }

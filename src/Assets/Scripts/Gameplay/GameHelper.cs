@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using static GameData;
+using GameData;
 using static GameHelper;
 
 public class GameHelper : MonoBehaviour
@@ -27,7 +27,7 @@ public class GameHelper : MonoBehaviour
             "|Widowton|Magiceye|Silverwing|Divintree|Salangton|Giganticfish|Caskberg|Greenstan|Crowstan|Peacock|Highland|Whitestone|Dunwall|Silentville|Emerald|Vatra|Firecloud|Aiea|Abadon|Kuba";
 
         string[] v = null;
-        if ((Language)GameManager.Instance.SettingsDate.language == Language.Chinese)
+        if ((languages)GameManager.Instance.SettingsDate.language == languages.Chinese)
         {
             v = CitryC.Split('|');
         }
@@ -104,7 +104,7 @@ public class GameHelper : MonoBehaviour
             }
             else
             {
-                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.NormalUnit)
+                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Soldier)
                 {
                     GameData.UnitList v = (UnitList)item.Clone();
                     v.skill = new List<int>(item.skill);
@@ -197,7 +197,7 @@ public class GameHelper : MonoBehaviour
     }
     public void OnUpexp(int EXP, Unit Unit)
     {
-        if (Unit.UnitType == UnitType.NormalUnit)
+        if (Unit.UnitType == UnitType.Soldier)
         {
             if (Unit.Grade >= 1)
             {
@@ -254,7 +254,7 @@ public class GameHelper : MonoBehaviour
                         Price.Sprite = Instance.GameSprites.Map.Water[0];
                         Price.Info = LocalizationManager.Get("map_water") + "\n" + LocalizationManager.Get("mapdetail_water");
                         break;
-                    case WaterAndland.Land:
+                    case WaterAndland.land:
 
                         switch (MapInfo.LandType)
                         {

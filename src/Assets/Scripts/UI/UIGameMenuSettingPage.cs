@@ -32,7 +32,7 @@ public class UIGameMenuSettingPage : TTUIPage
 	}
 	public override void Awake(GameObject go)
 	{
-		if (GameManager.Instance.iPhone == GameData.IPhone.屏幕X)
+		if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
 		{
 			transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(100, -130);
 			transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -180);

@@ -99,10 +99,10 @@ public class UIGameStateOfStatePage : TTUIPage
 		{
 			case IPhone.Pad:
 				break;
-			case IPhone.NULL:
+			case IPhone.Default:
 
 				break;
-			case IPhone.屏幕X:
+			case IPhone.iPhoneX:
 				transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(100, -130);
 				transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -180);
 				transform.GetChild(2).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -130);

@@ -42,7 +42,7 @@ public class UIMainPage : TTUIPage
 
 		Version = transform.Find ("Version").GetComponent<Text> ();
 
-		if (GameManager.Instance.iPhone == false) {
+		if (GameManager.Instance.iPhone == GameData.IPhone.Default) {
 			transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new UnityEngine.Vector2 (0, 450);
 			Achievement.GetComponent<RectTransform>().anchoredPosition = new UnityEngine.Vector2 (0, -220);
 			Ranking.GetComponent<RectTransform>().anchoredPosition = new UnityEngine.Vector2 (0,-40);

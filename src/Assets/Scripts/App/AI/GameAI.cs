@@ -180,7 +180,7 @@ public class GameAI : MonoBehaviour
                     {
                         Unit_AI.fraction += 2;
                     }
-                    else if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    else if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
                         Unit_AI.fraction++;
                     }
@@ -780,7 +780,7 @@ public class GameAI : MonoBehaviour
             }
             if (!have)
             {
-                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y].Tile, S));
+                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], S));
             }
         }
     }
@@ -1781,7 +1781,7 @@ public class GameAI : MonoBehaviour
                                     {
                                         List<GameData.AI_Highlights> TMP = new List<GameData.AI_Highlights>();
                                         MapGenerator.Instance.AttackRange(unitInfo);
-                                        if (unitInfo.Unit.AttackMode == GameData.Unit.Mode.OnlyAttack)
+                                        if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
                                         {
                                             for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
                                             {
@@ -1846,8 +1846,8 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (TMP.Count <= 2)
                                                 {
-                                                    int T = UnityEngine.Random.Range(0, TMP.Count);
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    int T1 = UnityEngine.Random.Range(0, TMP.Count);
+                                                    Attack_Or_Occupied_pos = TMP[T1].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
@@ -2457,7 +2457,7 @@ public class GameAI : MonoBehaviour
                         }
                         Occupied_Fraction.Add(Occupied_AI);
                     }
-                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
                         switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
                         {
@@ -2662,7 +2662,7 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += 2;
                 }
-                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
                     Unit_AI.fraction++;
                 }
@@ -2894,7 +2894,7 @@ public class GameAI : MonoBehaviour
                         }
                         Occupied_Fraction.Add(Occupied_AI);
                     }
-                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
                         switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
                         {
@@ -2994,7 +2994,7 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += 2;
                 }
-                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
                     Unit_AI.fraction++;
                 }
@@ -3227,7 +3227,7 @@ public class GameAI : MonoBehaviour
                         }
                         Occupied_Fraction.Add(Occupied_AI);
                     }
-                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
                         switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
                         {
@@ -3363,7 +3363,7 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += 2;
                 }
-                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
                     Unit_AI.fraction++;
                 }
@@ -3538,7 +3538,7 @@ public class GameAI : MonoBehaviour
                         }
                         Occupied_Fraction.Add(Occupied_AI);
                     }
-                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                    else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
                         switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
                         {
@@ -4226,7 +4226,7 @@ public class GameAI : MonoBehaviour
                                     }
                                     Occupied_Fraction.Add(Occupied_AI);
                                 }
-                                else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.Null)
+                                else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                                 {
                                     switch (Occupied_AI.Tile.MapInfo.ResourcePoint)
                                     {

@@ -13,7 +13,7 @@ public class MuenUI : MonoBehaviour
 
         GameManager.Instance.Completefile = null;
 
-        if (GameManager.Instance.iPhone == GameData.IPhone.IPhoneOne)
+        if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
         {
             GameObject.Find("Canvas").transform.GetChild(0).GetComponent<Image>().sprite = MuenUISprites.Icon[2];
         }

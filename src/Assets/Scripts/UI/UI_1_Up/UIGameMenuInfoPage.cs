@@ -34,7 +34,7 @@ public class UIGameMenuInfoPage : TTUIPage
 
         switch (GameManager.Instance.iPhone)
         {
-            case GameData.IPhone.IPhoneOne:
+            case GameData.IPhone.iPhoneX:
 
                 transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -75);
                 transform.GetComponent<RectTransform>().sizeDelta = new Vector2(750, 150);
@@ -68,7 +68,7 @@ public class UIGameMenuInfoPage : TTUIPage
             CrystalText.text = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Crystal.ToString();
             PopulationText.text = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].ActualPopulation.ToString() +
                                 "/" + GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population.ToString();
-            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Normal)
+            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Conquer)
             {
                 RoundText.text = GameManager.Instance.Completefile.GameSettings.Round.ToString() + LocalizationManager.Get("rounds");
             }
@@ -86,7 +86,7 @@ public class UIGameMenuInfoPage : TTUIPage
             PopulationText.text = GameManager.Instance.Completefile.Playeinfo[(int)data].ActualPopulation.ToString() +
                                 "/" + GameManager.Instance.Completefile.Playeinfo[(int)data].Population.ToString();
 
-            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Normal)
+            if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Conquer)
             {
 
                 RoundText.text = GameManager.Instance.Completefile.GameSettings.Round.ToString() + LocalizationManager.Get("rounds");

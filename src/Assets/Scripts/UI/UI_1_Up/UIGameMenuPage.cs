@@ -97,7 +97,7 @@ public class UIGameMenuPage : TTUIPage
 
         switch (GameManager.Instance.iPhone)
         {
-            case GameData.IPhone.IPhoneOne:
+            case GameData.IPhone.iPhoneX:
 
                 transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 90);
                 transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(0, 180);

@@ -7,7 +7,7 @@ public class UIOpeningSpeechPage : TinyTeam.UI.TTUIPage
 
     public override void Awake(GameObject go)
     {
-        if (GameManager.Instance.Completefile.GameSettings.GameMode == GameMode.Roots)
+        if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Conquer)
         {
             transform.GetChild(0).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("Prologue_Conquer");
         }
@@ -20,7 +20,7 @@ public class UIOpeningSpeechPage : TinyTeam.UI.TTUIPage
             AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
             Hide();
             GameManager.Instance.Completefile.GameSettings.Speech = true;
-            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.SinglePlayer)//单人模式
+            if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)//单人模式
             {
                 TinyTeam.UI.TTUIPage.ShowPage<UIDominatePromptPage>();
             }

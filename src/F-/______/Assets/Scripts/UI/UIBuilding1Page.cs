@@ -44,7 +44,7 @@ public class UIBuilding1Page : TTUIPage
             Hide();
         });
 
-        if (GameManager.Instance.iPhone == GameData.IPhone.Yes)
+        if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
         {
                 transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x, -682);
         }

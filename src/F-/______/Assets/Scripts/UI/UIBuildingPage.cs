@@ -40,7 +40,7 @@ public GameData.IniuBuilding IniuBuilding;
             AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
             GameUI.Instance.OnUiinitBuilding(IniuBuilding);
         });
-        if (GameManager.Instance.iPhone == GameData.IPhone.Yes)
+        if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
         {
             transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x, -682);
         }

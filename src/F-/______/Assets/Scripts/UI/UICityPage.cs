@@ -41,7 +41,7 @@ public override void Awake(GameObject go) {
             Hide();
         });
 
-        if (GameManager.Instance.iPhone== GameData.IPhone.Yes)
+        if (GameManager.Instance.iPhone== GameData.IPhone.iPhoneX)
         {
             transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x,-750);
         }

@@ -35,9 +35,9 @@ public class UIGameTipsPage : TinyTeam.UI.TTUIPage
         });
         switch (GameManager.Instance.iPhone)
         {
-            case GameData.IPhone.No:
+            case GameData.IPhone.Default:
                 break;
-            case GameData.IPhone.Yes:
+            case GameData.IPhone.iPhoneX:
                 transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 237);
                 break;
             default:
@@ -46,7 +46,7 @@ public class UIGameTipsPage : TinyTeam.UI.TTUIPage
     }
     public override void Refresh()
     {
-        if (GameManager.Instance.SettingsDate.language == GameData.Chinese.tran)
+        if (GameManager.Instance.SettingsDate.language == GameData.languages.Chinese)
         {
             Text.text = "<size=47>" + LocalizationManager.Get("next_step_text") + "</size>";
         }

@@ -45,7 +45,7 @@ public class UIcityUpPage : TinyTeam.UI.TTUIPage
             ClosePage<UIGameCityPage>();
             ShowPage<UIGameMenuPage>();
         });
-        if (GameManager.Instance.iPhone == GameData.IPhone.Yes)
+        if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
         {
             transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x, -682);
         }

@@ -1,0 +1,37 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// 加载界面中生成对象池：每生成完一类对象推进一次加载进度，全部完成时进度为 11，加载界面随即进入游戏
+/// </summary>
+public class Util_PoolLoading : MonoBehaviour
+{
+    /// <summary>
+    /// 开始生成对象池（新手教学时参数全为 0，对象在使用时生成）
+    /// </summary>
+    /// <param name="width">地图宽</param>
+    /// <param name="height">地图高</param>
+    /// <param name="City">城市数量</param>
+    /// <param name="Resource">有旗帜的资源点数量</param>
+    /// <param name="ResourceS">全部资源点数量</param>
+    public void OnPoolAwake(int width, int height, int City, int Resource, int ResourceS)
+    {
+        GameObject pooling = new GameObject("<Pooling>");
+        DontDestroyOnLoad(pooling);
+        Util_PoolManagerDatabase database = pooling.AddComponent<Util_PoolManagerDatabase>();
+        StartCoroutine(Fill(database, new string[] { "Prefab/Map", "Prefab/Banner", "Prefab/City", "Prefab/Unit", "Prefab/Bubble",
+            "Prefab/Display", "Prefab/Buff", "Prefab/Attack", "Prefab/Fog", "Prefab/AttackParticles" },
+            new int[] { width * height, Resource, City, City * 2, ResourceS, 10, 10, 30, 25, 5 }));
+    }
+
+    IEnumerator Fill(Util_PoolManagerDatabase database, string[] keys, int[] counts)
+    {
+        for (int i = 0; i < keys.Length; i++)
+        {
+            database.Fill(keys[i], counts[i]);
+            Loading.instance.schedule++;
+            yield return null;
+        }
+        Loading.instance.schedule++;
+    }
+}
