@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: starts the engine stand-in on the first scene ("MuenUI") and takes one command a line
 // from standard input (show, click, type, slide, world, tap, swipe, pinch, wait, quit; "#" lines are comments). After each
-// command it runs frames until the game is idle, then prints what a person would see when it has changed.
+// command it runs frames until the game is idle, then prints what a person would see when it has changed. In paths a name
+// that repeats among siblings (list rows made by Instantiate) is written name#n, the n-th of that name counting from 1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -103,9 +104,25 @@ static class Program
     {
         string[] parts = path.Split('/', 2);
         foreach (GameObject root in Engine.AllObjects().Where(o => o.transform.parent == null && o.name == parts[0]))
-            if ((parts.Length == 1 ? root.transform : root.transform.Find(parts[1])) is Transform t && t != null) return t.gameObject;
+            if ((parts.Length == 1 ? root.transform : Find(root.transform, parts[1])) is Transform t && t != null) return t.gameObject;
         Console.WriteLine("no object at " + path);
         return null;
+    }
+
+    // 同 Transform.Find，另认 name#n（同名兄弟中的第 n 个）
+    static Transform Find(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#'), n = 1;
+            string name = part;
+            if (hash > 0 && int.TryParse(part.Substring(hash + 1), out int k)) { name = part.Substring(0, hash); n = k; }
+            Transform next = null;
+            foreach (Transform c in t)
+                if (c.name == name && --n == 0) { next = c; break; }
+            if ((t = next) == null) return null;
+        }
+        return t;
     }
 
     // 世界坐标 -> 屏幕坐标，按下一帧、抬起一帧
@@ -166,6 +183,13 @@ static class Program
         foreach (Transform child in go.transform) Describe(child.gameObject, pages, sb, false);
     }
 
-    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    static string PathOf(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int same = 0, mine = 0;
+        foreach (Transform c in t.parent)
+            if (c.name == t.name) { same++; if (c == t) mine = same; }
+        return PathOf(t.parent) + "/" + t.name + (same > 1 ? "#" + mine : "");
+    }
     static string Xy(Vector3 p) => "(" + p.x.ToString("0.##", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.##", CultureInfo.InvariantCulture) + ")";
 }

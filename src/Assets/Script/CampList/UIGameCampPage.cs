@@ -572,7 +572,7 @@ public class UIGameCampPage : TTUIPage
                     AI.transform.GetChild(0).GetComponent<Text>().color = new Color(0, 0, 0, 1);
                     AI.enabled = true;
 
-                    GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].AI = true;
+                    GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].AI = false;
                     GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name = LocalizationManager.Get("Player") + NumberOfCamps;
                     NameInput.text = LocalizationManager.Get("Player") + NumberOfCamps;
                 }

@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Util_PoolLoading : MonoBehaviour
 {
+    //常驻的对象池物体
+    static GameObject pooling;
+
     /// <summary>
     /// 开始生成对象池（新手教学时参数全为 0，对象在使用时生成）
     /// </summary>
@@ -16,7 +19,12 @@ public class Util_PoolLoading : MonoBehaviour
     /// <param name="ResourceS">全部资源点数量</param>
     public void OnPoolAwake(int width, int height, int City, int Resource, int ResourceS)
     {
-        GameObject pooling = new GameObject("<Pooling>");
+        //上一局的对象池（对象已随游戏场景销毁或留有旧状态）不再使用
+        if (pooling != null)
+        {
+            Destroy(pooling);
+        }
+        pooling = new GameObject("<Pooling>");
         DontDestroyOnLoad(pooling);
         Util_PoolManagerDatabase database = pooling.AddComponent<Util_PoolManagerDatabase>();
         StartCoroutine(Fill(database, new string[] { "Prefab/Map", "Prefab/Banner", "Prefab/City", "Prefab/Unit", "Prefab/Bubble",
