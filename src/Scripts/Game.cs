@@ -627,6 +627,27 @@ public class Game : MonoBehaviour
         MapGenerator.Instance.AI.Clear();
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat)
         {
+            UiMenu.open = false;
+            TTUIPage.ShowPage<UIGameMenuPage>(UiMenu);
+            int Player = GameManager.Instance.Completefile.Player;
+            do
+            {
+                Player = (Player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[Player].AI)
+                {
+                    yield return StartCoroutine(GameAI.GmaePlayerAI(Player));
+                    yield return StartCoroutine(DealBeforeTurn(Player));
+                    DeleteUNIT(Player);
+                }
+            } while (GameManager.Instance.Completefile.Playeinfo[Player].AI);
+            //交给下一位玩家
+            GameManager.Instance.Completefile.Player = Player;
+            yield return StartCoroutine(AddNext(Player));
+            if (GameManager.Instance.Completefile.GameSettings.Round > 1)
+            {
+                DeleteUNIT(Player);
+            }
+            MapGenerator.Instance.PlaerMap(Player);
         }
         else
         {
@@ -723,7 +744,7 @@ public class Game : MonoBehaviour
                 }
                 if (GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold - Nuitpopulation * dress >= 0)
                 {
-                    GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold -= Nuitpopulation;
+                    GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold -= Nuitpopulation * dress;
                     if (!GameManager.Instance.Completefile.Playeinfo[IsPlayer].AI)
                     {
                         TTUIPage.ShowPage<UIGameMenuInfoPage>();
@@ -744,6 +765,7 @@ public class Game : MonoBehaviour
                     Debug.Log(List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID);
                     unitNumber[List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID]++;
                     DestroyUnit(List[IsPlayer].Unit[tmp].UnitInfo);
+                    Unit.RemoveAt(tmp);
                     Delete = true;
                 }
 

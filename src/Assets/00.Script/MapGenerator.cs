@@ -242,7 +242,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (j >= 0 && j < width && k >= 0 && k < height)
                             {
-                                GameManager.Instance.Completefile.Playeinfo[i].Fog[j, k] = 1;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.GameSettings.City[i].Camp)].Fog[j, k] = 1;
                             }
                         }
                     }

@@ -191,7 +191,7 @@ public class GridMap : MonoBehaviour
             {
 
             }
-            m_Anim.gameObject.SetActive(false);
+            m_Anim?.gameObject.SetActive(false);
 
         }
         else
@@ -252,7 +252,7 @@ public class GridMap : MonoBehaviour
             {
 
             }
-            m_Anim.gameObject.SetActive(false);
+            m_Anim?.gameObject.SetActive(false);
         }
         else
         {

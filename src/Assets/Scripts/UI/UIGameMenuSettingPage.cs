@@ -79,12 +79,12 @@ public class UIGameMenuSettingPage : TTUIPage
 			if (CameraController.Instance.UseMode)
 				return;
 			GameManager.Instance.SaveCompletefile();
-			GameManager.Instance.SaveSettings();
 			if (GameManager.Instance.SettingsDate.NoviceTeaching == true)
 			{
 				GameManager.Instance.SettingsDate.CompleteNewbieGuide = true;
 				GameManager.Instance.SettingsDate.NoviceTeaching = false;
 			}
+			GameManager.Instance.SaveSettings();
 			AudioManager.Instance.PlayNewSound("checked", false);
 			Object.Destroy(GameObject.Find("<Pooling>").gameObject);
 			SceneManager.LoadScene("MuenUI");

@@ -30,6 +30,7 @@ public class GameAI : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        up = true;
         NearbyLlist.Add(6);
         NearbyLlist.Add(8);
         NearbyLlist.Add(10);
@@ -434,6 +435,33 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
+        //附近敌方城市评分（距己方城市越近分数越高）
+        foreach (Tile Map in MapGenerator.Instance.GridMap.City)
+        {
+            if (Map.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && Map.CityInfo.info.Camp != -1 && GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+            {
+                GameData.City_NearbyL_AI NearbyL_AI = new GameData.City_NearbyL_AI();
+                NearbyL_AI.pos = Map.Position;
+                foreach (Tile city in Game.Instance.List[S].City)
+                {
+                    for (int i = 0; i < NearbyLlist.Count; i++)
+                    {
+                        if (Mathf.Abs(Map.Position.x - city.Position.x) <= NearbyLlist[i] && Mathf.Abs(Map.Position.y - city.Position.y) <= NearbyLlist[i])
+                        {
+                            if (NearbyL_AI.fraction < NearbyLlist.Count - i)
+                            {
+                                NearbyL_AI.fraction = NearbyLlist.Count - i;
+                            }
+                            break;
+                        }
+                    }
+                }
+                if (NearbyL_AI.fraction > 0)
+                {
+                    NearbyL_Fraction.Add(NearbyL_AI);
+                }
+            }
+        }
         //城市开局优先级
         bool Ag_city = false;
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
@@ -753,13 +781,13 @@ public class GameAI : MonoBehaviour
             {
                 if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
                 {
-                    if (Map.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && Map.CityInfo.info.Camp != -1)
+                    if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != -1)
                     {
                         foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
                         {
                             if (Map.Position == NearbyL_AI.pos)
                             {
-                                yield return StartCoroutine(_CityAttack(Map, S));
+                                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], S));
                                 break;
                             }
                         }
@@ -783,6 +811,7 @@ public class GameAI : MonoBehaviour
                 yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], S));
             }
         }
+        yield return StartCoroutine(_CityAction(S));
     }
     public IEnumerator _CityAttack(Tile tile, int S)
     {

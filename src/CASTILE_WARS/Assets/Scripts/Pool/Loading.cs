@@ -1072,7 +1072,7 @@ public class Loading : MonoBehaviour {
                                     otee =13+ UnityEngine.Random.Range(-1, 2);
                                     break;
                             }
-                            if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                            if (ote > 0 && ote < 25 && otee > 0 && otee < 25)
                             {
                                 Cycle = false;
                             }

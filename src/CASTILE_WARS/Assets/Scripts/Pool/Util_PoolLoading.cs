@@ -41,5 +41,7 @@ public class Util_PoolLoading : MonoBehaviour
             yield return null;
         }
         Loading.instance.schedule++;
+        //等加载界面看到进度 11 后再结束
+        yield return null;
     }
 }

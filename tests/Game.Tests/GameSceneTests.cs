@@ -1,0 +1,67 @@
+using System.Linq;
+using TinyTeam.UI;
+using UnityEngine;
+using Xunit;
+
+public class GameSceneTests
+{
+    // 按阵营选择界面的做法准备对局（玩家 0 为人类），经加载场景进入 "Game"
+    static GameRun StartGame(int numberOfCamps, GameData.GameTybe tybe)
+    {
+        var run = new GameRun();
+        GameManager gm = GameManager.Instance;
+        gm.SettingsDate.NoviceTeaching = false;
+        gm.Completefile = new Completefile();
+        GameSettings settings = gm.Completefile.GameSettings;
+        settings.GameTybe = tybe;
+        settings.NumberOfCamps = numberOfCamps;
+        settings.Round = 1;
+        settings.Camps = Enumerable.Range(0, numberOfCamps + 2).ToArray();
+        foreach (int camp in settings.Camps)
+            gm.Completefile.Playeinfo.Add(new Playeinfo { Camp = camp, AI = camp > 0, Gold = camp > 0 ? 15 : 20, Crystal = 10 });
+        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = tybe, NumberOfCamps = numberOfCamps, ArchiveName = "test" });
+        while (Game.Instance == null) Engine.Step();
+        Engine.RunUntilIdle();
+        return run;
+    }
+
+    [Theory]
+    [InlineData(0, 12)]
+    [InlineData(4, 25)]
+    public void MapSizeFollowsPlayersAndEachGetsACapitalWithAUnit(int numberOfCamps, int size)
+    {
+        using var run = StartGame(numberOfCamps, GameData.GameTybe.Single);
+        GridMap map = MapGenerator.Instance.GridMap;
+        Assert.Equal(size * size, map.Map.Length);
+        Assert.All(Game.Instance.List, p => { Assert.Single(p.City); Assert.Single(p.Unit); });
+        Assert.Equal(map.City.Count, map.City.Select(c => c.CityInfo.info.Name).Distinct().Count());
+        // 只有人类玩家的主城周围没有迷雾
+        Tile own = Game.Instance.List[0].City[0];
+        Assert.Equal(GameData.Fog.NO, map.Map[map.Get(own.Position)].MapInfo.Fog);
+        Assert.True(own.Activation);
+        Assert.False(Game.Instance.List[1].City[0].Activation);
+        Assert.Contains("20", run.Texts());
+        Assert.Contains("1/3", run.Texts());
+    }
+
+    [Fact]
+    public void PrologueLeadsToPromptAndCurtainFades()
+    {
+        using var run = StartGame(1, GameData.GameTybe.Single);
+        Assert.NotNull(run.Page<UIGameMenuPage>());
+        Assert.NotNull(run.Page<UIGameoverPage>());
+        run.Click("UIRoot/PopupRoot/OpeningSpeechPage(Clone)/Panel/Button");
+        Assert.Null(run.Page<UIOpeningSpeechPage>());
+        Assert.NotNull(run.Page<UIDominatePromptPage>());
+        Engine.Wait(3);
+        Assert.Null(run.Page<UIGameoverPage>());
+    }
+
+    [Fact]
+    public void PassAndPlayHasNoPrologue()
+    {
+        using var run = StartGame(0, GameData.GameTybe.HotSeat);
+        Assert.NotNull(run.Page<UIGameMenuInfoPage>());
+        Assert.Null(run.Page<UIOpeningSpeechPage>());
+    }
+}

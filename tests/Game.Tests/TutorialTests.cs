@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    const string Popup = "UIRoot/PopupRoot/", Menu = "UIRoot/NormalRoot/UI_1_Down(Clone)/", UnitPage = "UIRoot/NormalRoot/UI_2_3(Clone)/";
+
+    static void Tap(GameObject go)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+        var touch = new Touch { fingerId = 0, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Began };
+        Input.SetTouches(touch);
+        Engine.Step();
+        touch.phase = TouchPhase.Ended;
+        Input.SetTouches(touch);
+        Engine.Step();
+        Input.ClearTouches();
+        Engine.RunUntilIdle();
+    }
+
+    static void NextTurn(GameRun run, Tile unit)
+    {
+        if (!run.At(Menu + "NEXT").activeInHierarchy)
+        {
+            Tap(unit.gameObject);
+            run.Click(UnitPage + "Info/Back");
+        }
+        run.Click(Menu + "NEXT");
+        run.Click("UIRoot/NormalRoot/UIGameTips(Clone)/Image/Determine");
+    }
+
+    // 首次启动：新游戏里的教学 → 占领、训练、进攻、政策、占城建造 → 菜单回到主菜单，重启后教学已完成
+    [Fact]
+    public void TutorialRunsToItsEndAndIsSaved()
+    {
+        using var run = new GameRun();
+        run.Click("UIRoot/NormalRoot/UIMain(Clone)/NewGame");
+        run.Click("UIRoot/NormalRoot/UINoviceTeaching2(Clone)/Tutorial");
+        Assert.Contains("Tap your warrior to select it.", run.Texts());
+        Tile warrior = Game.Instance.List[0].Unit[0];
+        foreach (string step in new[] { "NoviceClickPage(Clone)/Click", "NoviceClickPage(Clone)/Click", "NoviceClickPage(Clone)/Click",
+                     "IntroducePage(Clone)/Click2", "IntroducePage(Clone)/Mask", "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click",
+                     "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click",
+                     "UnoiActionPage(Clone)/Click", "UnoiActionPage(Clone)/Click", "UnoiActionPage(Clone)/Click", "UnoiActionPage(Clone)/Text/Button",
+                     "UnoiActionPage(Clone)/Click", "NovicePolicyPage(Clone)/Click", "NovicePolicyPage(Clone)/Click", "NovicePolicyPage(Clone)/Click",
+                     "NovicePolicyPage(Clone)/Text/Button" })
+            run.Click(Popup + step);
+        Assert.Equal(2, Game.Instance.List[0].Unit.Count);
+        Assert.True(GameManager.Instance.Completefile.Playeinfo[0].SkillTree.Skil_1[0]);
+        // 自己把战士带到 (5,6) 的中立城市
+        Vector3 city = new Vector3(5, 6, 0);
+        while (warrior.Position != city)
+        {
+            NextTurn(run, warrior);
+            Tap(warrior.gameObject);
+            while (warrior.UnitInfo.Unit.MovingForc > 0 && warrior.Position != city)
+                Tap(GameObject.Find("Attack5 6") ?? GameObject.Find("Attack4 7"));
+        }
+        NextTurn(run, warrior);
+        Tap(warrior.gameObject);
+        run.Click(UnitPage + "List/Viewport/Content/Unit(Clone)/Button");
+        for (int i = 0; i < 4; i++) run.Click(Popup + "NoviceputupPage(Clone)/Click");
+        Assert.Contains(Game.Instance.List[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Contains(0));
+        run.Click(Popup + "NoviceputupPage(Clone)/Text/Button");
+        run.Click(Menu + "Menu");
+        run.Click(Popup + "UIMenuSettings(Clone)/BaceUI");
+        Assert.NotNull(run.Page<UIMainPage>());
+        run.Start();
+        Assert.True(GameManager.Instance.SettingsDate.CompleteNewbieGuide);
+        Assert.False(GameManager.Instance.SettingsDate.NoviceTeaching);
+        Assert.Null(run.Page<UINoviceTeachingPage>());
+    }
+
+    [Fact]
+    public void SkipTurnsTutorialOffForGood()
+    {
+        using var run = new GameRun();
+        Assert.NotNull(run.Page<UINoviceTeachingPage>());
+        run.Click("UIRoot/NormalRoot/UINoviceTeaching(Clone)/Skip");
+        Assert.Null(run.Page<UINoviceTeachingPage>());
+        run.Start();
+        Assert.False(GameManager.Instance.SettingsDate.NoviceTeaching);
+        Assert.Null(run.Page<UINoviceTeachingPage>());
+        run.Click("UIRoot/NormalRoot/UIMain(Clone)/NewGame");
+        Assert.Null(run.Page<UINoviceTeaching2Page>());
+    }
+}
