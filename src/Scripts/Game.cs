@@ -148,13 +148,13 @@ public class Game : MonoBehaviour
         }
         CameraController.Instance.Generate();
         MapGenerator.Instance.Generate();
-        DifficultySetting();
         TTUIPage.ShowPage<UIGameMenuInfoPage>();
         TTUIPage.ShowPage<UIGameoverPage>();
         GameManager.Instance.UItybe = UItybe.Game;
         GameManager.Instance.UpMusic();
         if (!GameManager.Instance.Completefile.GameSettings.Archive)
         {
+            DifficultySetting();
             GameManager.Instance.SaveCompletefile();
         }
     }

@@ -8,13 +8,14 @@ public class AiTests
     const string Root = "UIRoot/NormalRoot/";
 
     // 单人游戏：3 个玩家，人类选第一个部落，另两个是 AI
-    static GameRun SingleGame()
+    static GameRun SingleGame(string difficulty = "Difficulty1")
     {
         var run = new GameRun();
         run.Click(Root + "UINoviceTeaching(Clone)/Skip");
         run.Click(Root + "UIMain(Clone)/NewGame");
         run.Click(Root + "UINewGame(Clone)/NewGame");
         run.Click(Root + "UIGameSettings(Clone)/ArchiveList/Viewport/Content/Player/ArchiveList/Viewport/Content/3");
+        run.Click(Root + "UIGameSettings(Clone)/ArchiveList/Viewport/Content/Defficulty/ArchiveList/Viewport/Content/" + difficulty);
         run.Click(Root + "UIGameSettings(Clone)/StartGame");
         run.At(Root + "UIGameCamp(Clone)/ArchiveList/Viewport/Content").transform.GetChild(1).GetChild(0).GetComponent<Button>().Click();
         Engine.RunUntilIdle();
@@ -65,5 +66,20 @@ public class AiTests
         EndTurn(run);
 
         Assert.True(human == null || human.UnitInfo.Unit.HP < 4);
+    }
+
+    [Fact]
+    public void NightmareHeadStartIsGivenOnceNotAgainOnLoad()
+    {
+        using var run = SingleGame("Difficulty5");
+        Assert.Equal(2, Game.Instance.List[1].City[0].CityInfo.info.Grade);
+        int population = GameManager.Instance.Completefile.Playeinfo[1].Population;
+
+        run.Start();
+        GameManager.Instance.ReadTheArchive(GameData.GameTybe.Single, 0);
+        Engine.RunUntilIdle();
+
+        Assert.Equal(population, GameManager.Instance.Completefile.Playeinfo[1].Population);
+        Assert.Equal(1, Game.Instance.List[1].City[0].CityInfo.info.Buildings.Count(b => b == 0));
     }
 }

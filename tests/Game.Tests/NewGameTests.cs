@@ -38,6 +38,8 @@ public class NewGameTests
         Assert.Equal(3, game.GameSettings.Camps.Distinct().Count());
         Assert.Equal(10, game.Playeinfo[0].Gold);
         Assert.Equal("Game 0", Assert.Single(GameManager.Instance.GameData.Archive1).GameName);
+        Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Contains("1 turns", run.Texts());
     }
 
     [Fact]
@@ -52,6 +54,7 @@ public class NewGameTests
         Assert.All(game.Playeinfo, p => Assert.False(p.AI));
         Assert.Equal(new[] { 3, 0 }, game.GameSettings.Camps);
         Assert.Single(GameManager.Instance.GameData.Archive2);
+        Assert.NotNull(run.Page<UIGameMenuInfoPage>());
     }
 
     [Fact]

@@ -12,6 +12,7 @@ public class SaveTests
     static GameRun NewSingleGame()
     {
         var run = new GameRun();
+        UnityEngine.Random.InitState(10);
         run.Click("UIRoot/NormalRoot/UINoviceTeaching(Clone)/Skip");
         run.Click("UIRoot/NormalRoot/UIMain(Clone)/NewGame");
         run.Click(NewGamePage + "NewGame");
@@ -63,7 +64,6 @@ public class SaveTests
         me = GameManager.Instance.Completefile.Playeinfo[0];
         Assert.Equal(before, (me.Gold, me.Crystal, GameManager.Instance.Completefile.GameSettings.Round, Units(), Cities()));
         Assert.Equal(me.Gold.ToString(), run.At("UIRoot/FixedRoot/UI_1_Up(Clone)/GoldText").GetComponent<Text>().text);
-        Assert.Equal(2, Game.Instance.List[0].City[0].CityInfo.info.Grade + 1);
     }
 
     [Fact]

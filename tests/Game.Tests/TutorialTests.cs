@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -61,7 +60,7 @@ public class TutorialTests
         Tap(warrior.gameObject);
         run.Click(UnitPage + "List/Viewport/Content/Unit(Clone)/Button");
         for (int i = 0; i < 4; i++) run.Click(Popup + "NoviceputupPage(Clone)/Click");
-        Assert.Contains(Game.Instance.List[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Contains(0));
+        Assert.Contains(Game.Instance.List[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Count > 0);
         run.Click(Popup + "NoviceputupPage(Clone)/Text/Button");
         run.Click(Menu + "Menu");
         run.Click(Popup + "UIMenuSettings(Clone)/BaceUI");

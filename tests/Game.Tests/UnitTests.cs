@@ -1,14 +1,15 @@
+using System.Collections.Generic;
 using System.Linq;
-using TinyTeam.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+// 地图上的兵种：选中、移动、攻击、占领、恢复、休息（点击经 Input 触摸 → CameraController.Update → Physics2D.Raycast）
 public class UnitTests
 {
-    readonly ITestOutputHelper o;
-    public UnitTests(ITestOutputHelper o) { this.o = o; }
+    const string Menu = "UIRoot/NormalRoot/UI_1_Down(Clone)/";
 
+    // 单人游戏：人类阵营 0，AI 阵营 1，12×12 地图
     static GameRun StartGame()
     {
         var run = new GameRun();
@@ -21,12 +22,13 @@ public class UnitTests
         settings.Camps = new[] { 0, 1 };
         foreach (int camp in settings.Camps)
             gm.Completefile.Playeinfo.Add(new Playeinfo { Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
-        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = GameData.GameTybe.Single, NumberOfCamps = 0, ArchiveName = "test" });
+        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = GameData.GameTybe.Single, NumberOfCamps = 0, ArchiveName = "units" });
         while (Game.Instance == null) Engine.Step();
         Engine.RunUntilIdle();
         return run;
     }
 
+    // 同 stubs/Player 的 tap：按下一帧、抬起一帧
     static void Tap(Vector3 world)
     {
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
@@ -40,23 +42,167 @@ public class UnitTests
         Engine.RunUntilIdle();
     }
 
+    static GridMap Map => MapGenerator.Instance.GridMap;
+    static Tile Capital => Game.Instance.List[0].Unit[0];
+
+    static void TapMark(GameData.AttackInfoTyle type, Vector3 pos) =>
+        Tap(Map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == type && t.Position == pos).transform.position);
+
+    // 主城兵种旁边一个方向 d：p+d 与 p+2d 都在图内、无城无资源无兵种，改成平地
+    static Vector3 Direction()
+    {
+        Vector3 p = Capital.Position;
+        GameSettings settings = GameManager.Instance.Completefile.GameSettings;
+        bool Free(Vector3 v) => v.x >= 0 && v.y >= 0 && v.x < MapGenerator.Instance.width && v.y < MapGenerator.Instance.height
+            && Map.UnitZ[Map.Get(v)] == null && Map.CityZ[Map.Get(v)] == null && Map.Map[Map.Get(v)].MapInfo.ResourcePoint == GameData.ResourcePoint.DoesNotExist;
+        Vector3 d = Enumerable.Range(0, 9).Select(i => new Vector3(i / 3 - 1, i % 3 - 1, 0)).First(d => (d.x != 0 || d.y != 0) && Free(p + d) && Free(p + d + d));
+        foreach (Vector3 v in new[] { p + d, p + d + d })
+        {
+            settings.MapWaterAndland[(int)v.x, (int)v.y] = settings.MapMountainsAndWoodlands[(int)v.x, (int)v.y] = 0;
+            Map.Map[Map.Get(v)].MapInfo.Inte(GameData.WaterAndland.land);
+        }
+        return d;
+    }
+
+    // 按地图生成的做法放一个兵种，并让它所在阵营看到它周围
+    static UnitInfo Spawn(int camp, int id, Vector3 pos)
+    {
+        UnitInfo unit = Map.initTestUnit(false, pos, camp, id, 0, new List<int>(), true);
+        MapGenerator.Instance.ResrtFog(pos, camp);
+        unit.Activation(true);
+        Engine.RunUntilIdle();
+        return unit;
+    }
+
+    static void PutResource(Vector3 pos, GameData.ResourcePoint resource)
+    {
+        Map.Map[Map.Get(pos)].MapInfo.Inte(resource);
+        GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)pos.x, (int)pos.y] = (int)resource;
+    }
+
     [Fact]
-    public void Scratch()
+    public void TapUnitThenMoveMarkMovesItAndUsesItsMove()
     {
         using var run = StartGame();
-        GridMap map = MapGenerator.Instance.GridMap;
-        Tile u = Game.Instance.List[0].Unit[0];
-        Vector3 p = u.Position;
-        Vector3 e = p + new Vector3(p.x > 5 ? -1 : 1, 0, 0);
-        o.WriteLine($"own {p} enemy at {e} water {GameManager.Instance.Completefile.GameSettings.MapWaterAndland[(int)e.x,(int)e.y]} mw {GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)e.x,(int)e.y]}");
-        UnitInfo enemy = map.initTestUnit(false, e, 1, 0, 0, new System.Collections.Generic.List<int>(), true);
+        run.Click(Menu + "Unit");                                 // 底栏 Unit 按钮选中自己的兵种
+        Assert.Same(Capital.UnitInfo, run.Page<UIGameUnitPage>().UnitInfo);
+        Tile unit = Capital;
+        Vector3 to = unit.Position + Direction();
+        Tap(unit.transform.position);                              // 再点选中的兵种：看脚下的城市
+        Assert.NotNull(run.Page<UIGameCityPage>());
+        Tap(unit.transform.position);
+        Assert.Contains("Move:1/1\nHP:10/10\nEXP:0/3(Lv.1)", run.Texts());
+        TapMark(GameData.AttackInfoTyle.Action, to);
+
+        Assert.Equal(to, unit.Position);
+        Assert.Equal(Isometric.isoProjection(to), (Vector2)unit.transform.position);
+        Assert.Same(unit, Map.UnitZ[Map.Get(to)]);
+        Assert.Equal(0, unit.UnitInfo.Unit.MovingForc);
+        Assert.Null(run.Page<UIGameUnitPage>());
+        Assert.NotNull(run.Page<UIGameMenuPage>());
+        Assert.Empty(Map.Vision);
+        int[,] fog = GameManager.Instance.Completefile.Playeinfo[0].Fog;
+        Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(1, fog[Math.Clamp((int)to.x + i / 3 - 1, 0, 11), Math.Clamp((int)to.y + i % 3 - 1, 0, 11)]));
+    }
+
+    [Fact]
+    public void AttackIsAnsweredByCounterattackAndSecondAttackKills()
+    {
+        using var run = StartGame();
+        Vector3 d = Direction(), at = Capital.Position + d;
+        UnitInfo enemy = Spawn(1, 1, at);                         // 弓兵 9 血，射程 2
+        UnitInfo second = Spawn(0, 2, at + d);                    // 5 攻击、2 移动
+        Tile first = Capital;
+
+        Tap(first.transform.position);
+        TapMark(GameData.AttackInfoTyle.Attack, at);
+        Assert.Equal(9 - 4, enemy.Unit.HP);                        // 3 攻击，城中 ×1.5
+        Assert.Equal(10 - 2, first.UnitInfo.Unit.HP);              // 反击 4 ×0.6
+        Assert.False(enemy.Unit.Counterattack);
+        Assert.Equal("5", enemy.HP.text);
+
+        Tap(second.transform.position);
+        TapMark(GameData.AttackInfoTyle.Attack, at);
+        Assert.DoesNotContain(enemy.Tile, Map.Unit);
+        Assert.DoesNotContain(enemy.Tile, Game.Instance.List[1].Unit);
+        Assert.Equal(at, second.Tile.Position);                    // 近战兵种进入空出的格子
+        Assert.Same(second.Tile, Map.UnitZ[Map.Get(at)]);
+        Assert.Equal(1, GameManager.Instance.Completefile.Playeinfo[0].AnnihilatedUnit);
+        Assert.Equal(8, first.UnitInfo.Unit.HP);
+    }
+
+    [Fact]
+    public void MovingOntoFarmAndTappingTheBubbleOccupiesIt()
+    {
+        using var run = StartGame();
+        Vector3 d = Direction(), farm = Capital.Position + d + d;
+        PutResource(farm, GameData.ResourcePoint.Farm);
+        UnitInfo unit = Spawn(0, 2, Capital.Position + d);
+        int population = GameManager.Instance.Completefile.Playeinfo[0].Population;
+
+        Tap(unit.transform.position);
+        TapMark(GameData.AttackInfoTyle.Occupied, farm);
+        Tile bubble = Map.Bubble.Single();
+        Assert.True(bubble.BubbleInfo.CircleCollider2D.enabled);
+        Assert.Contains("Occupy", run.Texts());
+        Tap(bubble.transform.position);
+
+        Tile tile = Map.Map[Map.Get(farm)];
+        Assert.Equal(0, tile.MapInfo.Cmap);
+        Assert.Contains(tile, Game.Instance.List[0].Farmland);
+        Assert.Equal(population + 1, GameManager.Instance.Completefile.Playeinfo[0].Population);
+        Assert.Empty(Map.Bubble);
+        Assert.Equal(0, unit.Unit.MovingForc);
+        Assert.NotNull(run.Page<UIGameMenuPage>());
+    }
+
+    [Theory]
+    [InlineData(GameData.ResourcePoint.Tribe)]
+    [InlineData(GameData.ResourcePoint.MagicalRelics)]
+    public void TribeAndRelicOfferTwoRewards(GameData.ResourcePoint resource)
+    {
+        using var run = StartGame();
+        Vector3 d = Direction(), at = Capital.Position + d + d;
+        PutResource(at, resource);
+        UnitInfo unit = Spawn(0, 2, Capital.Position + d);
+        Playeinfo player = GameManager.Instance.Completefile.Playeinfo[0];
+        int gold = player.Gold, research = player.SkillTree.ResearchNumber;
+
+        Tap(unit.transform.position);
+        TapMark(GameData.AttackInfoTyle.Occupied, at);
+        run.Page<UIGameUnitPage>().Occupation.Click();             // 兵种面板的占领按钮
         Engine.RunUntilIdle();
-        Tap(u.transform.position);
-        o.WriteLine("page " + (run.Page<UIGameUnitPage>() != null));
-        foreach (Tile t in map.Vision) o.WriteLine($"  {t.name} {t.TileYybe} {t.AttackInfo?.AttackInfoTyle} col {t.GetComponent<PolygonCollider2D>()?.enabled}");
-        Tile mark = map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == GameData.AttackInfoTyle.Attack);
-        Tap(mark.transform.position);
-        o.WriteLine($"own hp {u.UnitInfo.Unit.HP} mf {u.UnitInfo.Unit.MovingForc} enemy hp {enemy.Unit.HP} {enemy.Unit.Counterattack}");
-        o.WriteLine(string.Join("|", run.Texts()));
+        var page = run.Page<UIOccupationRwsource>();
+        Assert.Equal(LocalizationManager.Get(resource == GameData.ResourcePoint.Tribe ? "Village_Paper" : "Relics_Paper"), page.text.text);
+        page.Button1.Click();
+        Engine.RunUntilIdle();
+
+        if (resource == GameData.ResourcePoint.Tribe) Assert.Contains(player.Gold - gold, new[] { 5, 8, 10, 12 });
+        else Assert.InRange(player.SkillTree.ResearchNumber + 5 * player.SkillTree.NotAssigned - research, 3, 5); // 满 5 点得一个政策点
+        Assert.Null(run.Page<UIOccupationRwsource>());
+        Assert.Equal(GameData.ResourcePoint.DoesNotExist, Map.Map[Map.Get(at)].MapInfo.ResourcePoint);
+        Assert.Equal(0, GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)at.x, (int)at.y]);
+        Assert.NotNull(run.Page<UIGameMenuPage>());
+    }
+
+    [Fact]
+    public void HealInOwnCityRestoresFortyPercentAndRestToggles()
+    {
+        using var run = StartGame();
+        UnitInfo unit = Capital.UnitInfo;
+        unit.SubHp(7);
+        Tap(unit.transform.position);
+        var page = run.Page<UIGameUnitPage>();
+        Assert.True(page.Restorebutton.IsUsable());
+        page.Rest.transform.GetChild(1).GetComponent<Button>().Click();
+        Assert.True(unit.Unit.rest);
+        Assert.Equal(LocalizationManager.Get("activation"), page.Rest.transform.Find("Text").GetComponent<Text>().text);
+        page.Restorebutton.Click();
+        Engine.RunUntilIdle();
+
+        Assert.Equal(3 + 5, unit.Unit.HP);                          // 40% 为 4，AddHp 至少恢复 5
+        Assert.Equal("8", unit.HP.text);
+        Assert.Equal(0, unit.Unit.MovingForc);
+        Assert.NotNull(run.Page<UIGameMenuPage>());
     }
 }

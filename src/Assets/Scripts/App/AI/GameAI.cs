@@ -436,17 +436,17 @@ public class GameAI : MonoBehaviour
             }
         }
         //附近敌方城市评分（距己方城市越近分数越高）
-        foreach (Tile Map in MapGenerator.Instance.GridMap.City)
+        foreach (Tile City in MapGenerator.Instance.GridMap.City)
         {
-            if (Map.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && Map.CityInfo.info.Camp != -1 && GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+            if (City.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && City.CityInfo.info.Camp != -1 && GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)City.Position.x, (int)City.Position.y] == 1)
             {
                 GameData.City_NearbyL_AI NearbyL_AI = new GameData.City_NearbyL_AI();
-                NearbyL_AI.pos = Map.Position;
-                foreach (Tile city in Game.Instance.List[S].City)
+                NearbyL_AI.pos = City.Position;
+                foreach (Tile Tile in Game.Instance.List[S].City)
                 {
                     for (int i = 0; i < NearbyLlist.Count; i++)
                     {
-                        if (Mathf.Abs(Map.Position.x - city.Position.x) <= NearbyLlist[i] && Mathf.Abs(Map.Position.y - city.Position.y) <= NearbyLlist[i])
+                        if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyLlist[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyLlist[i])
                         {
                             if (NearbyL_AI.fraction < NearbyLlist.Count - i)
                             {
