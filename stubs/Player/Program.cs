@@ -73,7 +73,7 @@ static class Program
                 return false;
             case "world":
                 foreach (GameObject w in Engine.AllObjects())
-                    if (w.activeInHierarchy && w.GetComponent<Collider2D>() != null && (rest == "" || w.name.Contains(rest)))
+                    if (w.activeInHierarchy && w.GetComponent<Collider2D>() is Collider2D c && c.enabled && (rest == "" || w.name.Contains(rest)))
                         Console.WriteLine("  " + w.name + " " + Xy(w.transform.position));
                 return false;
             case "tap":

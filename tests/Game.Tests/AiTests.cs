@@ -62,6 +62,13 @@ public class AiTests
         human.Position = next;
         grid.UnitZ[grid.Get(next)] = human;
         human.UnitInfo.Unit.HP = 4;                          // 受伤的兵种值得 AI 出手
+        int reach = enemy.UnitInfo.Unit.Mobile;              // 2 点移动的 AI 兵种先去占领够得着的资源：清掉
+        foreach (Tile t in grid.Resources.Where(t => Mathf.Abs(t.Position.x - enemy.Position.x) <= reach && Mathf.Abs(t.Position.y - enemy.Position.y) <= reach).ToList())
+        {
+            grid.Resources.Remove(t);
+            t.MapInfo.Inte(GameData.ResourcePoint.DoesNotExist);
+            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)t.Position.x, (int)t.Position.y] = 0;
+        }
 
         EndTurn(run);
 

@@ -107,7 +107,9 @@ public class CityTests
         if (why == "gold") Human.Gold = 2;
         UIGameCityPage page = OpenCity(run, Capital);
         Assert.Equal(why == "riot", page.Riot.gameObject.activeSelf);
-        Click(Train(page, 0));
+        Button militia = Train(page, 0);
+        Assert.Equal(why == "gold", militia.transform.parent.GetChild(5).GetComponent<Text>().color == new Color(1f, 0.075f, 0.075f, 1)); // 金币不够标红
+        Click(militia);
         Assert.False(run.Page<UIUnitPage>().Training.IsUsable());
     }
 
@@ -189,7 +191,7 @@ public class CityTests
     static CityInfo EnemyCity()
     {
         CityInfo city = Map.City.Select(t => t.CityInfo).First(c => c.info.Camp == -1 && Beside(c) != null);
-        GameData.CityTybe1 tybe = GameHelper.Instance.CityTybe.CityList[1];
+        GameData.City tybe = GameHelper.Instance.CityTybe.CityList[1];
         city.info.Unlocklevel = new List<int>(tybe.Unlocklevel);
         city.info.Buildinglist = new List<GameData.Buildinglist>(tybe.Buildinglist);
         city.info.Buildings = new List<int>(tybe.Buildings);
@@ -209,14 +211,20 @@ public class CityTests
         return null;
     }
 
-    // 城市旁放一个该阵营的两步兵种，点它、点城市上的占领标记走进去，再点兵种面板的占领
-    static void Occupy(GameRun run, CityInfo city, int camp)
+    // 城市旁放一个该阵营的两步兵种（它看得见城市）
+    static UnitInfo Arrive(CityInfo city, int camp)
     {
         Vector3 at = Beside(city).Value;
         UnitInfo unit = Map.initTestUnit(false, at, camp, 2, 0, new List<int>(), true);
         MapGenerator.Instance.ResrtFog(at, camp);
         unit.Activation(true);
         Engine.RunUntilIdle();
+        return unit;
+    }
+
+    // 点兵种、点城市上的占领标记走进去，再点兵种面板的占领
+    static void Occupy(GameRun run, UnitInfo unit, CityInfo city)
+    {
         Tap(unit.transform.position);
         Tap(Map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == GameData.AttackInfoTyle.Occupied && t.Position == city.Tile.Position).transform.position);
         Click(run.Page<UIGameUnitPage>().Occupation);
@@ -229,9 +237,10 @@ public class CityTests
     {
         using var run = StartGame();
         CityInfo city = EnemyCity();
+        UnitInfo unit = Arrive(city, 0);
         Tap(city.transform.position);                              // 敌方城市：没有可做的事
         Assert.False(run.Page<UIGameCityPage>().List.activeSelf);
-        Occupy(run, city, 0);
+        Occupy(run, unit, city);
         UIIsRiotPage riot = run.Page<UIIsRiotPage>();
         Assert.Contains(city.info.Name + " " + LocalizationManager.Get("isriot"), run.Texts());
         int gold = Human.Gold;
@@ -251,6 +260,23 @@ public class CityTests
         Assert.Contains(":" + (ravage ? 3 : 1), run.Page<UIRiotPage>().Info.text);
     }
 
+    // 政策：占领得金（Skil_2[0]）、安抚后不暴乱（Skil_2[4]）
+    [Fact]
+    public void WithThePoliciesAPlacatedCityObeysAtOnce()
+    {
+        using var run = StartGame();
+        Human.SkillTree.Skil_2[0] = Human.SkillTree.Skil_2[4] = true;
+        CityInfo city = EnemyCity();
+        Occupy(run, Arrive(city, 0), city);
+        int gold = Human.Gold, population = Human.Population;
+        Click(run.Page<UIIsRiotPage>().Peace);
+
+        Assert.False(city.info.Riot);
+        Assert.Equal(3, Human.Gold - gold);
+        Assert.Equal(population + 2, Human.Population);
+        Assert.False(OpenCity(run, city).Riot.gameObject.activeSelf);
+    }
+
     // 热座：阵营 1 是人类，轮到它时夺回自己叛乱中的城市
     [Fact]
     public void RetakingYourOwnRiotingCityRecoversIt()
@@ -260,11 +286,13 @@ public class CityTests
         other.AI = false;
         CityInfo city = EnemyCity();
         int population = other.Population;
-        Occupy(run, city, 0);
+        UnitInfo unit = Arrive(city, 0);
+        Occupy(run, unit, city);
         Click(run.Page<UIIsRiotPage>().Peace);
         Assert.Equal(population - 2, other.Population);
+        Game.Instance.Recycling(unit);                             // 占领者的兵种离开
         GameManager.Instance.Completefile.Player = 1;
-        Occupy(run, city, 1);
+        Occupy(run, Arrive(city, 1), city);
 
         UIRecoveryPage recovery = run.Page<UIRecoveryPage>();
         Assert.Equal(city.info.Name + " " + LocalizationManager.Get("recovery"), recovery.Info.text);
@@ -272,8 +300,10 @@ public class CityTests
         Assert.False(city.info.Riot);
         Assert.Contains(city.Tile, Game.Instance.List[1].City);
         Assert.Equal(population, other.Population);
+        bool moves = Map.UnitZ[Map.Get(city.Tile.Position)].UnitInfo.Unit.MovingForc > 0;
         Click(recovery.Back);
         Assert.Null(run.Page<UIRecoveryPage>());
-        Assert.NotNull(run.Page<UIGameMenuPage>());
+        Assert.Equal(moves, run.Page<UIGameUnitPage>() != null);  // 还能行动的兵种回到兵种面板
+        Assert.Equal(!moves, run.Page<UIGameMenuPage>() != null);
     }
 }

@@ -45,6 +45,10 @@ public class TutorialTests
                      "UnoiActionPage(Clone)/Click", "NovicePolicyPage(Clone)/Click", "NovicePolicyPage(Clone)/Click", "NovicePolicyPage(Clone)/Click",
                      "NovicePolicyPage(Clone)/Text/Button" })
             run.Click(Popup + step);
+        GridMap map = MapGenerator.Instance.GridMap;               // 同一回合走到 (3,6) 再攻击 (4,6)：8 血挨 3、反击 1
+        Assert.Equal(new Vector3(3, 6, 0), warrior.Position);
+        Assert.Equal(8 - 3, map.UnitZ[map.Get(new Vector3(4, 6, 0))].UnitInfo.Unit.HP);
+        Assert.Equal(10 - 1, warrior.UnitInfo.Unit.HP);
         Assert.Equal(2, Game.Instance.List[0].Unit.Count);
         Assert.True(GameManager.Instance.Completefile.Playeinfo[0].SkillTree.Skil_1[0]);
         // 自己把战士带到 (5,6) 的中立城市

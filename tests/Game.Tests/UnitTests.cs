@@ -48,27 +48,28 @@ public class UnitTests
     static void TapMark(GameData.AttackInfoTyle type, Vector3 pos) =>
         Tap(Map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == type && t.Position == pos).transform.position);
 
-    // 主城兵种旁边一个方向 d：p+d 与 p+2d 都在图内、无城无资源无兵种，改成平地
+    // 主城兵种旁边一个方向 d：p+d 与 p+2d 都在图内、无城无兵种，改成没有资源的平地
     static Vector3 Direction()
     {
         Vector3 p = Capital.Position;
         GameSettings settings = GameManager.Instance.Completefile.GameSettings;
         bool Free(Vector3 v) => v.x >= 0 && v.y >= 0 && v.x < MapGenerator.Instance.width && v.y < MapGenerator.Instance.height
-            && Map.UnitZ[Map.Get(v)] == null && Map.CityZ[Map.Get(v)] == null && Map.Map[Map.Get(v)].MapInfo.ResourcePoint == GameData.ResourcePoint.DoesNotExist;
+            && Map.UnitZ[Map.Get(v)] == null && Map.CityZ[Map.Get(v)] == null;
         Vector3 d = Enumerable.Range(0, 9).Select(i => new Vector3(i / 3 - 1, i % 3 - 1, 0)).First(d => (d.x != 0 || d.y != 0) && Free(p + d) && Free(p + d + d));
         foreach (Vector3 v in new[] { p + d, p + d + d })
         {
-            settings.MapWaterAndland[(int)v.x, (int)v.y] = settings.MapMountainsAndWoodlands[(int)v.x, (int)v.y] = 0;
+            settings.MapWaterAndland[(int)v.x, (int)v.y] = settings.MapMountainsAndWoodlands[(int)v.x, (int)v.y] = settings.MapResourcePoint[(int)v.x, (int)v.y] = 0;
             Map.Map[Map.Get(v)].MapInfo.Inte(GameData.WaterAndland.land);
+            Map.Resources.Remove(Map.Map[Map.Get(v)]);
         }
         return d;
     }
 
     // 按地图生成的做法放一个兵种，并让它所在阵营看到它周围
-    static UnitInfo Spawn(int camp, int id, Vector3 pos)
+    static UnitInfo Spawn(int camp, int id, Vector3 pos, bool sight = true)
     {
         UnitInfo unit = Map.initTestUnit(false, pos, camp, id, 0, new List<int>(), true);
-        MapGenerator.Instance.ResrtFog(pos, camp);
+        if (sight) MapGenerator.Instance.ResrtFog(pos, camp);
         unit.Activation(true);
         Engine.RunUntilIdle();
         return unit;
@@ -87,16 +88,22 @@ public class UnitTests
         run.Click(Menu + "Unit");                                 // 底栏 Unit 按钮选中自己的兵种
         Assert.Same(Capital.UnitInfo, run.Page<UIGameUnitPage>().UnitInfo);
         Tile unit = Capital;
-        Vector3 to = unit.Position + Direction();
+        Vector3 d = Direction(), to = unit.Position + d;
         Tap(unit.transform.position);                              // 再点选中的兵种：看脚下的城市
         Assert.NotNull(run.Page<UIGameCityPage>());
         Tap(unit.transform.position);
-        Assert.Contains("Move:1/1\nHP:10/10\nEXP:0/3(Lv.1)", run.Texts());
+        Assert.Contains("Move:2/2\nHP:10/10\nEXP:0/3(Lv.1)", run.Texts());
         TapMark(GameData.AttackInfoTyle.Action, to);
 
         Assert.Equal(to, unit.Position);
         Assert.Equal(Isometric.isoProjection(to), (Vector2)unit.transform.position);
         Assert.Same(unit, Map.UnitZ[Map.Get(to)]);
+        Assert.Equal(1, unit.UnitInfo.Unit.MovingForc);            // 平地每格一点移动
+        Assert.Contains("Move:1/2\nHP:10/10\nEXP:0/3(Lv.1)", run.Texts()); // 还有移动：面板留着，标记从新位置算
+        to += d;
+        TapMark(GameData.AttackInfoTyle.Action, to);
+
+        Assert.Equal(to, unit.Position);
         Assert.Equal(0, unit.UnitInfo.Unit.MovingForc);
         Assert.Null(run.Page<UIGameUnitPage>());
         Assert.NotNull(run.Page<UIGameMenuPage>());
@@ -111,7 +118,7 @@ public class UnitTests
         using var run = StartGame();
         Vector3 d = Direction(), at = Capital.Position + d;
         UnitInfo enemy = Spawn(1, 1, at);                         // 弓兵 9 血，射程 2
-        UnitInfo second = Spawn(0, 2, at + d);                    // 5 攻击、2 移动
+        UnitInfo second = Spawn(0, 2, at + d);                    // 5 攻击、3 移动
         Tile first = Capital;
 
         Tap(first.transform.position);
@@ -124,6 +131,7 @@ public class UnitTests
         Tap(second.transform.position);
         TapMark(GameData.AttackInfoTyle.Attack, at);
         Assert.DoesNotContain(enemy.Tile, Map.Unit);
+        Assert.False(enemy.gameObject.activeSelf);                 // 回到对象池
         Assert.DoesNotContain(enemy.Tile, Game.Instance.List[1].Unit);
         Assert.Equal(at, second.Tile.Position);                    // 近战兵种进入空出的格子
         Assert.Same(second.Tile, Map.UnitZ[Map.Get(at)]);
@@ -152,8 +160,8 @@ public class UnitTests
         Assert.Contains(tile, Game.Instance.List[0].Farmland);
         Assert.Equal(population + 1, GameManager.Instance.Completefile.Playeinfo[0].Population);
         Assert.Empty(Map.Bubble);
-        Assert.Equal(0, unit.Unit.MovingForc);
-        Assert.NotNull(run.Page<UIGameMenuPage>());
+        Assert.Equal(3 - 1 - 1, unit.Unit.MovingForc);              // 走一格、占领各用一点
+        Assert.Same(unit, run.Page<UIGameUnitPage>().UnitInfo);    // 还有移动：兵种面板留着
     }
 
     [Theory]
@@ -182,7 +190,8 @@ public class UnitTests
         Assert.Null(run.Page<UIOccupationRwsource>());
         Assert.Equal(GameData.ResourcePoint.DoesNotExist, Map.Map[Map.Get(at)].MapInfo.ResourcePoint);
         Assert.Equal(0, GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)at.x, (int)at.y]);
-        Assert.NotNull(run.Page<UIGameMenuPage>());
+        Assert.Equal(3 - 1 - 1, unit.Unit.MovingForc);
+        Assert.Same(unit, run.Page<UIGameUnitPage>().UnitInfo);
     }
 
     [Fact]
@@ -204,5 +213,42 @@ public class UnitTests
         Assert.Equal("8", unit.HP.text);
         Assert.Equal(0, unit.Unit.MovingForc);
         Assert.NotNull(run.Page<UIGameMenuPage>());
+    }
+
+    // 伤害：攻击力 × 血量比例惩罚（≤50% ×0.6，≤20% ×0.3），反击 ×0.6（无 0 号技能），至少 1
+    [Theory]
+    [InlineData(8, true, 4)]
+    [InlineData(4, true, 2)]
+    [InlineData(1, true, 1)]
+    [InlineData(8, false, 2)]
+    public void DamageFollowsAttackerHealthAndCounterattackPenalty(int hp, bool primary, int loss)
+    {
+        using var run = StartGame();
+        Vector3 d = Direction(), from = Capital.Position + d, to = from + d;
+        UnitInfo archer = Spawn(0, 1, from), enemy = Spawn(1, 1, to);  // 两个弓兵：4 攻击、8 与 9 血、无技能
+        archer.Unit.HP = hp;
+        MobileAttack.instance.Unit_Pos_Go = from;
+        MobileAttack.instance.Unit_Attack_Pos = to;
+        MobileAttack.instance.AttackDamage(archer, enemy, primary);
+        Assert.Equal(9 - loss, enemy.Unit.HP);
+        Assert.Equal(primary ? 1 : 2, archer.Unit.MovingForc);         // 主动攻击用掉一点移动（弓兵 2 点）
+    }
+
+    [Theory]
+    [InlineData(true, false, true, true)]
+    [InlineData(false, false, true, false)]                          // 防守方看不见攻击者
+    [InlineData(true, true, true, false)]                            // 4 号技能不反击
+    [InlineData(true, false, false, false)]                          // 本回合已反击过
+    public void CounterattackNeedsSightNoSkill4AndUnusedCounter(bool sight, bool skill4, bool ready, bool counter)
+    {
+        using var run = StartGame();
+        Vector3 at = Capital.Position + Direction();
+        UnitInfo enemy = Spawn(1, 1, at, sight);
+        if (skill4) enemy.Unit.SKill.Add(4);
+        enemy.Unit.Counterattack = ready;
+        Tap(Capital.transform.position);
+        TapMark(GameData.AttackInfoTyle.Attack, at);
+        Assert.Equal(5, enemy.Unit.HP);
+        Assert.Equal(counter, Capital.UnitInfo.Unit.HP < 10);
     }
 }

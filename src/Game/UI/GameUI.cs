@@ -22,6 +22,7 @@ public class GameUI : MonoBehaviour
         Game.Instance.SetNusGold(InitUnit.Gold, CityInfo.info.Camp);
         Game.Instance.SetNusCrystal(InitUnit.Crystal, CityInfo.info.Camp);
         CityInfo.info.use = true;
+        CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
         if (InitUnit.Hero)
         {
             CityInfo.info.useHero = true;
@@ -45,6 +46,7 @@ public class GameUI : MonoBehaviour
         Game.Instance.SetNusGold(IniuBuilding.Gold, CityInfo.info.Camp);
         Game.Instance.SetNusCrystal(IniuBuilding.Crystal, CityInfo.info.Camp);
         CityInfo.info.use = true;
+        CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
         switch (IniuBuilding.ID)
         {
             case 14:

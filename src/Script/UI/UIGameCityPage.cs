@@ -379,7 +379,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
     {
         Game.Instance.Recycling(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(CityInfo.Tile.Position)].UnitInfo);
         CityInfo.info.use = true;
-        CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[0];
+        CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
         Game.Instance.SetaddCrystal(1, CityInfo.info.Camp);
         Refresh();
     }
