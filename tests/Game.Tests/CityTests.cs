@@ -69,7 +69,9 @@ public class CityTests
     {
         Tile unit = Game.Instance.List[0].Unit[0];
         Click(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)/Unit").GetComponent<Button>());
-        Tap(Map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == GameData.AttackInfoTyle.Action && t.Position != unit.Position).transform.position);
+        // 走最远的标记，用完移动力，兵种面板随之关闭
+        Tap(Map.Vision.Where(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == GameData.AttackInfoTyle.Action && t.Position != unit.Position)
+            .OrderByDescending(t => Math.Max(Math.Abs(t.Position.x - unit.Position.x), Math.Abs(t.Position.y - unit.Position.y))).First().transform.position);
         Assert.Null(Map.UnitZ[Map.Get(Capital.Tile.Position)]);
     }
 

@@ -22,7 +22,7 @@ public class GameHelper : MonoBehaviour
         string CitryC= "黑水城|背信之城|铁拳城|温泉关|彩虹城|荒木堡|银月要塞|火焰堡|千门城|算盘城|星星谷|龙门镇|蘑菇屯|幻影城|磐石城|痛苦之城|鲤鱼堡|银风要塞|沉睡之城|木棉镇|龙骨城|铁娘子城|灰鹰要塞" +
             "|神迹城|枯木堡|铁锁城|神风要塞|千姬城|火鸡城|小丑城|铁棍堡|飞霞堡|海鸥要塞|冷风屯|水晶堡|黄金之都|兔子屯|神迹之都|学园之都|酒都" +
             "|寡妇堡|魔眼城|银翼城|神木城|海燕镇|大鱼要塞|酒桶城|绿城|乌鸦堡|孔雀城|高地城|白石城|顿沃城|寂静之城|翡翠城|瓦特拉|火云城|艾崖城|阿巴登|库巴";
-        string CitryEn = "Blackwater|Breach|Ironfirst|Hot Gates|Rainbow|Desolate|Silvermoon|Blazburg|THS Gate|Abacusburg|Starville|Loongmen|Mushroom|Miragpolis|Rockpolis|Miserypolis|Carpburg|Silverwing|Deepsleep|Kapokton|Dragonbone|Lronlady|Eagle Gates" +
+        string CitryEn = "Blackwater|Breach|Ironfirst|Hot Gates|Rainbow|Desolate|Silvermoon|Blazburg|THS Gate|Abacusburg|Starville|Loongmen|Mushroom|Miragpolis|Rockpolis|Miserypolis|Carpburg|Silverwind|Deepsleep|Kapokton|Dragonbone|Lronlady|Eagle Gates" +
             "|Miraclville|Witherbark|Ironlock|Kamikazchi|Qianji|Turkeyton|Clownville|Ironbarville|Joffrville|Seagullburg|Coldwind|Crystalburg|Goldenstan|Rabbiton|Miraclberg|Acadastan|Alcoholberg" +
             "|Widowton|Magiceye|Silverwing|Divintree|Salangton|Giganticfish|Caskberg|Greenstan|Crowstan|Peacock|Highland|Whitestone|Dunwall|Silentville|Emerald|Vatra|Firecloud|Aiea|Abadon|Kuba";
 
