@@ -26,6 +26,39 @@ public sealed class GameRun : IDisposable
         Engine.RunUntilIdle();
     }
 
+    // 不经菜单直接开一局（阵营 0..players-1），经加载场景进入 "Game"
+    public static GameRun StartGame(int players, Func<int, Playeinfo> player, GameData.GameTybe tybe = GameData.GameTybe.Single)
+    {
+        var run = new GameRun();
+        GameManager gm = GameManager.Instance;
+        gm.SettingsDate.NoviceTeaching = false;
+        gm.Completefile = new Completefile();
+        GameSettings settings = gm.Completefile.GameSettings;
+        settings.GameTybe = tybe;
+        settings.NumberOfCamps = players - 2;
+        settings.Round = 1;
+        settings.Camps = Enumerable.Range(0, players).ToArray();
+        foreach (int camp in settings.Camps) gm.Completefile.Playeinfo.Add(player(camp));
+        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = tybe, NumberOfCamps = players - 2, ArchiveName = "test" });
+        while (Game.Instance == null) Engine.Step();
+        Engine.RunUntilIdle();
+        return run;
+    }
+
+    // 同 stubs/Player 的 tap：按下一帧、抬起一帧
+    public static void Tap(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        var touch = new Touch { fingerId = 0, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Began };
+        Input.SetTouches(touch);
+        Engine.Step();
+        touch.phase = TouchPhase.Ended;
+        Input.SetTouches(touch);
+        Engine.Step();
+        Input.ClearTouches();
+        Engine.RunUntilIdle();
+    }
+
     public GameObject At(string path)
     {
         string[] parts = path.Split('/', 2);

@@ -6,24 +6,8 @@ using Xunit;
 public class GameSceneTests
 {
     // 按阵营选择界面的做法准备对局（玩家 0 为人类），经加载场景进入 "Game"
-    static GameRun StartGame(int numberOfCamps, GameData.GameTybe tybe)
-    {
-        var run = new GameRun();
-        GameManager gm = GameManager.Instance;
-        gm.SettingsDate.NoviceTeaching = false;
-        gm.Completefile = new Completefile();
-        GameSettings settings = gm.Completefile.GameSettings;
-        settings.GameTybe = tybe;
-        settings.NumberOfCamps = numberOfCamps;
-        settings.Round = 1;
-        settings.Camps = Enumerable.Range(0, numberOfCamps + 2).ToArray();
-        foreach (int camp in settings.Camps)
-            gm.Completefile.Playeinfo.Add(new Playeinfo { Camp = camp, AI = camp > 0, Gold = camp > 0 ? 15 : 20, Crystal = 10 });
-        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = tybe, NumberOfCamps = numberOfCamps, ArchiveName = "test" });
-        while (Game.Instance == null) Engine.Step();
-        Engine.RunUntilIdle();
-        return run;
-    }
+    static GameRun StartGame(int numberOfCamps, GameData.GameTybe tybe) =>
+        GameRun.StartGame(numberOfCamps + 2, camp => new Playeinfo { Camp = camp, AI = camp > 0, Gold = camp > 0 ? 15 : 20, Crystal = 10 }, tybe);
 
     [Theory]
     [InlineData(0, 12)]

@@ -5,18 +5,7 @@ public class TutorialTests
 {
     const string Popup = "UIRoot/PopupRoot/", Menu = "UIRoot/NormalRoot/UI_1_Down(Clone)/", UnitPage = "UIRoot/NormalRoot/UI_2_3(Clone)/";
 
-    static void Tap(GameObject go)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
-        var touch = new Touch { fingerId = 0, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Began };
-        Input.SetTouches(touch);
-        Engine.Step();
-        touch.phase = TouchPhase.Ended;
-        Input.SetTouches(touch);
-        Engine.Step();
-        Input.ClearTouches();
-        Engine.RunUntilIdle();
-    }
+    static void Tap(GameObject go) => GameRun.Tap(go.transform.position);
 
     static void NextTurn(GameRun run, Tile unit)
     {

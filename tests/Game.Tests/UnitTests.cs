@@ -9,38 +9,10 @@ public class UnitTests
 {
     const string Menu = "UIRoot/NormalRoot/UI_1_Down(Clone)/";
 
-    // 单人游戏：人类阵营 0，AI 阵营 1，12×12 地图
-    static GameRun StartGame()
-    {
-        var run = new GameRun();
-        GameManager gm = GameManager.Instance;
-        gm.SettingsDate.NoviceTeaching = false;
-        gm.Completefile = new Completefile();
-        GameSettings settings = gm.Completefile.GameSettings;
-        settings.GameTybe = GameData.GameTybe.Single;
-        settings.Round = 1;
-        settings.Camps = new[] { 0, 1 };
-        foreach (int camp in settings.Camps)
-            gm.Completefile.Playeinfo.Add(new Playeinfo { Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
-        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = GameData.GameTybe.Single, NumberOfCamps = 0, ArchiveName = "units" });
-        while (Game.Instance == null) Engine.Step();
-        Engine.RunUntilIdle();
-        return run;
-    }
+    // 单人游戏：人类阵营 0（10 金 6 水晶），AI 阵营 1，12×12 地图
+    static GameRun StartGame() => GameRun.StartGame(2, camp => new Playeinfo { Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
 
-    // 同 stubs/Player 的 tap：按下一帧、抬起一帧
-    static void Tap(Vector3 world)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(world);
-        var touch = new Touch { fingerId = 0, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Began };
-        Input.SetTouches(touch);
-        Engine.Step();
-        touch.phase = TouchPhase.Ended;
-        Input.SetTouches(touch);
-        Engine.Step();
-        Input.ClearTouches();
-        Engine.RunUntilIdle();
-    }
+    static void Tap(Vector3 world) => GameRun.Tap(world);
 
     static GridMap Map => MapGenerator.Instance.GridMap;
     static Tile Capital => Game.Instance.List[0].Unit[0];
