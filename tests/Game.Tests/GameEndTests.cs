@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,24 +11,11 @@ public class GameEndTests
     const string End = "UIRoot/PopupRoot/UIGameEnd(Clone)/";
     const string Menu = "UIRoot/NormalRoot/UIMain(Clone)/";
 
-    // 单人游戏：人类阵营 0，其余阵营为 AI，经加载场景进入 "Game"
+    // 单人游戏：人类阵营 0，其余阵营为 AI
     static GameRun StartGame(GameData.GameMode mode, int players)
     {
-        var run = new GameRun();
-        GameManager gm = GameManager.Instance;
-        gm.SettingsDate.NoviceTeaching = false;
-        gm.Completefile = new Completefile();
-        GameSettings settings = gm.Completefile.GameSettings;
-        settings.GameTybe = GameData.GameTybe.Single;
-        settings.GameMode = mode;
-        settings.NumberOfCamps = players - 2;
-        settings.Round = 1;
-        settings.Camps = Enumerable.Range(0, players).ToArray();
-        foreach (int camp in settings.Camps)
-            gm.Completefile.Playeinfo.Add(new Playeinfo { Name = "P" + camp, Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
-        gm.Mapinfo(new GameData.UIGameSettings { GameTybe = settings.GameTybe, GameMode = mode, NumberOfCamps = players - 2, ArchiveName = "end" });
-        while (Game.Instance == null) Engine.Step();
-        Engine.RunUntilIdle();
+        var run = GameRun.StartGame(players, camp => new Playeinfo { Name = "P" + camp, Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
+        GameManager.Instance.Completefile.GameSettings.GameMode = mode;
         if (run.Page<UIOpeningSpeechPage>() != null) run.Click("UIRoot/PopupRoot/OpeningSpeechPage(Clone)/Panel/Button");
         return run;
     }
