@@ -507,7 +507,7 @@ public class Game : MonoBehaviour
                 case UnitDisplay.NoAction:
                     foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
                     {
-                        if (i.UnitInfo.Unit.Outline == Outline.Initial)
+                        if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.Outline == Outline.Initial)
                         {
                             determine = true;
                         }
@@ -539,7 +539,7 @@ public class Game : MonoBehaviour
                 case UnitDisplay.InAction:
                     foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
                     {
-                        if (i.UnitInfo.Unit.MovingForc > 0)
+                        if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.MovingForc > 0)
                         {
                             determine = true;
                         }
@@ -571,7 +571,7 @@ public class Game : MonoBehaviour
                 case UnitDisplay.EndOfAction:
                     foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
                     {
-                        if (i.UnitInfo.Unit.MovingForc <= 0)
+                        if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.MovingForc <= 0)
                         {
                             determine = true;
                         }
@@ -592,6 +592,10 @@ public class Game : MonoBehaviour
                         {
                             skil = true;
                         }
+                    }
+                    else
+                    {
+                        return;
                     }
                     break;
                 default:

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: starts the engine stand-in on the first scene ("MuenUI") and takes one command a line
-// from standard input (show, click, type, slide, world, tap, swipe, pinch, wait, quit; "#" lines are comments). After each
-// command it runs frames until the game is idle, then prints what a person would see when it has changed. In paths a name
-// that repeats among siblings (list rows made by Instantiate) is written name#n, the n-th of that name counting from 1.
+// from standard input (show, click, type, slide, world, tap, swipe, pinch, pan, wait, quit; "#" lines are comments).
+// After each command it runs frames until the game is idle, then prints what a person would see when it has changed. In
+// paths a name that repeats among siblings (list rows made by Instantiate) is written name#n, the n-th of that name
+// counting from 1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,7 +89,10 @@ static class Program
                 SimpleGesture.SimulateSwipe(rest == "left");
                 return false;
             case "pinch" when rest == "in" || rest == "out":
-                SimpleGesture.SimulatePinch(rest == "in");
+                SimpleGesture.SimulatePinch(rest == "out"); // pinch in：两指捏合；pinch out：两指张开
+                return false;
+            case "pan" when a.Length == 3 && float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx) && float.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy):
+                SimpleGesture.SimulatePan(new Vector2(dx, dy));
                 return false;
             case "wait" when float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                 Engine.Wait(seconds);
@@ -156,6 +160,8 @@ static class Program
             Describe(root, pageObjects, part, false);
             if (part.Length > 0) sb.Append("scene " + root.name + "\n" + part);
         }
+        if (Camera.main is Camera cam && cam != null)
+            sb.AppendLine("camera " + Xy(cam.transform.position) + " size " + cam.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
         string view = sb.ToString();
         if (!always && view == lastView) return;
         lastView = view;

@@ -137,6 +137,43 @@ public class CityTests
         Assert.Equal(trainable + 1, page._UnitItem.Count(i => i.GetComponentInChildren<UIUnitInfo>() != null));
     }
 
+    // 2 级的 3、4 只能建其一：建了 3，同级的 8、9 仍可建
+    [Fact]
+    public void BuildingOneOfThePairHidesOnlyTheOther()
+    {
+        using var run = StartGame();
+        Human.Gold = 50;
+        Capital.info.Grade = 1;
+        Click(Build(OpenCity(run, Capital), 3));
+        Click(run.Page<UIBuildingPage>().Button);
+        Capital.info.use = false;
+        var offered = Items(OpenCity(run, Capital)).Select(b => b.GetComponent<BuildingInfo>()?.IniuBuilding.ID).ToList();
+        Assert.Contains(8, offered);
+        Assert.Contains(9, offered);
+        Assert.DoesNotContain(4, offered);
+    }
+
+    // 城市详情的金币产出就是下一回合的收入（剧院 14 为 +2）
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void DetailsShowTheGoldTheNextTurnBrings(bool theater)
+    {
+        using var run = StartGame();
+        Capital.info.Buildings.Remove(14);
+        if (theater) Capital.info.Buildings.Add(14);
+        UIGameCityPage page = OpenCity(run, Capital);
+        Click(page.City);
+        string shown = System.Text.RegularExpressions.Regex.Match(run.Page<UICityPage>().Info.text, @"coin_icon[^>]*>\+(\d+)").Groups[1].Value;
+        Click(run.Page<UICityPage>().Back);
+        Click(page.Back);
+        int gold = Human.Gold;
+        run.Click("UIRoot/NormalRoot/UI_1_Down(Clone)/NEXT");
+        run.Click("UIRoot/NormalRoot/UIGameTips(Clone)/Image/Determine");
+        Assert.Equal(2, GameManager.Instance.Completefile.GameSettings.Round);
+        Assert.Equal(shown, (Human.Gold - gold).ToString());
+    }
+
     [Fact]
     public void DisbandingInABarracksCityRemovesTheUnitForACrystal()
     {

@@ -48,4 +48,22 @@ public class GameSceneTests
         Assert.NotNull(run.Page<UIGameMenuInfoPage>());
         Assert.Null(run.Page<UIOpeningSpeechPage>());
     }
+
+    // 单指拖动经 CameraController 移动镜头，停在它的边界
+    [Fact]
+    public void PanMovesTheCameraUpToItsBound()
+    {
+        using var run = StartGame(0, GameData.GameTybe.Single);
+        Transform camera = Camera.main.transform;
+        float x = camera.position.x;
+        SimpleGesture.SimulatePan(new Vector2(200, 0));
+        Engine.RunUntilIdle();
+        Assert.True(camera.position.x < x);
+        for (int i = 0; i < 30; i++)
+        {
+            SimpleGesture.SimulatePan(new Vector2(200, 0));
+            Engine.RunUntilIdle();
+        }
+        Assert.Equal(CameraController.Instance.minx, camera.position.x);
+    }
 }

@@ -187,6 +187,27 @@ public class UnitTests
         Assert.NotNull(run.Page<UIGameMenuPage>());
     }
 
+    [Fact]
+    public async Task UnitsButtonPassesOverRestingUnits()
+    {
+        using var run = StartGame();
+        UnitInfo resting = Capital.UnitInfo, other = Spawn(0, 1, Capital.Position + Direction());
+        Tap(resting.transform.position);
+        run.Page<UIGameUnitPage>().Rest.transform.GetChild(1).GetComponent<Button>().Click(); // 休息，再返回
+        Assert.True(resting.Unit.rest);
+        for (int i = 0; i < 3; i++)
+        {
+            run.Page<UIGameUnitPage>()?.Back.Click();
+            run.Click(Menu + "Unit");
+            Assert.Same(other, run.Page<UIGameUnitPage>().UnitInfo);
+        }
+        other.Unit.rest = true;                                     // 没有可选的兵种：什么也不做，立即返回
+        run.Page<UIGameUnitPage>().Back.Click();
+        Task click = Task.Run(() => run.Click(Menu + "Unit"));
+        Assert.Same(click, await Task.WhenAny(click, Task.Delay(10000)));
+        Assert.Null(run.Page<UIGameUnitPage>());
+    }
+
     // 伤害：攻击力 × 血量比例惩罚（≤50% ×0.6，≤20% ×0.3），反击 ×0.6（无 0 号技能），至少 1
     [Theory]
     [InlineData(8, true, 4)]

@@ -77,7 +77,7 @@ public override void Refresh()
                     r = r + 1;
                     break;
                 case 14:
-                    i = i + 1;
+                    i = i + 2;
                     supply = supply + 1;
                     break;
                 case 15:
