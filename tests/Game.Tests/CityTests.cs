@@ -106,6 +106,28 @@ public class CityTests
         Assert.Equal(LocalizationManager.Get("building_11"), run.Page<UIBuilding1Page>().Name.text);
     }
 
+    // 建筑详情同时显示金币和水晶花费，先看过只花金币的兵营也一样
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BuildingDetailsShowTheCrystalCostToo(bool afterBarracks)
+    {
+        using var run = StartGame();
+        Capital.info.Buildings.AddRange(new[] { 11, 9 });          // 兵营 6 金；9 为 8 金 2 水晶
+        Click(OpenCity(run, Capital).City);
+        UICityPage details = run.Page<UICityPage>();
+        if (afterBarracks)
+        {
+            Click(details._UnitItem[^2].GetComponent<Button>());
+            Click(run.Page<UIBuilding1Page>().Back);
+        }
+        Click(details._UnitItem.Last().GetComponent<Button>());
+        UIBuilding1Page page = run.Page<UIBuilding1Page>();
+        Assert.Equal("8", page.GoldText.text);
+        Assert.True(page.CrystalText.gameObject.activeInHierarchy);
+        Assert.Equal("2", page.CrystalText.text);
+    }
+
     [Fact]
     public void BuildingNeedsTheCostAndAnUnusedCity()
     {

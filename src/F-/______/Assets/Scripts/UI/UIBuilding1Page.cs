@@ -69,13 +69,20 @@ public class UIBuilding1Page : TTUIPage
         {
             GoldText.GetComponent<RectTransform>().anchoredPosition = new Vector2(415, -50);
             transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(365, -50);
+            GoldText.gameObject.SetActive(true);
+            transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
         }
         if (IniuBuilding.Crystal == 0)
         {
             CrystalText.gameObject.SetActive(false);
             transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
         }
-        if (IniuBuilding.Crystal == 0|| IniuBuilding.Gold != 0)
+        else
+        {
+            CrystalText.gameObject.SetActive(true);
+            transform.GetChild(0).GetChild(2).gameObject.SetActive(true);
+        }
+        if (IniuBuilding.Crystal == 0 && IniuBuilding.Gold != 0)
         {
             transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(475, -50);
             GoldText.GetComponent<RectTransform>().anchoredPosition = new Vector2(525, -50);
