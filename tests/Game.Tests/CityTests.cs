@@ -211,6 +211,15 @@ public class CityTests
         Assert.Null(Labelled(run.Page<UIGameCityPage>(), "recycling"));
     }
 
+    // 建满十座建筑（不再列出可建的）时兵营仍可遣散
+    [Fact]
+    public void ACityWithTenBuildingsCanStillDisband()
+    {
+        using var run = StartGame();
+        Capital.info.Buildings.AddRange(new[] { 11, 1, 6, 3, 8, 9, 0, 5, 10 });
+        Assert.True(Labelled(OpenCity(run, Capital), "recycling").IsUsable());
+    }
+
     [Fact]
     public void NoDisbandOnceTheCityHasActed()
     {

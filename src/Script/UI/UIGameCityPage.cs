@@ -220,7 +220,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                 }
 
 
-                bool army = false; bool farmland = false;
+                bool army = CityInfo.info.Buildings.Contains(11); bool farmland = false;
                 bool playergold = false; bool reproductionclinic = false;
                 bool sawMill = false; bool stoneworks = false;
                 bool unlock = false;
