@@ -286,7 +286,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                                         }
                                         if (stoneworks == false && reproductionclinic == true || stoneworks == true && reproductionclinic == false)
                                         {
-                                            break;
+                                            continue;
                                         }
                                     }
                                     GameObject building = UnityEngine.Object.Instantiate(Unit, Unit.transform.parent);
