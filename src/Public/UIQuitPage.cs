@@ -55,7 +55,7 @@ public class UIQuitPage : TTUIPage
         }
         else
         {
-            Text.text = "<b><size=47>" + LocalizationManager.Get("quit_game") + "</size></b>\n" + "\n" + "<b><size=32>" + LocalizationManager.Get("quit_content") + "</size></b>en";
+            Text.text = "<b><size=47>" + LocalizationManager.Get("quit_game") + "</size></b>\n" + "\n" + "<b><size=32>" + LocalizationManager.Get("quit_content") + "</size></b>";
         }
         CancelText.text = LocalizationManager.Get("cancel");
         DetermineText.text = LocalizationManager.Get("quit");

@@ -15,6 +15,7 @@ public class BuffInfo : MonoBehaviour {
         Tile.Activation = false;
         Occupied.gameObject.SetActive(false);
         UnitUp.gameObject.SetActive(false);
+        CityUp.gameObject.SetActive(false);
         CityRiot.gameObject.SetActive(false);
         Restore.gameObject.SetActive(false);
         Bettacked.gameObject.SetActive(false);

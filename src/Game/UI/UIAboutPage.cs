@@ -36,12 +36,12 @@ public class UIAboutPage : TTUIPage
         });
         transform.GetChild(5).GetComponent<Button>().onClick.AddListener(delegate ()
         {
-            Application.OpenURL("mailto:contact@devteam.example?subject:game&body:test");
+            Application.OpenURL("mailto:contact@devteam.example?subject=game&body=test");
 
         });
         Email.onClick.AddListener(delegate ()
         {
-            Application.OpenURL("mailto:contact@devteam.example?subject:game&body:test");
+            Application.OpenURL("mailto:contact@devteam.example?subject=game&body=test");
 
         });
 

@@ -52,7 +52,8 @@ public class UIAchievementPage : TTUIPage
         {
             if (i == 11)
             {
-                var spacer = Object.Instantiate(new GameObject("SS"), Item.transform.parent);
+                var spacer = new GameObject("SS");
+                spacer.transform.SetParent(Item.transform.parent, false);
                 spacer.AddComponent<Image>();
                 spacer.GetComponent<Image>().color = new Color(0, 0, 0, 0);
             }

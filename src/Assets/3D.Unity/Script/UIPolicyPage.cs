@@ -1308,7 +1308,7 @@ public class UIPolicyPage : TTUIPage
                     }
                 }
             }
-            Points3[3].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PolicyNoUnlock[2].Sprite[2];
+            Points3[3].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PolicyNoUnlock[2].Sprite[GameManager.Instance.CurrentCamp() == 1 ? 7 : 2];
             Points3[4].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.PolicyNoUnlock[2].Sprite[3];
             for (int i = 0; i < 11; i++)
             {

@@ -615,7 +615,8 @@ public class GameHelper : MonoBehaviour
                         switch (MapInfo.ResourcePoint)
                         {
                             case ResourcePoint.DoesNotExist:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
+                                if (MapInfo.LandType == LandType.FlatGround)
+                                    Price.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
                                 break;
                             case ResourcePoint.CrystalMine:
                                 Price.Info += "\n" + LocalizationManager.Get("mapdetail_crystal_mine");

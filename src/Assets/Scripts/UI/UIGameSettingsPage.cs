@@ -116,7 +116,7 @@ public class UIGameSettingsPage : TTUIPage
 			ArchiveName = input;
 		});
 		StartGame.onClick.AddListener (delegate {
-			if (ArchiveName == null)
+			if (string.IsNullOrEmpty(ArchiveName))
 				return;
 			AudioManager.Instance.PlayNewSound("checked");
 			GameData.UIGameSettings m = new GameData.UIGameSettings ();

@@ -99,8 +99,8 @@ public class UIGameMenuInfoPage : TTUIPage
             }
         }
 
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].ActualPopulation >=
-            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population)
+        if (GameManager.Instance.Completefile.Playeinfo[data == null ? GameManager.Instance.Completefile.Player : (int)data].ActualPopulation >=
+            GameManager.Instance.Completefile.Playeinfo[data == null ? GameManager.Instance.Completefile.Player : (int)data].Population)
         {
             PopulationText.color = new Color(1, 0.075f, 0.075f,1);
         }
