@@ -33,7 +33,7 @@ public class UIGameUnitPage : TTUIPage
         Rest = transform.Find("List").GetChild(0).GetChild(0).Find("Unit").gameObject;
         for (int i = 7; i>1; i--)
         {
-            Destroy(Rest.transform.GetChild(i).gameObject);
+            DestroyImmediate(Rest.transform.GetChild(i).gameObject);
         }
         Destroy(transform.Find("Info").Find("Riot").gameObject);
 

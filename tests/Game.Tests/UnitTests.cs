@@ -187,6 +187,16 @@ public class UnitTests
         Assert.NotNull(run.Page<UIGameMenuPage>());
     }
 
+    // 恢复、占领按钮复制自休息按钮：复制前已去掉它的费用显示
+    [Fact]
+    public void RestoreAndOccupyButtonsShowNoCosts()
+    {
+        using var run = StartGame();
+        Tap(Capital.transform.position);
+        var page = run.Page<UIGameUnitPage>();
+        Assert.All(new[] { page.Rest, page.Restore, page.Occupied }, o => Assert.Equal(2, o.transform.childCount));
+    }
+
     [Fact]
     public async Task UnitsButtonPassesOverRestingUnits()
     {
