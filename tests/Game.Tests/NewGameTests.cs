@@ -42,6 +42,18 @@ public class NewGameTests
         Assert.Contains("1 turns", run.Texts());
     }
 
+    // 返回后再进阵营选择：输入框仍显示保存的名字，玩家用的也是它
+    [Fact]
+    public void ReopenedTribePageUsesTheShownName()
+    {
+        using var run = ToCamps("NewGame", 2);
+        run.At(Camp + "NameInput").GetComponent<InputField>().text = "Bob";
+        run.Click(Camp + "Back");
+        run.Click("UIRoot/NormalRoot/UIGameSettings(Clone)/StartGame");
+        Tribe(run, 0);
+        Assert.Equal("Bob", GameManager.Instance.Completefile.Playeinfo[0].Name);
+    }
+
     [Fact]
     public void PassAndPlayGameWithTwoHumans()
     {

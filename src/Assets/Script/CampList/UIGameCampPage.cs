@@ -164,7 +164,8 @@ public class UIGameCampPage : TTUIPage
     public void OnNameInput(string name)
     {
         GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name=name;
-        PlayerPrefs.SetString("Name", name);
+        if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.Single)
+            PlayerPrefs.SetString("Name", name);
     }
 
     public override void Refresh()
@@ -216,7 +217,7 @@ public class UIGameCampPage : TTUIPage
                 }
                 else
                 {
-                    Viewport.GetComponent<RectTransform>().offsetMax=new Vector2(-310,840);
+                    Viewport.GetComponent<RectTransform>().anchoredPosition=new Vector2(-310,840);
                     Viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(620, 840);
                 }
                 if ((int)GameManager.Instance.SettingsDate.language == 0)
@@ -273,6 +274,8 @@ public class UIGameCampPage : TTUIPage
             }
 
         }
+        //输入框已显示该名字时不会触发改变事件
+        GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name = NameInput.text;
 
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat)
         {
