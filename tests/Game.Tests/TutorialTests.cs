@@ -52,7 +52,11 @@ public class TutorialTests
         NextTurn(run, warrior);
         Tap(warrior.gameObject);
         run.Click(UnitPage + "List/Viewport/Content/Unit(Clone)/Button");
-        for (int i = 0; i < 4; i++) run.Click(Popup + "NoviceputupPage(Clone)/Click");
+        for (int i = 0; i < 2; i++) run.Click(Popup + "NoviceputupPage(Clone)/Click");
+        GameObject item = run.Page<UIGameCityPage>()._UnitItem[0];
+        run.Click(Popup + "NoviceputupPage(Clone)/Click");
+        Assert.True(item != null);                                 // 第三下只打开建筑页面，不再重开城市页面
+        run.Click(Popup + "NoviceputupPage(Clone)/Click");
         Assert.Contains(Game.Instance.List[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Count > 0);
         run.Click(Popup + "NoviceputupPage(Clone)/Text/Button");
         run.Click(Menu + "Menu");

@@ -77,6 +77,7 @@ public class UINoviceputupPage : TTUIPage
                 }
                 
             }
+            Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(delegate () {                
                 Click.GetComponent<Animation>().CrossFade("Scale1", 0f);
                 text.text= LocalizationManager.Get("guidance_19").ToString().Replace("\\n", "\n");
