@@ -66,8 +66,7 @@ public class GameEndTests
         Assert.Equal("MuenUI", SceneManager.GetActiveScene().name);
         Assert.Empty(GameManager.Instance.GameData.Archive1);
         Assert.False(GameManager.Instance.IsArchive(GameData.GameTybe.Single, 0));
-        run.Start();
-        run.Click("UIRoot/NormalRoot/UINoviceTeaching(Clone)/Skip");
+        run.Start();                                               // 胜利时保存了设置：不再询问教学
         run.Click(Menu + "Ranking");
         Assert.Equal(new[] { "1", "Easy", "P0", "1", "155", "Humans" }, run.Texts()[^6..]);
     }
@@ -104,6 +103,7 @@ public class GameEndTests
         run.Click(End + "Result/MainMenu");
         run.Start();
         Assert.Equal(win ? 1 : 0, GameManager.Instance.GameRanking.DominateAndSingle.Count);
+        Assert.Equal(win ? 1 : 0, GameManager.Instance.SettingsDate.Wins);       // 胜利次数计入并保存
     }
 
     [Fact]

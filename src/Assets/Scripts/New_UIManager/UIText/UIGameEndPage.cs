@@ -153,6 +153,7 @@ public class UIGameEndPage : TTUIPage
         }
         if (IsOurTeam)
         {
+            win = true;
             AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
             gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
             gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
@@ -723,6 +724,7 @@ public class UIGameEndPage : TTUIPage
         if (win)
         {
             GameManager.Instance.SettingsDate.Wins += 1;
+            GameManager.Instance.SaveSettings();
         }
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
