@@ -61,7 +61,7 @@ public class AudioManager : MonoBehaviour
 
     void Update()
     {
-        foreach (Sound sound in Sounds.Values)
+        foreach (Sound sound in new List<Sound>(Sounds.Values))
         {
             //设置界面调节的音量随时生效
             sound.AudioSource.volume = Volume(sound.AudioTybe);
