@@ -329,7 +329,7 @@ public class Game : MonoBehaviour
     /// <param name="NUS"></param>
     public void SetaddGold(int NUS, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Gold += NUS;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Gold += NUS;
         int fx = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -350,7 +350,7 @@ public class Game : MonoBehaviour
     /// <param name="NUS"></param>
     public void SetaddCrystal(int NUS, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Crystal += NUS;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Crystal += NUS;
         int fx = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -371,7 +371,7 @@ public class Game : MonoBehaviour
     /// <param name="NUS"></param>
     public void SetaddPopulation(int NUS, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population += NUS;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Population += NUS;
         int fx = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -776,7 +776,7 @@ public class Game : MonoBehaviour
             }
 
         } while (Delete);
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[IsPlayer].AI)
         {
             bool Prompt = false;
             foreach (var j in unitNumber)
@@ -1145,7 +1145,7 @@ public class Game : MonoBehaviour
     /// </summary>
     public void AddPolicy(int S)
     {
-        if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned > 1)
+        if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned > 0)
         {
             List<sk> Skil = new List<sk>();
             //Skil_1
@@ -1257,6 +1257,10 @@ public class Game : MonoBehaviour
                             break;
                     }
                 }
+            }
+            if (Skil.Count == 0)
+            {
+                return;
             }
             int Radomdress = UnityEngine.Random.Range(0, Skil.Count);
             switch (Skil[Radomdress].tybe)
@@ -1787,11 +1791,11 @@ public class Game : MonoBehaviour
                     {
                         tmp = true;
                     }
-                    if (k == (int)GameData.Building.library)
+                    if (CityInfo.info.Buildinglist[j].Building[i] == (int)GameData.Building.library)
                     {
                         isLibrary = true;
                     }
-                    if (k == (int)GameData.Building.school)
+                    if (CityInfo.info.Buildinglist[j].Building[i] == (int)GameData.Building.school)
 
                     {
                         isSchool = true;
@@ -1818,7 +1822,7 @@ public class Game : MonoBehaviour
                         }
                         if (haveSchool && !haveLibrary || !haveSchool && haveLibrary)
                         {
-                            break;
+                            continue;
                         }
                     }
 

@@ -71,6 +71,21 @@ public class TurnTests
         Assert.Equal(1, city.RtotTime);
     }
 
+    // 金币、水晶、人口记到给出的阵营，而不是当前玩家
+    [Fact]
+    public void ResourcesAreCreditedToTheCampGiven()
+    {
+        using var run = NewGame("NewGame", 0);
+        Playeinfo ai = GameManager.Instance.Completefile.Playeinfo[1];
+        int gold = Me.Gold, crystal = Me.Crystal, population = Me.Population;
+        int[] before = { ai.Gold, ai.Crystal, ai.Population };
+        Game.Instance.SetaddGold(5, ai.Camp);
+        Game.Instance.SetaddCrystal(2, ai.Camp);
+        Game.Instance.SetaddPopulation(1, ai.Camp);
+        Assert.Equal(new[] { gold, crystal, population }, new[] { Me.Gold, Me.Crystal, Me.Population });
+        Assert.Equal(new[] { before[0] + 5, before[1] + 2, before[2] + 1 }, new[] { ai.Gold, ai.Crystal, ai.Population });
+    }
+
     [Fact]
     public void PolicyNodesFollowTheirRulesAndResetRefundsAllButOne()
     {
@@ -118,6 +133,21 @@ public class TurnTests
         run.Click(Policy + "Back");
         Assert.NotNull(run.Page<UIGameMenuPage>());
         Assert.True(Game.Instance.UiMenu.PolicyRed);
+    }
+
+    // AI 的政策已全部选完、仍有政策点：它的回合开始照常结算（暴动倒计时减一）
+    [Fact]
+    public void AiWithEveryPolicyTakenStillStartsItsTurn()
+    {
+        using var run = NewGame("NewGame", 0);
+        SkillTree tree = GameManager.Instance.Completefile.Playeinfo[1].SkillTree;
+        foreach (bool[] node in new[] { tree.Skil_1, tree.Skil_2, tree.Skil_3 }) Array.Fill(node, true);
+        tree.NotAssigned = 2;
+        GameData.City city = Game.Instance.List[1].City[0].CityInfo.info;
+        city.Riot = true;
+        city.RtotTime = 3;
+        EndTurn(run);
+        Assert.Equal(2, city.RtotTime);
     }
 
     [Fact]
