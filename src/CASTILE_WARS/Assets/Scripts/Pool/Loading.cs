@@ -367,7 +367,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (i != 7 && j != 5 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
+                        if (i != 7 && j != 4 && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant += 1;
                         }
@@ -461,7 +461,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_1_17_4++;
                         }
@@ -471,7 +471,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 10; j < 14; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_1_17_4++;
                         }
@@ -481,7 +481,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_1_17_4++;
                         }
@@ -493,7 +493,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 10; j < 14; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_9_6_3++;
                         }
@@ -503,7 +503,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_9_6_3++;
                         }
@@ -513,7 +513,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 10; j < 14; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_9_6_3++;
                         }
@@ -525,7 +525,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 10; j < 14; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_7_8_5++;
                         }
@@ -535,7 +535,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 5; j < 10; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_7_8_5++;
                         }
@@ -545,7 +545,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_7_8_5++;
                         }
@@ -557,7 +557,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 10; j < 14; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_3_2_1++;
                         }
@@ -567,7 +567,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 5; j < 10; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_3_2_1++;
                         }
@@ -577,7 +577,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 5; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quadrant_3_2_1++;
                         }
@@ -726,12 +726,12 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 4:
-                int Quandrant_16_9_4 = 16;
+                int Quandrant_16_9_4 = 0;
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 1; j < 6; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_16_9_4++;
                         }
@@ -741,7 +741,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 6; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_16_9_4++;
                         }
@@ -751,7 +751,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 12; j < 17; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_16_9_4++;
                         }
@@ -761,7 +761,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 12; j < 17; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_16_9_4++;
                         }
@@ -773,7 +773,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 1; j < 6; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_8_7_11++;
                         }
@@ -783,7 +783,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 12; j < 17; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_8_7_11++;
                         }
@@ -793,7 +793,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 5; j < 10; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_8_7_11++;
                         }
@@ -803,7 +803,7 @@ public class Loading : MonoBehaviour {
                 {
                     for (int j = 5; j < 10; j++)
                     {
-                        if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] == 0)
+                        if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
                             Quandrant_8_7_11++;
                         }
@@ -934,7 +934,7 @@ public class Loading : MonoBehaviour {
                         do
                         {
                             o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range + o < 1);
+                        } while (x + range + o >= 17);
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p] = 4;
                     }
                 }
@@ -967,7 +967,7 @@ public class Loading : MonoBehaviour {
                     do
                     {
                         o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range + o < 1);
+                    } while (x + range + o >= 17);
                     p = UnityEngine.Random.Range(-1, 2);
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p ] = 4;
                 }
@@ -1169,7 +1169,7 @@ public class Loading : MonoBehaviour {
                                         {
                                             count += 1;
                                         }
-                                        break;
+                                        continue;
                                     }
                                     else if (l == j - rotation || l == j + rotation)
                                     {
@@ -1177,7 +1177,7 @@ public class Loading : MonoBehaviour {
                                         {
                                             count += 1;
                                         }
-                                        break;
+                                        continue;
                                     }
                                 }
                             }
@@ -1262,6 +1262,7 @@ public class Loading : MonoBehaviour {
                     if (cyculer == false)
                     {
                         int Dimension = UnityEngine.Random.Range(1, count);
+                        count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
                             if (cyculer) 
@@ -1272,7 +1273,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height )
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && count== Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 1;
                                         cyculer = true;
@@ -1316,6 +1317,7 @@ public class Loading : MonoBehaviour {
                     if (cyculer == false)
                     {
                         int Dimension = UnityEngine.Random.Range(1, count);
+                        count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
                             if (cyculer) 
@@ -1326,7 +1328,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && count == Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 0;
                                         cyculer = true;
@@ -1757,7 +1759,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Three++;
                 }
@@ -1771,7 +1773,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Three++;
                     if (num < number.Length)
@@ -1791,7 +1793,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Four++;
                 }
@@ -1805,7 +1807,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Four++;
                     if (num < number.Length)
@@ -1825,7 +1827,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Five++;
                 }
@@ -1839,7 +1841,7 @@ public class Loading : MonoBehaviour {
         {
             for (int j = 0; j < height; j++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0)
+                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 0)
                 {
                     Quadrant_Five++;
                     if (num < number.Length)
@@ -1914,7 +1916,7 @@ public class Loading : MonoBehaviour {
             }
             if (Quadrant_Three > 0)
             {
-                int shaker = UnityEngine.Random.Range(0, Quadrant_Three);
+                int shaker = UnityEngine.Random.Range(1, Quadrant_Three + 1);
                     Quadrant_Three = 0;
                 for (int i = 0; i < width; i++)
                 {
