@@ -1417,16 +1417,16 @@ public class MobileAttack : MonoBehaviour
                 Debug.Log(be_Attack_tile + "销毁" + tile);
                 Display = be_Attack_tile.DestroyUnit(tile.UnitInfo, false);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
-                Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + Unit_Attack_Pos + " " + tile.Position + " " + (int)Unit_Attack_Pos.x * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y);
+                Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + Unit_Attack_Pos + " " + tile.Position + " " + (int)Unit_Attack_Pos.x * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y);
                 if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
                 {
-                    if (!MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.City)
+                    if (!MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.City)
                     {
-                        Debug.Log(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint);
-                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
+                        Debug.Log(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint);
+                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                         {
-                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
-                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
+                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
                             {
                                 yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                             }
@@ -1437,14 +1437,14 @@ public class MobileAttack : MonoBehaviour
                         }
                         else
                         {
-                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
+                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
 
                             yield return StartCoroutine(GoPos(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                         }
                     }
                     else
                     {
-                        if (tile.UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].CityInfo.info.Camp)
+                        if (tile.UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].CityInfo.info.Camp)
                         {
                             yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                         }
@@ -1461,11 +1461,11 @@ public class MobileAttack : MonoBehaviour
                        (Mathf.Abs(Unit_Attack_Pos.x - tile.Position.x) == 1 && Mathf.Abs(Unit_Attack_Pos.y - tile.Position.y) == 0 ||
                         Mathf.Abs(Unit_Attack_Pos.x - tile.Position.x) == 0 && Mathf.Abs(Unit_Attack_Pos.y - tile.Position.y) == 1))
                     {
-                        if (!MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.City)
+                        if (!MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.City)
                         {
-                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
+                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                             {
-                                if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                                if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
                                 {
                                     yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                                 }
@@ -1481,7 +1481,7 @@ public class MobileAttack : MonoBehaviour
                         }
                         else
                         {
-                            if (tile.UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.height + (int)Unit_Attack_Pos.y].CityInfo.info.Camp)
+                            if (tile.UnitInfo.Unit.Camp != MapGenerator.Instance.GridMap.CityZ[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].CityInfo.info.Camp)
                             {
                                 yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                             }

@@ -210,7 +210,7 @@ public class UnitInfo : MonoBehaviour
                 ArmsMasK.gameObject.SetActive(true);
                 break;
             case GameData.Outline.Bloodthirsty:
-                Unit.Outline = GameData.Outline.Initial;
+                Unit.Outline = GameData.Outline.Bloodthirsty;
                 UnitOutline.gameObject.SetActive(false);
                 ArmsOutline.gameObject.SetActive(false);
                 UnitMasK.gameObject.SetActive(true);
@@ -403,7 +403,7 @@ public class UnitInfo : MonoBehaviour
         }
         if (attack.Unit.UnitType == global::GameData.UnitType.Hero)
         {
-            upgrade = attack.AddExp(ex);
+            upgrade = attack.AddExp(ex, Display);
         }
         Game.Instance.unitVictoryPoints(attack.Unit.Camp, 1);
         GetComponent<PoolDestroyObject>().GoPos.Add(Tile.Position);

@@ -153,6 +153,18 @@ public class CityTests
         Assert.DoesNotContain(4, offered);
     }
 
+    // AI 模拟城市：已有图书馆（3）时，其他建筑照样列入可建
+    [Fact]
+    public void AiStillWeighsOtherBuildingsOnceTheCityHasALibrary()
+    {
+        using var run = StartGame();
+        Human.Gold = 50;
+        Capital.info.Grade = 2;
+        Capital.info.Buildings.Add(3);
+        Game.Instance.InitVirtualResources();
+        Assert.Contains(8, Game.Instance.CityImit(Capital).PutUp);
+    }
+
     // 城市详情的金币产出就是下一回合的收入（剧院 14 为 +2）
     [Theory]
     [InlineData(true)]
@@ -269,6 +281,23 @@ public class CityTests
         Assert.True(page.Riot.gameObject.activeSelf);
         Click(page.Riot);
         Assert.Contains(":" + (ravage ? 3 : 1), run.Page<UIRiotPage>().Info.text);
+    }
+
+    // 噬元魔暴乱：城市斜角都是水时，叛军出在上下左右的空地上
+    [Fact]
+    public void RiotRebelsAppearOnFreeLandBesideTheCity()
+    {
+        using var run = StartGame();
+        Vector3 c = Capital.Tile.Position;
+        int[,] water = GameManager.Instance.Completefile.GameSettings.MapWaterAndland;
+        for (int x = (int)c.x - 1; x <= c.x + 1; x++)
+            for (int y = (int)c.y - 1; y <= c.y + 1; y++)
+                if (x >= 0 && y >= 0 && x < MapGenerator.Instance.width && y < MapGenerator.Instance.height)
+                    water[x, y] = x != c.x && y != c.y ? 1 : 0;
+        Map.Cmpa_4_Riot(c);
+        List<Tile> rebels = Map.Unit.Where(t => t.UnitInfo.Unit.Camp == 4).ToList();
+        Assert.NotEmpty(rebels);
+        Assert.All(rebels, t => Assert.Equal(1, Math.Abs(t.Position.x - c.x) + Math.Abs(t.Position.y - c.y)));
     }
 
     // 政策：占领得金（Skil_2[0]）、安抚后不暴乱（Skil_2[4]）

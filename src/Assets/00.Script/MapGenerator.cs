@@ -383,7 +383,7 @@ public class MapGenerator : MonoBehaviour
                                     Playerint= c;
                                 }
                             }
-                            GameManager.Instance.Completefile.Playeinfo[Playerint].Fog = new int[width, height];
+                            GameManager.Instance.Completefile.Playeinfo[Playerint].Fog = GameManager.Instance.Completefile.Playeinfo[Playerint].Fog ?? new int[width, height];
                             for (int m = i - 2; m <= i + 2; m++)
                             {
                                 for (int n = j - 2; n <= j + 2; n++)

@@ -554,7 +554,7 @@ public class GridMap : MonoBehaviour
         {
             for (int y = (int)vector3.y - 1; y <= vector3.y + 1; y++)
             {
-                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.width && x != vector3.x && y != vector3.y)
+                if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.width && (x != vector3.x || y != vector3.y))
                 {
                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] != 1)
                     {
