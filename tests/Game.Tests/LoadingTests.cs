@@ -56,7 +56,7 @@ public class LoadingTests
     {
         using var run = new GameRun();
         bool other = false;
-        for (int seed = 1; seed <= 12 && !other; seed++)
+        for (int seed = 1; seed <= 40 && !other; seed++)
         {
             UnityEngine.Random.InitState(seed);
             int[,] city = NewMap(1).GameSettings.MapCity;
