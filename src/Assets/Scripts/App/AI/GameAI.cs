@@ -147,14 +147,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null)
                         {
-                            if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.x != x)
+                            if (x != (int)city.Position.x || y != (int)city.Position.y)
                             {
-                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.y != y)
+                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
                                 {
-                                    if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
-                                    {
-                                        incidence++;
-                                    }
+                                    incidence++;
                                 }
                             }
                         }
@@ -329,7 +326,7 @@ public class GameAI : MonoBehaviour
                     {
                         GameData.Fog_AI Fog_AI = new GameData.Fog_AI();
                         Fog_AI.Fog = Map;
-                        if (Map.Position.x == MapGenerator.Instance.width || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.width || Map.Position.y == 0)
+                        if (Map.Position.x == MapGenerator.Instance.width - 1 || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.height - 1 || Map.Position.y == 0)
                         {
                             Fog_AI.fraction--;
                         }
@@ -759,9 +756,9 @@ public class GameAI : MonoBehaviour
                     Unit.UnitInfoAI.Confirm = true;
                 }
                 Defense_City_AI.Confirm = true;
+                Defense_City_AI.Fraction = City_AI.fraction;
+                Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
             }
-            Defense_City_AI.Fraction = City_AI.fraction;
-            Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
         }
     }
     /// <summary>
@@ -2251,8 +2248,9 @@ public class GameAI : MonoBehaviour
                             else
                             {
                                 Debug.Log("探索任务判断");
-                                Debug.Log(Explore(unitInfo));
-                                if (Explore(unitInfo))
+                                bool explore = Explore(unitInfo);
+                                Debug.Log(explore);
+                                if (explore)
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                     unitInfo.UnitInfoAI.Gopops = true;
@@ -2381,8 +2379,9 @@ public class GameAI : MonoBehaviour
                                 else
                                 {
                                     Debug.Log("探索任务判断");
-                                    Debug.Log(Explore(unitInfo));
-                                    if (Explore(unitInfo))
+                                    bool explore = Explore(unitInfo);
+                                    Debug.Log(explore);
+                                    if (explore)
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
@@ -2533,7 +2532,7 @@ public class GameAI : MonoBehaviour
     public bool Distance(Vector3 go, Vector3 pos, int distance)
     {
         bool Out = false;
-        if (Mathf.Abs(go.x - pos.x) <= distance || Mathf.Abs(go.y - pos.y) <= distance)
+        if (Mathf.Abs(go.x - pos.x) <= distance && Mathf.Abs(go.y - pos.y) <= distance)
         {
             Out = true;
         }
@@ -3895,8 +3894,11 @@ public class GameAI : MonoBehaviour
                     if (UnitInfo.Unit.MovingForc >= 1)
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
-                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count - 1);
-                        yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
+                        if (MapGenerator.Instance.mobile.Count > 0)
+                        {
+                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                        }
                     }
                     else
                     {
