@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,6 +24,71 @@ public class AiTests
         run.Click(Root + "UIGameCamp(Clone)/CampConfirm/Image/Determine");
         run.Click("UIRoot/PopupRoot/OpeningSpeechPage(Clone)/Panel/Button");
         return run;
+    }
+
+    static GridMap Map => MapGenerator.Instance.GridMap;
+    static Vector3 HumanCity => Game.Instance.List[0].City[0].Position;
+    static Vector3 AiCity => Game.Instance.List[1].City[0].Position;
+    static int Far(Vector3 a, Vector3 b) => (int)System.Math.Max(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y));
+
+    // 两个部落（人类 0，AI 1，12×12）；地图随机，直到有一块合适的空地（陆地、无兵种、2 格内无城市）
+    static GameRun TwoTribes(Func<Vector3, bool> fits, out Vector3 at)
+    {
+        for (int i = 0; ; i++)
+        {
+            var run = GameRun.StartGame(2, camp => new Playeinfo { Camp = camp, AI = camp > 0, Gold = 10, Crystal = 6 });
+            int[,] water = GameManager.Instance.Completefile.GameSettings.MapWaterAndland;
+            at = Map.Map.Select(t => t.Position).FirstOrDefault(p => water[(int)p.x, (int)p.y] == 0 && Map.UnitZ[Map.Get(p)] == null
+                && Map.City.All(c => Far(c.Position, p) > 2) && fits(p), new Vector3(-1, 0, 0));
+            if (at.x >= 0 || i == 9) return run;
+            run.Dispose();
+        }
+    }
+
+    // 放一个兵种；AI 兵种周围 2 格 AI 看得见、没有资源
+    static UnitInfo Put(int camp, Vector3 pos)
+    {
+        Completefile game = GameManager.Instance.Completefile;
+        foreach (Tile t in Map.Map.Where(t => camp == 1 && Far(t.Position, pos) <= 2))
+        {
+            game.Playeinfo[1].Fog[(int)t.Position.x, (int)t.Position.y] = 1;
+            Map.Resources.Remove(t);
+            t.MapInfo.Inte(GameData.ResourcePoint.DoesNotExist);
+            game.GameSettings.MapResourcePoint[(int)t.Position.x, (int)t.Position.y] = 0;
+        }
+        UnitInfo unit = Map.initTestUnit(false, pos, camp, 0, 0, new List<int>(), true);
+        Engine.RunUntilIdle();
+        return unit;
+    }
+
+    // 结束回合；返回 AI 回合里记下的异常
+    static string EndTurnLog(GameRun run)
+    {
+        TextWriter error = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            run.Click(Root + "UI_1_Down(Clone)/NEXT");
+            if (run.Page<UIGameTipsPage>() != null) run.Click(Root + "UIGameTips(Clone)/Image/Determine");
+        }
+        finally { Console.SetError(error); }
+        return string.Join("\n", log.ToString().Split('\n').Where(l => l.Contains("Exception")));
+    }
+
+    // 旁边一格空的陆地
+    static Tile Beside(Vector3 at) => Map.Map.First(t => Far(t.Position, at) == 1 && Map.UnitZ[Map.Get(t.Position)] == null
+        && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[(int)t.Position.x, (int)t.Position.y] == 0);
+
+    // 离人类主城 3 格的空地
+    static bool NearHumanCity(Vector3 p) => Far(p, HumanCity) == 3 && Far(p, AiCity) >= 3;
+
+    // 人类主城的兵种被解散，AI 看得见这座空城；离它 3 格放一个 AI 兵种
+    static UnitInfo MarchOnEmptyCity(Vector3 at)
+    {
+        Game.Instance.Recycling(Game.Instance.List[0].Unit[0].UnitInfo);
+        GameManager.Instance.Completefile.Playeinfo[1].Fog[(int)HumanCity.x, (int)HumanCity.y] = 1;
+        return Put(1, at);
     }
 
     static void EndTurn(GameRun run)
@@ -88,5 +155,60 @@ public class AiTests
 
         Assert.Equal(population, GameManager.Instance.Completefile.Playeinfo[1].Population);
         Assert.Equal(1, Game.Instance.List[1].City[0].CityInfo.info.Buildings.Count(b => b == 0));
+    }
+
+    // 探索中的 AI 兵种够得着一个满血的敌方兵种（分数不高）：也去打（两座主城不在它眼前，左下角留在 AI 的迷雾里）
+    [Fact]
+    public void ExploringAiUnitAttacksEnemyUnitInReach()
+    {
+        using var run = TwoTribes(p => Far(p, AiCity) >= 5 && Far(p, HumanCity) >= 3 && Far(p, new Vector3(0, 0, 0)) >= 4, out Vector3 at);
+        Put(1, at);
+        UnitInfo human = Put(0, Beside(at).Position);
+
+        EndTurn(run);
+
+        Assert.True(human == null || human.Unit.HP < 10);
+    }
+
+    // AI 看得见一座没人守的人类城市：就近的兵种组成进攻，朝它走去
+    [Fact]
+    public void AiGathersUnitsAgainstEmptyHumanCityAndMarchesOnIt()
+    {
+        using var run = TwoTribes(NearHumanCity, out Vector3 at);
+        UnitInfo unit = MarchOnEmptyCity(at);
+
+        Assert.Equal("", EndTurnLog(run));
+
+        Assert.Equal(GameData.Ai_Unit_Task.Attack, unit.UnitInfoAI.ai_Unit_Task);
+        Assert.Equal(HumanCity, unit.UnitInfoAI.GoPos);
+        Assert.True(Far(unit.Tile.Position, HumanCity) < 3);
+    }
+
+    // 城里的守军受了伤：进攻的兵种朝守军走去
+    [Fact]
+    public void AiAttackersMarchOnTheCitysWoundedGuard()
+    {
+        using var run = TwoTribes(NearHumanCity, out Vector3 at);
+        Game.Instance.List[0].Unit[0].UnitInfo.Unit.HP = 4;
+        GameManager.Instance.Completefile.Playeinfo[1].Fog[(int)HumanCity.x, (int)HumanCity.y] = 1;
+        UnitInfo unit = Put(1, at);
+
+        Assert.Equal("", EndTurnLog(run));
+
+        Assert.True(Far(unit.Tile.Position, HumanCity) < 3);
+    }
+
+    // 进攻途中先占了身边的农田、没有移动力的兵种：AI 回合不出错
+    [Fact]
+    public void AiAttackerOutOfMovesAfterOccupyingEndsTurnWithoutError()
+    {
+        using var run = TwoTribes(NearHumanCity, out Vector3 at);
+        UnitInfo unit = MarchOnEmptyCity(at);
+        Tile farm = Beside(at);
+        farm.MapInfo.Inte(GameData.ResourcePoint.Farm);
+
+        Assert.Equal("", EndTurnLog(run));
+
+        Assert.Equal(farm.Position, unit.Tile.Position);
     }
 }

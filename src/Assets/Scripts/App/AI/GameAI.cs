@@ -988,9 +988,9 @@ public class GameAI : MonoBehaviour
     public void FreeUnitCalculate(GameData.Attack_City_AI Attack_City_AI)
     {
         unit_me_s += unit_me;
-        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
-            if (Defense_City_AI.City.info.id == Attack_City_AI.City.info.id)
+            if (Attack_City_AI_2.City.info.id == Attack_City_AI.City.info.id)
             {
                 for (int x = (int)Attack_City_AI.City.Tile.Position.x - 8; x <= (int)Attack_City_AI.City.Tile.Position.x + 8; x++)
                 {
@@ -1007,7 +1007,7 @@ public class GameAI : MonoBehaviour
                                         if (!MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.UnitInfoAI.Confirm)
                                         {
                                             bool Have = false;
-                                            foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                                            foreach (UnitInfo Unit in Attack_City_AI_2.Attack_Units)
                                             {
                                                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo == Unit)
                                                 {
@@ -2558,7 +2558,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
                         {
-                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != v.info.Camp)
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
                             {
                                 return true;
                             }
@@ -3351,7 +3351,7 @@ public class GameAI : MonoBehaviour
     }
     public bool CityCmap(UnitInfo unitInfo)
     {
-        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
+        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.UnitInfoAI.GoPos.x + (int)unitInfo.UnitInfoAI.GoPos.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
         {
             return false;
         }
@@ -3683,7 +3683,7 @@ public class GameAI : MonoBehaviour
             }
 
         }
-        return 4;
+        return doOut ? s2 : 4;
     }
 
     public IEnumerator Reply(UnitInfo UnitInfo)
@@ -3999,7 +3999,7 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log("向目标敌人单位移动（城市距离4以内分数最高的敌人单位）");
         bool ishave = true;
-        int s = 1;
+        int s = 0;
         List<Tile> tmp_unit = new List<Tile>();
         do
         {
@@ -4071,7 +4071,7 @@ public class GameAI : MonoBehaviour
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
             }
         }
-        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
+        if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
         {
             if (tybe)
             {
@@ -4116,7 +4116,7 @@ public class GameAI : MonoBehaviour
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
             }
         }
-        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
+        if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
         {
             if (tybe)
             {
