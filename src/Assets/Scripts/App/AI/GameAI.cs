@@ -147,14 +147,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null)
                         {
-                            if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.x != x)
+                            if (x != (int)city.Position.x || y != (int)city.Position.y)
                             {
-                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].Position.y != y)
+                                if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
                                 {
-                                    if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
-                                    {
-                                        incidence++;
-                                    }
+                                    incidence++;
                                 }
                             }
                         }
@@ -329,7 +326,7 @@ public class GameAI : MonoBehaviour
                     {
                         GameData.Fog_AI Fog_AI = new GameData.Fog_AI();
                         Fog_AI.Fog = Map;
-                        if (Map.Position.x == MapGenerator.Instance.width || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.width || Map.Position.y == 0)
+                        if (Map.Position.x == MapGenerator.Instance.width - 1 || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.height - 1 || Map.Position.y == 0)
                         {
                             Fog_AI.fraction--;
                         }
@@ -759,9 +756,9 @@ public class GameAI : MonoBehaviour
                     Unit.UnitInfoAI.Confirm = true;
                 }
                 Defense_City_AI.Confirm = true;
+                Defense_City_AI.Fraction = City_AI.fraction;
+                Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
             }
-            Defense_City_AI.Fraction = City_AI.fraction;
-            Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
         }
     }
     /// <summary>
@@ -991,9 +988,9 @@ public class GameAI : MonoBehaviour
     public void FreeUnitCalculate(GameData.Attack_City_AI Attack_City_AI)
     {
         unit_me_s += unit_me;
-        foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
+        foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
-            if (Defense_City_AI.City.info.id == Attack_City_AI.City.info.id)
+            if (Attack_City_AI_2.City.info.id == Attack_City_AI.City.info.id)
             {
                 for (int x = (int)Attack_City_AI.City.Tile.Position.x - 8; x <= (int)Attack_City_AI.City.Tile.Position.x + 8; x++)
                 {
@@ -1010,7 +1007,7 @@ public class GameAI : MonoBehaviour
                                         if (!MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.UnitInfoAI.Confirm)
                                         {
                                             bool Have = false;
-                                            foreach (UnitInfo Unit in Defense_City_AI.Unit)
+                                            foreach (UnitInfo Unit in Attack_City_AI_2.Attack_Units)
                                             {
                                                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo == Unit)
                                                 {
@@ -2251,8 +2248,9 @@ public class GameAI : MonoBehaviour
                             else
                             {
                                 Debug.Log("探索任务判断");
-                                Debug.Log(Explore(unitInfo));
-                                if (Explore(unitInfo))
+                                bool explore = Explore(unitInfo);
+                                Debug.Log(explore);
+                                if (explore)
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                     unitInfo.UnitInfoAI.Gopops = true;
@@ -2381,8 +2379,9 @@ public class GameAI : MonoBehaviour
                                 else
                                 {
                                     Debug.Log("探索任务判断");
-                                    Debug.Log(Explore(unitInfo));
-                                    if (Explore(unitInfo))
+                                    bool explore = Explore(unitInfo);
+                                    Debug.Log(explore);
+                                    if (explore)
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
@@ -2533,7 +2532,7 @@ public class GameAI : MonoBehaviour
     public bool Distance(Vector3 go, Vector3 pos, int distance)
     {
         bool Out = false;
-        if (Mathf.Abs(go.x - pos.x) <= distance || Mathf.Abs(go.y - pos.y) <= distance)
+        if (Mathf.Abs(go.x - pos.x) <= distance && Mathf.Abs(go.y - pos.y) <= distance)
         {
             Out = true;
         }
@@ -2559,7 +2558,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
                         {
-                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != v.info.Camp)
+                            if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
                             {
                                 return true;
                             }
@@ -3352,7 +3351,7 @@ public class GameAI : MonoBehaviour
     }
     public bool CityCmap(UnitInfo unitInfo)
     {
-        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
+        if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.UnitInfoAI.GoPos.x + (int)unitInfo.UnitInfoAI.GoPos.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
         {
             return false;
         }
@@ -3684,7 +3683,7 @@ public class GameAI : MonoBehaviour
             }
 
         }
-        return 4;
+        return doOut ? s2 : 4;
     }
 
     public IEnumerator Reply(UnitInfo UnitInfo)
@@ -3895,8 +3894,11 @@ public class GameAI : MonoBehaviour
                     if (UnitInfo.Unit.MovingForc >= 1)
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
-                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count - 1);
-                        yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
+                        if (MapGenerator.Instance.mobile.Count > 0)
+                        {
+                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                        }
                     }
                     else
                     {
@@ -3997,7 +3999,7 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log("向目标敌人单位移动（城市距离4以内分数最高的敌人单位）");
         bool ishave = true;
-        int s = 1;
+        int s = 0;
         List<Tile> tmp_unit = new List<Tile>();
         do
         {
@@ -4069,7 +4071,7 @@ public class GameAI : MonoBehaviour
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
             }
         }
-        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
+        if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
         {
             if (tybe)
             {
@@ -4114,7 +4116,7 @@ public class GameAI : MonoBehaviour
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
             }
         }
-        if (Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
+        if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
         {
             if (tybe)
             {
