@@ -62,7 +62,7 @@ public class NewGameTests
         Tribe(run, 3);
         Tribe(run, 0);
         Completefile game = GameManager.Instance.Completefile;
-        Assert.Equal(new[] { "Ann", "Player 1" }, game.Playeinfo.Select(p => p.Name));
+        Assert.Equal(new[] { "Ann", "Player 2" }, game.Playeinfo.Select(p => p.Name));
         Assert.All(game.Playeinfo, p => Assert.False(p.AI));
         Assert.Equal(new[] { 3, 0 }, game.GameSettings.Camps);
         Assert.Single(GameManager.Instance.GameData.Archive2);

@@ -260,7 +260,7 @@ public class UIGameCampPage : TTUIPage
         GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name = LocalizationManager.Get("Player") + (NumberOfCamps + 1);
         if (GameManager.Instance.Completefile.GameSettings.GameTybe != GameTybe.Single)
         {
-            NameInput.text = LocalizationManager.Get("Player") + (NumberOfCamps);
+            NameInput.text = LocalizationManager.Get("Player") + (NumberOfCamps + 1);
         }
         else
         {
@@ -576,8 +576,8 @@ public class UIGameCampPage : TTUIPage
                     AI.enabled = true;
 
                     GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].AI = false;
-                    GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name = LocalizationManager.Get("Player") + NumberOfCamps;
-                    NameInput.text = LocalizationManager.Get("Player") + NumberOfCamps;
+                    GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name = LocalizationManager.Get("Player") + (NumberOfCamps + 1);
+                    NameInput.text = LocalizationManager.Get("Player") + (NumberOfCamps + 1);
                 }
             }
         

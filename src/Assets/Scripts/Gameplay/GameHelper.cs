@@ -618,6 +618,9 @@ public class GameHelper : MonoBehaviour
                                 if (MapInfo.LandType == LandType.FlatGround)
                                     Price.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
                                 break;
+                            case ResourcePoint.GoldMine:
+                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_gold_mine");
+                                break;
                             case ResourcePoint.CrystalMine:
                                 Price.Info += "\n" + LocalizationManager.Get("mapdetail_crystal_mine");
                                 break;

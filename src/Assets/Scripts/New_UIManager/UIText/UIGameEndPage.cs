@@ -172,7 +172,10 @@ public class UIGameEndPage : TTUIPage
                 }
                 sc += item.VictoryPoints;
             }
-            sc = Mathf.RoundToInt((float)TotalBullet / (float)sc * 90);
+            if (sc != 0)
+            {
+                sc = Mathf.RoundToInt((float)TotalBullet / (float)sc * 90);
+            }
             Referrer += sc;
             gam[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + sc.ToString();
             sc = 0;
