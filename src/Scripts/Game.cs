@@ -639,7 +639,7 @@ public class Game : MonoBehaviour
                 Player = (Player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
                 if (GameManager.Instance.Completefile.Playeinfo[Player].AI)
                 {
-                    yield return StartCoroutine(GameAI.GmaePlayerAI(Player));
+                    yield return StartCoroutine(GameAI.GamePlayerAI(Player));
                     yield return StartCoroutine(DealBeforeTurn(Player));
                     DeleteUNIT(Player);
                 }

@@ -1127,7 +1127,7 @@ public class MapGenerator : MonoBehaviour
                 if (S != -1)
                 {
                     
-                    yield return StartCoroutine(GameAI.Instance.GmaePlayerAI(S));
+                    yield return StartCoroutine(GameAI.Instance.GamePlayerAI(S));
                     S = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
                     int Camp = GameManager.Instance.Completefile.Playeinfo[S].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));

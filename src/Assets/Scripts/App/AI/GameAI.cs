@@ -36,7 +36,7 @@ public class GameAI : MonoBehaviour
         NearbyLlist.Add(10);
         NearbyLlist.Add(12);
     }
-    public IEnumerator GmaePlayerAI(int S)
+    public IEnumerator GamePlayerAI(int S)
     {
         Debug.LogWarning("AI开始");
         GameManager.Instance.Completefile.Player = S;
@@ -2174,7 +2174,7 @@ public class GameAI : MonoBehaviour
             }
             else
             {
-                if (CityCmap(unitInfo))
+                if (CityCamp(unitInfo))
                 {
                     yield return StartCoroutine(GoCityUnit(unitInfo));
                 }
@@ -3349,7 +3349,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool CityCmap(UnitInfo unitInfo)
+    public bool CityCamp(UnitInfo unitInfo)
     {
         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.UnitInfoAI.GoPos.x + (int)unitInfo.UnitInfoAI.GoPos.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
         {
