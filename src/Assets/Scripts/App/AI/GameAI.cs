@@ -244,8 +244,8 @@ public class GameAI : MonoBehaviour
                             break;
                         }
                     }
-                    int E = 0;
-                    int R = 0;
+                    int enemyPopulation = 0;
+                    int ownPopulation = 0;
                     for (int x = (int)Unit.Position.x - 3; x <= (int)Unit.Position.x + 3; x++)
                     {
                         for (int y = (int)Unit.Position.y - 3; y <= (int)Unit.Position.y + 3; y++)
@@ -258,29 +258,29 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                                         {
-                                            R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                            ownPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                         }
                                         else
                                         {
-                                            E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                            enemyPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                         }
                                     }
                                 }
                             }
                         }
                     }
-                    if (E > R)
+                    if (enemyPopulation > ownPopulation)
                     {
                         Unit_AI.fraction--;
-                        if (E - 4 > R)
+                        if (enemyPopulation - 4 > ownPopulation)
                         {
                             Unit_AI.fraction--;
                         }
                     }
-                    if (E < R)
+                    if (enemyPopulation < ownPopulation)
                     {
                         Unit_AI.fraction++;
-                        if (E + 4 < R)
+                        if (enemyPopulation + 4 < ownPopulation)
                         {
                             Unit_AI.fraction += 2;
                         }
@@ -330,8 +330,8 @@ public class GameAI : MonoBehaviour
                         {
                             Fog_AI.fraction--;
                         }
-                        bool __far1 = true;
-                        bool __far2 = true;
+                        bool far1 = true;
+                        bool far2 = true;
                         for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
                         {
                             for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
@@ -342,23 +342,23 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
                                         {
-                                            __far1 = false;
+                                            far1 = false;
                                             break;
                                         }
                                         else
                                         {
-                                            __far2 = false;
+                                            far2 = false;
                                             break;
                                         }
                                     }
                                 }
                             }
                         }
-                        if (!__far1)
+                        if (!far1)
                         {
                             Fog_AI.fraction--;
                         }
-                        if (!__far2)
+                        if (!far2)
                         {
                             Fog_AI.fraction -= 2;
                         }
@@ -1253,25 +1253,25 @@ public class GameAI : MonoBehaviour
             }
         }
         //训练限制人口优先级  
-        int TraiBo = 0;
+        int TrainingLimit = 0;
         if (Game.Instance.PopulationDifference <= 10)
         {
             switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
             {
                 case 0:
-                    TraiBo = Mathf.RoundToInt(0.4f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(0.4f * Game.Instance.PopulationDifference);
                     break;
                 case 1:
-                    TraiBo = Mathf.RoundToInt(1 + 0.5f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(1 + 0.5f * Game.Instance.PopulationDifference);
                     break;
                 case 2:
-                    TraiBo = Mathf.RoundToInt(1 + 0.6f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(1 + 0.6f * Game.Instance.PopulationDifference);
                     break;
                 case 3:
-                    TraiBo = Mathf.RoundToInt(1 + 0.7f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(1 + 0.7f * Game.Instance.PopulationDifference);
                     break;
                 case 4:
-                    TraiBo = 9;
+                    TrainingLimit = 9;
                     break;
             }
         }
@@ -1280,19 +1280,19 @@ public class GameAI : MonoBehaviour
             switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
             {
                 case 0:
-                    TraiBo = Mathf.RoundToInt(5 + 0.4f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(5 + 0.4f * Game.Instance.PopulationDifference);
                     break;
                 case 1:
-                    TraiBo = Mathf.RoundToInt(5 + 0.5f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(5 + 0.5f * Game.Instance.PopulationDifference);
                     break;
                 case 2:
-                    TraiBo = Mathf.RoundToInt(5 + 0.7f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(5 + 0.7f * Game.Instance.PopulationDifference);
                     break;
                 case 3:
-                    TraiBo = Mathf.RoundToInt(5 + 0.8f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(5 + 0.8f * Game.Instance.PopulationDifference);
                     break;
                 case 4:
-                    TraiBo = Game.Instance.PopulationDifference - 2;
+                    TrainingLimit = Game.Instance.PopulationDifference - 2;
                     break;
             }
         }
@@ -1301,23 +1301,23 @@ public class GameAI : MonoBehaviour
             switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
             {
                 case 0:
-                    TraiBo = Mathf.RoundToInt(0.5f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(0.5f * Game.Instance.PopulationDifference);
                     break;
                 case 1:
-                    TraiBo = Mathf.RoundToInt(0.6f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(0.6f * Game.Instance.PopulationDifference);
                     break;
                 case 2:
-                    TraiBo = Mathf.RoundToInt(0.8f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(0.8f * Game.Instance.PopulationDifference);
                     break;
                 case 3:
-                    TraiBo = Mathf.RoundToInt(0.9f * Game.Instance.PopulationDifference);
+                    TrainingLimit = Mathf.RoundToInt(0.9f * Game.Instance.PopulationDifference);
                     break;
                 case 4:
-                    TraiBo = Game.Instance.PopulationDifference - 4;
+                    TrainingLimit = Game.Instance.PopulationDifference - 4;
                     break;
             }
         }
-        if (Game.Instance.ActualPopulation > TraiBo)
+        if (Game.Instance.ActualPopulation > TrainingLimit)
         {
             for (int u = 0; u < ai_Back_Init.TrainingPriority.Count; u++)
             {
@@ -1412,37 +1412,37 @@ public class GameAI : MonoBehaviour
         }
         else if (PriorityUp > Priority || !have)
         {
-            int TrainingConut = 0;
-            int PutUpConut = 0;
+            int TrainingCount = 0;
+            int PutUpCount = 0;
             for (int t = 0; t < ai_Back_Init.Training.Count; t++)
             {
                 if (ai_Back_Init.TrainingPriority[t] == PriorityUp)
                 {
-                    TrainingConut++;
+                    TrainingCount++;
                 }
             }
             for (int t = 0; t < ai_Back_Init.PutUp.Count; t++)
             {
                 if (ai_Back_Init.PutUpPriority[t] == PriorityUp)
                 {
-                    PutUpConut++;
+                    PutUpCount++;
                 }
             }
-            Debug.Log(TrainingConut + " " + PutUpConut);
-            int R = UnityEngine.Random.Range(0, PutUpConut + TrainingConut);
+            Debug.Log(TrainingCount + " " + PutUpCount);
+            int R = UnityEngine.Random.Range(0, PutUpCount + TrainingCount);
             Debug.Log(R + " " + PriorityUp);
             for (int s = 0; s < ai_Back_Init.TrainingPriority.Count; s++)
             {
                 Debug.Log(ai_Back_Init.TrainingPriority[s]);
             }
-            if (R < TrainingConut)
+            if (R < TrainingCount)
             {
-                TrainingConut = 0;
+                TrainingCount = 0;
                 for (int i = 0; i < ai_Back_Init.Training.Count; i++)
                 {
                     if (ai_Back_Init.TrainingPriority[i] == PriorityUp)
                     {
-                        if (TrainingConut == R)
+                        if (TrainingCount == R)
                         {
                             id = ai_Back_Init.Training[i];
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.Training;
@@ -1452,18 +1452,18 @@ public class GameAI : MonoBehaviour
                             Game.Instance.tmpcrystal -= InitUnit.Crystal;
                             Game.Instance.ActualPopulation += InitUnit.Population;
                         }
-                        TrainingConut++;
+                        TrainingCount++;
                     }
                 }
             }
             else
             {
-                PutUpConut = TrainingConut;
+                PutUpCount = TrainingCount;
                 for (int i = 0; i < ai_Back_Init.PutUp.Count; i++)
                 {
                     if (ai_Back_Init.PutUpPriority[i] == PriorityUp)
                     {
-                        if (PutUpConut == R)
+                        if (PutUpCount == R)
                         {
                             id = ai_Back_Init.PutUp[i];
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.PutUp;
@@ -1472,7 +1472,7 @@ public class GameAI : MonoBehaviour
                             Game.Instance.tmpgold -= InitBuilding.Gold;
                             Game.Instance.tmpcrystal -= InitBuilding.Crystal;
                         }
-                        PutUpConut++;
+                        PutUpCount++;
                     }
                 }
             }
@@ -1580,19 +1580,19 @@ public class GameAI : MonoBehaviour
     public IEnumerator _UnitAction(int S)
     {
 
-        int TMP_S = GameManager.Instance.Completefile.Playeinfo[S].Camp;
-        List<UnitInfo> SS = new List<UnitInfo>();
+        int camp = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+        List<UnitInfo> units = new List<UnitInfo>();
         foreach (Tile Tile2 in Game.Instance.List[S].Unit)
         {
             Tile2.UnitInfo.UnitInfoAI.Confirm = true;
-            SS.Add(Tile2.UnitInfo);
-            if (Tile2.UnitInfo.Unit.Camp != TMP_S)
+            units.Add(Tile2.UnitInfo);
+            if (Tile2.UnitInfo.Unit.Camp != camp)
             {
                 Debug.LogError("sssssss");
             }
             Debug.Log(Tile2.gameObject.name + " " + Tile2.UnitInfo.Unit.Camp);
         }
-        Tmp_UnitInfo = SS.ToArray();
+        Tmp_UnitInfo = units.ToArray();
         for (int i = 0; i < Tmp_UnitInfo.Length; i++)
         {
             if (Tmp_UnitInfo[i] != null)
@@ -1653,7 +1653,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Tmp_UnitInfo = null;
-        yield return StartCoroutine(CityAction(GameManager.Instance.SetCmapGetPlayr(TMP_S)));
+        yield return StartCoroutine(CityAction(GameManager.Instance.SetCmapGetPlayr(camp)));
     }
     public IEnumerator CityAction(int S)
     {
@@ -2180,8 +2180,8 @@ public class GameAI : MonoBehaviour
                 }
                 else
                 {
-                    bool life0_8F = !lifeValue(unitInfo, 1);
-                    if (life0_8F)
+                    bool life1F = !lifeValue(unitInfo, 1);
+                    if (life1F)
                     {
                         yield return StartCoroutine(MobileReply(unitInfo));
                     }
@@ -2585,7 +2585,7 @@ public class GameAI : MonoBehaviour
         int T = 0;
         do
         {
-            int nuMax = 0;
+            int maxFraction = 0;
             for (int x = (int)v.Tile.Position.x - move[T]; x <= (int)v.Tile.Position.x + move[T]; x++)
             {
                 for (int y = (int)v.Tile.Position.y - move[T]; y <= (int)v.Tile.Position.y + move[T]; y++)
@@ -2596,10 +2596,10 @@ public class GameAI : MonoBehaviour
                         {
                             if (Fog_Fraction[x, y].fraction >= 1)
                             {
-                                if (Fog_Fraction[x, y].fraction > nuMax)
+                                if (Fog_Fraction[x, y].fraction > maxFraction)
                                 {
                                     Out = false;
-                                    nuMax = Fog_Fraction[x, y].fraction;
+                                    maxFraction = Fog_Fraction[x, y].fraction;
                                     Fog_Fraction[x, y] = null;
                                     Explore_Pos = new Vector3(x, y, 0);
                                 }
@@ -2739,8 +2739,8 @@ public class GameAI : MonoBehaviour
                         break;
                     }
                 }
-                int E = 0;
-                int R = 0;
+                int enemyPopulation = 0;
+                int ownPopulation = 0;
                 for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
                 {
                     for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
@@ -2753,29 +2753,29 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                                     {
-                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        ownPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                     else
                                     {
-                                        E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        enemyPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                if (E > R)
+                if (enemyPopulation > ownPopulation)
                 {
                     Unit_AI.fraction--;
-                    if (E - 4 > R)
+                    if (enemyPopulation - 4 > ownPopulation)
                     {
                         Unit_AI.fraction--;
                     }
                 }
-                if (E < R)
+                if (enemyPopulation < ownPopulation)
                 {
                     Unit_AI.fraction++;
-                    if (E + 4 < R)
+                    if (enemyPopulation + 4 < ownPopulation)
                     {
                         Unit_AI.fraction += 2;
                     }
@@ -2784,10 +2784,10 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += Unit_AI.unit.Unit.Population;
                 }
-                bool Unit33far = true;
+                bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
                 {
-                    if (Unit33far)
+                    if (far)
                     {
                         for (int y = (int)AI_Highlights.player_pos.y - 2; y <= (int)AI_Highlights.player_pos.y + 2; y++)
                         {
@@ -2797,7 +2797,7 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                     {
-                                        Unit33far = false;
+                                        far = false;
                                         break;
                                     }
                                 }
@@ -2805,7 +2805,7 @@ public class GameAI : MonoBehaviour
                         }
                     }
                 }
-                if (Unit33far)
+                if (far)
                 {
                     Unit_AI.fraction += -1;
                 }
@@ -3071,8 +3071,8 @@ public class GameAI : MonoBehaviour
                         break;
                     }
                 }
-                int E = 0;
-                int R = 0;
+                int enemyPopulation = 0;
+                int ownPopulation = 0;
                 for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
                 {
                     for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
@@ -3085,29 +3085,29 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                                     {
-                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        ownPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                     else
                                     {
-                                        E += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        enemyPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                if (E > R)
+                if (enemyPopulation > ownPopulation)
                 {
                     Unit_AI.fraction--;
-                    if (E - 4 > R)
+                    if (enemyPopulation - 4 > ownPopulation)
                     {
                         Unit_AI.fraction--;
                     }
                 }
-                if (E < R)
+                if (enemyPopulation < ownPopulation)
                 {
                     Unit_AI.fraction++;
-                    if (E + 4 < R)
+                    if (enemyPopulation + 4 < ownPopulation)
                     {
                         Unit_AI.fraction += 2;
                     }
@@ -3116,10 +3116,10 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += Unit_AI.unit.Unit.Population;
                 }
-                bool Unit33far = true;
+                bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
                 {
-                    if (Unit33far)
+                    if (far)
                     {
                         for (int y = (int)AI_Highlights.player_pos.y - 2; y <= (int)AI_Highlights.player_pos.y + 2; y++)
                         {
@@ -3129,7 +3129,7 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                     {
-                                        Unit33far = false;
+                                        far = false;
                                         break;
                                     }
                                 }
@@ -3137,7 +3137,7 @@ public class GameAI : MonoBehaviour
                         }
                     }
                 }
-                if (Unit33far)
+                if (far)
                 {
                     Unit_AI.fraction += -1;
                 }
@@ -3439,8 +3439,8 @@ public class GameAI : MonoBehaviour
                         break;
                     }
                 }
-                int R = 0;
-                int T = 0;
+                int enemyPopulation = 0;
+                int ownPopulation = 0;
                 for (int x = (int)AI_Highlights.player_pos.x - 3; x <= (int)AI_Highlights.player_pos.x + 3; x++)
                 {
                     for (int y = (int)AI_Highlights.player_pos.y - 3; y <= (int)AI_Highlights.player_pos.y + 3; y++)
@@ -3453,11 +3453,11 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                                     {
-                                        T += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        ownPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                     else
                                     {
-                                        R += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
+                                        enemyPopulation += MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Population;
                                     }
                                 }
                             }
@@ -3465,18 +3465,18 @@ public class GameAI : MonoBehaviour
                     }
                 }
 
-                if (R > T)
+                if (enemyPopulation > ownPopulation)
                 {
                     Unit_AI.fraction--;
-                    if (R - 4 > T)
+                    if (enemyPopulation - 4 > ownPopulation)
                     {
                         Unit_AI.fraction--;
                     }
                 }
-                if (R < T)
+                if (enemyPopulation < ownPopulation)
                 {
                     Unit_AI.fraction++;
-                    if (R + 4 < T)
+                    if (enemyPopulation + 4 < ownPopulation)
                     {
                         Unit_AI.fraction += 2;
                     }
@@ -3599,18 +3599,18 @@ public class GameAI : MonoBehaviour
         }
         int fraction = 0;
         bool doOut = false;
-        int s2 = 0;
+        int action = 0;
         if (Unit_Fraction.Count > 0)
         {
             fraction = Unit_Fraction[0].fraction;
-            s2 = 0;
+            action = 0;
             doOut = true;
             Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
         }
         else if (Occupied_Fraction.Count > 0)
         {
             fraction = Occupied_Fraction[0].fraction;
-            s2 = 1;
+            action = 1;
             doOut = true;
             Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
         }
@@ -3618,7 +3618,7 @@ public class GameAI : MonoBehaviour
         {
             if (Unit_Fraction[s].fraction > fraction)
             {
-                s2 = 0;
+                action = 0;
                 fraction = Unit_Fraction[s].fraction;
                 Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
             }
@@ -3627,13 +3627,13 @@ public class GameAI : MonoBehaviour
         {
             if (Occupied_Fraction[s].fraction > fraction)
             {
-                s2 = 1;
+                action = 1;
                 Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
                 fraction = Occupied_Fraction[s].fraction;
             }
         }
-        int M = unitInfo.Unit.MovingForc;
-        if (!doOut && M > 0)
+        int moving = unitInfo.Unit.MovingForc;
+        if (!doOut && moving > 0)
         {
             for (int i = 0; i <= 7; i++)
             {
@@ -3649,7 +3649,7 @@ public class GameAI : MonoBehaviour
                         if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction > fraction)
                         {
                             doOut = true;
-                            s2 = 2;
+                            action = 2;
                             Attack_Or_Occupied_pos = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
                             fraction = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction;
                         }
@@ -3662,7 +3662,7 @@ public class GameAI : MonoBehaviour
                         if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction > fraction)
                         {
                             doOut = true;
-                            s2 = 2;
+                            action = 2;
                             Attack_Or_Occupied_pos = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
                             fraction = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction;
                         }
@@ -3671,19 +3671,19 @@ public class GameAI : MonoBehaviour
 
                 if (doOut)
                 {
-                    Debug.Log(M);
-                    unitInfo.Unit.MovingForc = M;
+                    Debug.Log(moving);
+                    unitInfo.Unit.MovingForc = moving;
                     return 2;
                 }
             }
             if (!doOut)
             {
-                unitInfo.Unit.MovingForc = M;
+                unitInfo.Unit.MovingForc = moving;
                 return 3;
             }
 
         }
-        return doOut ? s2 : 4;
+        return doOut ? action : 4;
     }
 
     public IEnumerator Reply(UnitInfo UnitInfo)
@@ -3792,7 +3792,7 @@ public class GameAI : MonoBehaviour
 
                     MapGenerator.Instance.AttackRange(UnitInfo);
                     Debug.Log(MapGenerator.Instance.occupied.Count + string.Empty + MapGenerator.Instance.attack.Count + " " + MapGenerator.Instance.mobile.Count);
-                    bool tybe = false;
+                    bool isMove = false;
                     GameData.AI_Highlights AI_Highlights = null;
                     Distance = 100;
                     foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
@@ -3800,7 +3800,7 @@ public class GameAI : MonoBehaviour
                         if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
                         {
                             AI_Highlights = occupied;
-                            tybe = false;
+                            isMove = false;
                             Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
                         }
                     }
@@ -3809,14 +3809,14 @@ public class GameAI : MonoBehaviour
                         if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
                         {
                             AI_Highlights = mobile;
-                            tybe = true;
+                            isMove = true;
                             Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
                         }
                     }
                     if (AI_Highlights != null)
                     {
-                        Debug.Log(tybe);
-                        if (tybe)
+                        Debug.Log(isMove);
+                        if (isMove)
                         {
                             Debug.Log(AI_Highlights.player_pos + " " + UnitInfo.Tile.Position);
                             yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
@@ -3848,14 +3848,14 @@ public class GameAI : MonoBehaviour
         {
             MapGenerator.Instance.AttackRange(UnitInfo);
             float Distance = 100;
-            bool tybe = false;
+            bool isMove = false;
             GameData.AI_Highlights AI_Highlights = null;
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Escape)) < Distance)
                 {
                     AI_Highlights = occupied;
-                    tybe = false;
+                    isMove = false;
                     Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Escape));
                 }
             }
@@ -3864,11 +3864,11 @@ public class GameAI : MonoBehaviour
                 if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Escape)) < Distance)
                 {
                     AI_Highlights = mobile;
-                    tybe = true;
+                    isMove = true;
                     Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Escape));
                 }
             }
-            if (tybe)
+            if (isMove)
             {
                 yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
             }
@@ -3919,7 +3919,7 @@ public class GameAI : MonoBehaviour
         Debug.Log("攻击" + unitInfo.Unit.MovingForc);
         if (Attack_Or_Occupied_pos != null)
         {
-            int Mat_mobile = 0;
+            int mobile = 0;
             Vector3 Attack = new Vector3();
             bool attack_one = true;
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
@@ -3927,12 +3927,12 @@ public class GameAI : MonoBehaviour
                 if (AI_Highlights.player_pos == Attack_Or_Occupied_pos.Position)
                 {
                     attack_one = false;
-                    Mat_mobile = AI_Highlights.Attack_pos_Mobile;
+                    mobile = AI_Highlights.Attack_pos_Mobile;
                     Attack = AI_Highlights.attack;
                 }
             }
             Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)Attack_Or_Occupied_pos.Position.x * MapGenerator.Instance.height + (int)Attack_Or_Occupied_pos.Position.y].name);
-            yield return StartCoroutine(MobileAttack.instance.GoAttack(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Attack, Mat_mobile));
+            yield return StartCoroutine(MobileAttack.instance.GoAttack(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Attack, mobile));
             if (unitInfo != null)
             {
                 if (unitInfo.Unit.MovingForc >= 1)
@@ -3957,15 +3957,15 @@ public class GameAI : MonoBehaviour
         Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + Attack_Or_Occupied_pos.Position);
         if (unitInfo.Tile.Position != Attack_Or_Occupied_pos.Position)
         {
-            int Mat_mobile = 0;
+            int mobile = 0;
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 if (occupied.player_pos == Attack_Or_Occupied_pos.Position)
                 {
-                    Mat_mobile = occupied.mobile;
+                    mobile = occupied.mobile;
                 }
             }
-            yield return StartCoroutine(MobileAttack.instance.GoOccupation(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Mat_mobile));
+            yield return StartCoroutine(MobileAttack.instance.GoOccupation(Attack_Or_Occupied_pos.Position, unitInfo.Tile, mobile));
         }
         else
         {
@@ -4050,7 +4050,7 @@ public class GameAI : MonoBehaviour
             }
         }
         MapGenerator.Instance.AttackRange(UnitInfo);
-        bool tybe = false;
+        bool isMove = false;
         GameData.AI_Highlights AI_Highlights = null;
         Distance = 100;
         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
@@ -4058,7 +4058,7 @@ public class GameAI : MonoBehaviour
             if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
             {
                 AI_Highlights = occupied;
-                tybe = false;
+                isMove = false;
                 Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
             }
         }
@@ -4067,13 +4067,13 @@ public class GameAI : MonoBehaviour
             if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
             {
                 AI_Highlights = mobile;
-                tybe = true;
+                isMove = true;
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
             }
         }
         if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
         {
-            if (tybe)
+            if (isMove)
             {
                 yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
             }
@@ -4095,7 +4095,7 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log("向目标城市移动");
         MapGenerator.Instance.AttackRange(UnitInfo);
-        bool tybe = false;
+        bool isMove = false;
         GameData.AI_Highlights AI_Highlights = null;
         float Distance = 100;
         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
@@ -4103,7 +4103,7 @@ public class GameAI : MonoBehaviour
             if (Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
             {
                 AI_Highlights = occupied;
-                tybe = false;
+                isMove = false;
                 Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos));
             }
         }
@@ -4112,13 +4112,13 @@ public class GameAI : MonoBehaviour
             if (Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
             {
                 AI_Highlights = mobile;
-                tybe = true;
+                isMove = true;
                 Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
             }
         }
         if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) <= Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)) && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) != 0)
         {
-            if (tybe)
+            if (isMove)
             {
                 yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
             }
@@ -4163,7 +4163,7 @@ public class GameAI : MonoBehaviour
             }
             if (continued)
             {
-                bool tybe = false;
+                bool isMove = false;
                 GameData.AI_Highlights AI_Highlights = null;
                 float Distance = 100;
                 foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
@@ -4171,7 +4171,7 @@ public class GameAI : MonoBehaviour
                     if (Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
                     {
                         AI_Highlights = occupied;
-                        tybe = false;
+                        isMove = false;
                         Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, UnitInfo.UnitInfoAI.GoPos));
                     }
                 }
@@ -4180,13 +4180,13 @@ public class GameAI : MonoBehaviour
                     if (Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos)) < Distance)
                     {
                         AI_Highlights = mobile;
-                        tybe = true;
+                        isMove = true;
                         Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, UnitInfo.UnitInfoAI.GoPos));
                     }
                 }
                 if (AI_Highlights != null)
                 {
-                    if (tybe)
+                    if (isMove)
                     {
                         yield return StartCoroutine(MobileAttack.instance.GoPos(AI_Highlights.player_pos, UnitInfo.Tile, AI_Highlights.mobile));
                     }
