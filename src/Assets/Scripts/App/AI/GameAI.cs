@@ -224,9 +224,9 @@ public class GameAI : MonoBehaviour
                             break;
                         }
                     }
-                    if ((float)Unit.UnitInfo.Unit.HP / (float)Unit.UnitInfo.Unit.life < 0.8f)
+                    if ((float)Unit.UnitInfo.Unit.HP / Unit.UnitInfo.Unit.life < 0.8f)
                     {
-                        if ((float)Unit.UnitInfo.Unit.HP / (float)Unit.UnitInfo.Unit.life < 0.4f)
+                        if ((float)Unit.UnitInfo.Unit.HP / Unit.UnitInfo.Unit.life < 0.4f)
                         {
                             Unit_AI.fraction += 3;
                         }
@@ -2540,7 +2540,7 @@ public class GameAI : MonoBehaviour
     }
     public bool lifeValue(UnitInfo UnitInfo, float s)
     {
-        if ((float)UnitInfo.Unit.HP / (float)UnitInfo.Unit.life > s)
+        if ((float)UnitInfo.Unit.HP / UnitInfo.Unit.life > s)
         {
             return true;
         }
@@ -2719,9 +2719,9 @@ public class GameAI : MonoBehaviour
                         }
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
                 {
-                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
                         Unit_AI.fraction += 3;
                     }
@@ -2780,7 +2780,7 @@ public class GameAI : MonoBehaviour
                         Unit_AI.fraction += 2;
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
                     Unit_AI.fraction += Unit_AI.unit.Unit.Population;
                 }
@@ -2809,7 +2809,7 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += -1;
                 }
-                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
                     Unit_AI.fraction += -3;
                 }
@@ -3051,9 +3051,9 @@ public class GameAI : MonoBehaviour
                         }
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
                 {
-                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
                         Unit_AI.fraction += 3;
                     }
@@ -3112,7 +3112,7 @@ public class GameAI : MonoBehaviour
                         Unit_AI.fraction += 2;
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
                     Unit_AI.fraction += Unit_AI.unit.Unit.Population;
                 }
@@ -3141,7 +3141,7 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += -1;
                 }
-                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
                     Unit_AI.fraction += -3;
                 }
@@ -3419,9 +3419,9 @@ public class GameAI : MonoBehaviour
                         }
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
+                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life < 0.8f)
                 {
-                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
+                    if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
                         Unit_AI.fraction += 3;
                     }
@@ -3481,7 +3481,7 @@ public class GameAI : MonoBehaviour
                         Unit_AI.fraction += 2;
                     }
                 }
-                if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < (float)unitInfo.Unit.Attack)
+                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
                     Unit_AI.fraction += Unit_AI.unit.Unit.Population;
                 }
@@ -3510,9 +3510,9 @@ public class GameAI : MonoBehaviour
                 {
                     Unit_AI.fraction += -1;
                 }
-                if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life < 0.8f)
+                if ((float)unitInfo.Unit.HP / unitInfo.Unit.life < 0.8f)
                 {
-                    if ((float)unitInfo.Unit.HP / (float)unitInfo.Unit.life <= 0.4f)
+                    if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                     {
                         Unit_AI.fraction += -4;
                     }
