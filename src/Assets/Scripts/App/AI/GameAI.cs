@@ -69,44 +69,44 @@ public class GameAI : MonoBehaviour
     public void Default(int S)
     {
         ExplorePos.Clear();
-        for (int B = 0; B < AI_Task[S].Attack_City_AI.Count; B++)
+        for (int i = 0; i < AI_Task[S].Attack_City_AI.Count; i++)
         {
-            if (AI_Task[S].Attack_City_AI[B].City.info.Camp == GameManager.Instance.CurrentCamp() || AI_Task[S].Attack_City_AI[B].City.info.Camp == -1)
+            if (AI_Task[S].Attack_City_AI[i].City.info.Camp == GameManager.Instance.CurrentCamp() || AI_Task[S].Attack_City_AI[i].City.info.Camp == -1)
             {
-                AI_Task[S].Attack_City_AI.RemoveAt(B);
-                B--;
+                AI_Task[S].Attack_City_AI.RemoveAt(i);
+                i--;
                 continue;
             }
-            for (int C2 = 0; C2 < AI_Task[S].Attack_City_AI[B].Attack_Units.Count; C2++)
+            for (int j = 0; j < AI_Task[S].Attack_City_AI[i].Attack_Units.Count; j++)
             {
-                if (AI_Task[S].Attack_City_AI[B].Attack_Units[C2].Unit.Camp != GameManager.Instance.CurrentCamp())
+                if (AI_Task[S].Attack_City_AI[i].Attack_Units[j].Unit.Camp != GameManager.Instance.CurrentCamp())
                 {
-                    AI_Task[S].Attack_City_AI[B].Attack_Units.RemoveAt(C2);
-                    C2--;
+                    AI_Task[S].Attack_City_AI[i].Attack_Units.RemoveAt(j);
+                    j--;
                 }
             }
-            AI_Task[S].Attack_City_AI[B].Confirm = false;
-            AI_Task[S].Attack_City_AI[B].Fraction = 0;
+            AI_Task[S].Attack_City_AI[i].Confirm = false;
+            AI_Task[S].Attack_City_AI[i].Fraction = 0;
         }
-        for (int D = 0; D < AI_Task[S].Defense_City_AI.Count; D++)
+        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
         {
-            if (AI_Task[S].Defense_City_AI[D].City.info.Camp != GameManager.Instance.CurrentCamp())
+            if (AI_Task[S].Defense_City_AI[i].City.info.Camp != GameManager.Instance.CurrentCamp())
             {
-                AI_Task[S].Defense_City_AI.RemoveAt(D);
-                D--;
+                AI_Task[S].Defense_City_AI.RemoveAt(i);
+                i--;
                 continue;
             }
-            for (int E2 = 0; E2 < AI_Task[S].Defense_City_AI[D].Unit.Count; E2++)
+            for (int j = 0; j < AI_Task[S].Defense_City_AI[i].Unit.Count; j++)
             {
-                Debug.Log(AI_Task[S].Defense_City_AI[D].Unit[E2].gameObject.name);
-                if (AI_Task[S].Defense_City_AI[D].Unit[E2].Unit.Camp != GameManager.Instance.CurrentCamp())
+                Debug.Log(AI_Task[S].Defense_City_AI[i].Unit[j].gameObject.name);
+                if (AI_Task[S].Defense_City_AI[i].Unit[j].Unit.Camp != GameManager.Instance.CurrentCamp())
                 {
-                    AI_Task[S].Defense_City_AI[D].Unit.RemoveAt(E2);
-                    E2--;
+                    AI_Task[S].Defense_City_AI[i].Unit.RemoveAt(j);
+                    j--;
                 }
             }
-            AI_Task[S].Defense_City_AI[D].Confirm = false;
-            AI_Task[S].Defense_City_AI[D].Fraction = 0;
+            AI_Task[S].Defense_City_AI[i].Confirm = false;
+            AI_Task[S].Defense_City_AI[i].Fraction = 0;
 
         }
         foreach (Tile Unit in Game.Instance.List[S].Unit)
@@ -460,7 +460,7 @@ public class GameAI : MonoBehaviour
             }
         }
         //城市开局优先级
-        bool Ag_city = false;
+        bool enemyCity = false;
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
         {
             if (Map.MapInfo.City)
@@ -471,14 +471,14 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)Map.Position.x * MapGenerator.Instance.height + (int)Map.Position.y].CityInfo.info.Camp != -1)
                         {
-                            Ag_city = true;
+                            enemyCity = true;
                             break;
                         }
                     }
                 }
             }
         }
-        if (!Ag_city)
+        if (!enemyCity)
         {
             for (int y = 0; y < MapGenerator.Instance.height; y++)
             {
@@ -499,9 +499,9 @@ public class GameAI : MonoBehaviour
     public IEnumerator DefenseTask(int S)
     {
         Debug.Log("防御任务开始");
-        City_Fraction.Sort((GameData.City_AI student1, GameData.City_AI student2) =>
+        City_Fraction.Sort((GameData.City_AI a, GameData.City_AI b) =>
         {
-            return student1.fraction > student2.fraction ? -1 : 1;
+            return a.fraction > b.fraction ? -1 : 1;
         });
         foreach (GameData.City_AI City_AI in City_Fraction)
         {
@@ -518,9 +518,9 @@ public class GameAI : MonoBehaviour
                 Debug.Log(unit_me);
                 Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s + " " + FreeUnit.Count);
 
-                FreeUnit.Sort((GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+                FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return student1.fraction > student2.fraction ? -1 : 1;
+                    return a.fraction > b.fraction ? -1 : 1;
                 });
 
 
@@ -767,9 +767,9 @@ public class GameAI : MonoBehaviour
     /// <returns></returns>
     public IEnumerator AttackTask(int S)
     {
-        NearbyL_Fraction.Sort((GameData.City_NearbyL_AI student1, GameData.City_NearbyL_AI student2) =>
+        NearbyL_Fraction.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
         {
-            return student1.fraction > student2.fraction ? -1 : 1;
+            return a.fraction > b.fraction ? -1 : 1;
         }
        );
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
@@ -849,9 +849,9 @@ public class GameAI : MonoBehaviour
             }
             else
             {
-                FreeUnit.Sort((GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+                FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return student1.fraction > student2.fraction ? -1 : 1;
+                    return a.fraction > b.fraction ? -1 : 1;
                 });
                 if (FreeUnit.Count > 0)
                 {
@@ -1066,9 +1066,9 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log("城市行为预测");
         Game.Instance.InitVirtualResources();
-        AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Sort((GameData.Defense_City_AI student1, GameData.Defense_City_AI student2) =>
+        AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Sort((GameData.Defense_City_AI a, GameData.Defense_City_AI b) =>
         {
-            return student1.Fraction > student2.Fraction ? -1 : 1;
+            return a.Fraction > b.Fraction ? -1 : 1;
         }
         );
         for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
@@ -1429,20 +1429,20 @@ public class GameAI : MonoBehaviour
                 }
             }
             Debug.Log(TrainingCount + " " + PutUpCount);
-            int R = UnityEngine.Random.Range(0, PutUpCount + TrainingCount);
-            Debug.Log(R + " " + PriorityUp);
+            int choice = UnityEngine.Random.Range(0, PutUpCount + TrainingCount);
+            Debug.Log(choice + " " + PriorityUp);
             for (int s = 0; s < ai_Back_Init.TrainingPriority.Count; s++)
             {
                 Debug.Log(ai_Back_Init.TrainingPriority[s]);
             }
-            if (R < TrainingCount)
+            if (choice < TrainingCount)
             {
                 TrainingCount = 0;
                 for (int i = 0; i < ai_Back_Init.Training.Count; i++)
                 {
                     if (ai_Back_Init.TrainingPriority[i] == PriorityUp)
                     {
-                        if (TrainingCount == R)
+                        if (TrainingCount == choice)
                         {
                             id = ai_Back_Init.Training[i];
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.Training;
@@ -1463,7 +1463,7 @@ public class GameAI : MonoBehaviour
                 {
                     if (ai_Back_Init.PutUpPriority[i] == PriorityUp)
                     {
-                        if (PutUpCount == R)
+                        if (PutUpCount == choice)
                         {
                             id = ai_Back_Init.PutUp[i];
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.PutUp;
@@ -2499,9 +2499,9 @@ public class GameAI : MonoBehaviour
                 }
             }
             Occupied_Fraction.Sort(
-                (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                 {
-                    return student1.fraction > student2.fraction ? -1 : 1;
+                    return a.fraction > b.fraction ? -1 : 1;
                 }
                 );
             if (Occupied_Fraction.Count > 0)
@@ -2538,19 +2538,19 @@ public class GameAI : MonoBehaviour
         }
         return Out;
     }
-    public bool lifeValue(UnitInfo UnitInfo, float s)
+    public bool lifeValue(UnitInfo UnitInfo, float ratio)
     {
-        if ((float)UnitInfo.Unit.HP / UnitInfo.Unit.life > s)
+        if ((float)UnitInfo.Unit.HP / UnitInfo.Unit.life > ratio)
         {
             return true;
         }
         return false;
     }
-    public bool City_IsHaveUnit(CityInfo v)
+    public bool City_IsHaveUnit(CityInfo cityInfo)
     {
-        for (int x = (int)v.Tile.Position.x - 4; x <= (int)v.Tile.Position.x + 4; x++)
+        for (int x = (int)cityInfo.Tile.Position.x - 4; x <= (int)cityInfo.Tile.Position.x + 4; x++)
         {
-            for (int y = (int)v.Tile.Position.y - 4; y <= (int)v.Tile.Position.y + 4; y++)
+            for (int y = (int)cityInfo.Tile.Position.y - 4; y <= (int)cityInfo.Tile.Position.y + 4; y++)
             {
                 if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                 {
@@ -2569,16 +2569,16 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool Attack_ishaveenemy(UnitInfo v)
+    public bool Attack_ishaveenemy(UnitInfo unitInfo)
     {
-        MapGenerator.Instance.AttackRange(v);
+        MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count > 0 || MapGenerator.Instance.occupied.Count > 0)
         {
             return true;
         }
         return false;
     }
-    public bool Explore(UnitInfo v)
+    public bool Explore(UnitInfo unitInfo)
     {
         bool Out = true;
         int[] move = { 1, 2, 3, 4 };
@@ -2586,9 +2586,9 @@ public class GameAI : MonoBehaviour
         do
         {
             int maxFraction = 0;
-            for (int x = (int)v.Tile.Position.x - move[T]; x <= (int)v.Tile.Position.x + move[T]; x++)
+            for (int x = (int)unitInfo.Tile.Position.x - move[T]; x <= (int)unitInfo.Tile.Position.x + move[T]; x++)
             {
-                for (int y = (int)v.Tile.Position.y - move[T]; y <= (int)v.Tile.Position.y + move[T]; y++)
+                for (int y = (int)unitInfo.Tile.Position.y - move[T]; y <= (int)unitInfo.Tile.Position.y + move[T]; y++)
                 {
                     if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                     {
@@ -2627,25 +2627,25 @@ public class GameAI : MonoBehaviour
         } while (Out);
         return false;
     }
-    public bool Safety(UnitInfo v)
+    public bool Safety(UnitInfo unitInfo)
     {
-        Debug.Log(v);
-        for (int x = (int)v.Tile.Position.x - 4; x <= (int)v.Tile.Position.x + 4; x++)
+        Debug.Log(unitInfo);
+        for (int x = (int)unitInfo.Tile.Position.x - 4; x <= (int)unitInfo.Tile.Position.x + 4; x++)
         {
-            for (int y = (int)v.Tile.Position.y - 4; y <= (int)v.Tile.Position.y + 4; y++)
+            for (int y = (int)unitInfo.Tile.Position.y - 4; y <= (int)unitInfo.Tile.Position.y + 4; y++)
             {
                 if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)v.Tile.Position.x, (int)v.Tile.Position.y] == 1)
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)unitInfo.Tile.Position.x, (int)unitInfo.Tile.Position.y] == 1)
                     {
                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                         {
-                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != v.Unit.Camp)
+                            if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != unitInfo.Unit.Camp)
                             {
                                 MapGenerator.Instance.AttackRange(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo);
                                 foreach (GameData.AI_Highlights attack in MapGenerator.Instance.attack)
                                 {
-                                    if (attack.attack == v.Tile.Position)
+                                    if (attack.attack == unitInfo.Tile.Position)
                                     {
                                         return false;
                                     }
@@ -2817,9 +2817,9 @@ public class GameAI : MonoBehaviour
                 Unit_Fraction.Add(Unit_AI);
             }
             Unit_Fraction.Sort(
-               (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+               (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return student1.fraction > student2.fraction ? -1 : 1;
+                   return a.fraction > b.fraction ? -1 : 1;
                }
                );
         }
@@ -2937,9 +2937,9 @@ public class GameAI : MonoBehaviour
 
             }
             Occupied_Fraction.Sort(
-                           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                           (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                            {
-                               return student1.fraction > student2.fraction ? -1 : 1;
+                               return a.fraction > b.fraction ? -1 : 1;
                            }
                            );
         }
@@ -2983,7 +2983,7 @@ public class GameAI : MonoBehaviour
         }
         return true;
     }
-    public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int Index)
+    public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int threshold)
     {
         Debug.Log(Attack_Or_Occupied_pos);
         Unit_Fraction.Clear();
@@ -3148,9 +3148,9 @@ public class GameAI : MonoBehaviour
                 Unit_Fraction.Add(Unit_AI);
             }
             Unit_Fraction.Sort(
-               (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+               (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return student1.fraction > student2.fraction ? -1 : 1;
+                   return a.fraction > b.fraction ? -1 : 1;
                }
                );
         }
@@ -3273,9 +3273,9 @@ public class GameAI : MonoBehaviour
                 }
             }
             Occupied_Fraction.Sort(
-           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+           (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return student1.fraction > student2.fraction ? -1 : 1;
+               return a.fraction > b.fraction ? -1 : 1;
            }
            );
         }
@@ -3315,35 +3315,35 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log(Attack_Or_Occupied_pos);
-        if (!doOut || fraction <= Index)
+        if (!doOut || fraction <= threshold)
         {
             return false;
         }
         Debug.Log(Attack_Or_Occupied_pos);
         return true;
     }
-    public bool StepCount(UnitInfo v)
+    public bool StepCount(UnitInfo unitInfo)
     {
-        int F = 0;
-        int T = 0;
+        int groupSteps = 0;
+        int unitSteps = 0;
         foreach (GameData.UnitStepCount UnitStepCount in UnitStepCounts)
         {
-            if (UnitStepCount.pos == v.UnitInfoAI.GoPos)
+            if (UnitStepCount.pos == unitInfo.UnitInfoAI.GoPos)
             {
-                F = UnitStepCount.StepCount;
+                groupSteps = UnitStepCount.StepCount;
             }
         }
-        if (Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x) < Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y))
+        if (Mathf.Abs(unitInfo.UnitInfoAI.GoPos.x - unitInfo.Tile.Position.x) < Mathf.Abs(unitInfo.UnitInfoAI.GoPos.y - unitInfo.Tile.Position.y))
         {
-            Unit_City_StepCount = (int)Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x);
-            T = (int)Mathf.Abs(v.UnitInfoAI.GoPos.x - v.Tile.Position.x) / 2;
+            Unit_City_StepCount = (int)Mathf.Abs(unitInfo.UnitInfoAI.GoPos.x - unitInfo.Tile.Position.x);
+            unitSteps = (int)Mathf.Abs(unitInfo.UnitInfoAI.GoPos.x - unitInfo.Tile.Position.x) / 2;
         }
         else
         {
-            Unit_City_StepCount = (int)Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y);
-            T = (int)Mathf.Abs(v.UnitInfoAI.GoPos.y - v.Tile.Position.y) / 2;
+            Unit_City_StepCount = (int)Mathf.Abs(unitInfo.UnitInfoAI.GoPos.y - unitInfo.Tile.Position.y);
+            unitSteps = (int)Mathf.Abs(unitInfo.UnitInfoAI.GoPos.y - unitInfo.Tile.Position.y) / 2;
         }
-        if (Mathf.Abs(F - T) >= 3)
+        if (Mathf.Abs(groupSteps - unitSteps) >= 3)
         {
             return true;
         }
@@ -3524,9 +3524,9 @@ public class GameAI : MonoBehaviour
                 Unit_Fraction.Add(Unit_AI);
             }
             Unit_Fraction.Sort(
-              (GameData.Unit_AI student1, GameData.Unit_AI student2) =>
+              (GameData.Unit_AI a, GameData.Unit_AI b) =>
               {
-                  return student1.fraction > student2.fraction ? -1 : 1;
+                  return a.fraction > b.fraction ? -1 : 1;
               }
               );
         }
@@ -3580,9 +3580,9 @@ public class GameAI : MonoBehaviour
                 }
             }
             Occupied_Fraction.Sort(
-           (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+           (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return student1.fraction > student2.fraction ? -1 : 1;
+               return a.fraction > b.fraction ? -1 : 1;
            }
            );
         }
@@ -4271,9 +4271,9 @@ public class GameAI : MonoBehaviour
                             }
                         }
                         Occupied_Fraction.Sort(
-                       (GameData.Occupied_AI student1, GameData.Occupied_AI student2) =>
+                       (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                        {
-                           return student1.fraction > student2.fraction ? -1 : 1;
+                           return a.fraction > b.fraction ? -1 : 1;
                        }
                        );
                     }
