@@ -36,10 +36,10 @@ public class GameAI : MonoBehaviour
         NearbyLlist.Add(10);
         NearbyLlist.Add(12);
     }
-    public IEnumerator GamePlayerAI(int S)
+    public IEnumerator GamePlayerAI(int player)
     {
         Debug.LogWarning("AI开始");
-        GameManager.Instance.Completefile.Player = S;
+        GameManager.Instance.Completefile.Player = player;
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
             bool up = false;
@@ -53,63 +53,63 @@ public class GameAI : MonoBehaviour
             if (up)
             {
                 yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-                Default(S);
-                Front(S);
-                yield return StartCoroutine(DefenseTask(S));
+                Default(player);
+                Front(player);
+                yield return StartCoroutine(DefenseTask(player));
             }
         }
         else
         {
             yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-            Default(S);
-            Front(S);
-            yield return StartCoroutine(DefenseTask(S));
+            Default(player);
+            Front(player);
+            yield return StartCoroutine(DefenseTask(player));
         }
     }
-    public void Default(int S)
+    public void Default(int player)
     {
         ExplorePos.Clear();
-        for (int i = 0; i < AI_Task[S].Attack_City_AI.Count; i++)
+        for (int i = 0; i < AI_Task[player].Attack_City_AI.Count; i++)
         {
-            if (AI_Task[S].Attack_City_AI[i].City.info.Camp == GameManager.Instance.CurrentCamp() || AI_Task[S].Attack_City_AI[i].City.info.Camp == -1)
+            if (AI_Task[player].Attack_City_AI[i].City.info.Camp == GameManager.Instance.CurrentCamp() || AI_Task[player].Attack_City_AI[i].City.info.Camp == -1)
             {
-                AI_Task[S].Attack_City_AI.RemoveAt(i);
+                AI_Task[player].Attack_City_AI.RemoveAt(i);
                 i--;
                 continue;
             }
-            for (int j = 0; j < AI_Task[S].Attack_City_AI[i].Attack_Units.Count; j++)
+            for (int j = 0; j < AI_Task[player].Attack_City_AI[i].Attack_Units.Count; j++)
             {
-                if (AI_Task[S].Attack_City_AI[i].Attack_Units[j].Unit.Camp != GameManager.Instance.CurrentCamp())
+                if (AI_Task[player].Attack_City_AI[i].Attack_Units[j].Unit.Camp != GameManager.Instance.CurrentCamp())
                 {
-                    AI_Task[S].Attack_City_AI[i].Attack_Units.RemoveAt(j);
+                    AI_Task[player].Attack_City_AI[i].Attack_Units.RemoveAt(j);
                     j--;
                 }
             }
-            AI_Task[S].Attack_City_AI[i].Confirm = false;
-            AI_Task[S].Attack_City_AI[i].Fraction = 0;
+            AI_Task[player].Attack_City_AI[i].Confirm = false;
+            AI_Task[player].Attack_City_AI[i].Fraction = 0;
         }
-        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
-            if (AI_Task[S].Defense_City_AI[i].City.info.Camp != GameManager.Instance.CurrentCamp())
+            if (AI_Task[player].Defense_City_AI[i].City.info.Camp != GameManager.Instance.CurrentCamp())
             {
-                AI_Task[S].Defense_City_AI.RemoveAt(i);
+                AI_Task[player].Defense_City_AI.RemoveAt(i);
                 i--;
                 continue;
             }
-            for (int j = 0; j < AI_Task[S].Defense_City_AI[i].Unit.Count; j++)
+            for (int j = 0; j < AI_Task[player].Defense_City_AI[i].Unit.Count; j++)
             {
-                Debug.Log(AI_Task[S].Defense_City_AI[i].Unit[j].gameObject.name);
-                if (AI_Task[S].Defense_City_AI[i].Unit[j].Unit.Camp != GameManager.Instance.CurrentCamp())
+                Debug.Log(AI_Task[player].Defense_City_AI[i].Unit[j].gameObject.name);
+                if (AI_Task[player].Defense_City_AI[i].Unit[j].Unit.Camp != GameManager.Instance.CurrentCamp())
                 {
-                    AI_Task[S].Defense_City_AI[i].Unit.RemoveAt(j);
+                    AI_Task[player].Defense_City_AI[i].Unit.RemoveAt(j);
                     j--;
                 }
             }
-            AI_Task[S].Defense_City_AI[i].Confirm = false;
-            AI_Task[S].Defense_City_AI[i].Fraction = 0;
+            AI_Task[player].Defense_City_AI[i].Confirm = false;
+            AI_Task[player].Defense_City_AI[i].Fraction = 0;
 
         }
-        foreach (Tile Unit in Game.Instance.List[S].Unit)
+        foreach (Tile Unit in Game.Instance.List[player].Unit)
         {
             Unit.UnitInfo.UnitInfoAI.Confirm = false;
             Unit.UnitInfo.UnitInfoAI.Stationed = false;
@@ -118,7 +118,7 @@ public class GameAI : MonoBehaviour
                 ExplorePos.Add(Unit.UnitInfo.UnitInfoAI.GoPos);
             }
         }
-        foreach (Tile City in Game.Instance.List[S].City)
+        foreach (Tile City in Game.Instance.List[player].City)
         {
             City.CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.StandBy;
             City.CityInfo.CityInfoAI.Confirm = false;
@@ -131,9 +131,9 @@ public class GameAI : MonoBehaviour
         NearbyL_Fraction.Clear();
         UnitStepCounts.Clear();
     }
-    public void Front(int S)
+    public void Front(int player)
     {
-        foreach (Tile city in Game.Instance.List[S].City)
+        foreach (Tile city in Game.Instance.List[player].City)
         {
             GameData.City_AI City_AI = new GameData.City_AI();
             City_AI.city = city.CityInfo;
@@ -170,7 +170,7 @@ public class GameAI : MonoBehaviour
         {
             if (Unit.UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
             {
-                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Unit.Position.x, (int)Unit.Position.y] == 1)
+                if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Unit.Position.x, (int)Unit.Position.y] == 1)
                 {
                     GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
                     Unit_AI.unit = Unit.UnitInfo;
@@ -235,7 +235,7 @@ public class GameAI : MonoBehaviour
                             Unit_AI.fraction++;
                         }
                     }
-                    foreach (GameData.Attack_City_AI A in AI_Task[S].Attack_City_AI)
+                    foreach (GameData.Attack_City_AI A in AI_Task[player].Attack_City_AI)
                     {
                         Vector2 Distance = A.City.Tile.Position - Unit.Position;
                         if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
@@ -254,7 +254,7 @@ public class GameAI : MonoBehaviour
                             {
                                 if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                                 {
-                                    if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 1)
+                                    if (GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 1)
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                                         {
@@ -302,7 +302,7 @@ public class GameAI : MonoBehaviour
         }
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
             {
                 bool Exploredindividual = false;
                 for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
@@ -311,7 +311,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                         {
-                            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 0)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 0)
                             {
                                 Exploredindividual = true;
                                 break;
@@ -338,7 +338,7 @@ public class GameAI : MonoBehaviour
                             {
                                 if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                                 {
-                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null && GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 1)
+                                    if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null && GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 1)
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != GameManager.Instance.CurrentCamp())
                                         {
@@ -404,7 +404,7 @@ public class GameAI : MonoBehaviour
                             {
                                 if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                                 {
-                                    if (GameManager.Instance.Completefile.Playeinfo[S].Fog[x, y] == 0)
+                                    if (GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 0)
                                     {
                                         nearby++;
                                     }
@@ -435,11 +435,11 @@ public class GameAI : MonoBehaviour
         //附近敌方城市评分（距己方城市越近分数越高）
         foreach (Tile City in MapGenerator.Instance.GridMap.City)
         {
-            if (City.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && City.CityInfo.info.Camp != -1 && GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)City.Position.x, (int)City.Position.y] == 1)
+            if (City.CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && City.CityInfo.info.Camp != -1 && GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)City.Position.x, (int)City.Position.y] == 1)
             {
                 GameData.City_NearbyL_AI NearbyL_AI = new GameData.City_NearbyL_AI();
                 NearbyL_AI.pos = City.Position;
-                foreach (Tile Tile in Game.Instance.List[S].City)
+                foreach (Tile Tile in Game.Instance.List[player].City)
                 {
                     for (int i = 0; i < NearbyLlist.Count; i++)
                     {
@@ -465,7 +465,7 @@ public class GameAI : MonoBehaviour
         {
             if (Map.MapInfo.City)
             {
-                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+                if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
                 {
                     if (MapGenerator.Instance.GridMap.CityZ[(int)Map.Position.x * MapGenerator.Instance.height + (int)Map.Position.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                     {
@@ -496,7 +496,7 @@ public class GameAI : MonoBehaviour
     /// 防御任务
     /// </summary>
     /// <returns></returns>
-    public IEnumerator DefenseTask(int S)
+    public IEnumerator DefenseTask(int player)
     {
         Debug.Log("防御任务开始");
         City_Fraction.Sort((GameData.City_AI a, GameData.City_AI b) =>
@@ -524,7 +524,7 @@ public class GameAI : MonoBehaviour
                 });
 
 
-                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[S].City.Count >= 2)
+                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[player].City.Count >= 2)
                 {
                     Defense_Task_delete(City_AI);
                     continue;
@@ -600,7 +600,7 @@ public class GameAI : MonoBehaviour
         City_Fraction.Clear();
         FreeUnit.Clear();
         Unit_Fraction.Clear();
-        yield return StartCoroutine(AttackTask(S));
+        yield return StartCoroutine(AttackTask(player));
     }
     public bool Defense_cit_unit_3(GameData.City_AI City_AI)
     {
@@ -765,7 +765,7 @@ public class GameAI : MonoBehaviour
     /// 攻击任务
     /// </summary>
     /// <returns></returns>
-    public IEnumerator AttackTask(int S)
+    public IEnumerator AttackTask(int player)
     {
         NearbyL_Fraction.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
         {
@@ -776,7 +776,7 @@ public class GameAI : MonoBehaviour
         {
             if (Map.MapInfo.City)
             {
-                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
+                if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
                 {
                     if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != -1)
                     {
@@ -784,7 +784,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (Map.Position == NearbyL_AI.pos)
                             {
-                                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], S));
+                                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], player));
                                 break;
                             }
                         }
@@ -795,7 +795,7 @@ public class GameAI : MonoBehaviour
         foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
         {
             bool have = false;
-            foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[S].Attack_City_AI)
+            foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
             {
                 if (NearbyL_AI.pos == Attack_City_AI.City.Tile.Position)
                 {
@@ -805,15 +805,15 @@ public class GameAI : MonoBehaviour
             }
             if (!have)
             {
-                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], S));
+                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], player));
             }
         }
-        yield return StartCoroutine(_CityAction(S));
+        yield return StartCoroutine(_CityAction(player));
     }
-    public IEnumerator _CityAttack(Tile tile, int S)
+    public IEnumerator _CityAttack(Tile tile, int player)
     {
         bool have = false;
-        foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[S].Attack_City_AI)
+        foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
         {
             if (tile.Position == Attack_City_AI.City.Tile.Position)
             {
@@ -830,8 +830,8 @@ public class GameAI : MonoBehaviour
             GameData.Attack_City_AI Attack_City_AI = new GameData.Attack_City_AI();
             Attack_City_AI.City = tile.CityInfo;
             Attack_City_AI.Confirm = false;
-            AI_Task[S].Attack_City_AI.Add(Attack_City_AI);
-            yield return StartCoroutine(CityAttack(AI_Task[S].Attack_City_AI[AI_Task[S].Attack_City_AI.Count - 1]));
+            AI_Task[player].Attack_City_AI.Add(Attack_City_AI);
+            yield return StartCoroutine(CityAttack(AI_Task[player].Attack_City_AI[AI_Task[player].Attack_City_AI.Count - 1]));
         }
     }
     public IEnumerator CityAttack(GameData.Attack_City_AI Attack_City_AI)
@@ -1062,7 +1062,7 @@ public class GameAI : MonoBehaviour
     /// 城市行为
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _CityAction(int S)
+    public IEnumerator _CityAction(int player)
     {
         Debug.Log("城市行为预测");
         Game.Instance.InitVirtualResources();
@@ -1071,15 +1071,15 @@ public class GameAI : MonoBehaviour
             return a.Fraction > b.Fraction ? -1 : 1;
         }
         );
-        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
-            CityAIDetermination(AI_Task[S].Defense_City_AI[i].City);
+            CityAIDetermination(AI_Task[player].Defense_City_AI[i].City);
         }
-        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
-            yield return StartCoroutine(Stationed(AI_Task[S].Defense_City_AI[i]));
+            yield return StartCoroutine(Stationed(AI_Task[player].Defense_City_AI[i]));
         }
-        foreach (Tile Tile in Game.Instance.List[S].City)
+        foreach (Tile Tile in Game.Instance.List[player].City)
         {
             if (!Tile.CityInfo.CityInfoAI.Confirm)
             {
@@ -1087,7 +1087,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为预测2");
-        yield return StartCoroutine(_UnitAction(S));
+        yield return StartCoroutine(_UnitAction(player));
     }
     public void CityAIDetermination(CityInfo CityInfo)
     {
@@ -1577,12 +1577,12 @@ public class GameAI : MonoBehaviour
     /// 兵种任务
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _UnitAction(int S)
+    public IEnumerator _UnitAction(int player)
     {
 
-        int camp = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+        int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         List<UnitInfo> units = new List<UnitInfo>();
-        foreach (Tile Tile2 in Game.Instance.List[S].Unit)
+        foreach (Tile Tile2 in Game.Instance.List[player].Unit)
         {
             Tile2.UnitInfo.UnitInfoAI.Confirm = true;
             units.Add(Tile2.UnitInfo);
@@ -1655,33 +1655,33 @@ public class GameAI : MonoBehaviour
         Tmp_UnitInfo = null;
         yield return StartCoroutine(CityAction(GameManager.Instance.SetCmapGetPlayr(camp)));
     }
-    public IEnumerator CityAction(int S)
+    public IEnumerator CityAction(int player)
     {
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population < Game.Instance.PopulationDifference)
         {
             Debug.LogError("ssssssssssss");
         }
-        Debug.Log("城市行为" + S);
-        for (int i = 0; i < AI_Task[S].Defense_City_AI.Count; i++)
+        Debug.Log("城市行为" + player);
+        for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
-            if (!AI_Task[S].Defense_City_AI[i].City.Riot)
+            if (!AI_Task[player].Defense_City_AI[i].City.Riot)
             {
-                if (AI_Task[S].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
+                if (AI_Task[player].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
                 {
-                    PutUpGold(AI_Task[S].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[S].Defense_City_AI[i].City);
+                    PutUpGold(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
 
                 }
-                if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Task[S].Defense_City_AI[i].City.Tile.Position.x * MapGenerator.Instance.height + (int)AI_Task[S].Defense_City_AI[i].City.Tile.Position.y] == null)
+                if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.x * MapGenerator.Instance.height + (int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.y] == null)
                 {
-                    if (AI_Task[S].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.Training)
+                    if (AI_Task[player].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                     {
-                        Training(AI_Task[S].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[S].Defense_City_AI[i].City);
+                        Training(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
                     }
                 }
             }
         }
-        Debug.Log("城市行为2" + S);
-        foreach (Tile Tile in Game.Instance.List[S].City)
+        Debug.Log("城市行为2" + player);
+        foreach (Tile Tile in Game.Instance.List[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
@@ -1703,8 +1703,8 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
-        Debug.Log("城市行为3" + S);
-        foreach (Tile Tile in Game.Instance.List[S].City)
+        Debug.Log("城市行为3" + player);
+        foreach (Tile Tile in Game.Instance.List[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
