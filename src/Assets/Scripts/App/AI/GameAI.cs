@@ -509,7 +509,7 @@ public class GameAI : MonoBehaviour
             unit_me = 0;
             unit_me_s = 0;
             FreeUnit.Clear();
-            if (Defense_cit_unit_3(City_AI))
+            if (Defense_city_unit_3(City_AI))
             {
                 Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
                 Unit_me(City_AI);
@@ -602,7 +602,7 @@ public class GameAI : MonoBehaviour
         Unit_Fraction.Clear();
         yield return StartCoroutine(AttackTask(player));
     }
-    public bool Defense_cit_unit_3(GameData.City_AI City_AI)
+    public bool Defense_city_unit_3(GameData.City_AI City_AI)
     {
         int i = 0;
         for (int x = (int)City_AI.city.Tile.Position.x - 4; x <= (int)City_AI.city.Tile.Position.x + 4; x++)
