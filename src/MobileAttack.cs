@@ -14,15 +14,15 @@ public class MobileAttack : MonoBehaviour
     public float tmp_AttackParticlesspeed = 1;
     private bool UpMobile = false;
     private bool Reverse = false;
-    private bool tmp_have_pos = false;
+    private bool inSight = false;
     private Vector2 go = new Vector2();
     private Vector2 to = new Vector2();
-    private List<Vector2> tmp_pos = new List<Vector2>();
-    private Tile tmp_GoTile;
-    private Vector3 tmp_GoPos = new Vector3();
-    private int[,] tmp_Fog;
-    private bool tmp_AI = false;
-    private bool tmp_Player = false;
+    private List<Vector2> path = new List<Vector2>();
+    private Tile movingTile;
+    private Vector3 movingTarget = new Vector3();
+    private int[,] viewerFog;
+    private bool aiAction = false;
+    private bool currentCampUnit = false;
     public bool UpAttack = false;
     public bool UpAttackParticles = false;
     public GameData.UnitSpeed unitSpeed;
@@ -47,9 +47,9 @@ public class MobileAttack : MonoBehaviour
             to = new Vector2(gopos.x, gopos.y);
             go = new Vector2(topos.x, topos.y);
         }
-        tmp_pos.Clear();
-        tmp_pos.Add(go);
-        tmp_pos.Add(to);
+        path.Clear();
+        path.Add(go);
+        path.Add(to);
         double y = (((int)go.y) - ((int)to.y)) / (double)(((int)go.x) - ((int)to.x));
         for (int i = ((int)go.x) + 1; i < ((int)to.x); i++)
         {
@@ -58,13 +58,13 @@ public class MobileAttack : MonoBehaviour
             {
                 if (((int)x) > 0 && ((int)x) < MapGenerator.Instance.width)
                 {
-                    tmp_pos.Add(new Vector2(i, (int)x));
+                    path.Add(new Vector2(i, (int)x));
                 }
             }
         }
-        tmp_pos.Sort(delegate (Vector2 student1, Vector2 student2)
+        path.Sort(delegate (Vector2 a, Vector2 b)
         {
-            return student1.x < student2.x ? -1 : 1;
+            return a.x < b.x ? -1 : 1;
         });
     }
     public void Speed(GameData.UnitSpeed unitSpeed)
@@ -86,48 +86,48 @@ public class MobileAttack : MonoBehaviour
     public IEnumerator UnitGoto(Tile tile, Vector3 pos)
     {
         Slope(tile.Position, pos);
-        this.tmp_GoTile = tile;
-        this.tmp_GoPos = pos;
-        this.tmp_AI = false;
-        int tmp_isPlayer = GameManager.Instance.Completefile.Player;
+        this.movingTile = tile;
+        this.movingTarget = pos;
+        this.aiAction = false;
+        int player = GameManager.Instance.Completefile.Player;
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI)
         {
-            this.tmp_AI = true;
+            this.aiAction = true;
             bool ai = false;
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
                 do
                 {
-                    tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                    if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].AI)
+                    player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                    if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                     {
                         ai = true;
                     }
                     else
                     {
                         ai = false;
-                        this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                        this.viewerFog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                     }
                 } while (ai);
             }
             else if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
             {
-                this.tmp_Fog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
+                this.viewerFog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
             }
             else
             {
-                this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog;
+                this.viewerFog = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog;
             }
         }
         else
         {
             if (tile.UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
             {
-                this.tmp_Player = true;
+                this.currentCampUnit = true;
             }
             else
             {
-                this.tmp_Player = false;
+                this.currentCampUnit = false;
             }
         }
         this.UpMobile = true;
@@ -136,30 +136,30 @@ public class MobileAttack : MonoBehaviour
     public IEnumerator UnitAttackGoto(Tile AttackUnit, Vector3 vector3, float speed)
     {
         this.Slope(AttackUnit.Position, vector3);
-        this.tmp_GoTile = AttackUnit;
-        this.tmp_GoPos = vector3;
+        this.movingTile = AttackUnit;
+        this.movingTarget = vector3;
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            int tmp_isPlayer = GameManager.Instance.Completefile.Player;
-            this.tmp_AI = true;
+            int player = GameManager.Instance.Completefile.Player;
+            this.aiAction = true;
             bool ai = false;
             do
             {
-                tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].AI)
+                player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                 {
                     ai = true;
                 }
                 else
                 {
                     ai = false;
-                    this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                    this.viewerFog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                 }
             } while (ai);
         }
         else
         {
-            this.tmp_Fog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
+            this.viewerFog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
         }
         this.UpAttack = true;
 
@@ -170,33 +170,33 @@ public class MobileAttack : MonoBehaviour
         this.Slope(AttackUnit.Position, vector3);
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            int tmp_isPlayer = GameManager.Instance.Completefile.Player;
-            this.tmp_AI = true;
+            int player = GameManager.Instance.Completefile.Player;
+            this.aiAction = true;
             bool ai = false;
             do
             {
-                tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].AI)
+                player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                 {
                     ai = true;
                 }
                 else
                 {
                     ai = false;
-                    this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                    this.viewerFog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                 }
             } while (ai);
         }
         else
         {
-            this.tmp_Fog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
+            this.viewerFog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
         }
-        foreach (var item in tmp_pos)
+        foreach (var item in path)
         {
             Debug.Log(item);
         }
-        this.tmp_GoTile = AttackUnit;
-        this.tmp_GoPos = vector3;
+        this.movingTile = AttackUnit;
+        this.movingTarget = vector3;
         this.UpAttackParticles = true;
 
         yield return new WaitUntil(() => this.UpAttackParticles == false);
@@ -206,56 +206,56 @@ public class MobileAttack : MonoBehaviour
     {
         if (UpMobile)
         {
-            if (tmp_AI)
+            if (aiAction)
             {
-                for (int i = 0; i < tmp_pos.Count; i++)
+                for (int i = 0; i < path.Count; i++)
                 {
-                    if (new Vector2(Mathf.Round(this.tmp_GoTile.Position.x), Mathf.Round(this.tmp_GoTile.Position.y)) == tmp_pos[i])
+                    if (new Vector2(Mathf.Round(this.movingTile.Position.x), Mathf.Round(this.movingTile.Position.y)) == path[i])
                     {
-                        if (this.tmp_Fog[(int)tmp_pos[i].x, (int)tmp_pos[i].y] == 1)
+                        if (this.viewerFog[(int)path[i].x, (int)path[i].y] == 1)
                         {
                             Speed(GameData.UnitSpeed.Ccelerate);
-                            if (!this.tmp_GoTile.Activation)
+                            if (!this.movingTile.Activation)
                             {
-                                this.tmp_GoTile.UnitInfo.Activation(true);
+                                this.movingTile.UnitInfo.Activation(true);
                             }
-                            tmp_pos.RemoveAt(i);
+                            path.RemoveAt(i);
                         }
                         else
                         {
                             Speed(GameData.UnitSpeed.ExtremelyFast);
-                            if (this.tmp_GoTile.Activation)
+                            if (this.movingTile.Activation)
                             {
-                                this.tmp_GoTile.UnitInfo.Activation(false);
+                                this.movingTile.UnitInfo.Activation(false);
                             }
-                            tmp_pos.RemoveAt(i);
+                            path.RemoveAt(i);
                         }
                         break;
                     }
                 }
-                this.tmp_GoTile.Position = Vector3.MoveTowards(this.tmp_GoTile.Position, this.tmp_GoPos, Time.deltaTime * speed);
+                this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed);
             }
             else
             {
-                if (this.tmp_Player)
+                if (this.currentCampUnit)
                 {
                     Speed(GameData.UnitSpeed.Normal);
                 }
                 else
                 {
-                    tmp_have_pos = false;
-                    for (int i = 0; i < tmp_pos.Count; i++)
+                    inSight = false;
+                    for (int i = 0; i < path.Count; i++)
                     {
-                        if (new Vector2((int)this.tmp_GoTile.Position.x, (int)this.tmp_GoTile.Position.y) == tmp_pos[i])
+                        if (new Vector2((int)this.movingTile.Position.x, (int)this.movingTile.Position.y) == path[i])
                         {
-                            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)tmp_pos[i].x, (int)tmp_pos[i].y] == 1)
+                            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)path[i].x, (int)path[i].y] == 1)
                             {
-                                tmp_have_pos = true;
+                                inSight = true;
                                 break;
                             }
                         }
                     }
-                    if (tmp_have_pos)
+                    if (inSight)
                     {
                         Speed(GameData.UnitSpeed.Ccelerate);
                     }
@@ -264,94 +264,94 @@ public class MobileAttack : MonoBehaviour
                         Speed(GameData.UnitSpeed.ExtremelyFast);
                     }
                 }
-                for (int i = 0; i < tmp_pos.Count; i++)
+                for (int i = 0; i < path.Count; i++)
                 {
-                    if (new Vector2((int)this.tmp_GoTile.Position.x, (int)this.tmp_GoTile.Position.y) == tmp_pos[i])
+                    if (new Vector2((int)this.movingTile.Position.x, (int)this.movingTile.Position.y) == path[i])
                     {
-                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)tmp_pos[i].x, (int)tmp_pos[i].y] == 1)
+                        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)path[i].x, (int)path[i].y] == 1)
                         {
-                            if (!this.tmp_GoTile.Activation)
+                            if (!this.movingTile.Activation)
                             {
-                                this.tmp_GoTile.UnitInfo.Activation(true);
+                                this.movingTile.UnitInfo.Activation(true);
                             }
-                            tmp_pos.RemoveAt(i);
+                            path.RemoveAt(i);
                         }
                         else
                         {
-                            if (this.tmp_GoTile.Activation)
+                            if (this.movingTile.Activation)
                             {
-                                this.tmp_GoTile.UnitInfo.Activation(false);
+                                this.movingTile.UnitInfo.Activation(false);
                             }
-                            tmp_pos.RemoveAt(i);
+                            path.RemoveAt(i);
                         }
                         break;
                     }
                 }
-                this.tmp_GoTile.Position = Vector3.MoveTowards(this.tmp_GoTile.Position, this.tmp_GoPos, Time.deltaTime * speed);
+                this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed);
             }
-            if (this.tmp_GoTile.Position == this.tmp_GoPos)
+            if (this.movingTile.Position == this.movingTarget)
             {
                 UpMobile = false;
             }
         }
         if (UpAttack)
         {
-            for (int i = 0; i < tmp_pos.Count; i++)
+            for (int i = 0; i < path.Count; i++)
             {
-                if (new Vector2((int)this.tmp_GoTile.Position.x, (int)this.tmp_GoTile.Position.y) == tmp_pos[i])
+                if (new Vector2((int)this.movingTile.Position.x, (int)this.movingTile.Position.y) == path[i])
                 {
-                    if (this.tmp_Fog[(int)tmp_pos[i].x, (int)tmp_pos[i].y] == 1)
+                    if (this.viewerFog[(int)path[i].x, (int)path[i].y] == 1)
                     {
-                        if (!this.tmp_GoTile.Activation)
+                        if (!this.movingTile.Activation)
                         {
-                            this.tmp_GoTile.UnitInfo.Activation(true);
+                            this.movingTile.UnitInfo.Activation(true);
                         }
-                        tmp_pos.RemoveAt(i);
+                        path.RemoveAt(i);
                     }
                     else
                     {
-                        if (this.tmp_GoTile.Activation)
+                        if (this.movingTile.Activation)
                         {
-                            this.tmp_GoTile.UnitInfo.Activation(false);
+                            this.movingTile.UnitInfo.Activation(false);
                         }
-                        tmp_pos.RemoveAt(i);
+                        path.RemoveAt(i);
                     }
                     break;
                 }
             }
-            this.tmp_GoTile.Position = Vector3.MoveTowards(this.tmp_GoTile.Position, this.tmp_GoPos, Time.deltaTime * speed / tmp_Attackspeed);
-            if (this.tmp_GoTile.Position == this.tmp_GoPos)
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_Attackspeed);
+            if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttack = false;
             }
         }
         if (UpAttackParticles)
         {
-            for (int i = 0; i < tmp_pos.Count; i++)
+            for (int i = 0; i < path.Count; i++)
             {
-                if (new Vector2((int)this.tmp_GoTile.Position.x, (int)this.tmp_GoTile.Position.y) == tmp_pos[i])
+                if (new Vector2((int)this.movingTile.Position.x, (int)this.movingTile.Position.y) == path[i])
                 {
-                    if (this.tmp_Fog[(int)tmp_pos[i].x, (int)tmp_pos[i].y] == 1)
+                    if (this.viewerFog[(int)path[i].x, (int)path[i].y] == 1)
                     {
-                        if (!this.tmp_GoTile.AttackParticlesInfo.SpriteRenderer.enabled)
+                        if (!this.movingTile.AttackParticlesInfo.SpriteRenderer.enabled)
                         {
-                            this.tmp_GoTile.AttackParticlesInfo.SpriteRenderer.enabled = true;
+                            this.movingTile.AttackParticlesInfo.SpriteRenderer.enabled = true;
                         }
-                        tmp_pos.RemoveAt(i);
+                        path.RemoveAt(i);
                     }
                     else
                     {
-                        if (this.tmp_GoTile.AttackParticlesInfo.SpriteRenderer.enabled)
+                        if (this.movingTile.AttackParticlesInfo.SpriteRenderer.enabled)
                         {
-                            this.tmp_GoTile.AttackParticlesInfo.SpriteRenderer.enabled = false;
+                            this.movingTile.AttackParticlesInfo.SpriteRenderer.enabled = false;
                         }
-                        tmp_pos.RemoveAt(i);
+                        path.RemoveAt(i);
                     }
                     break;
                 }
             }
-            this.tmp_GoTile.Position = Vector3.MoveTowards(this.tmp_GoTile.Position, this.tmp_GoPos, Time.deltaTime * speed / tmp_AttackParticlesspeed);
-            if (this.tmp_GoTile.Position == this.tmp_GoPos)
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_AttackParticlesspeed);
+            if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttackParticles = false;
             }
@@ -383,12 +383,12 @@ public class MobileAttack : MonoBehaviour
             }
         }
     }
-    public float Angle(Vector3 TMP_StartingPoint, Vector3 TMP_EndPoint)
+    public float Angle(Vector3 startingPoint, Vector3 endPoint)
     {
-        Vector2 departure = new Vector2(TMP_StartingPoint.x, TMP_StartingPoint.y);
-        Vector2 TMP_End = new Vector2(TMP_EndPoint.x, TMP_EndPoint.y);
+        Vector2 departure = new Vector2(startingPoint.x, startingPoint.y);
+        Vector2 end = new Vector2(endPoint.x, endPoint.y);
         Vector2 fx = new Vector2(0.0f, 0.0f) - departure;
-        Vector2 attackDir = TMP_End + fx;
+        Vector2 attackDir = end + fx;
         return VectorAngle(new Vector2(0f, 1), attackDir) * -1;
     }
     float VectorAngle(Vector2 from, Vector2 to)
@@ -674,7 +674,7 @@ public class MobileAttack : MonoBehaviour
                         if (!s.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Cmap == s.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
                         {
                             Speed(GameData.UnitSpeed.Normal);
-                            Vector3 camer = new Vector3(MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
+                            Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
                                                        MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.y,
                                                        CameraController.Instance.Camerapos.z);
                             if (Input.touchCount > 0)
@@ -683,9 +683,9 @@ public class MobileAttack : MonoBehaviour
                                 {
                                     SimpleGesture.Stop1FingerPanning(CameraController.Instance.CallbackFingerPann);
                                     bool StopFinger = false;
-                                    while (CameraController.Instance.Camerapos != camer)
+                                    while (CameraController.Instance.Camerapos != cameraTarget)
                                     {
-                                        CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, camer, 2f);
+                                        CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, cameraTarget, 2f);
                                         if (Input.touchCount == 0)
                                         {
                                             StopFinger = true;
@@ -704,9 +704,9 @@ public class MobileAttack : MonoBehaviour
                             if (Input.touchCount == 0)
                             {
                                 SimpleGesture.Stop1FingerPanning(CameraController.Instance.CallbackFingerPann);
-                                while (CameraController.Instance.Camerapos != camer)
+                                while (CameraController.Instance.Camerapos != cameraTarget)
                                 {
-                                    CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, camer, 2f);
+                                    CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, cameraTarget, 2f);
                                     if (Input.touchCount > 0)
                                     {
                                         break;
@@ -736,7 +736,7 @@ public class MobileAttack : MonoBehaviour
                 Debug.LogError("空气泡");
             }
         }
-        bool hj = false;
+        bool hasBanner = false;
         bool m = false;
 
         switch (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].GetComponent<MapInfo>().ResourcePoint)
@@ -801,7 +801,7 @@ public class MobileAttack : MonoBehaviour
                 GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)vector3.x, (int)vector3.y] = 0;
                 break;
             case GameData.ResourcePoint.CrystalMine:
-                hj = true;
+                hasBanner = true;
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
                     Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
@@ -815,7 +815,7 @@ public class MobileAttack : MonoBehaviour
                 }
                 break;
             case GameData.ResourcePoint.Farm:
-                hj = true;
+                hasBanner = true;
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[4])
                 {
                     Game.Instance.SetaddPopulation(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
@@ -838,7 +838,7 @@ public class MobileAttack : MonoBehaviour
                 }
                 break;
             case GameData.ResourcePoint.GoldMine:
-                hj = true;
+                hasBanner = true;
                 foreach (int he in Unit.UnitInfo.Unit.SKill)
                 {
                     if (he == 6)
@@ -878,15 +878,15 @@ public class MobileAttack : MonoBehaviour
         {
             return;
         }
-        OccupiedUiUp(vector3, Unit, hj);
+        OccupiedUiUp(vector3, Unit, hasBanner);
     }
 
-    public void OccupiedUiUp(Vector3 vector3, Tile Unit, bool qz)
+    public void OccupiedUiUp(Vector3 vector3, Tile Unit, bool hasBanner)
     {
         if (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
         {
             MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap = Unit.UnitInfo.Unit.Camp;
-            if (qz)
+            if (hasBanner)
             {
                 for (int i = 0; i < MapGenerator.Instance.GridMap.Banner.Count; i++)
                 {
@@ -899,24 +899,24 @@ public class MobileAttack : MonoBehaviour
         }
         else
         {
-            if (!qz)
+            if (!hasBanner)
             {
-                int tmp = GameManager.Instance.Completefile.Player;
+                int player = GameManager.Instance.Completefile.Player;
                 int[,] Fog = null;
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI && GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
                     bool Ai = false;
                     do
                     {
-                        tmp = (tmp + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                        if (GameManager.Instance.Completefile.Playeinfo[tmp].AI)
+                        player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                        if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                         {
                             Ai = true;
                         }
                         else
                         {
                             Ai = false;
-                            Fog = GameManager.Instance.Completefile.Playeinfo[tmp].Fog;
+                            Fog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                         }
                     } while (Ai);
                 }
@@ -1044,7 +1044,7 @@ public class MobileAttack : MonoBehaviour
                 if (!s.AI && MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].UnitInfo.Unit.Camp == s.Camp)
                 {
                     Speed(GameData.UnitSpeed.Normal);
-                    Vector3 camer = new Vector3(MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
+                    Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
                                                MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.y,
                                                CameraController.Instance.Camerapos.z);
                     if (Input.touchCount > 0)
@@ -1053,10 +1053,10 @@ public class MobileAttack : MonoBehaviour
                         {
                             SimpleGesture.Stop1FingerPanning(CameraController.Instance.CallbackFingerPann);
                             bool StopFinger = false;
-                            while (CameraController.Instance.Camerapos != camer)
+                            while (CameraController.Instance.Camerapos != cameraTarget)
                             {
                                 Debug.Log(CameraController.Instance.Camerapos);
-                                CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, camer, 1f);
+                                CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, cameraTarget, 1f);
                                 CameraController.Instance.transform.localPosition = CameraController.Instance.Camerapos;
                                 if (Input.touchCount == 0)
                                 {
@@ -1076,10 +1076,10 @@ public class MobileAttack : MonoBehaviour
                     if (Input.touchCount == 0)
                     {
                         SimpleGesture.Stop1FingerPanning(CameraController.Instance.CallbackFingerPann);
-                        while (CameraController.Instance.Camerapos != camer)
+                        while (CameraController.Instance.Camerapos != cameraTarget)
                         {
                             Debug.Log(CameraController.Instance.Camerapos);
-                            CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, camer, 1f);
+                            CameraController.Instance.Camerapos = Vector3.MoveTowards(CameraController.Instance.Camerapos, cameraTarget, 1f);
                             if (Input.touchCount > 0)
                             {
                                 break;
@@ -1213,77 +1213,77 @@ public class MobileAttack : MonoBehaviour
         {
             Y = -0.5f;
         }
-        int GOply = -1;
+        int attackDirection = -1;
         if (Mathf.Abs(X) == 0.5f && Mathf.Abs(Y) == 0f || Mathf.Abs(Y) == 0.5f && Mathf.Abs(X) == 0f)
         {
-            GOply = 1;
+            attackDirection = 1;
         }
         else if (X == -0.5f && Y == 0.5f || X == 0.5f && Y == -0.5f)
         {
-            GOply = 2;
+            attackDirection = 2;
         }
         else if (Y == 0.5f && X == 0.5f || X == -0.5f && Y == -0.5f)
         {
-            GOply = 3;
+            attackDirection = 3;
         }
-        Debug.Log("攻击模式" + GOply);
+        Debug.Log("攻击模式" + attackDirection);
         Unit_New_Attack_Pos = new Vector3(vector3.x + X, vector3.y + Y, vector3.z);
         yield return null;
-        UnitInfo be_Attack_tile = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
+        UnitInfo target = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(be_Attack_tile.Unit.Camp)].AI)
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
             {
-                tmp_AI = false;
+                aiAction = false;
             }
             else
             {
-                tmp_AI = true;
+                aiAction = true;
             }
         }
         else
         {
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(be_Attack_tile.Unit.Camp)].AI)
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
             {
-                tmp_AI = true;
+                aiAction = true;
             }
             else
             {
-                if (be_Attack_tile.Unit.Camp == GameManager.Instance.CurrentCamp() || tile.UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                if (target.Unit.Camp == GameManager.Instance.CurrentCamp() || tile.UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                 {
-                    tmp_AI = false;
+                    aiAction = false;
                 }
                 else
                 {
-                    tmp_AI = true;
+                    aiAction = true;
                 }
             }
         }
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            int tmp_isPlayer = GameManager.Instance.Completefile.Player;
+            int player = GameManager.Instance.Completefile.Player;
             bool ai = false;
             do
             {
-                tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].AI)
+                player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                 {
                     ai = true;
                 }
                 else
                 {
                     ai = false;
-                    this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                    this.viewerFog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                 }
             } while (ai);
         }
         else
         {
-            this.tmp_Fog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
+            this.viewerFog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
         }
-        if (tmp_AI)
+        if (aiAction)
         {
-            if (this.tmp_Fog[(int)tile.Position.x, (int)tile.Position.y] == 1 || this.tmp_Fog[(int)be_Attack_tile.Tile.Position.x, (int)be_Attack_tile.Tile.Position.y] == 1)
+            if (this.viewerFog[(int)tile.Position.x, (int)tile.Position.y] == 1 || this.viewerFog[(int)target.Tile.Position.x, (int)target.Tile.Position.y] == 1)
             {
                 Speed(GameData.UnitSpeed.Ccelerate);
             }
@@ -1303,38 +1303,38 @@ public class MobileAttack : MonoBehaviour
             {
                 tile.transform.GetChild(2).gameObject.SetActive(false);
                 tile.transform.GetChild(4).gameObject.SetActive(true);
-                Animation K = tile.transform.GetChild(4).GetComponent<Animation>();
+                Animation anim = tile.transform.GetChild(4).GetComponent<Animation>();
                 if (Angle(tile.Position, Unit_New_Attack_Pos) >= 0)
                 {
-                    K["X_Melee_Small"].speed = instance.speed / 10;
-                    K.Play("X_Melee_Small");
+                    anim["X_Melee_Small"].speed = instance.speed / 10;
+                    anim.Play("X_Melee_Small");
                     Debug.Log("左边");
                 }
                 else
                 {
-                    K["Melee_Small"].speed = instance.speed / 10;
-                    K.Play("Melee_Small");
+                    anim["Melee_Small"].speed = instance.speed / 10;
+                    anim.Play("Melee_Small");
                     Debug.Log("右边");
                 }
             }
-            switch (GOply)
+            switch (attackDirection)
             {
                 case 1:
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.15f));
                     tile.Position = Unit_New_Attack_Pos;
-                    AttackBcke = AttackDamage(tile.UnitInfo, be_Attack_tile, true);
+                    AttackBcke = AttackDamage(tile.UnitInfo, target, true);
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.03f));
                     break;
                 case 2:
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.02f));
                     tile.Position = Unit_New_Attack_Pos;
-                    AttackBcke = AttackDamage(tile.UnitInfo, be_Attack_tile, true);
+                    AttackBcke = AttackDamage(tile.UnitInfo, target, true);
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.025f));
                     break;
                 case 3:
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.01f));
                     tile.Position = Unit_New_Attack_Pos;
-                    AttackBcke = AttackDamage(tile.UnitInfo, be_Attack_tile, true);
+                    AttackBcke = AttackDamage(tile.UnitInfo, target, true);
                     yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.045f));
                     break;
             }
@@ -1346,11 +1346,11 @@ public class MobileAttack : MonoBehaviour
         else
         {
             Debug.Log("远战");
-            Tile tileAttack = RemoteAttack(tile.UnitInfo.Unit.UnitType, tile.GetComponent<Transform>().position, be_Attack_tile.GetComponent<Transform>().position, tile.UnitInfo.Unit.Camp, tile.UnitInfo.Unit.ID);
+            Tile tileAttack = RemoteAttack(tile.UnitInfo.Unit.UnitType, tile.GetComponent<Transform>().position, target.GetComponent<Transform>().position, tile.UnitInfo.Unit.Camp, tile.UnitInfo.Unit.ID);
             tileAttack.Position = new Vector3(tile.Position.x + 0.5f, tile.Position.y + 0.5f, tile.Position.z);
-            yield return StartCoroutine(UnitAttackParticles(tileAttack, be_Attack_tile.Tile.Position + new Vector3(0.5f, 0.5f)));
+            yield return StartCoroutine(UnitAttackParticles(tileAttack, target.Tile.Position + new Vector3(0.5f, 0.5f)));
             tileAttack.GetComponent<PoolDestroyObject>().DestroyObject(false, 0);
-            AttackBcke = AttackDamage(tile.UnitInfo, be_Attack_tile, true);
+            AttackBcke = AttackDamage(tile.UnitInfo, target, true);
         }
         if (AttackBcke.Vampire != -1)
         {
@@ -1380,12 +1380,12 @@ public class MobileAttack : MonoBehaviour
             }
         }
         bool Display = false;
-        if (be_Attack_tile.Unit.HP <= 0)
+        if (target.Unit.HP <= 0)
         {
             if (AttackBcke.skull)
             {
                 Debug.Log("生成骷髅");
-                Display = be_Attack_tile.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
+                Display = target.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
                 {
                     CameraController.Instance.UseMode = false;
@@ -1414,8 +1414,8 @@ public class MobileAttack : MonoBehaviour
             else
             {
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
-                Debug.Log(be_Attack_tile + "销毁" + tile);
-                Display = be_Attack_tile.DestroyUnit(tile.UnitInfo, false);
+                Debug.Log(target + "销毁" + tile);
+                Display = target.DestroyUnit(tile.UnitInfo, false);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + Unit_Attack_Pos + " " + tile.Position + " " + (int)Unit_Attack_Pos.x * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y);
                 if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
@@ -1530,15 +1530,15 @@ public class MobileAttack : MonoBehaviour
         else
         {
             int[,] Fog = null;
-            int tmp_isPlayer = GameManager.Instance.Completefile.Player;
+            int player = GameManager.Instance.Completefile.Player;
             bool ai = false;
             do
             {
-                tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Camp == MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo.Unit.Camp)
+                player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (GameManager.Instance.Completefile.Playeinfo[player].Camp == MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo.Unit.Camp)
                 {
                     ai = false;
-                    Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                    Fog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                 }
                 else
                 {
@@ -1550,9 +1550,9 @@ public class MobileAttack : MonoBehaviour
             {
                 Debug.LogError("SSSSSSSSS");
             }
-            if ((be_Attack_tile.Unit.AttackRange >= Mathf.Abs(Unit_Pos_Go.x - Unit_Attack_Pos.x)) && (be_Attack_tile.Unit.AttackRange >= Mathf.Abs(Unit_Pos_Go.y - Unit_Attack_Pos.y)) && Fog[((int)Unit_Pos_Go.x), ((int)Unit_Pos_Go.y)] == 1 && Fog[((int)Unit_Attack_Pos.x), ((int)Unit_Attack_Pos.y)] == 1)
+            if ((target.Unit.AttackRange >= Mathf.Abs(Unit_Pos_Go.x - Unit_Attack_Pos.x)) && (target.Unit.AttackRange >= Mathf.Abs(Unit_Pos_Go.y - Unit_Attack_Pos.y)) && Fog[((int)Unit_Pos_Go.x), ((int)Unit_Pos_Go.y)] == 1 && Fog[((int)Unit_Attack_Pos.x), ((int)Unit_Attack_Pos.y)] == 1)
             {
-                if (!be_Attack_tile.Unit.SKill.Contains(4))
+                if (!target.Unit.SKill.Contains(4))
                 {
                     Debug.Log(vector3);
                     yield return StartCoroutine(GoCounterattack(MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], Unit_Pos_Go));
@@ -1616,7 +1616,7 @@ public class MobileAttack : MonoBehaviour
     public IEnumerator GoCounterattack(Tile tile, Vector3 vector3)
     {
         Debug.Log((int)vector3.x * MapGenerator.Instance.width + (int)vector3.y + " " + vector3);
-        UnitInfo Attack = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
+        UnitInfo target = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
         if (tile.UnitInfo.Unit.Counterattack)
         {
             tile.UnitInfo.Unit.Counterattack = false;
@@ -1646,75 +1646,75 @@ public class MobileAttack : MonoBehaviour
             {
                 Y = -0.5f;
             }
-            int GOply = -1;
+            int attackDirection = -1;
             if (Mathf.Abs(X) == 0.5f && Mathf.Abs(Y) == 0f || Mathf.Abs(Y) == 0.5f && Mathf.Abs(X) == 0f)
             {
-                GOply = 1;
+                attackDirection = 1;
             }
             else if (X == -0.5f && Y == 0.5f || X == 0.5f && Y == -0.5f)
             {
-                GOply = 2;
+                attackDirection = 2;
             }
             else if (Y == 0.5f && X == 0.5f || X == -0.5f && Y == -0.5f)
             {
-                GOply = 3;
+                attackDirection = 3;
             }
-            Debug.Log("攻击模式" + GOply);
+            Debug.Log("攻击模式" + attackDirection);
             Unit_New_Attack_Pos = new Vector3(vector3.x + X, vector3.y + Y, vector3.z);
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Attack.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
                 {
-                    tmp_AI = false;
+                    aiAction = false;
                 }
                 else
                 {
-                    tmp_AI = true;
+                    aiAction = true;
                 }
             }
             else
             {
-                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Attack.Unit.Camp)].AI)
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
                 {
-                    tmp_AI = true;
+                    aiAction = true;
                 }
                 else
                 {
-                    if (Attack.Unit.Camp == GameManager.Instance.CurrentCamp() || tile.UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
+                    if (target.Unit.Camp == GameManager.Instance.CurrentCamp() || tile.UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp())
                     {
-                        tmp_AI = false;
+                        aiAction = false;
                     }
                     else
                     {
-                        tmp_AI = true;
+                        aiAction = true;
                     }
                 }
             }
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
-                int tmp_isPlayer = GameManager.Instance.Completefile.Player;
+                int player = GameManager.Instance.Completefile.Player;
                 bool ai = false;
                 do
                 {
-                    tmp_isPlayer = (tmp_isPlayer + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                    if (GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].AI)
+                    player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                    if (GameManager.Instance.Completefile.Playeinfo[player].AI)
                     {
                         ai = true;
                     }
                     else
                     {
                         ai = false;
-                        this.tmp_Fog = GameManager.Instance.Completefile.Playeinfo[tmp_isPlayer].Fog;
+                        this.viewerFog = GameManager.Instance.Completefile.Playeinfo[player].Fog;
                     }
                 } while (ai);
             }
             else
             {
-                this.tmp_Fog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
+                this.viewerFog = new int[MapGenerator.Instance.width, MapGenerator.Instance.height];
             }
-            if (tmp_AI)
+            if (aiAction)
             {
-                if (this.tmp_Fog[(int)tile.Position.x, (int)tile.Position.y] == 1 || this.tmp_Fog[(int)Attack.Tile.Position.x, (int)Attack.Tile.Position.y] == 1)
+                if (this.viewerFog[(int)tile.Position.x, (int)tile.Position.y] == 1 || this.viewerFog[(int)target.Tile.Position.x, (int)target.Tile.Position.y] == 1)
                 {
                     Speed(GameData.UnitSpeed.Ccelerate);
                 }
@@ -1733,38 +1733,38 @@ public class MobileAttack : MonoBehaviour
                 {
                     tile.transform.GetChild(2).gameObject.SetActive(false);
                     tile.transform.GetChild(4).gameObject.SetActive(true);
-                    Animation K = tile.transform.GetChild(4).GetComponent<Animation>();
+                    Animation anim = tile.transform.GetChild(4).GetComponent<Animation>();
                     if (Angle(tile.Position, Unit_New_Attack_Pos) >= 0)
                     {
-                        K["X_Melee_Small"].speed = instance.speed / 10;
-                        K.Play("X_Melee_Small");
+                        anim["X_Melee_Small"].speed = instance.speed / 10;
+                        anim.Play("X_Melee_Small");
                         Debug.Log("左边");
                     }
                     else
                     {
-                        K["Melee_Small"].speed = instance.speed / 10;
-                        K.Play("Melee_Small");
+                        anim["Melee_Small"].speed = instance.speed / 10;
+                        anim.Play("Melee_Small");
                         Debug.Log("右边");
                     }
                 }
-                switch (GOply)
+                switch (attackDirection)
                 {
                     case 1:
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.015f));
                         tile.Position = Unit_New_Attack_Pos;
-                        AttackBcke = AttackDamage(tile.UnitInfo, Attack, false);
+                        AttackBcke = AttackDamage(tile.UnitInfo, target, false);
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.03f));
                         break;
                     case 2:
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.02f));
                         tile.Position = Unit_New_Attack_Pos;
-                        AttackBcke = AttackDamage(tile.UnitInfo, Attack, false);
+                        AttackBcke = AttackDamage(tile.UnitInfo, target, false);
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.025f));
                         break;
                     case 3:
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_New_Attack_Pos, 0.01f));
                         tile.Position = Unit_New_Attack_Pos;
-                        AttackBcke = AttackDamage(tile.UnitInfo, Attack, false);
+                        AttackBcke = AttackDamage(tile.UnitInfo, target, false);
                         yield return StartCoroutine(UnitAttackGoto(tile, Unit_Pos_Go, 0.045f));
                         break;
                 }
@@ -1775,11 +1775,11 @@ public class MobileAttack : MonoBehaviour
             else
             {
                 Debug.Log("远战");
-                Tile tileAttack = RemoteAttack(tile.UnitInfo.Unit.UnitType, tile.GetComponent<Transform>().position, Attack.GetComponent<Transform>().position, tile.UnitInfo.Unit.Camp, tile.UnitInfo.Unit.ID);
+                Tile tileAttack = RemoteAttack(tile.UnitInfo.Unit.UnitType, tile.GetComponent<Transform>().position, target.GetComponent<Transform>().position, tile.UnitInfo.Unit.Camp, tile.UnitInfo.Unit.ID);
                 tileAttack.Position = new Vector3(tile.Position.x + 0.5f, tile.Position.y + 0.5f, tile.Position.z);
-                yield return StartCoroutine(UnitAttackParticles(tileAttack, Attack.Tile.Position + new Vector3(0.5f, 0.5f)));
+                yield return StartCoroutine(UnitAttackParticles(tileAttack, target.Tile.Position + new Vector3(0.5f, 0.5f)));
                 tileAttack.GetComponent<PoolDestroyObject>().DestroyObject(false, 0);
-                AttackBcke = AttackDamage(tile.UnitInfo, Attack, false);
+                AttackBcke = AttackDamage(tile.UnitInfo, target, false);
             }
             if (AttackBcke.Vampire != -1)
             {
@@ -1787,18 +1787,18 @@ public class MobileAttack : MonoBehaviour
                 tile.UnitInfo.AddHp(AttackBcke.Vampire);
             }
             Debug.Log("反击完成");
-            if (Attack.Unit.HP <= 0)
+            if (target.Unit.HP <= 0)
             {
                 if (AttackBcke.skull)
                 {
                     Debug.Log("生成骷髅");
-                    Attack.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
+                    target.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
 
                 }
                 else
                 {
-                    Debug.Log(Attack + "销毁" + tile);
-                    Attack.DestroyUnit(tile.UnitInfo, false);
+                    Debug.Log(target + "销毁" + tile);
+                    target.DestroyUnit(tile.UnitInfo, false);
                     Debug.Log("销毁");
                 }
                 TTUIPage.ShowPage<UIGameMenuPage>();
@@ -1813,16 +1813,16 @@ public class MobileAttack : MonoBehaviour
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
                 {
                     CameraController.Instance.UseMode = false;
-                    if (Attack.Unit.MovingForc > 0)
+                    if (target.Unit.MovingForc > 0)
                     {
                         foreach (var item in MapGenerator.Instance.GridMap.Bubble)
                         {
-                            if (item.BubbleInfo.Tile.Position == Attack.Tile.Position)
+                            if (item.BubbleInfo.Tile.Position == target.Tile.Position)
                             {
                                 item.BubbleInfo.Activation(true);
                             }
                         }
-                        TTUIPage.ShowPage<UIGameUnitPage>(Attack);
+                        TTUIPage.ShowPage<UIGameUnitPage>(target);
                     }
                     else
                     {
@@ -1841,16 +1841,16 @@ public class MobileAttack : MonoBehaviour
             if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
             {
                 CameraController.Instance.UseMode = false;
-                if (Attack.Unit.MovingForc > 0)
+                if (target.Unit.MovingForc > 0)
                 {
                     foreach (var item in MapGenerator.Instance.GridMap.Bubble)
                     {
-                        if (item.BubbleInfo.Tile.Position == Attack.Tile.Position)
+                        if (item.BubbleInfo.Tile.Position == target.Tile.Position)
                         {
                             item.BubbleInfo.Activation(true);
                         }
                     }
-                    TTUIPage.ShowPage<UIGameUnitPage>(Attack);
+                    TTUIPage.ShowPage<UIGameUnitPage>(target);
                 }
                 else
                 {
@@ -1868,23 +1868,23 @@ public class MobileAttack : MonoBehaviour
     {
         return MapGenerator.Instance.GridMap.initAttackParticles(unitType, Gopos, Topos, cmap, id);
     }
-    public GameData.AttackBcke AttackDamage(UnitInfo tile, UnitInfo Attack, bool Counterattack)
+    public GameData.AttackBcke AttackDamage(UnitInfo attacker, UnitInfo target, bool Counterattack)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.Unit.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attacker.Unit.Camp)].AI)
         {
             AudioManager.Instance.PlayNewSound("unithit", false, false);
         }
         GameData.AttackBcke bcke = new GameData.AttackBcke();
         Debug.Log("伤害计算");
-        float attack = tile.Unit.Attack;
-        bool one = false;
+        float attack = attacker.Unit.Attack;
+        bool charge = false;
         bool vampire = false;
-        bool two = false;
+        bool pikeFormation = false;
         bool Weak = false;
         if (Counterattack)
         {
-            tile.SubMovingForc(1);
-            foreach (int item in tile.Unit.SKill)
+            attacker.SubMovingForc(1);
+            foreach (int item in attacker.Unit.SKill)
             {
                 switch (item)
                 {
@@ -1896,7 +1896,7 @@ public class MobileAttack : MonoBehaviour
                         }
                         break;
                     case 3:
-                        if (Attack.Unit.Grade < tile.Unit.Grade)
+                        if (target.Unit.Grade < attacker.Unit.Grade)
                         {
                             attack *= 1.25f;
                         }
@@ -1941,11 +1941,11 @@ public class MobileAttack : MonoBehaviour
                         bcke.skull = true;
                         break;
                     case 10:
-                        one = true;
+                        charge = true;
                         break;
                     case 11:
                         Debug.Log("tianjjia 1");
-                        tile.AddMovingForc(1);
+                        attacker.AddMovingForc(1);
                         break;
                     case 12:
 
@@ -1989,7 +1989,7 @@ public class MobileAttack : MonoBehaviour
                 }
 
             }
-            foreach (GameData.Status item in tile.Unit.Status)
+            foreach (GameData.Status item in attacker.Unit.Status)
             {
                 switch (item.Tybe)
                 {
@@ -2034,7 +2034,7 @@ public class MobileAttack : MonoBehaviour
                         break;
                 }
             }
-            foreach (int item2 in Attack.Unit.SKill)
+            foreach (int item2 in target.Unit.SKill)
             {
                 switch (item2)
                 {
@@ -2045,7 +2045,7 @@ public class MobileAttack : MonoBehaviour
 
                         break;
                     case 2:
-                        two = true;
+                        pikeFormation = true;
                         break;
                     case 3:
 
@@ -2122,7 +2122,7 @@ public class MobileAttack : MonoBehaviour
                 }
             }
 
-            foreach (GameData.Status item in Attack.Unit.Status)
+            foreach (GameData.Status item in target.Unit.Status)
             {
                 switch (item.Tybe)
                 {
@@ -2170,18 +2170,18 @@ public class MobileAttack : MonoBehaviour
             int num = -1;
             for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
             {
-                if (GameManager.Instance.Completefile.GameSettings.Camps[i] == Attack.Unit.Camp)
+                if (GameManager.Instance.Completefile.GameSettings.Camps[i] == target.Unit.Camp)
                 {
                     num = i;
                 }
             }
             if (GameManager.Instance.Completefile.Playeinfo[num].SkillTree.Skil_3[4])
             {
-                if (Attack.Unit.Camp != 5)
+                if (target.Unit.Camp != 5)
                 {
                     if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
-                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == Attack.Unit.Camp)
+                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == target.Unit.Camp)
                         {
                             attack *= 0.5f;
                         }
@@ -2195,11 +2195,11 @@ public class MobileAttack : MonoBehaviour
                     }
                 }
             }
-            if (one && two)
+            if (charge && pikeFormation)
             {
                 attack *= 0.5f;
             }
-            float f = (float)tile.Unit.HP / (float)tile.Unit.life;
+            float f = (float)attacker.Unit.HP / (float)attacker.Unit.life;
             float fs = 0;
             if (f <= 0.5)
             {
@@ -2212,11 +2212,11 @@ public class MobileAttack : MonoBehaviour
             attack *= (1 - fs);
             if (vampire)
             {
-                int n = tile.Unit.HP + (int)(attack * 0.4f);
-                if (n >= tile.Unit.life)
+                int n = attacker.Unit.HP + (int)(attack * 0.4f);
+                if (n >= attacker.Unit.life)
                 {
                     Debug.Log(bcke.Vampire);
-                    bcke.Vampire = tile.Unit.life - tile.Unit.HP;
+                    bcke.Vampire = attacker.Unit.life - attacker.Unit.HP;
                     Debug.Log(bcke.Vampire);
                 }
                 else
@@ -2229,21 +2229,21 @@ public class MobileAttack : MonoBehaviour
             {
                 attack = 1;
             }
-            Attack.SubHp(Mathf.RoundToInt(attack));
+            target.SubHp(Mathf.RoundToInt(attack));
             Debug.Log(attack);
-            Debug.Log("剩余血量" + Attack.Unit.HP + Attack.Unit.Name + attack + Unit_Attack_Pos);
+            Debug.Log("剩余血量" + target.Unit.HP + target.Unit.Name + attack + Unit_Attack_Pos);
             MapGenerator.Instance.GridMap.inteBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
-            Debug.Log(tile.Unit.MovingForc);
-            tile.Unit.ISAttack = true;
+            Debug.Log(attacker.Unit.MovingForc);
+            attacker.Unit.ISAttack = true;
             return bcke;
         }
-        bool tiietg = false;
-        foreach (int item in tile.Unit.SKill)
+        bool holdFirm = false;
+        foreach (int item in attacker.Unit.SKill)
         {
             switch (item)
             {
                 case 0:
-                    tiietg = true;
+                    holdFirm = true;
                     break;
                 case 1:
                     int ran = UnityEngine.Random.Range(0, 6);
@@ -2253,7 +2253,7 @@ public class MobileAttack : MonoBehaviour
                     }
                     break;
                 case 3:
-                    if (Attack.Unit.Grade < tile.Unit.Grade)
+                    if (target.Unit.Grade < attacker.Unit.Grade)
                     {
                         attack *= 1.25f;
                     }
@@ -2295,7 +2295,7 @@ public class MobileAttack : MonoBehaviour
                     bcke.skull = true;
                     break;
                 case 10:
-                    one = true;
+                    charge = true;
                     break;
                 case 13:
                     if (MapGenerator.Instance.GridMap.Map[((int)Unit_Pos_Go.x) * MapGenerator.Instance.width + (int)Unit_Pos_Go.y].MapInfo.LandType == GameData.LandType.Mountains)
@@ -2317,11 +2317,11 @@ public class MobileAttack : MonoBehaviour
                     break;
             }
         }
-        if (!tiietg)
+        if (!holdFirm)
         {
             attack *= 0.6f;
         }
-        foreach (int item2 in Attack.Unit.SKill)
+        foreach (int item2 in target.Unit.SKill)
         {
             switch (item2)
             {
@@ -2332,7 +2332,7 @@ public class MobileAttack : MonoBehaviour
 
                     break;
                 case 2:
-                    two = true;
+                    pikeFormation = true;
                     break;
                 case 3:
 
@@ -2410,7 +2410,7 @@ public class MobileAttack : MonoBehaviour
             }
         }
 
-        foreach (GameData.Status item in Attack.Unit.Status)
+        foreach (GameData.Status item in target.Unit.Status)
         {
             switch (item.Tybe)
             {
@@ -2457,11 +2457,11 @@ public class MobileAttack : MonoBehaviour
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_3[4])
         {
-            if (Attack.Unit.Camp != 5)
+            if (target.Unit.Camp != 5)
             {
                 if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == Attack.Unit.Camp)
+                    if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == target.Unit.Camp)
                     {
                         attack *= 0.5f;
                     }
@@ -2475,31 +2475,31 @@ public class MobileAttack : MonoBehaviour
                 }
             }
         }
-        if (one && two)
+        if (charge && pikeFormation)
         {
             attack *= 0.5f;
         }
-        Debug.Log(string.Concat(attack, " ", tile.GetComponent<UnitInfo>().Unit.HP / tile.GetComponent<UnitInfo>().Unit.life, " ", (float)tile.GetComponent<UnitInfo>().Unit.HP / (float)tile.GetComponent<UnitInfo>().Unit.life));
-        float maxHP = (float)tile.Unit.HP / (float)tile.Unit.life;
-        float maxs = 0;
-        if (maxHP <= 0.5)
+        Debug.Log(string.Concat(attack, " ", attacker.GetComponent<UnitInfo>().Unit.HP / attacker.GetComponent<UnitInfo>().Unit.life, " ", (float)attacker.GetComponent<UnitInfo>().Unit.HP / (float)attacker.GetComponent<UnitInfo>().Unit.life));
+        float hpRatio = (float)attacker.Unit.HP / (float)attacker.Unit.life;
+        float hpPenalty = 0;
+        if (hpRatio <= 0.5)
         {
-            maxs = 0.4f;
-            if (maxHP <= 0.2)
+            hpPenalty = 0.4f;
+            if (hpRatio <= 0.2)
             {
-                maxs = 0.7f;
+                hpPenalty = 0.7f;
             }
         }
         Debug.Log(attack);
-        attack *= (1 - maxs);
+        attack *= (1 - hpPenalty);
         Debug.Log(attack);
         if (vampire)
         {
-            int n = tile.Unit.HP + (int)(attack * 0.4f);
-            if (n >= tile.Unit.life)
+            int n = attacker.Unit.HP + (int)(attack * 0.4f);
+            if (n >= attacker.Unit.life)
             {
                 Debug.Log(bcke.Vampire);
-                bcke.Vampire = tile.Unit.life - tile.Unit.HP;
+                bcke.Vampire = attacker.Unit.life - attacker.Unit.HP;
                 Debug.Log(bcke.Vampire);
             }
             else
@@ -2512,7 +2512,7 @@ public class MobileAttack : MonoBehaviour
         {
             attack = 1;
         }
-        Attack.SubHp((int)attack);
+        target.SubHp((int)attack);
         MapGenerator.Instance.GridMap.inteBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
         return bcke;
     }
