@@ -435,11 +435,11 @@ public class MobileAttack : MonoBehaviour
         }
         if (Angle(tile.Position, position) >= 0)
         {
-            tile.UnitInfo.SRFile(true);
+            tile.UnitInfo.FlipX(true);
         }
         else
         {
-            tile.UnitInfo.SRFile(false);
+            tile.UnitInfo.FlipX(false);
         }
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tile.Position)] = null;
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(position)] = tile;
@@ -454,7 +454,7 @@ public class MobileAttack : MonoBehaviour
         tile.GetComponent<PoolDestroyObject>().Action.Add("移动");
         tile.GetComponent<PoolDestroyObject>().PosId.Add(MapGenerator.Instance.GridMap.Get(tile.Position));
         CloseCollision(position);
-        tile.UnitInfo.MovinForc(mobile);
+        tile.UnitInfo.SetMovingForc(mobile);
         MapGenerator.Instance.ResrtFog(position, tile.UnitInfo.Unit.Camp);
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
         {
@@ -484,7 +484,7 @@ public class MobileAttack : MonoBehaviour
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tile.Position)] = null;
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(position)] = tile;
         tile.Position = position;
-        tile.UnitInfo.MovinForc(mobile);
+        tile.UnitInfo.SetMovingForc(mobile);
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
         {
             CameraController.Instance.UseMode = false;
@@ -510,18 +510,18 @@ public class MobileAttack : MonoBehaviour
         }
         if (Angle(tile.Position, position) >= 0)
         {
-            tile.UnitInfo.SRFile(true);
+            tile.UnitInfo.FlipX(true);
         }
         else
         {
-            tile.UnitInfo.SRFile(false);
+            tile.UnitInfo.FlipX(false);
         }
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tile.Position)] = null;
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(position)] = tile;
         RestoreCollision(tile.Position);
         yield return StartCoroutine(UnitGoto(tile, position));
         tile.Position = position;
-        tile.UnitInfo.MovinForc(mobile);
+        tile.UnitInfo.SetMovingForc(mobile);
         CloseCollision(position);
         MapGenerator.Instance.ResrtFog(position, tile.UnitInfo.Unit.Camp);
         AddResource(position, tile);
@@ -892,7 +892,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     if (MapGenerator.Instance.GridMap.Banner[i].Position == vector3)
                     {
-                        MapGenerator.Instance.GridMap.Banner[i].BannerInfo.inte(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap);
+                        MapGenerator.Instance.GridMap.Banner[i].BannerInfo.Init(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap);
                     }
                 }
             }
@@ -1096,11 +1096,11 @@ public class MobileAttack : MonoBehaviour
         {
             if (Angle(tile.Position, position) >= 0)
             {
-                tile.UnitInfo.SRFile(true);
+                tile.UnitInfo.FlipX(true);
             }
             else
             {
-                tile.UnitInfo.SRFile(false);
+                tile.UnitInfo.FlipX(false);
             }
             Debug.Log("直接攻击");
             yield return StartCoroutine(Beattacked(tile, position));
@@ -1111,11 +1111,11 @@ public class MobileAttack : MonoBehaviour
             instance.PreAction(tile);
             if (Angle(tile.Position, Unit_GO_Pos) >= 0)
             {
-                tile.UnitInfo.SRFile(true);
+                tile.UnitInfo.FlipX(true);
             }
             else
             {
-                tile.UnitInfo.SRFile(false);
+                tile.UnitInfo.FlipX(false);
             }
             if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Unit_GO_Pos)] == null)
             {
@@ -1129,7 +1129,7 @@ public class MobileAttack : MonoBehaviour
                     AudioManager.Instance.PlayNewSound("gopos", false, false);
                 }
                 CloseCollision(Unit_GO_Pos);
-                tile.UnitInfo.MovinForc(mobile);
+                tile.UnitInfo.SetMovingForc(mobile);
                 MapGenerator.Instance.ResrtFog(Unit_GO_Pos, tile.UnitInfo.Unit.Camp);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
                 {
@@ -1138,11 +1138,11 @@ public class MobileAttack : MonoBehaviour
                 }
                 if (Angle(tile.Position, position) >= 0)
                 {
-                    tile.UnitInfo.SRFile(true);
+                    tile.UnitInfo.FlipX(true);
                 }
                 else
                 {
-                    tile.UnitInfo.SRFile(false);
+                    tile.UnitInfo.FlipX(false);
                 }
                 tile.GetComponent<PoolDestroyObject>().GoPos.Add(Unit_GO_Pos);
                 tile.GetComponent<PoolDestroyObject>().Action.Add("攻击移动");

@@ -57,7 +57,7 @@ public class UIGameUnitPage : TTUIPage
         Restorebutton.onClick.AddListener(() => { AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
             if (UnitInfo.Unit.MovingForc >= 1)
             {
-                UnitInfo.MovinForc(0);
+                UnitInfo.SetMovingForc(0);
                 Restorebutton.interactable = false;
                 //恢复  HP
                 bool city = false;

@@ -84,7 +84,7 @@ public class UnitInfo : MonoBehaviour
         }
     }
 
-    public void GetNaem()
+    public void GetName()
     {
         if (global::GameData.UnitType.Hero == Unit.UnitType)
         {
@@ -128,20 +128,20 @@ public class UnitInfo : MonoBehaviour
             Anim = transform.GetChild(4).GetComponent<SpriteRenderer>();
             Anim.sprite = Arms;
         }
-        SRFile(UnityEngine.Random.Range(0, 2) == 0 ? false : true);
+        FlipX(UnityEngine.Random.Range(0, 2) == 0 ? false : true);
     }
 
-    public void SRFile(bool x)
+    public void FlipX(bool flip)
     {
-        sprite.flipX = x;
-        Arms.flipX = x;
-        UnitOutline.flipX = x;
-        ArmsOutline.flipX = x;
-        UnitMasK.flipX = x;
-        ArmsMasK.flipX = x;
+        sprite.flipX = flip;
+        Arms.flipX = flip;
+        UnitOutline.flipX = flip;
+        ArmsOutline.flipX = flip;
+        UnitMasK.flipX = flip;
+        ArmsMasK.flipX = flip;
         if (Anim != null)
         {
-            Anim.flipX = x;
+            Anim.flipX = flip;
         }
     }
 
@@ -219,7 +219,7 @@ public class UnitInfo : MonoBehaviour
         }
     }
 
-    public void MovinForc(int Moving)
+    public void SetMovingForc(int Moving)
     {
         Unit.MovingForc = Moving;
         if (Unit.MovingForc < 0 || Unit.MovingForc > Unit.Mobile)
@@ -311,7 +311,7 @@ public class UnitInfo : MonoBehaviour
 
     public bool AddExp(int exp, bool Display = false)
     {
-        bool Hav = false;
+        bool upgraded = false;
         if (Unit.UnitType == global::GameData.UnitType.Hero)
         {
 
@@ -344,7 +344,7 @@ public class UnitInfo : MonoBehaviour
                     if (!UnitAI)
                     {
                         AudioManager.Instance.PlayNewSound("unitup", false, false, null, GameData.AudioTybe.Sound);
-                        Hav = true;
+                        upgraded = true;
                         if (!Display)
                         {
                             MapGenerator.Instance.GridMap.inteBuff(0, Tile.Position, GameData.Buff.UnitUp);
@@ -383,12 +383,12 @@ public class UnitInfo : MonoBehaviour
             }
             while (stop);
         }
-        if (Hav)
+        if (upgraded)
         {
             SetHp(Unit.HP, Unit.life);
         }
 
-        return Hav;
+        return upgraded;
     }
 
     internal bool DestroyUnit(int camp, UnitInfo attack,bool Display)
@@ -396,14 +396,14 @@ public class UnitInfo : MonoBehaviour
         bool upgrade = false;
         MobileAttack.instance.PreAction(Tile);
 
-        int ex = 1;
+        int exp = 1;
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attack.Unit.Camp)].SkillTree.Skil_3[3])
         {
-            ex = 2;
+            exp = 2;
         }
         if (attack.Unit.UnitType == global::GameData.UnitType.Hero)
         {
-            upgrade = attack.AddExp(ex, Display);
+            upgrade = attack.AddExp(exp, Display);
         }
         Game.Instance.unitVictoryPoints(attack.Unit.Camp, 1);
         GetComponent<PoolDestroyObject>().GoPos.Add(Tile.Position);
@@ -418,14 +418,14 @@ public class UnitInfo : MonoBehaviour
         bool upgrade = false;
         MobileAttack.instance.PreAction(Tile);
 
-        int ex = 1;
+        int exp = 1;
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attack.Unit.Camp)].SkillTree.Skil_3[3])
         {
-            ex = 2;
+            exp = 2;
         }
         if (attack.Unit.UnitType == global::GameData.UnitType.Hero)
         {
-            upgrade = attack.AddExp(ex, Display);
+            upgrade = attack.AddExp(exp, Display);
         }
         Game.Instance.unitVictoryPoints(attack.Unit.Camp, 1);
         GetComponent<PoolDestroyObject>().GoPos.Add(Tile.Position);

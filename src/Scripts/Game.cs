@@ -2031,7 +2031,7 @@ public class Game : MonoBehaviour
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].GoldMine[j].Position)
-                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
+                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.Init(-1);
             }
         }
         for (int j = 0; j < Instance.List[TMP].CrystalMine.Count; j++)
@@ -2040,7 +2040,7 @@ public class Game : MonoBehaviour
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].CrystalMine[j].Position)
-                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
+                    MapGenerator.Instance.GridMap.Banner[k].BannerInfo.Init(-1);
             }
         }
         for (int j = 0; j < Instance.List[TMP].Farmland.Count; j++)
@@ -2049,7 +2049,7 @@ public class Game : MonoBehaviour
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].Farmland[j].Position)
-                    MapGenerator.Instance.GridMap.Banner[k].GetComponent<BannerInfo>().inte(-1);
+                    MapGenerator.Instance.GridMap.Banner[k].GetComponent<BannerInfo>().Init(-1);
             }
         }
         List.RemoveAt(TMP);
@@ -2121,7 +2121,7 @@ public class Game : MonoBehaviour
             unitInfo.AddExp(3, false);
         }
         unitInfo.Init(true);
-        unitInfo.GetNaem();
+        unitInfo.GetName();
         unitInfo.Unit.MovingForc = 2;
         unitInfo.Activation(true);
         unitInfo.Outline(Outline.Initial);

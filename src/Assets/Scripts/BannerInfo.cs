@@ -5,10 +5,10 @@ public class BannerInfo : MonoBehaviour {
     public Tile Tile;
     public SpriteRenderer spriteRenderer;
 	
-    public void inte(int cmap)
+    public void Init(int camp)
     {
-        Debug.Log(cmap+" "+ this.gameObject.name);
-        GameHelper.Instance.initBanner(this,cmap, Banner);
+        Debug.Log(camp+" "+ this.gameObject.name);
+        GameHelper.Instance.initBanner(this,camp, Banner);
     }
     public void Activation(bool activation)
     {

@@ -22,13 +22,13 @@ public class BuffInfo : MonoBehaviour {
         Buff = GameData.Buff.Null;
     }
 
-    public void SetBUFFRestore(Vector3 vector,int hp)
+    public void SetBuffRestore(Vector3 vector,int hp)
     {
         Restore.gameObject.SetActive(true);
         Restore.gameObject.GetComponent<Restore>().SetHp(hp);
     }
 
-    public void SetBUFFRBeAttacked(Vector3 vector, int hp)
+    public void SetBuffBeAttacked(Vector3 vector, int hp)
     {
         Bettacked.gameObject.SetActive(true);
         Bettacked.gameObject.GetComponent<BeAttacked>().SetHp(hp);

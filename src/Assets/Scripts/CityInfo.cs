@@ -140,12 +140,12 @@ public class CityInfo : MonoBehaviour {
     }
     public void OnReset()
     {
-        GameData.City c =new GameData.City();
-        c.vector = info.vector;
-        c.id = info.id;
-        c.Name = info.Name;
-        c.NameId = info.NameId;
-        info = c;
+        GameData.City city =new GameData.City();
+        city.vector = info.vector;
+        city.id = info.id;
+        city.Name = info.Name;
+        city.NameId = info.NameId;
+        info = city;
         Init(true);
     }
     public void UpGrade()

@@ -500,7 +500,7 @@ public class MapGenerator : MonoBehaviour
                 {
                     if (Instance.GridMap.Banner[j].Position == GridMap.Resources[i].Position)
                     {
-                        Instance.GridMap.Banner[j].BannerInfo.inte(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Cmap);
+                        Instance.GridMap.Banner[j].BannerInfo.Init(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Cmap);
                         break;
                     }
                 }

@@ -200,7 +200,7 @@ public class GridMap : MonoBehaviour
         }
 
         Tile.UnitInfo.Activation(false);
-        Tile.UnitInfo.GetNaem();
+        Tile.UnitInfo.GetName();
         Tile.UnitInfo.Init(true);
 
         if (!MovingForc)
@@ -259,7 +259,7 @@ public class GridMap : MonoBehaviour
 
         }
         Tile.UnitInfo.Activation(false);
-        Tile.UnitInfo.GetNaem();
+        Tile.UnitInfo.GetName();
         Tile.UnitInfo.Init(false);
         Tile.UnitInfo.Outline(Tile.UnitInfo.Unit.Outline);
         t.name = "Unit_" + Tile.UnitInfo.Unit.inteID;
@@ -423,10 +423,10 @@ public class GridMap : MonoBehaviour
             switch (buff)
             {
                 case GameData.Buff.Restore:
-                    Tile.BuffInfo.SetBUFFRestore(vector3, hp);
+                    Tile.BuffInfo.SetBuffRestore(vector3, hp);
                     break;
                 case GameData.Buff.BeAttacked:
-                    Tile.BuffInfo.SetBUFFRBeAttacked(vector3, hp);
+                    Tile.BuffInfo.SetBuffBeAttacked(vector3, hp);
                     break;
                 case GameData.Buff.Occupied:
                     Tile.BuffInfo.Occupied.gameObject.SetActive(true);

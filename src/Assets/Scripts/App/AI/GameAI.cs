@@ -3691,7 +3691,7 @@ public class GameAI : MonoBehaviour
         if (UnitInfo.Unit.MovingForc >= 1)
         {
             Debug.Log("回复");
-            UnitInfo.MovinForc(0);
+            UnitInfo.SetMovingForc(0);
             bool Is_City = false;
             foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
             {
