@@ -1149,7 +1149,7 @@ public class MobileAttack : MonoBehaviour
                 tile.GetComponent<PoolDestroyObject>().PosId.Add(MapGenerator.Instance.GridMap.Get(Unit_GO_Pos));
                 if (MapGenerator.Instance.GridMap.Map[((int)Unit_GO_Pos.x) * MapGenerator.Instance.width + (int)Unit_GO_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
                 {
-                    switch (MapGenerator.Instance.GridMap.Map[((Int32)Unit_GO_Pos.x) * MapGenerator.Instance.width + (Int32)Unit_GO_Pos.y].GetComponent<MapInfo>().ResourcePoint)
+                    switch (MapGenerator.Instance.GridMap.Map[((int)Unit_GO_Pos.x) * MapGenerator.Instance.width + (int)Unit_GO_Pos.y].GetComponent<MapInfo>().ResourcePoint)
                     {
                         case GameData.ResourcePoint.MagicalRelics:
                             MapGenerator.Instance.GridMap.initBubble(Unit_GO_Pos, GameData.Bubble.Remains, tile, false);
@@ -2199,7 +2199,7 @@ public class MobileAttack : MonoBehaviour
             {
                 attack *= 0.5f;
             }
-            float f = (float)attacker.Unit.HP / (float)attacker.Unit.life;
+            float f = (float)attacker.Unit.HP / attacker.Unit.life;
             float fs = 0;
             if (f <= 0.5)
             {
@@ -2479,8 +2479,8 @@ public class MobileAttack : MonoBehaviour
         {
             attack *= 0.5f;
         }
-        Debug.Log(string.Concat(attack, " ", attacker.GetComponent<UnitInfo>().Unit.HP / attacker.GetComponent<UnitInfo>().Unit.life, " ", (float)attacker.GetComponent<UnitInfo>().Unit.HP / (float)attacker.GetComponent<UnitInfo>().Unit.life));
-        float hpRatio = (float)attacker.Unit.HP / (float)attacker.Unit.life;
+        Debug.Log(string.Concat(attack, " ", attacker.GetComponent<UnitInfo>().Unit.HP / attacker.GetComponent<UnitInfo>().Unit.life, " ", (float)attacker.GetComponent<UnitInfo>().Unit.HP / attacker.GetComponent<UnitInfo>().Unit.life));
+        float hpRatio = (float)attacker.Unit.HP / attacker.Unit.life;
         float hpPenalty = 0;
         if (hpRatio <= 0.5)
         {

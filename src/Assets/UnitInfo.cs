@@ -147,12 +147,12 @@ public class UnitInfo : MonoBehaviour
 
     public void SetHp(int HP, int MaxHP)
     {
-        if ((float)HP / (float)MaxHP <= 0.2f)
+        if ((float)HP / MaxHP <= 0.2f)
         {
             this.HP.color = new Color(1, 0.075f, 0.075f, 1);
             HP2.color = Color.white;
         }
-        else if ((float)HP / (float)MaxHP <= 0.5f)
+        else if ((float)HP / MaxHP <= 0.5f)
         {
             this.HP.color = new Color(1, 0.62f, 0.075f, 1);
             HP2.color = new Color(0.224f, 0.231f, 0.247f, 1);
