@@ -1889,8 +1889,7 @@ public class MobileAttack : MonoBehaviour
                 switch (item)
                 {
                     case 1:
-                        int ran = UnityEngine.Random.Range(0, 6);
-                        if (ran == 0)
+                        if (UnityEngine.Random.Range(0, 6) == 0)
                         {
                             attack *= 2;
                         }
@@ -2212,8 +2211,7 @@ public class MobileAttack : MonoBehaviour
             attack *= (1 - fs);
             if (vampire)
             {
-                int n = attacker.Unit.HP + (int)(attack * 0.4f);
-                if (n >= attacker.Unit.life)
+                if (attacker.Unit.HP + (int)(attack * 0.4f) >= attacker.Unit.life)
                 {
                     Debug.Log(bcke.Vampire);
                     bcke.Vampire = attacker.Unit.life - attacker.Unit.HP;
@@ -2246,8 +2244,7 @@ public class MobileAttack : MonoBehaviour
                     holdFirm = true;
                     break;
                 case 1:
-                    int ran = UnityEngine.Random.Range(0, 6);
-                    if (ran == 0)
+                    if (UnityEngine.Random.Range(0, 6) == 0)
                     {
                         attack *= 2;
                     }
@@ -2495,8 +2492,7 @@ public class MobileAttack : MonoBehaviour
         Debug.Log(attack);
         if (vampire)
         {
-            int n = attacker.Unit.HP + (int)(attack * 0.4f);
-            if (n >= attacker.Unit.life)
+            if (attacker.Unit.HP + (int)(attack * 0.4f) >= attacker.Unit.life)
             {
                 Debug.Log(bcke.Vampire);
                 bcke.Vampire = attacker.Unit.life - attacker.Unit.HP;
