@@ -537,19 +537,19 @@ public class MobileAttack : MonoBehaviour
     {
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp != MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap)
         {
-            bool x = false;
+            bool show = false;
             if (tile.UnitInfo.Unit.MovingForc >= 1 && !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
             {
-                x = true;
+                show = true;
             }
 
             switch (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.ResourcePoint)
             {
                 case GameData.ResourcePoint.MagicalRelics:
-                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.Remains, tile, x);
+                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.Remains, tile, show);
                     break;
                 case GameData.ResourcePoint.Tribe:
-                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.Tribe, tile, x);
+                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.Tribe, tile, show);
                     break;
                 case GameData.ResourcePoint.DoesNotExist:
                     if (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.City)
@@ -558,13 +558,13 @@ public class MobileAttack : MonoBehaviour
                         {
                             if (item.Position == vector3)
                             {
-                                MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.other, tile, x);
+                                MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.other, tile, show);
                             }
                         }
                     }
                     break;
                 default:
-                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.other, tile, x);
+                    MapGenerator.Instance.GridMap.initBubble(vector3, GameData.Bubble.other, tile, show);
                     break;
             }
         }
@@ -737,7 +737,7 @@ public class MobileAttack : MonoBehaviour
             }
         }
         bool hasBanner = false;
-        bool m = false;
+        bool plunder = false;
 
         switch (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].GetComponent<MapInfo>().ResourcePoint)
         {
@@ -843,7 +843,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     if (he == 6)
                     {
-                        m = true;
+                        plunder = true;
                         break;
                     }
                 }
@@ -922,95 +922,95 @@ public class MobileAttack : MonoBehaviour
                 }
                 if (Fog == null || (Fog != null && Fog[(int)vector3.x, (int)vector3.y] == 1))
                 {
-                    MapInfo m = MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo;
-                    switch (m.ParcelColor)
+                    MapInfo mapInfo = MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo;
+                    switch (mapInfo.ParcelColor)
                     {
                         case GameData.ParcelColor.OwnMapColor:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player1:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player2:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player3:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player4:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player5:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
                                             break;
                                     }
                                     break;
                             }
                             break;
                         case GameData.ParcelColor.Player6:
-                            switch (m.Castle)
+                            switch (mapInfo.Castle)
                             {
                                 case GameData.Castle.DoesNotExist:
-                                    switch (m.ResourcePoint)
+                                    switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            m.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
+                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
                                             break;
                                     }
 
@@ -1379,13 +1379,13 @@ public class MobileAttack : MonoBehaviour
                 }
             }
         }
-        bool Display = false;
+        bool upgraded = false;
         if (target.Unit.HP <= 0)
         {
             if (AttackBcke.skull)
             {
                 Debug.Log("生成骷髅");
-                Display = target.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
+                upgraded = target.DestroyUnit(tile.UnitInfo.Unit.Camp, tile.UnitInfo, false);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
                 {
                     CameraController.Instance.UseMode = false;
@@ -1406,7 +1406,7 @@ public class MobileAttack : MonoBehaviour
                         TTUIPage.ShowPage<UIGameMenuPage>();
                     }
                 }
-                if (Display)
+                if (upgraded)
                 {
                     MapGenerator.Instance.GridMap.inteBuff(0, tile.Position, GameData.Buff.UnitUp);
                 }
@@ -1415,7 +1415,7 @@ public class MobileAttack : MonoBehaviour
             {
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
                 Debug.Log(target + "销毁" + tile);
-                Display = target.DestroyUnit(tile.UnitInfo, false);
+                upgraded = target.DestroyUnit(tile.UnitInfo, false);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + tile.UnitInfo.name);
                 Debug.Log(tile.UnitInfo.Unit.AttackMode + " " + Unit_Attack_Pos + " " + tile.Position + " " + (int)Unit_Attack_Pos.x * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y);
                 if (tile.UnitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
@@ -1520,7 +1520,7 @@ public class MobileAttack : MonoBehaviour
                         }
                     }
                 }
-                if (Display)
+                if (upgraded)
                 {
                     MapGenerator.Instance.GridMap.inteBuff(0, tile.Position, GameData.Buff.UnitUp);
                 }
@@ -2166,15 +2166,15 @@ public class MobileAttack : MonoBehaviour
                         break;
                 }
             }
-            int num = -1;
+            int targetPlayer = -1;
             for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
             {
                 if (GameManager.Instance.Completefile.GameSettings.Camps[i] == target.Unit.Camp)
                 {
-                    num = i;
+                    targetPlayer = i;
                 }
             }
-            if (GameManager.Instance.Completefile.Playeinfo[num].SkillTree.Skil_3[4])
+            if (GameManager.Instance.Completefile.Playeinfo[targetPlayer].SkillTree.Skil_3[4])
             {
                 if (target.Unit.Camp != 5)
                 {
