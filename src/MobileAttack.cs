@@ -357,7 +357,7 @@ public class MobileAttack : MonoBehaviour
             }
         }
     }
-    public void BubbleBubble(Tile Tile)
+    public void HideBubble(Tile Tile)
     {
         for (int i = 0; i < MapGenerator.Instance.GridMap.Bubble.Count; i++)
         {

@@ -99,7 +99,7 @@ public class UIGameUnitPage : TTUIPage
     LocalizationManager.Get("exp") + ":" + UnitInfo.Unit.Exp + "/" + UnitInfo.Unit.UpExp + "(" + LocalizationManager.Get("level") + (UnitInfo.Unit.Grade + 1) + ")";
                 Hide();
                 ShowPage<UIGameMenuPage>();
-                MobileAttack.instance.BubbleBubble(UnitInfo.Tile);
+                MobileAttack.instance.HideBubble(UnitInfo.Tile);
             }
         });
         
