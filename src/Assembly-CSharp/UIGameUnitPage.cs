@@ -57,7 +57,7 @@ public class UIGameUnitPage : TTUIPage
         Restorebutton.onClick.AddListener(() => { AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
             if (UnitInfo.Unit.MovingForc >= 1)
             {
-                UnitInfo.MovinForc(0);
+                UnitInfo.SetMovingForc(0);
                 Restorebutton.interactable = false;
                 //恢复  HP
                 bool city = false;
@@ -99,7 +99,7 @@ public class UIGameUnitPage : TTUIPage
     LocalizationManager.Get("exp") + ":" + UnitInfo.Unit.Exp + "/" + UnitInfo.Unit.UpExp + "(" + LocalizationManager.Get("level") + (UnitInfo.Unit.Grade + 1) + ")";
                 Hide();
                 ShowPage<UIGameMenuPage>();
-                MobileAttack.instance.BubbleBubble(UnitInfo.Tile);
+                MobileAttack.instance.HideBubble(UnitInfo.Tile);
             }
         });
         
