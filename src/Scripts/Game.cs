@@ -211,8 +211,8 @@ public class Game : MonoBehaviour
     /// <param name="cityInfo"></param>
     public void GetCampAt(CityInfo cityInfo)
     {
-        var pro = GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp);
-        List[pro].City.Add(cityInfo.Tile);
+        var player = GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp);
+        List[player].City.Add(cityInfo.Tile);
         if (!cityInfo.info.Riot)
         {
             foreach (var i in cityInfo.info.Buildings)
@@ -220,17 +220,17 @@ public class Game : MonoBehaviour
                 switch (i)
                 {
                     case 14:
-                        GameManager.Instance.Completefile.Playeinfo[pro].Population += 1;
+                        GameManager.Instance.Completefile.Playeinfo[player].Population += 1;
                         break;
                     case 15:
                     case 0:
                     case 6:
-                        GameManager.Instance.Completefile.Playeinfo[pro].Population += 2;
+                        GameManager.Instance.Completefile.Playeinfo[player].Population += 2;
                         break;
                 }
             }
-            GameManager.Instance.Completefile.Playeinfo[pro].Population += CityGetPopulation(cityInfo);
-            if (cityInfo.info.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[pro].AI)
+            GameManager.Instance.Completefile.Playeinfo[player].Population += CityGetPopulation(cityInfo);
+            if (cityInfo.info.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
             {
                 if (cityInfo.Tile.Activation)
                 {
@@ -273,30 +273,30 @@ public class Game : MonoBehaviour
     /// <param name="UnitInfo"></param>
     public void GetCampAt(UnitInfo UnitInfo)
     {
-        var pro = GameManager.Instance.SetCmapGetPlayr(UnitInfo.Unit.Camp);
-        List[pro].Unit.Add(UnitInfo.Tile);
-        GameManager.Instance.Completefile.Playeinfo[pro].ActualPopulation += UnitInfo.Unit.Population;
-        if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[pro].AI)
+        var player = GameManager.Instance.SetCmapGetPlayr(UnitInfo.Unit.Camp);
+        List[player].Unit.Add(UnitInfo.Tile);
+        GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation += UnitInfo.Unit.Population;
+        if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
     }
     /// <summary>
     /// 花费金币
     /// </summary>
-    /// <param name="NUS"></param>
+    /// <param name="amount"></param>
     /// <param name="cmap"></param>
-    public void SetNusGold(int NUS, int cmap)
+    public void SetNusGold(int amount, int cmap)
     {
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        GameManager.Instance.Completefile.Playeinfo[fx].Gold -= NUS;
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        GameManager.Instance.Completefile.Playeinfo[player].Gold -= amount;
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -304,21 +304,21 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 花费晶体
     /// </summary>
-    /// <param name="NUS"></param>
+    /// <param name="amount"></param>
     /// <param name="cmap"></param>
-    public void SetNusCrystal(int NUS, int cmap)
+    public void SetNusCrystal(int amount, int cmap)
     {
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        GameManager.Instance.Completefile.Playeinfo[fx].Crystal -= NUS;
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        GameManager.Instance.Completefile.Playeinfo[player].Crystal -= amount;
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -326,20 +326,20 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 增加金币
     /// </summary>
-    /// <param name="NUS"></param>
-    public void SetaddGold(int NUS, int cmap)
+    /// <param name="amount"></param>
+    public void SetaddGold(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Gold += NUS;
-        int fx = -1;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Gold += amount;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -347,20 +347,20 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 增加水晶
     /// </summary>
-    /// <param name="NUS"></param>
-    public void SetaddCrystal(int NUS, int cmap)
+    /// <param name="amount"></param>
+    public void SetaddCrystal(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Crystal += NUS;
-        int fx = -1;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Crystal += amount;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -368,20 +368,20 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 增加人口
     /// </summary>
-    /// <param name="NUS"></param>
-    public void SetaddPopulation(int NUS, int cmap)
+    /// <param name="amount"></param>
+    public void SetaddPopulation(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Population += NUS;
-        int fx = -1;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Population += amount;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -445,16 +445,16 @@ public class Game : MonoBehaviour
                 }
             }
         } while (skil);
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                fx = i;
+                player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
+        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
         {
             Instance.UiMenu.PolicyRed = true;
             if (Instance.Menu)
@@ -463,10 +463,10 @@ public class Game : MonoBehaviour
             }
         }
     }
-    public void Open(int S)
+    public void Open(int player)
     {
         Debug.Log("打开首页");
-        if (!GameManager.Instance.Completefile.Playeinfo[S].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat && GameManager.Instance.Completefile.GameSettings.Round != 1)
             {
@@ -475,7 +475,7 @@ public class Game : MonoBehaviour
             UiMenu.open = true;
             UiMenu.NextRed = false;
             Instance.PerformAi = false;
-            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned >= 1)
+            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned >= 1)
             {
                 UiMenu.PolicyRed = true;
             }
@@ -500,7 +500,7 @@ public class Game : MonoBehaviour
         do
         {
             Unit++;
-            var Tepmp = Unit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
+            var index = Unit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
             var determine = false;
             switch (UnitDisplay)
             {
@@ -514,14 +514,14 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.Outline == Outline.Initial)
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.Outline == Outline.Initial)
                         {
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -546,15 +546,15 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.MovingForc > 0)
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc > 0)
                         {
-                            Debug.Log(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp]);
+                            Debug.Log(List[GameManager.Instance.CurrentPlayer()].Unit[index]);
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -578,14 +578,14 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo.Unit.MovingForc <= 0)
+                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc <= 0)
                         {
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[Tepmp].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -678,19 +678,19 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 回合前处理
     /// </summary>
-    /// <param name="IsPlayer"></param>
-    public IEnumerator DealBeforeTurn(int IsPlayer)
+    /// <param name="player"></param>
+    public IEnumerator DealBeforeTurn(int player)
     {
-        bool tmp = false;
+        bool healing = false;
         List<int> Unit = new List<int>();
-        foreach (var i in List[IsPlayer].Unit)
+        foreach (var i in List[player].Unit)
         {
             Unit.Add(i.UnitInfo.Unit.Population);
             foreach (var j in i.UnitInfo.Unit.SKill)
             {
                 if (j == 7)
                 {
-                    tmp = true;
+                    healing = true;
                     if (i.UnitInfo.Unit.HP != i.UnitInfo.Unit.life)
                     {
                         if (i.UnitInfo.Unit.HP + 10 >= i.UnitInfo.Unit.life)
@@ -705,7 +705,7 @@ public class Game : MonoBehaviour
                 }
             }
         }
-        if (tmp && !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
+        if (healing && !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
         {
             yield return new WaitForSeconds(2);
         }
@@ -713,70 +713,70 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 删除单位
     /// </summary>
-    /// <param name="IsPlayer"></param>
-    public void DeleteUNIT(int IsPlayer)
+    /// <param name="player"></param>
+    public void DeleteUNIT(int player)
     {
         bool Delete = false;
         List<int> Unit = new List<int>();
         int[] unitNumber = new int[4] { 0, 0, 0, 0 };
-        foreach (var i in List[IsPlayer].Unit)
+        foreach (var i in List[player].Unit)
         {
             Unit.Add(i.UnitInfo.Unit.Population);
         }
         do
         {
             Delete = false;
-            int Nuitpopulation = GameManager.Instance.Completefile.Playeinfo[IsPlayer].ActualPopulation - GameManager.Instance.Completefile.Playeinfo[IsPlayer].Population;
-            if (Nuitpopulation > 0)
+            int overPopulation = GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation - GameManager.Instance.Completefile.Playeinfo[player].Population;
+            if (overPopulation > 0)
             {
-                int dress = 0;
-                if (Nuitpopulation >= 1 && Nuitpopulation <= 5)
+                int upkeep = 0;
+                if (overPopulation >= 1 && overPopulation <= 5)
                 {
-                    dress = 3;
+                    upkeep = 3;
                 }
-                else if (Nuitpopulation >= 6 && Nuitpopulation <= 10)
+                else if (overPopulation >= 6 && overPopulation <= 10)
                 {
-                    dress = 4;
+                    upkeep = 4;
                 }
-                else if (Nuitpopulation >= 11 && Nuitpopulation <= 15)
+                else if (overPopulation >= 11 && overPopulation <= 15)
                 {
-                    dress = 5;
+                    upkeep = 5;
                 }
-                else if (Nuitpopulation > 15)
+                else if (overPopulation > 15)
                 {
-                    dress = 6;
+                    upkeep = 6;
                 }
-                if (GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold - Nuitpopulation * dress >= 0)
+                if (GameManager.Instance.Completefile.Playeinfo[player].Gold - overPopulation * upkeep >= 0)
                 {
-                    GameManager.Instance.Completefile.Playeinfo[IsPlayer].Gold -= Nuitpopulation * dress;
-                    if (!GameManager.Instance.Completefile.Playeinfo[IsPlayer].AI)
+                    GameManager.Instance.Completefile.Playeinfo[player].Gold -= overPopulation * upkeep;
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].AI)
                     {
                         TTUIPage.ShowPage<UIGameMenuInfoPage>();
                     }
                 }
                 else
                 {
-                    int tmp = 0;
-                    int Tmp2 = 0;
+                    int largest = 0;
+                    int largestPopulation = 0;
                     for (int i = 0; i < Unit.Count; i++)
                     {
-                        if (Tmp2 < Unit[i])
+                        if (largestPopulation < Unit[i])
                         {
-                            tmp = i;
-                            Tmp2 = Unit[i];
+                            largest = i;
+                            largestPopulation = Unit[i];
                         }
                     }
-                    Debug.Log(List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID);
-                    unitNumber[List[IsPlayer].Unit[tmp].UnitInfo.Unit.ID]++;
-                    DestroyUnit(List[IsPlayer].Unit[tmp].UnitInfo);
-                    Unit.RemoveAt(tmp);
+                    Debug.Log(List[player].Unit[largest].UnitInfo.Unit.ID);
+                    unitNumber[List[player].Unit[largest].UnitInfo.Unit.ID]++;
+                    DestroyUnit(List[player].Unit[largest].UnitInfo);
+                    Unit.RemoveAt(largest);
                     Delete = true;
                 }
 
             }
 
         } while (Delete);
-        if (!GameManager.Instance.Completefile.Playeinfo[IsPlayer].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             bool Prompt = false;
             foreach (var j in unitNumber)
@@ -792,16 +792,16 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 下一位置
     /// </summary>
-    /// <param name="S"></param>
-    public IEnumerator AddNext(int S)
+    /// <param name="player"></param>
+    public IEnumerator AddNext(int player)
     {
         Debug.Log("前");
         yield return null;
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
         {
-            AddPolicy(S);
+            AddPolicy(player);
         }
-        if (S == 0)
+        if (player == 0)
         {
             GameManager.Instance.Completefile.GameSettings.Round++;
             if (GameManager.Instance.Completefile.GameSettings.Round > 70)
@@ -825,7 +825,7 @@ public class Game : MonoBehaviour
             SetaddGold(Mathf.RoundToInt((GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation) * 0.5f), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
         }
         SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-        foreach (var i in List[S].City)
+        foreach (var i in List[player].City)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
             {
@@ -1040,7 +1040,7 @@ public class Game : MonoBehaviour
                 i.UnitInfo.Unit.Counterattack = true;
             }
         }
-        foreach (var i in List[S].Unit)
+        foreach (var i in List[player].Unit)
         {
             if (!i.UnitInfo.Unit.SKill.Contains(4))
             {
@@ -1106,20 +1106,20 @@ public class Game : MonoBehaviour
 
             }
         }
-        int Cmap = GameManager.Instance.Completefile.Playeinfo[S].Camp;
-        foreach (var i in List[S].Farmland)
+        int Cmap = GameManager.Instance.Completefile.Playeinfo[player].Camp;
+        foreach (var i in List[player].Farmland)
         {
             if (Cmap == 0)
             {
-                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[4])
+                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[4])
                 {
                     SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
             }
         }
-        foreach (var i in List[S].GoldMine)
+        foreach (var i in List[player].GoldMine)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[2])
+            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[2])
             {
                 SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
@@ -1128,9 +1128,9 @@ public class Game : MonoBehaviour
                 SetaddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
         }
-        foreach (var i in List[S].CrystalMine)
+        foreach (var i in List[player].CrystalMine)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[3])
+            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[3])
             {
                 SetaddCrystal(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
@@ -1143,15 +1143,15 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 添加政策
     /// </summary>
-    public void AddPolicy(int S)
+    public void AddPolicy(int player)
     {
-        if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned > 0)
+        if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned > 0)
         {
             List<sk> Skil = new List<sk>();
             //Skil_1
-            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1.Length; i++)
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1.Length; i++)
             {
-                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[i])
+                if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[i])
                 {
                     switch (i)
                     {
@@ -1161,20 +1161,20 @@ public class Game : MonoBehaviour
                             break;
                         case 2:
                         case 3:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true)
                             {
                                 Skil.Add(new sk(1, i));
                             }
                             break;
                         case 4:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
                                 Skil.Add(new sk(1, i));
                             }
                             break;
                         case 5:
                         case 6:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
                                 Skil.Add(new sk(1, i));
                             }
@@ -1185,9 +1185,9 @@ public class Game : MonoBehaviour
                 }
             }
             //Skil_2
-            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2.Length; i++)
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2.Length; i++)
             {
-                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[i])
+                if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[i])
                 {
 
                     switch (i)
@@ -1198,20 +1198,20 @@ public class Game : MonoBehaviour
                             break;
                         case 2:
                         case 3:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true)
                             {
                                 Skil.Add(new sk(2, i));
                             }
                             break;
                         case 4:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
                                 Skil.Add(new sk(2, i));
                             }
                             break;
                         case 5:
                         case 6:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
                                 Skil.Add(new sk(2, i));
                             }
@@ -1222,9 +1222,9 @@ public class Game : MonoBehaviour
                 }
             }
             //Skil_3
-            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3.Length; i++)
+            for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3.Length; i++)
             {
-                if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[i])
+                if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[i])
                 {
 
                     switch (i)
@@ -1235,20 +1235,20 @@ public class Game : MonoBehaviour
                             break;
                         case 2:
                         case 3:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true)
                             {
                                 Skil.Add(new sk(3, i));
                             }
                             break;
                         case 4:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
                                 Skil.Add(new sk(3, i));
                             }
                             break;
                         case 5:
                         case 6:
-                            if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                            if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
                                 Skil.Add(new sk(3, i));
                             }
@@ -1262,41 +1262,41 @@ public class Game : MonoBehaviour
             {
                 return;
             }
-            int Radomdress = UnityEngine.Random.Range(0, Skil.Count);
-            switch (Skil[Radomdress].tybe)
+            int randomIndex = UnityEngine.Random.Range(0, Skil.Count);
+            switch (Skil[randomIndex].tybe)
             {
                 case 1:
-                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id])
                     {
-                        switch (Skil[Radomdress].id)
+                        switch (Skil[randomIndex].id)
                         {
                             case 0:
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 4:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                                 {
                                     GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 5:
                             case 6:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_1[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             default:
@@ -1305,36 +1305,36 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case 2:
-                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id])
                     {
-                        switch (Skil[Radomdress].id)
+                        switch (Skil[randomIndex].id)
                         {
                             case 0:
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 4:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 5:
                             case 6:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_2[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             default:
@@ -1343,44 +1343,44 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case 3:
-                    if (!GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id])
                     {
-                        switch (Skil[Radomdress].id)
+                        switch (Skil[randomIndex].id)
                         {
                             case 0:
                                 GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += 3;
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
 
                                 break;
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 4:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 5:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 6:
-                                if (GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[1] == true)
+                                if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
                                     foreach (var i in Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
                                     {
@@ -1397,8 +1397,8 @@ public class Game : MonoBehaviour
                                             i.UnitInfo.Unit.SKill.Add(15);
                                         }
                                     }
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.Skil_3[Skil[Radomdress].id] = true;
-                                    GameManager.Instance.Completefile.Playeinfo[S].SkillTree.NotAssigned -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             default:
@@ -1413,10 +1413,10 @@ public class Game : MonoBehaviour
     /// 获得胜利点数
     /// </summary>
     /// <param name="Cmap"></param>
-    /// <param name="s"></param>
-    public void VictoryPoints(int Cmap, int s)
+    /// <param name="points"></param>
+    public void VictoryPoints(int Cmap, int points)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Cmap)].VictoryPoints += s;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Cmap)].VictoryPoints += points;
     }
     /// <summary>
     /// 获得胜利点数
@@ -1434,31 +1434,31 @@ public class Game : MonoBehaviour
     /// <param name="resourcePoint"></param>
     public void Occupie(int cmap, Tile tile, ResourcePoint resourcePoint)
     {
-        int p = -1;
-        int p2 = -1;
+        int owner = -1;
+        int occupier = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Cmap)
             {
-                p = i;
+                owner = i;
             }
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
             {
-                p2 = i;
+                occupier = i;
             }
         }
-        if (p == -1)
+        if (owner == -1)
         {
             switch (resourcePoint)
             {
                 case ResourcePoint.CrystalMine:
-                    List[p2].CrystalMine.Add(tile);
+                    List[occupier].CrystalMine.Add(tile);
                     break;
                 case ResourcePoint.Farm:
-                    List[p2].Farmland.Add(tile);
+                    List[occupier].Farmland.Add(tile);
                     break;
                 case ResourcePoint.GoldMine:
-                    List[p2].GoldMine.Add(tile);
+                    List[occupier].GoldMine.Add(tile);
                     break;
                 default:
                     break;
@@ -1468,26 +1468,26 @@ public class Game : MonoBehaviour
         else
         {
             //删除胜利点数
-            if (GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints > 1)
+            if (GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints > 1)
             {
-                GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints -= 1;
+                GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints -= 1;
             }
             VictoryPoints(cmap, 1);
-            if (!GameManager.Instance.Completefile.Playeinfo[p2].AI)
+            if (!GameManager.Instance.Completefile.Playeinfo[occupier].AI)
             {
                 AudioManager.Instance.PlayNewSound("resource");
             }
             switch (resourcePoint)
             {
                 case ResourcePoint.CrystalMine:
-                    if (List[p].CrystalMine.Count != 0)
+                    if (List[owner].CrystalMine.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[p].CrystalMine.Count; i++)
+                        for (int i = 0; i < Instance.List[owner].CrystalMine.Count; i++)
                         {
-                            if (tile.Position == Instance.List[p].CrystalMine[i].Position)
+                            if (tile.Position == Instance.List[owner].CrystalMine[i].Position)
                             {
-                                Instance.List[p].CrystalMine.RemoveAt(i);
-                                Instance.List[p2].CrystalMine.Add(tile);
+                                Instance.List[owner].CrystalMine.RemoveAt(i);
+                                Instance.List[occupier].CrystalMine.Add(tile);
 
                                 break;
                             }
@@ -1495,22 +1495,22 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case ResourcePoint.Farm:
-                    if (List[p].Farmland.Count != 0)
+                    if (List[owner].Farmland.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[p].Farmland.Count; i++)
+                        for (int i = 0; i < Instance.List[owner].Farmland.Count; i++)
                         {
-                            if (tile.Position == Instance.List[p].Farmland[i].Position)
+                            if (tile.Position == Instance.List[owner].Farmland[i].Position)
                             {
-                                if (GameManager.Instance.Completefile.Playeinfo[p].SkillTree.Skil_1[4])
+                                if (GameManager.Instance.Completefile.Playeinfo[owner].SkillTree.Skil_1[4])
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[p].Population -= 2;
+                                    GameManager.Instance.Completefile.Playeinfo[owner].Population -= 2;
                                 }
                                 else
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[p].Population -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[owner].Population -= 1;
                                 }
-                                Instance.List[p].Farmland.RemoveAt(i);
-                                Instance.List[p2].Farmland.Add(tile);
+                                Instance.List[owner].Farmland.RemoveAt(i);
+                                Instance.List[occupier].Farmland.Add(tile);
 
                                 break;
                             }
@@ -1518,14 +1518,14 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case ResourcePoint.GoldMine:
-                    if (List[p].GoldMine.Count != 0)
+                    if (List[owner].GoldMine.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[p].GoldMine.Count; i++)
+                        for (int i = 0; i < Instance.List[owner].GoldMine.Count; i++)
                         {
-                            if (tile.Position == Instance.List[p].GoldMine[i].Position)
+                            if (tile.Position == Instance.List[owner].GoldMine[i].Position)
                             {
-                                Instance.List[p].GoldMine.RemoveAt(i);
-                                Instance.List[p2].GoldMine.Add(tile);
+                                Instance.List[owner].GoldMine.RemoveAt(i);
+                                Instance.List[occupier].GoldMine.Add(tile);
                                 break;
                             }
                         }
@@ -1544,16 +1544,16 @@ public class Game : MonoBehaviour
     /// <param name="cityInfo"></param>
     public void Occupie(int cmap, CityInfo cityInfo)
     {
-        int p = -1;
+        int owner = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cityInfo.info.Camp)
             {
-                p = i;
+                owner = i;
                 break;
             }
         }
-        if (p == -1)
+        if (owner == -1)
         {
             cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
             cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
@@ -1574,22 +1574,22 @@ public class Game : MonoBehaviour
         }
         else
         {
-            if (Instance.List[p].City.Count != 0)
+            if (Instance.List[owner].City.Count != 0)
             {
-                for (int i = 0; i < Instance.List[p].City.Count; i++)
+                for (int i = 0; i < Instance.List[owner].City.Count; i++)
                 {
-                    if (cityInfo.info.id == Instance.List[p].City[i].CityInfo.info.id)
+                    if (cityInfo.info.id == Instance.List[owner].City[i].CityInfo.info.id)
                     {
-                        Instance.List[p].City.RemoveAt(i);
-                        if (GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints > GetVictoryPoints(cityInfo.info.Grade))
+                        Instance.List[owner].City.RemoveAt(i);
+                        if (GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints > GetVictoryPoints(cityInfo.info.Grade))
                         {
-                            GameManager.Instance.Completefile.Playeinfo[p].VictoryPoints -= GetVictoryPoints(cityInfo.info.Grade);
+                            GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints -= GetVictoryPoints(cityInfo.info.Grade);
                         }
                         VictoryPoints(cmap, GetVictoryPoints(cityInfo.info.Grade));
                         if (cmap == cityInfo.info.Havecity && cityInfo.info.Riot)
                         {
-                            int pans = cityInfo.info.Camp;
-                            cityInfo.info.PreviousCamp = pans;
+                            int oldCamp = cityInfo.info.Camp;
+                            cityInfo.info.PreviousCamp = oldCamp;
                             cityInfo.info.Camp = cmap;
                             cityInfo.info.Riot = false;
                             cityInfo.Init(true);
@@ -1604,11 +1604,11 @@ public class Game : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI != true)
                             {
-                                int pans = cityInfo.info.Camp;
-                                cityInfo.info.PreviousCamp = pans;
+                                int oldCamp = cityInfo.info.Camp;
+                                cityInfo.info.PreviousCamp = oldCamp;
                                 if (cityInfo.info.Riot == false)
                                 {
-                                    cityInfo.info.Havecity = pans;
+                                    cityInfo.info.Havecity = oldCamp;
                                 }
                                 cityInfo.info.Camp = cmap;
                                 TinyTeam.UI.TTUIPage.ShowPage<UIIsRiotPage>(cityInfo);
@@ -1616,14 +1616,14 @@ public class Game : MonoBehaviour
                             }
                             else
                             {
-                                int pans = cityInfo.info.Camp;
-                                cityInfo.info.PreviousCamp = pans;
+                                int oldCamp = cityInfo.info.Camp;
+                                cityInfo.info.PreviousCamp = oldCamp;
                                 if (cityInfo.info.Riot == false)
                                 {
-                                    cityInfo.info.Havecity = pans;
+                                    cityInfo.info.Havecity = oldCamp;
                                 }
-                                bool state = cityInfo.info.Riot;
-                                int tmp = 1;
+                                bool wasRiot = cityInfo.info.Riot;
+                                int riotTime = 1;
 
                                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
                                 {
@@ -1638,13 +1638,13 @@ public class Game : MonoBehaviour
                                 }
                                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
                                 {
-                                    tmp -= 1;
+                                    riotTime -= 1;
                                     if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                                     {
                                         MapGenerator.Instance.GridMap.Cmpa_4_Riot(cityInfo.Tile.Position);
                                     }
                                 }
-                                cityInfo.info.RtotTime = tmp;
+                                cityInfo.info.RtotTime = riotTime;
                                 //恢复原始建筑和等级
                                 if (cityInfo.info.RtotTime <= 0)
                                 {
@@ -1652,7 +1652,7 @@ public class Game : MonoBehaviour
                                     //原始属性的重组
                                     cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
                                     cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
-                                    if (!state)
+                                    if (!wasRiot)
                                     {
                                         foreach (var i2 in GameHelper.Instance.CityTybe.CityList)
                                         {
@@ -1717,7 +1717,7 @@ public class Game : MonoBehaviour
                                 else
                                 {
                                     cityInfo.info.Riot = true;
-                                    if (!state)
+                                    if (!wasRiot)
                                     {
                                         foreach (var i2 in cityInfo.info.Buildings)
                                         {
@@ -1740,9 +1740,9 @@ public class Game : MonoBehaviour
                                 cityInfo.info.Camp = cmap;
                             }
                             cityInfo.Activation(cityInfo.Tile.Activation);
-                            if (Instance.List[p].City.Count == 0)
+                            if (Instance.List[owner].City.Count == 0)
                             {
-                                Instance.Camp = GameManager.Instance.Completefile.Playeinfo[p].Camp;
+                                Instance.Camp = GameManager.Instance.Completefile.Playeinfo[owner].Camp;
                                 TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
                             }
 
@@ -1772,14 +1772,14 @@ public class Game : MonoBehaviour
     /// <returns></returns>
     public Ai_back_init CityImit(CityInfo CityInfo)
     {
-        Ai_back_init A = new Ai_back_init();
+        Ai_back_init result = new Ai_back_init();
         //按照城市等级遍历建筑
-        bool tmp = false;
+        bool built = false;
         for (int j = 0; j < CityInfo.info.Grade; j++)
         {
             for (int i = 0; i < CityInfo.info.Buildinglist[j].Building.Count; i++)
             {
-                tmp = false;
+                built = false;
                 bool isLibrary = false;
                 bool isSchool = false;
                 bool haveLibrary = false;
@@ -1789,7 +1789,7 @@ public class Game : MonoBehaviour
                 {
                     if (k == CityInfo.info.Buildinglist[j].Building[i])
                     {
-                        tmp = true;
+                        built = true;
                     }
                     if (CityInfo.info.Buildinglist[j].Building[i] == (int)GameData.Building.library)
                     {
@@ -1802,7 +1802,7 @@ public class Game : MonoBehaviour
                     }
 
                 }
-                if (!tmp)
+                if (!built)
                 {
                     if (isLibrary || isSchool)
                     {
@@ -1829,8 +1829,8 @@ public class Game : MonoBehaviour
                     GameData.IniuBuilding initUnits = GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo);
                     if (initUnits.Gold < tmpgold)
                     {
-                        A.PutUp.Add(CityInfo.info.Buildinglist[j].Building[i]);
-                        A.PutUpPriority.Add(GameHelper.Instance.CityTybe.CityPriority[CityInfo.info.Buildinglist[j].Building[i]]);
+                        result.PutUp.Add(CityInfo.info.Buildinglist[j].Building[i]);
+                        result.PutUpPriority.Add(GameHelper.Instance.CityTybe.CityPriority[CityInfo.info.Buildinglist[j].Building[i]]);
                     }
                 }
 
@@ -1838,30 +1838,30 @@ public class Game : MonoBehaviour
 
         }
         //等级可训练的兵种列表
-        int Numble = 0;
+        int unitID = 0;
         for (int i = 0; i < CityInfo.info.Unlocklevel.Count; i++)
         {
             if (CityInfo.info.Grade >= CityInfo.info.Unlocklevel[i])
             {
-                InitUnit initUnit = GameHelper.Instance.Price(false, Numble, i, CityInfo);
-                Numble++;
+                InitUnit initUnit = GameHelper.Instance.Price(false, unitID, i, CityInfo);
+                unitID++;
                 if (tmpgold >= initUnit.Gold && tmpcrystal >= initUnit.Crystal && PopulationDifference - ActualPopulation >= initUnit.Population)
                 {
-                    A.Training.Add(CityInfo.info.Camp * 4 + initUnit.ID);
-                    A.TrainingPriority.Add(GameHelper.Instance.CityTybe.UnitPriority[CityInfo.info.Camp * 4 + initUnit.ID]);
+                    result.Training.Add(CityInfo.info.Camp * 4 + initUnit.ID);
+                    result.TrainingPriority.Add(GameHelper.Instance.CityTybe.UnitPriority[CityInfo.info.Camp * 4 + initUnit.ID]);
                 }
             }
         }
-        return A;
+        return result;
     }
     /// <summary>
     /// 获得杀害点数
     /// </summary>
     /// <param name="cmap"></param>
-    /// <param name="s"></param>
-    public void unitVictoryPoints(int cmap, int s)
+    /// <param name="count"></param>
+    public void unitVictoryPoints(int cmap, int count)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AnnihilatedUnit += s;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AnnihilatedUnit += count;
     }
     /// <summary>
     /// 回收
@@ -1869,19 +1869,19 @@ public class Game : MonoBehaviour
     /// <param name="unitInfo"></param>
     public void Recycling(UnitInfo unitInfo)
     {
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
             {
-                fx = i;
+                player = i;
             }
         }
-        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
-        List[fx].Unit.Remove(unitInfo.Tile);
+        GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
+        List[player].Unit.Remove(unitInfo.Tile);
         MapGenerator.Instance.GridMap.Unit.Remove(unitInfo.Tile);
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] = null;
-        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -1897,18 +1897,18 @@ public class Game : MonoBehaviour
     /// <param name="unitInfo"></param>
     internal void DestroyUnit(UnitInfo unitInfo)
     {
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
             {
-                fx = i;
+                player = i;
             }
         }
-        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
-        GameManager.Instance.Completefile.Playeinfo[fx].lossUnit++;
-        List[fx].Unit.Remove(unitInfo.Tile);
-        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
+        GameManager.Instance.Completefile.Playeinfo[player].lossUnit++;
+        List[player].Unit.Remove(unitInfo.Tile);
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -1961,7 +1961,7 @@ public class Game : MonoBehaviour
         {
             MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].GetComponent<PolygonCollider2D>().enabled = true;
         }
-        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -1977,18 +1977,18 @@ public class Game : MonoBehaviour
     /// <param name="unitInfo"></param>
     internal void DestroyUnit(int camp, UnitInfo unitInfo)
     {
-        int fx = -1;
+        int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
             if (GameManager.Instance.Completefile.GameSettings.Camps[i] == unitInfo.Unit.Camp)
             {
-                fx = i;
+                player = i;
             }
         }
-        GameManager.Instance.Completefile.Playeinfo[fx].ActualPopulation -= unitInfo.Unit.Population;
-        GameManager.Instance.Completefile.Playeinfo[fx].lossUnit++;
-        List[fx].Unit.Remove(unitInfo.Tile);
-        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[fx].AI)
+        GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
+        GameManager.Instance.Completefile.Playeinfo[player].lossUnit++;
+        List[player].Unit.Remove(unitInfo.Tile);
+        if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -2000,13 +2000,13 @@ public class Game : MonoBehaviour
     }
     public void DestroyPlayer(int cmap)
     {
-        int TMP = GameManager.Instance.SetCmapGetPlayr(cmap);
-        for (int i = 0; i < List[TMP].City.Count; i++)
+        int player = GameManager.Instance.SetCmapGetPlayr(cmap);
+        for (int i = 0; i < List[player].City.Count; i++)
         {
-            List[TMP].City[i].CityInfo.OnReset();
+            List[player].City[i].CityInfo.OnReset();
         }
         var unitlist = new List<UnitInfo>();
-        foreach (var i in Game.Instance.List[TMP].Unit)
+        foreach (var i in Game.Instance.List[player].Unit)
         {
             unitlist.Add(i.UnitInfo);
         }
@@ -2025,42 +2025,42 @@ public class Game : MonoBehaviour
             }
             Instance.DestroyUnit(arr[i]);
         }
-        for (int j = 0; j < Instance.List[TMP].GoldMine.Count; j++)
+        for (int j = 0; j < Instance.List[player].GoldMine.Count; j++)
         {
-            Instance.List[TMP].GoldMine[j].MapInfo.Cmap = -1;
+            Instance.List[player].GoldMine[j].MapInfo.Cmap = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].GoldMine[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].GoldMine[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
             }
         }
-        for (int j = 0; j < Instance.List[TMP].CrystalMine.Count; j++)
+        for (int j = 0; j < Instance.List[player].CrystalMine.Count; j++)
         {
-            Instance.List[TMP].CrystalMine[j].MapInfo.Cmap = -1;
+            Instance.List[player].CrystalMine[j].MapInfo.Cmap = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].CrystalMine[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].CrystalMine[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].BannerInfo.inte(-1);
             }
         }
-        for (int j = 0; j < Instance.List[TMP].Farmland.Count; j++)
+        for (int j = 0; j < Instance.List[player].Farmland.Count; j++)
         {
-            Instance.List[TMP].Farmland[j].MapInfo.Cmap = -1;
+            Instance.List[player].Farmland[j].MapInfo.Cmap = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].Farmland[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].Farmland[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].GetComponent<BannerInfo>().inte(-1);
             }
         }
-        List.RemoveAt(TMP);
-        int X = GameManager.Instance.CurrentCamp();
-        GameManager.Instance.Completefile.Playeinfo.RemoveAt(TMP);
-        GameAI.Instance.AI_Task.RemoveAt(TMP);
+        List.RemoveAt(player);
+        int currentCamp = GameManager.Instance.CurrentCamp();
+        GameManager.Instance.Completefile.Playeinfo.RemoveAt(player);
+        GameAI.Instance.AI_Task.RemoveAt(player);
         GameManager.Instance.Completefile.GameSettings.Camps = new int[GameManager.Instance.Completefile.Playeinfo.Count];
         for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
         {
             GameManager.Instance.Completefile.GameSettings.Camps[i] = GameManager.Instance.Completefile.Playeinfo[i].Camp;
-            if (X == GameManager.Instance.Completefile.Playeinfo[i].Camp)
+            if (currentCamp == GameManager.Instance.Completefile.Playeinfo[i].Camp)
             {
                 GameManager.Instance.Completefile.Player = i;
             }
@@ -2158,10 +2158,10 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 添加成就
     /// </summary>
-    /// <param name="X"></param>
-    public void AddAchievement(int X)
+    /// <param name="id"></param>
+    public void AddAchievement(int id)
     {
-        if (GameManager.Instance.GameAchievements.achievementlist[X])
+        if (GameManager.Instance.GameAchievements.achievementlist[id])
         {
             return;
         }
@@ -2172,9 +2172,9 @@ public class Game : MonoBehaviour
             achievementDisplay = go.GetComponent<AchievementDisplay>();
             achievementDisplay.Init();
         }
-        GameManager.Instance.GameAchievements.achievementlist[X] = true;
+        GameManager.Instance.GameAchievements.achievementlist[id] = true;
         GameManager.Instance.SaveAchievements();
-        achievements.Add(X);
+        achievements.Add(id);
         if (!achievementDisplay.up)
         {
             achievementDisplay.Display();
