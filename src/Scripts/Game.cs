@@ -942,10 +942,10 @@ public class Game : MonoBehaviour
                         case 0:
                             royal_Palace = true;
                             break;
-                        case 3:
+                        case (int)GameData.Building.library:
                             Library = true;
                             break;
-                        case 5:
+                        case (int)GameData.Building.school:
                             School = true;
                             break;
                         case 7:
