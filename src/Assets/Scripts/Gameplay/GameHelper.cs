@@ -19,25 +19,25 @@ public class GameHelper : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        string CitryC= "黑水城|背信之城|铁拳城|温泉关|彩虹城|荒木堡|银月要塞|火焰堡|千门城|算盘城|星星谷|龙门镇|蘑菇屯|幻影城|磐石城|痛苦之城|鲤鱼堡|银风要塞|沉睡之城|木棉镇|龙骨城|铁娘子城|灰鹰要塞" +
+        string chineseNames= "黑水城|背信之城|铁拳城|温泉关|彩虹城|荒木堡|银月要塞|火焰堡|千门城|算盘城|星星谷|龙门镇|蘑菇屯|幻影城|磐石城|痛苦之城|鲤鱼堡|银风要塞|沉睡之城|木棉镇|龙骨城|铁娘子城|灰鹰要塞" +
             "|神迹城|枯木堡|铁锁城|神风要塞|千姬城|火鸡城|小丑城|铁棍堡|飞霞堡|海鸥要塞|冷风屯|水晶堡|黄金之都|兔子屯|神迹之都|学园之都|酒都" +
             "|寡妇堡|魔眼城|银翼城|神木城|海燕镇|大鱼要塞|酒桶城|绿城|乌鸦堡|孔雀城|高地城|白石城|顿沃城|寂静之城|翡翠城|瓦特拉|火云城|艾崖城|阿巴登|库巴";
-        string CitryEn = "Blackwater|Breach|Ironfirst|Hot Gates|Rainbow|Desolate|Silvermoon|Blazburg|THS Gate|Abacusburg|Starville|Loongmen|Mushroom|Miragpolis|Rockpolis|Miserypolis|Carpburg|Silverwind|Deepsleep|Kapokton|Dragonbone|Lronlady|Eagle Gates" +
+        string englishNames = "Blackwater|Breach|Ironfirst|Hot Gates|Rainbow|Desolate|Silvermoon|Blazburg|THS Gate|Abacusburg|Starville|Loongmen|Mushroom|Miragpolis|Rockpolis|Miserypolis|Carpburg|Silverwind|Deepsleep|Kapokton|Dragonbone|Lronlady|Eagle Gates" +
             "|Miraclville|Witherbark|Ironlock|Kamikazchi|Qianji|Turkeyton|Clownville|Ironbarville|Joffrville|Seagullburg|Coldwind|Crystalburg|Goldenstan|Rabbiton|Miraclberg|Acadastan|Alcoholberg" +
             "|Widowton|Magiceye|Silverwing|Divintree|Salangton|Giganticfish|Caskberg|Greenstan|Crowstan|Peacock|Highland|Whitestone|Dunwall|Silentville|Emerald|Vatra|Firecloud|Aiea|Abadon|Kuba";
 
-        string[] v = null;
+        string[] names = null;
         if ((languages)GameManager.Instance.SettingsDate.language == languages.Chinese)
         {
-            v = CitryC.Split('|');
+            names = chineseNames.Split('|');
         }
         else
         {
-            v = CitryEn.Split('|');
+            names = englishNames.Split('|');
         }
-        for (int i = 0; i < v.Length; i++)
+        for (int i = 0; i < names.Length; i++)
         {
-            Citry.Add(v[i]);
+            Citry.Add(names[i]);
         }
     }
 
@@ -49,9 +49,9 @@ public class GameHelper : MonoBehaviour
     }
     public string GetCityName(int ID)
     {
-        string v = Citry[ID];
+        string name = Citry[ID];
         Citry.RemoveAt(ID);
-        return v;
+        return name;
     }
     public void DestroyCityName()
     {
@@ -61,32 +61,32 @@ public class GameHelper : MonoBehaviour
     public void initBanner(BannerInfo BannerInfo, int Cmap, GameData.Banner Banner)
     {
         BannerInfo.Banner = Banner;
-        int v = 0;
-        int v1 = 0;
+        int campIndex = 0;
+        int resourceIndex = 0;
         if ( Cmap != -1)
         {
-            v = Cmap + 1;
+            campIndex = Cmap + 1;
         }
         else
         {
-            v = 0;
+            campIndex = 0;
         }
         switch (Banner)
         {
             case GameData.Banner.CrystalMine:
-                v1 = 0;
+                resourceIndex = 0;
                 break;
             case GameData.Banner.Farm:
-                v1 = 1;
+                resourceIndex = 1;
                 break;
             case GameData.Banner.GoldMine:
-                v1 = 2;
+                resourceIndex = 2;
                 break;
             default:
                 break;
         }
 
-        BannerInfo.spriteRenderer.sprite = Instance.GameSprites.Map.Banner[v1].Sprite[v];
+        BannerInfo.spriteRenderer.sprite = Instance.GameSprites.Map.Banner[resourceIndex].Sprite[campIndex];
     }
     public GameData.UnitList GetUnitList(int Cmap, int Id, bool hero)
     {
@@ -96,20 +96,20 @@ public class GameHelper : MonoBehaviour
             {
                 if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Hero)
                 {
-                    GameData.UnitList v = (UnitList)item.Clone();
-                    v.skill = new List<int>(item.skill);
-                    v.allheroskill = new List<int>(item.allheroskill);
-                    return v;
+                    GameData.UnitList copy = (UnitList)item.Clone();
+                    copy.skill = new List<int>(item.skill);
+                    copy.allheroskill = new List<int>(item.allheroskill);
+                    return copy;
                 }
             }
             else
             {
                 if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Soldier)
                 {
-                    GameData.UnitList v = (UnitList)item.Clone();
-                    v.skill = new List<int>(item.skill);
-                    v.allheroskill = new List<int>(item.allheroskill);
-                    return v;
+                    GameData.UnitList copy = (UnitList)item.Clone();
+                    copy.skill = new List<int>(item.skill);
+                    copy.allheroskill = new List<int>(item.allheroskill);
+                    return copy;
                 }
             }
 
@@ -121,48 +121,48 @@ public class GameHelper : MonoBehaviour
 
     public GameData.Unit Price(bool Hero, int cmap, int id, int inteID,int Grade,List<int> buildings)
     {
-        GameData.Unit Price = new GameData.Unit();
-        Price.Camp = cmap;
-        Price.ID = id;
-        Price.Grade = 0;
-        Price.inteID = inteID;
+        GameData.Unit unit = new GameData.Unit();
+        unit.Camp = cmap;
+        unit.ID = id;
+        unit.Grade = 0;
+        unit.inteID = inteID;
 
-        Price.Name = LocalizationManager.Get("unit_" + cmap + "_" + id + "_" + Hero.ToString());
+        unit.Name = LocalizationManager.Get("unit_" + cmap + "_" + id + "_" + Hero.ToString());
         GameData.UnitList UnitList = GetUnitList(cmap, id, Hero);
        
         if (!Hero)
         {
-            Price.Sprite = Instance.GameSprites.Map.Unit[cmap].Sprite[id];
-            Price.Arms = Instance.GameSprites.Map.Arms[cmap].Sprite[id];
+            unit.Sprite = Instance.GameSprites.Map.Unit[cmap].Sprite[id];
+            unit.Arms = Instance.GameSprites.Map.Arms[cmap].Sprite[id];
         }
         else
         {
             //英雄
         }
 
-        Price.life = UnitList.life;
-        Price.LifeGrows = UnitList.lifegrows;
-        Price.Attack = UnitList.attack;
-        Price.AttackGrows = UnitList.attackgrows;
-        Price.AttackRange = UnitList.attackrange;
-        Price.Mobile = UnitList.mobile;
-        Price.Population = UnitList.population;
-        Price.UnitType = UnitList.unittype;
-        Price.AttackMode = UnitList.attackmode;
-        Price.AllHeroSkills = UnitList.allheroskill;
-        Price.SKill = UnitList.skill;
+        unit.life = UnitList.life;
+        unit.LifeGrows = UnitList.lifegrows;
+        unit.Attack = UnitList.attack;
+        unit.AttackGrows = UnitList.attackgrows;
+        unit.AttackRange = UnitList.attackrange;
+        unit.Mobile = UnitList.mobile;
+        unit.Population = UnitList.population;
+        unit.UnitType = UnitList.unittype;
+        unit.AttackMode = UnitList.attackmode;
+        unit.AllHeroSkills = UnitList.allheroskill;
+        unit.SKill = UnitList.skill;
 
-        if (Price.SKill.Contains(15))
+        if (unit.SKill.Contains(15))
         {
-            Price.sk15 = true;
+            unit.sk15 = true;
         }
 
 
         int exp = 0;
 
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[6]&& !Price.sk15)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[6]&& !unit.sk15)
         {
-            Price.SKill.Add(15);
+            unit.SKill.Add(15);
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[5]&&Grade >= 2)
         {
@@ -173,14 +173,14 @@ public class GameHelper : MonoBehaviour
             switch (item)
             {
                 case 9:
-                    bool Q = false;
-                    foreach (var item1 in Price.SKill)
+                    bool hasSkill11 = false;
+                    foreach (var item1 in unit.SKill)
                     {
                         if (item1 == 11)
-                            Q= true;
+                            hasSkill11= true;
                     }
-                    if(!Q)
-                    Price.SKill.Add(11);
+                    if(!hasSkill11)
+                    unit.SKill.Add(11);
                     break;
                 case 10:
                     exp += 2;
@@ -189,11 +189,11 @@ public class GameHelper : MonoBehaviour
                     break;
             }
         }
-        OnUpexp(exp, Price);
-        Price.HP = Price.life;
-        Price.MovingForc = Price.Mobile;
+        OnUpexp(exp, unit);
+        unit.HP = unit.life;
+        unit.MovingForc = unit.Mobile;
 
-        return Price;
+        return unit;
     }
     public void OnUpexp(int EXP, Unit Unit)
     {
@@ -243,7 +243,7 @@ public class GameHelper : MonoBehaviour
     }
     public GameData.MapSpriteInfo Price(MapInfo MapInfo)
     {
-        GameData.MapSpriteInfo Price = new GameData.MapSpriteInfo();
+        GameData.MapSpriteInfo mapSprite = new GameData.MapSpriteInfo();
 
         switch (MapInfo.Fog)
         {
@@ -251,8 +251,8 @@ public class GameHelper : MonoBehaviour
                 switch (MapInfo.WaterAndland)
                 {
                     case WaterAndland.Water:
-                        Price.Sprite = Instance.GameSprites.Map.Water[0];
-                        Price.Info = LocalizationManager.Get("map_water") + "\n" + LocalizationManager.Get("mapdetail_water");
+                        mapSprite.Sprite = Instance.GameSprites.Map.Water[0];
+                        mapSprite.Info = LocalizationManager.Get("map_water") + "\n" + LocalizationManager.Get("mapdetail_water");
                         break;
                     case WaterAndland.land:
 
@@ -265,24 +265,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
                                                 break;
 
                                             default:
@@ -293,24 +293,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[4];
                                                 break;
 
                                             default:
@@ -321,24 +321,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[4];
                                                 break;
 
                                             default:
@@ -349,24 +349,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[4];
                                                 break;
 
                                             default:
@@ -377,24 +377,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[4];
                                                 break;
 
                                             default:
@@ -405,24 +405,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[4];
                                                 break;
 
                                             default:
@@ -433,24 +433,24 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_flat");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[0];
+                                                mapSprite.Info = LocalizationManager.Get("map_flat");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[0];
                                                 break;
                                             case ResourcePoint.CrystalMine:
-                                                Price.Info = LocalizationManager.Get("map_crystal_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[1];
+                                                mapSprite.Info = LocalizationManager.Get("map_crystal_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[1];
                                                 break;
                                             case ResourcePoint.Farm:
-                                                Price.Info = LocalizationManager.Get("map_farmland");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[2];
+                                                mapSprite.Info = LocalizationManager.Get("map_farmland");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[2];
                                                 break;
                                             case ResourcePoint.MagicalRelics:
-                                                Price.Info = LocalizationManager.Get("map_remains");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[3];
+                                                mapSprite.Info = LocalizationManager.Get("map_remains");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[3];
                                                 break;
                                             case ResourcePoint.Tribe:
-                                                Price.Info = LocalizationManager.Get("map_tribe");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[4];
+                                                mapSprite.Info = LocalizationManager.Get("map_tribe");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[4];
                                                 break;
 
                                             default:
@@ -468,12 +468,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -483,12 +483,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -498,12 +498,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -513,12 +513,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -528,12 +528,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -543,12 +543,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -558,12 +558,12 @@ public class GameHelper : MonoBehaviour
                                         switch (MapInfo.ResourcePoint)
                                         {
                                             case ResourcePoint.DoesNotExist:
-                                                Price.Info = LocalizationManager.Get("map_mountain");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[5];
+                                                mapSprite.Info = LocalizationManager.Get("map_mountain");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[5];
                                                 break;
                                             case ResourcePoint.GoldMine:
-                                                Price.Info = LocalizationManager.Get("map_gold_mine");
-                                                Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[6];
+                                                mapSprite.Info = LocalizationManager.Get("map_gold_mine");
+                                                mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[6];
                                                 break;
                                             default:
                                                 break;
@@ -577,32 +577,32 @@ public class GameHelper : MonoBehaviour
                                 switch (MapInfo.ParcelColor)
                                 {
                                     case ParcelColor.OwnMapColor:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player1:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[0].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player2:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[1].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player3:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[2].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player4:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[3].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player5:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[4].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     case ParcelColor.Player6:
-                                        Price.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[7];
-                                        Price.Info = LocalizationManager.Get("map_woodland");
+                                        mapSprite.Sprite = Instance.GameSprites.Map.CampSprite[5].Sprite[7];
+                                        mapSprite.Info = LocalizationManager.Get("map_woodland");
                                         break;
                                     default:
                                         break;
@@ -616,22 +616,22 @@ public class GameHelper : MonoBehaviour
                         {
                             case ResourcePoint.DoesNotExist:
                                 if (MapInfo.LandType == LandType.FlatGround)
-                                    Price.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
+                                    mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_flat");
                                 break;
                             case ResourcePoint.GoldMine:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_gold_mine");
+                                mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_gold_mine");
                                 break;
                             case ResourcePoint.CrystalMine:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_crystal_mine");
+                                mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_crystal_mine");
                                 break;
                             case ResourcePoint.Farm:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_farmland");
+                                mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_farmland");
                                 break;
                             case ResourcePoint.MagicalRelics:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_remains");
+                                mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_remains");
                                 break;
                             case ResourcePoint.Tribe:
-                                Price.Info += "\n" + LocalizationManager.Get("mapdetail_tribe");
+                                mapSprite.Info += "\n" + LocalizationManager.Get("mapdetail_tribe");
                                 break;
 
                             default:
@@ -643,14 +643,14 @@ public class GameHelper : MonoBehaviour
                 }
                 break;
             case Fog.Yes:
-                Price.Sprite = Instance.GameSprites.Map.Fog;
-                Price.Info = LocalizationManager.Get("map_fog");
+                mapSprite.Sprite = Instance.GameSprites.Map.Fog;
+                mapSprite.Info = LocalizationManager.Get("map_fog");
                 break;
             default:
                 break;
         }
 
-        return Price;
+        return mapSprite;
     }
 
     public string GetSkill(List<int> SKill, List<int> HeroSKill)
@@ -726,7 +726,7 @@ public class GameHelper : MonoBehaviour
 
         return buildinginfo;
     }
-    public GameData.InitUnit Price(bool Hero, int ID, int V, CityInfo CityInfo)
+    public GameData.InitUnit Price(bool Hero, int ID, int unlockIndex, CityInfo CityInfo)
     {
         GameData.InitUnit InitUnit = new GameData.InitUnit();
         InitUnit.Hero = Hero;
@@ -735,7 +735,7 @@ public class GameHelper : MonoBehaviour
 
         if (!Hero)
         {
-            InitUnit.intUnlockleve = CityInfo.info.Unlocklevel[V];
+            InitUnit.intUnlockleve = CityInfo.info.Unlocklevel[unlockIndex];
             InitUnit.Sprite = Instance.GameSprites.UI.Unit[CityInfo.info.Camp].Sprite[ID];
             InitUnit.UiSprite = Instance.GameSprites.UI.UIUnit[CityInfo.info.Camp].Sprite[ID];
             InitUnit.Name = LocalizationManager.Get("unit_" + CityInfo.info.Camp.ToString() + "_" + ID.ToString() + "_" + Hero.ToString());
