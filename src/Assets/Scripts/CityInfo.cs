@@ -63,9 +63,9 @@ public class CityInfo : MonoBehaviour {
     public void SetName()
     {
         info.NameId = GameHelper.Instance.GetCityName();
-        info.Name = GameHelper.Instance.Citry[info.NameId];
+        info.Name = GameHelper.Instance.CityNames[info.NameId];
         Name.text = info.Name;
-        GameHelper.Instance.Citry.RemoveAt(info.NameId);
+        GameHelper.Instance.CityNames.RemoveAt(info.NameId);
     }
     public void Init(bool Join)
     {

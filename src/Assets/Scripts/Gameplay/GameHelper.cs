@@ -14,7 +14,7 @@ public class GameHelper : MonoBehaviour
     public UnitTybe UnitTybe;
 
     //城镇名字
-    public List<string> Citry = new List<string>();
+    public List<string> CityNames = new List<string>();
 
     private void Awake()
     {
@@ -37,25 +37,25 @@ public class GameHelper : MonoBehaviour
         }
         for (int i = 0; i < names.Length; i++)
         {
-            Citry.Add(names[i]);
+            CityNames.Add(names[i]);
         }
     }
 
     internal int GetCityName()
     {
-        int v= Random.Range(0,Citry.Count);
+        int v= Random.Range(0,CityNames.Count);
        
         return v;
     }
     public string GetCityName(int ID)
     {
-        string name = Citry[ID];
-        Citry.RemoveAt(ID);
+        string name = CityNames[ID];
+        CityNames.RemoveAt(ID);
         return name;
     }
     public void DestroyCityName()
     {
-        Citry = null ;
+        CityNames = null ;
     }
 
     public void initBanner(BannerInfo BannerInfo, int Cmap, GameData.Banner Banner)
