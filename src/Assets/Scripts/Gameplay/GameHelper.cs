@@ -27,7 +27,7 @@ public class GameHelper : MonoBehaviour
             "|Widowton|Magiceye|Silverwing|Divintree|Salangton|Giganticfish|Caskberg|Greenstan|Crowstan|Peacock|Highland|Whitestone|Dunwall|Silentville|Emerald|Vatra|Firecloud|Aiea|Abadon|Kuba";
 
         string[] names = null;
-        if ((languages)GameManager.Instance.SettingsDate.language == languages.Chinese)
+        if (GameManager.Instance.SettingsDate.language == languages.Chinese)
         {
             names = chineseNames.Split('|');
         }
@@ -43,9 +43,7 @@ public class GameHelper : MonoBehaviour
 
     internal int GetCityName()
     {
-        int v= Random.Range(0,CityNames.Count);
-       
-        return v;
+        return Random.Range(0,CityNames.Count);
     }
     public string GetCityName(int ID)
     {
