@@ -682,10 +682,10 @@ public class Game : MonoBehaviour
     public IEnumerator DealBeforeTurn(int player)
     {
         bool healing = false;
-        List<int> Unit = new List<int>();
+        List<int> populations = new List<int>();
         foreach (var i in List[player].Unit)
         {
-            Unit.Add(i.UnitInfo.Unit.Population);
+            populations.Add(i.UnitInfo.Unit.Population);
             foreach (var j in i.UnitInfo.Unit.SKill)
             {
                 if (j == 7)
@@ -717,11 +717,11 @@ public class Game : MonoBehaviour
     public void DeleteUNIT(int player)
     {
         bool Delete = false;
-        List<int> Unit = new List<int>();
+        List<int> populations = new List<int>();
         int[] unitNumber = new int[4] { 0, 0, 0, 0 };
         foreach (var i in List[player].Unit)
         {
-            Unit.Add(i.UnitInfo.Unit.Population);
+            populations.Add(i.UnitInfo.Unit.Population);
         }
         do
         {
@@ -758,18 +758,18 @@ public class Game : MonoBehaviour
                 {
                     int largest = 0;
                     int largestPopulation = 0;
-                    for (int i = 0; i < Unit.Count; i++)
+                    for (int i = 0; i < populations.Count; i++)
                     {
-                        if (largestPopulation < Unit[i])
+                        if (largestPopulation < populations[i])
                         {
                             largest = i;
-                            largestPopulation = Unit[i];
+                            largestPopulation = populations[i];
                         }
                     }
                     Debug.Log(List[player].Unit[largest].UnitInfo.Unit.ID);
                     unitNumber[List[player].Unit[largest].UnitInfo.Unit.ID]++;
                     DestroyUnit(List[player].Unit[largest].UnitInfo);
-                    Unit.RemoveAt(largest);
+                    populations.RemoveAt(largest);
                     Delete = true;
                 }
 
@@ -1147,7 +1147,7 @@ public class Game : MonoBehaviour
     {
         if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned > 0)
         {
-            List<sk> Skil = new List<sk>();
+            List<sk> choices = new List<sk>();
             //Skil_1
             for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1.Length; i++)
             {
@@ -1157,26 +1157,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            Skil.Add(new sk(1, i));
+                            choices.Add(new sk(1, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true)
                             {
-                                Skil.Add(new sk(1, i));
+                                choices.Add(new sk(1, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
-                                Skil.Add(new sk(1, i));
+                                choices.Add(new sk(1, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
-                                Skil.Add(new sk(1, i));
+                                choices.Add(new sk(1, i));
                             }
                             break;
                         default:
@@ -1194,26 +1194,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            Skil.Add(new sk(2, i));
+                            choices.Add(new sk(2, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true)
                             {
-                                Skil.Add(new sk(2, i));
+                                choices.Add(new sk(2, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
-                                Skil.Add(new sk(2, i));
+                                choices.Add(new sk(2, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
-                                Skil.Add(new sk(2, i));
+                                choices.Add(new sk(2, i));
                             }
                             break;
                         default:
@@ -1231,26 +1231,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            Skil.Add(new sk(3, i));
+                            choices.Add(new sk(3, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true)
                             {
-                                Skil.Add(new sk(3, i));
+                                choices.Add(new sk(3, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
-                                Skil.Add(new sk(3, i));
+                                choices.Add(new sk(3, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
-                                Skil.Add(new sk(3, i));
+                                choices.Add(new sk(3, i));
                             }
                             break;
                         default:
@@ -1258,28 +1258,28 @@ public class Game : MonoBehaviour
                     }
                 }
             }
-            if (Skil.Count == 0)
+            if (choices.Count == 0)
             {
                 return;
             }
-            int randomIndex = UnityEngine.Random.Range(0, Skil.Count);
-            switch (Skil[randomIndex].tybe)
+            int randomIndex = UnityEngine.Random.Range(0, choices.Count);
+            switch (choices[randomIndex].tybe)
             {
                 case 1:
-                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id])
                     {
-                        switch (Skil[randomIndex].id)
+                        switch (choices[randomIndex].id)
                         {
                             case 0:
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id] = true;
                                 GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1287,7 +1287,7 @@ public class Game : MonoBehaviour
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                                 {
                                     GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1295,7 +1295,7 @@ public class Game : MonoBehaviour
                             case 6:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1305,27 +1305,27 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case 2:
-                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[choices[randomIndex].id])
                     {
-                        switch (Skil[randomIndex].id)
+                        switch (choices[randomIndex].id)
                         {
                             case 0:
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[choices[randomIndex].id] = true;
                                 GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 4:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1333,7 +1333,7 @@ public class Game : MonoBehaviour
                             case 6:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1343,39 +1343,39 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case 3:
-                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id])
+                    if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id])
                     {
-                        switch (Skil[randomIndex].id)
+                        switch (choices[randomIndex].id)
                         {
                             case 0:
                                 GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += 3;
-                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                 GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
 
                                 break;
                             case 1:
-                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                 GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 break;
                             case 2:
                             case 3:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 4:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
                             case 5:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;
@@ -1397,7 +1397,7 @@ public class Game : MonoBehaviour
                                             i.UnitInfo.Unit.SKill.Add(15);
                                         }
                                     }
-                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[Skil[randomIndex].id] = true;
+                                    GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
                                 break;

@@ -7,9 +7,9 @@ public class AchievementList : MonoBehaviour {
     public Text Text1;
     public Text Text2;
 
-    public void Init(int x)
+    public void Init(int id)
     {
-        ID = x;
+        ID = id;
         image = transform.GetChild(0).GetComponent<Image>();
         Text1 = transform.GetChild(1).GetComponent<Text>();
         Text2 = transform.GetChild(2).GetComponent<Text>();
