@@ -1588,8 +1588,7 @@ public class Game : MonoBehaviour
                         VictoryPoints(cmap, GetVictoryPoints(cityInfo.info.Grade));
                         if (cmap == cityInfo.info.Havecity && cityInfo.info.Riot)
                         {
-                            int oldCamp = cityInfo.info.Camp;
-                            cityInfo.info.PreviousCamp = oldCamp;
+                            cityInfo.info.PreviousCamp = cityInfo.info.Camp;
                             cityInfo.info.Camp = cmap;
                             cityInfo.info.Riot = false;
                             cityInfo.Init(true);
@@ -1826,8 +1825,7 @@ public class Game : MonoBehaviour
                         }
                     }
 
-                    GameData.IniuBuilding initUnits = GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo);
-                    if (initUnits.Gold < tmpgold)
+                    if (GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo).Gold < tmpgold)
                     {
                         result.PutUp.Add(CityInfo.info.Buildinglist[j].Building[i]);
                         result.PutUpPriority.Add(GameHelper.Instance.CityTybe.CityPriority[CityInfo.info.Buildinglist[j].Building[i]]);
