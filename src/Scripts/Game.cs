@@ -20,7 +20,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 选择的单位
     /// </summary>
-    private int Unit = -1;
+    private int selectedUnit = -1;
     /// <summary>
     /// 结束
     /// </summary>
@@ -499,8 +499,8 @@ public class Game : MonoBehaviour
         bool skil = false;
         do
         {
-            Unit++;
-            var index = Unit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
+            selectedUnit++;
+            var index = selectedUnit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
             var determine = false;
             switch (UnitDisplay)
             {
