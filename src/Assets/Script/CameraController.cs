@@ -22,18 +22,18 @@ public class CameraController : MonoBehaviour
 
     public float zoomCoeff = 0.1f;
     public float mobileCoeff = 0.006f;
-    public Vector2 deltaDirectio ;
+    public Vector2 deltaDirection ;
     public Vector3 Camerapos = new Vector3(0,5,-10);
     public GameData.CameraMoves CameraMoves = GameData.CameraMoves.No;
     public bool panning;
     public float speed=0.05f;
     public int Currentlocation = -1;
-    private float fovxs;
-    private float fovys;
+    private float panX;
+    private float panY;
     
-    private float fov;
+    private float pinchedSize;
     
-    private float foz;
+    private float stretchedSize;
 
     public GameObject Selected;
 
@@ -63,16 +63,16 @@ public class CameraController : MonoBehaviour
         SimpleGesture.On4AxisSwipeRight(Right);
         SimpleGesture.On4AxisSwipeLeft(Left);
     }
-    public void CallbackFingerPann(GestureInfoPan zoom) {
+    public void CallbackFingerPann(GestureInfoPan pan) {
         switch (CameraMoves) {
             case GameData.CameraMoves.Map:
                 if(Input.touchCount>0) {
                     if(Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved) {
                         if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) {
-                            fovxs = (Camerapos.x - (zoom.deltaDirection.x * mobileCoeff));
-                            fovys = (Camerapos.y - (zoom.deltaDirection.y * mobileCoeff));
-                            Camerapos = new Vector3(fovxs, fovys, Camerapos.z);
-                            deltaDirectio = zoom.deltaDirection;
+                            panX = (Camerapos.x - (pan.deltaDirection.x * mobileCoeff));
+                            panY = (Camerapos.y - (pan.deltaDirection.y * mobileCoeff));
+                            Camerapos = new Vector3(panX, panY, Camerapos.z);
+                            deltaDirection = pan.deltaDirection;
                         }
                     }
                 }
@@ -84,9 +84,9 @@ public class CameraController : MonoBehaviour
     public void CallbackPinching(GestureInfoZoom zoom) {
         switch (CameraMoves) {
             case GameData.CameraMoves.Map:
-                fov = size + 1 * zoomCoeff;
-                if(fov< 8f) {
-                    size = fov;
+                pinchedSize = size + 1 * zoomCoeff;
+                if(pinchedSize< 8f) {
+                    size = pinchedSize;
                 } else {
                     size = 8f;
                 }
@@ -96,9 +96,9 @@ public class CameraController : MonoBehaviour
     public void CallbackStretching(GestureInfoZoom zoom) {
         switch (CameraMoves)  {
             case GameData.CameraMoves.Map:
-                foz = size - 1 * zoomCoeff;
-                if (foz >= 4f){
-                    size = foz;
+                stretchedSize = size - 1 * zoomCoeff;
+                if (stretchedSize >= 4f){
+                    size = stretchedSize;
                 } else {
                     size = 4f;
                 }
@@ -137,36 +137,36 @@ public class CameraController : MonoBehaviour
                         panning = true;
                     }
                 }
-                if(panning && deltaDirectio != Vector2.zero) {
-                    deltaDirectio = Vector2.Lerp(deltaDirectio, Vector2.zero, speed);
-                    Camerapos = new Vector3(Camerapos.x - (deltaDirectio.x * mobileCoeff), Camerapos.y - (deltaDirectio.y * mobileCoeff), Camerapos.z);
+                if(panning && deltaDirection != Vector2.zero) {
+                    deltaDirection = Vector2.Lerp(deltaDirection, Vector2.zero, speed);
+                    Camerapos = new Vector3(Camerapos.x - (deltaDirection.x * mobileCoeff), Camerapos.y - (deltaDirection.y * mobileCoeff), Camerapos.z);
 
                     if(Camerapos.x <= minx || Camerapos.x >= maxx || Camerapos.y >= maxy || Camerapos.y <= miny) {
                         
-                        if(Mathf.Abs(deltaDirectio.x) > 10) {
-                            if (deltaDirectio.x <0) {
-                                deltaDirectio = new Vector2(10, deltaDirectio.y);
+                        if(Mathf.Abs(deltaDirection.x) > 10) {
+                            if (deltaDirection.x <0) {
+                                deltaDirection = new Vector2(10, deltaDirection.y);
                             } else {
-                                deltaDirectio = new Vector2(-10, deltaDirectio.y);
+                                deltaDirection = new Vector2(-10, deltaDirection.y);
                             }
                         }
-                        if(Mathf.Abs(deltaDirectio.y) > 10) {
-                            if (deltaDirectio.y < 0) {
-                                deltaDirectio = new Vector2(deltaDirectio.x, 10);
+                        if(Mathf.Abs(deltaDirection.y) > 10) {
+                            if (deltaDirection.y < 0) {
+                                deltaDirection = new Vector2(deltaDirection.x, 10);
                             } else {
-                                deltaDirectio = new Vector2(deltaDirectio.x, -10);
+                                deltaDirection = new Vector2(deltaDirection.x, -10);
                             }
 
                         }
                     }
-                    if (Mathf.Abs(deltaDirectio.x) < 2 && Mathf.Abs(deltaDirectio.y) < 2) {
+                    if (Mathf.Abs(deltaDirection.x) < 2 && Mathf.Abs(deltaDirection.y) < 2) {
                         panning = false;
                     }
                 }
                 break;
         }
     }
-    public void Right(GestureInfoSwipe GestureInfoSwipe) {
+    public void Right(GestureInfoSwipe swipe) {
         if(CameraMoves == GameData.CameraMoves.Policy) {
             if(SlideUP) {
                 if(Currentlocation == 1 || Currentlocation == 2) {
@@ -179,7 +179,7 @@ public class CameraController : MonoBehaviour
         }
     }
 
-    public void Left(GestureInfoSwipe GestureInfoSwipe) {
+    public void Left(GestureInfoSwipe swipe) {
         if(CameraMoves == GameData.CameraMoves.Policy) {
             if(SlideUP) {
                 if(Currentlocation == 0 || Currentlocation == 1) {
@@ -192,16 +192,16 @@ public class CameraController : MonoBehaviour
             }
         }
     }
-        public void ToPos(int s) {
-        Camerapos = GameManager.Instance.Completefile.Playeinfo[s].CameraPos;
+        public void ToPos(int player) {
+        Camerapos = GameManager.Instance.Completefile.Playeinfo[player].CameraPos;
         transform.position = Camerapos;
-        size = GameManager.Instance.Completefile.Playeinfo[s].CameraSize;
-        Player = s;
+        size = GameManager.Instance.Completefile.Playeinfo[player].CameraSize;
+        Player = player;
         panning = false;
     }
-    public void setPOS(Vector3 vector3) {
-        Camerapos.y = vector3.y;
-        Camerapos.x = vector3.x;
+    public void setPOS(Vector3 position) {
+        Camerapos.y = position.y;
+        Camerapos.x = position.x;
         panning=false;
     }
     public void SaveCameraPos() {
@@ -313,25 +313,25 @@ public class CameraController : MonoBehaviour
                                                 Selected = hit.transform.gameObject;
                                                 stratification = GameData.Stratification.Unit;
                                             } else {
-                                                Vector3 vector3 = Selected.GetComponent<Tile>().Position;
+                                                Vector3 selectedPosition = Selected.GetComponent<Tile>().Position;
 
                                                 switch (stratification) {
                                                     case GameData.Stratification.Unit:
 
-                                                        bool IsCsity = false;
+                                                        bool isCity = false;
                                                         CityInfo cityInfo = null;
                                                         foreach (Tile cityTile in MapGenerator.Instance.GridMap.City) {
-                                                            if(vector3 == cityTile.Position) {
-                                                                IsCsity = true;
+                                                            if(selectedPosition == cityTile.Position) {
+                                                                isCity = true;
                                                                 cityInfo = cityTile.GetComponent<CityInfo>();
                                                             }
                                                         }
-                                                        if (!IsCsity) {
+                                                        if (!isCity) {
 
                                                             TTUIPage.ClosePage<UIGameUnitPage>();
                                                             TTUIPage.ClosePage<UIGameMenuPage>();
                                                             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-                                                            TTUIPage.ShowPage<UIGameMapinfoPage>(MapGenerator.Instance.GridMap.Map[(int)(vector3.x * MapGenerator.Instance.GridMap.mapSize.x) + (int)vector3.y].GetComponent<MapInfo>());
+                                                            TTUIPage.ShowPage<UIGameMapinfoPage>(MapGenerator.Instance.GridMap.Map[(int)(selectedPosition.x * MapGenerator.Instance.GridMap.mapSize.x) + (int)selectedPosition.y].GetComponent<MapInfo>());
                                                             Selected = hit.transform.gameObject;
                                                             stratification = GameData.Stratification.IsUnit;
                                                         } else {
@@ -426,8 +426,8 @@ public class CameraController : MonoBehaviour
 
 
 
-    public void Camermobile(int S) {
-        switch(S) {
+    public void Camermobile(int step) {
+        switch(step) {
             case 1:
                 StartCoroutine(camermobile());
                 break;
