@@ -85,10 +85,10 @@ public class CameraController : MonoBehaviour
         switch (CameraMoves) {
             case GameData.CameraMoves.Map:
                 pinchedSize = size + 1 * zoomCoeff;
-                if(pinchedSize< 8f) {
+                if(pinchedSize< maxZoom) {
                     size = pinchedSize;
                 } else {
-                    size = 8f;
+                    size = maxZoom;
                 }
                 break;
         }
@@ -97,10 +97,10 @@ public class CameraController : MonoBehaviour
         switch (CameraMoves)  {
             case GameData.CameraMoves.Map:
                 stretchedSize = size - 1 * zoomCoeff;
-                if (stretchedSize >= 4f){
+                if (stretchedSize >= minZoom){
                     size = stretchedSize;
                 } else {
-                    size = 4f;
+                    size = minZoom;
                 }
                 break;
         }
