@@ -58,7 +58,7 @@ public class UIPolicyPage : TTUIPage
 
     public SkillTree SkillTree;
 
-    public List<Button> tmp = new List<Button>();
+    public List<Button> maskedCopies = new List<Button>();
 
     public bool UP = true;
 
@@ -95,7 +95,7 @@ public class UIPolicyPage : TTUIPage
             {
                 AudioManager.Instance.PlayNewSound("checked", false);
                 var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                tmpShow(clickedButton.S, clickedButton.tybe);
+                ShowPointPopup(clickedButton.S, clickedButton.tybe);
             });
 
             Points2[i] = transform.Find("Content2/RoyalPower").GetChild(i).GetComponent<Button>();
@@ -107,7 +107,7 @@ public class UIPolicyPage : TTUIPage
                 AudioManager.Instance.PlayNewSound("checked", false);
                 Debug.Log(EventSystem.current.currentSelectedGameObject.transform);
                 var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                tmpShow(clickedButton.S, clickedButton.tybe);
+                ShowPointPopup(clickedButton.S, clickedButton.tybe);
             });
 
             Points3[i] = transform.Find("Content2/Military").GetChild(i).GetComponent<Button>();
@@ -118,7 +118,7 @@ public class UIPolicyPage : TTUIPage
             {
                 AudioManager.Instance.PlayNewSound("checked", false);
                 var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                tmpShow(clickedButton.S, clickedButton.tybe);
+                ShowPointPopup(clickedButton.S, clickedButton.tybe);
             });
             if (i != 0)
             {
@@ -327,9 +327,9 @@ public class UIPolicyPage : TTUIPage
 
 
     }
-    public void tmpShow(int s, int tybe)
+    public void ShowPointPopup(int point, int tybe)
     {
-        if (s == 0)
+        if (point == 0)
         {
             ShowPopup(tybe);
         }
@@ -338,36 +338,36 @@ public class UIPolicyPage : TTUIPage
             switch (tybe)
             {
                 case 1:
-                    if (!SkillTree.Skil_1[s - 1])
+                    if (!SkillTree.Skil_1[point - 1])
                     {
-                        ShowPopup(tybe, s - 1, false);
+                        ShowPopup(tybe, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, s - 1, true);
+                        ShowPopup(tybe, point - 1, true);
                     }
                     break;
 
                 case 2:
-                    if (!SkillTree.Skil_2[s - 1])
+                    if (!SkillTree.Skil_2[point - 1])
                     {
-                        ShowPopup(tybe, s - 1, false);
+                        ShowPopup(tybe, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, s - 1, true);
+                        ShowPopup(tybe, point - 1, true);
                     }
                     break;
 
 
                 case 3:
-                    if (!SkillTree.Skil_3[s - 1])
+                    if (!SkillTree.Skil_3[point - 1])
                     {
-                        ShowPopup(tybe, s - 1, false);
+                        ShowPopup(tybe, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, s - 1, true);
+                        ShowPopup(tybe, point - 1, true);
                     }
                     break;
             }
@@ -817,7 +817,7 @@ public class UIPolicyPage : TTUIPage
         }
         if (SkillTree.NotAssigned > 0)
         {
-            bool isbool= false;
+            bool anyUnlocked= false;
             switch (Type)
             {
                 case 1:
@@ -825,7 +825,7 @@ public class UIPolicyPage : TTUIPage
                     {
                         if(SkillTree.Skil_1[i-1])
                         {
-                            isbool = true;
+                            anyUnlocked = true;
                             break;
                         }
                     }
@@ -835,7 +835,7 @@ public class UIPolicyPage : TTUIPage
                     {
                         if (SkillTree.Skil_2[i - 1])
                         {
-                            isbool = true;
+                            anyUnlocked = true;
                             break;
                         }
                     }
@@ -845,13 +845,13 @@ public class UIPolicyPage : TTUIPage
                     {
                         if (SkillTree.Skil_3[i - 1])
                         {
-                            isbool = true;
+                            anyUnlocked = true;
                             break;
                         }
                     }
                     break;
             }
-            if (isbool)
+            if (anyUnlocked)
             {
                 Reset_Unlock.interactable = true;
                 Reset_Unlock.transform.GetChild(0).GetComponent<Text>().color = new Color(50f / 255, 50f / 255, 50f / 255, 1f);
@@ -876,7 +876,7 @@ public class UIPolicyPage : TTUIPage
             switch (Type)
             {
                 case 1:
-                    int tmp = 0;
+                    int unlockedCount = 0;
                     for (int i = 0; i < SkillTree.Skil_1.Length; i++)
                     {
                         if (SkillTree.Skil_1[i])
@@ -885,36 +885,36 @@ public class UIPolicyPage : TTUIPage
                             {
                                 GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population -= Game.Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
                             }
-                            tmp++;
+                            unlockedCount++;
                             SkillTree.Skil_1[i] = false;
                         }
                     }
-                    if (tmp > 0)
+                    if (unlockedCount > 0)
                     {
-                        tmp--;
+                        unlockedCount--;
                     }
-                    SkillTree.NotAssigned += tmp;
+                    SkillTree.NotAssigned += unlockedCount;
                     Refresh();
                     break;
                 case 2:
-                    tmp = 0;
+                    unlockedCount = 0;
                     for (int i = 0; i < SkillTree.Skil_2.Length; i++)
                     {
                         if (SkillTree.Skil_2[i])
                         {
-                            tmp++;
+                            unlockedCount++;
                             SkillTree.Skil_2[i] = false;
                         }
                     }
-                    if (tmp > 0)
+                    if (unlockedCount > 0)
                     {
-                        tmp--;
+                        unlockedCount--;
                     }
-                    SkillTree.NotAssigned += tmp;
+                    SkillTree.NotAssigned += unlockedCount;
                     Refresh();
                     break;
                 case 3:
-                    tmp = 0;
+                    unlockedCount = 0;
                     for (int i = 0; i < SkillTree.Skil_3.Length; i++)
                     {
                         if (SkillTree.Skil_3[i])
@@ -933,15 +933,15 @@ public class UIPolicyPage : TTUIPage
                                     }
                                 }
                             }
-                            tmp++;
+                            unlockedCount++;
                             SkillTree.Skil_3[i] = false;
                         }
                     }
-                    if (tmp > 0)
+                    if (unlockedCount > 0)
                     {
-                        tmp--;
+                        unlockedCount--;
                     }
-                    SkillTree.NotAssigned += tmp;
+                    SkillTree.NotAssigned += unlockedCount;
                     Refresh();
                     break;
             }
@@ -950,13 +950,13 @@ public class UIPolicyPage : TTUIPage
     }
     public override void Refresh()
     {
-        if (tmp.Count != 0)
+        if (maskedCopies.Count != 0)
         {
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < maskedCopies.Count; i++)
             {
-                Destroy(tmp[i].gameObject);
+                Destroy(maskedCopies[i].gameObject);
             }
-            tmp.Clear();
+            maskedCopies.Clear();
         }
 
         CameraController.Instance.SlideUP = true;
@@ -1042,9 +1042,9 @@ public class UIPolicyPage : TTUIPage
                     if (!SkillTree.Skil_1[i-1])
                     {
                         Debug.Log(i + "测试");
-                        tmp.Add(Instantiate(Points1[i], Points1[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points1[i], Points1[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points1[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1078,9 +1078,9 @@ public class UIPolicyPage : TTUIPage
                 {
                     if (!SkillTree.Skil_1[i-1])
                     {
-                        tmp.Add(Instantiate(Points1[i], Points1[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points1[i], Points1[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points1[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1107,9 +1107,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 1; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points1[i], Points1[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points1[i], Points1[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Points1[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                 }
             }
@@ -1117,9 +1117,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 3; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points1[i], Points1[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points1[i], Points1[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Debug.Log(i + "测试");
                     Debug.Log(Points1[i].gameObject.name);
                     Points1[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
@@ -1153,9 +1153,9 @@ public class UIPolicyPage : TTUIPage
                 {
                     if (!SkillTree.Skil_2[i - 1])
                     {
-                        tmp.Add(Instantiate(Points2[i], Points2[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points2[i], Points2[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points2[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1193,9 +1193,9 @@ public class UIPolicyPage : TTUIPage
                 {
                     if (!SkillTree.Skil_2[i-1])
                     {
-                        tmp.Add(Instantiate(Points2[i], Points2[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points2[i], Points2[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points2[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1227,9 +1227,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 1; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points2[i], Points2[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points2[i], Points2[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Points2[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                 }
             }
@@ -1237,9 +1237,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 3; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points2[i], Points2[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points2[i], Points2[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Points2[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                 }
             }
@@ -1267,9 +1267,9 @@ public class UIPolicyPage : TTUIPage
                 {
                     if (!SkillTree.Skil_3[i-1])
                     {
-                        tmp.Add(Instantiate(Points3[i], Points3[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points3[i], Points3[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points3[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1301,9 +1301,9 @@ public class UIPolicyPage : TTUIPage
                 {
                     if (!SkillTree.Skil_3[i-1])
                     {
-                        tmp.Add(Instantiate(Points3[i], Points3[i].transform.parent));
-                        tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                        tmp[tmp.Count - 1].enabled = false;
+                        maskedCopies.Add(Instantiate(Points3[i], Points3[i].transform.parent));
+                        maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                        maskedCopies[maskedCopies.Count - 1].enabled = false;
                         Points3[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                     }
                 }
@@ -1328,9 +1328,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 1; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points3[i], Points3[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points3[i], Points3[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Points3[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                 }
             }
@@ -1338,9 +1338,9 @@ public class UIPolicyPage : TTUIPage
             {
                 for (int i = 3; i < 8; i++)
                 {
-                    tmp.Add(Instantiate(Points3[i], Points3[i].transform.parent));
-                    tmp[tmp.Count - 1].transform.SetAsFirstSibling();
-                    tmp[tmp.Count - 1].enabled = false;
+                    maskedCopies.Add(Instantiate(Points3[i], Points3[i].transform.parent));
+                    maskedCopies[maskedCopies.Count - 1].transform.SetAsFirstSibling();
+                    maskedCopies[maskedCopies.Count - 1].enabled = false;
                     Points3[i].GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Mask;
                 }
             }
@@ -1357,7 +1357,7 @@ public class UIPolicyPage : TTUIPage
                 }
             }
         }
-        int l = 0;
+        int unlockedCount = 0;
         for (int i = 0; i < 7; i++)
         {
             if (!SkillTree.Skil_1[i])
@@ -1366,7 +1366,7 @@ public class UIPolicyPage : TTUIPage
             }
             else
             {
-                l++;
+                unlockedCount++;
                 Points1_image2[i].sprite = GameHelper.Instance.GameSprites.UI.Frame[0];
             }
             if (!SkillTree.Skil_2[i])
@@ -1375,7 +1375,7 @@ public class UIPolicyPage : TTUIPage
             }
             else
             {
-                l++;
+                unlockedCount++;
                 Points2_image2[i].sprite = GameHelper.Instance.GameSprites.UI.Frame[0];
             }
             if (!SkillTree.Skil_3[i])
@@ -1384,18 +1384,18 @@ public class UIPolicyPage : TTUIPage
             }
             else
             {
-                l++;
+                unlockedCount++;
                 Points3_image2[i].sprite = GameHelper.Instance.GameSprites.UI.Frame[0];
             }
 
-            if(l == 9 && !GameManager.Instance.SettingsDate.NoviceTeaching)
+            if(unlockedCount == 9 && !GameManager.Instance.SettingsDate.NoviceTeaching)
             {
                 Game.Instance.AddAchievement(10);
             }
 
         }
 
-        int tmp2 = 1;
+        int researchPerTurn = 1;
         foreach (var item in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
         {
             foreach (var item2 in item.CityInfo.info.Buildings)
@@ -1403,17 +1403,17 @@ public class UIPolicyPage : TTUIPage
                 switch (item2)
                 {
                     case 5:
-                        tmp2++;
+                        researchPerTurn++;
                         break;
                     case 15:
-                        tmp2+=2;
+                        researchPerTurn+=2;
                         break;
                 }
             }
         }
 
         Text.text = SkillTree.NotAssigned.ToString();
-        Text2.text = "(" + "+" + tmp2.ToString() + " " + LocalizationManager.Get("PER_Turn_Growth") + ")" + SkillTree.ResearchNumber.ToString() + "/" + SkillTree.Ratio.ToString();
+        Text2.text = "(" + "+" + researchPerTurn.ToString() + " " + LocalizationManager.Get("PER_Turn_Growth") + ")" + SkillTree.ResearchNumber.ToString() + "/" + SkillTree.Ratio.ToString();
         Slider.value = (float)SkillTree.ResearchNumber / (float)SkillTree.Ratio;
 
 
@@ -1460,13 +1460,13 @@ public class UIPolicyPage : TTUIPage
         {
             Game.Instance.UiMenu.PolicyRed = false;
         }
-        if (tmp.Count != 0)
+        if (maskedCopies.Count != 0)
         {
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < maskedCopies.Count; i++)
             {
-                Destroy(tmp[i].gameObject);
+                Destroy(maskedCopies[i].gameObject);
             }
-            tmp.Clear();
+            maskedCopies.Clear();
         }
         TTUIPage.ShowPage<UIGameMenuPage>(Game.Instance.UiMenu);
         CameraController.Instance.CameraMoves = CameraMoves.Map;
