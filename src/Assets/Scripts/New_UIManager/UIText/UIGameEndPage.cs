@@ -21,7 +21,7 @@ public class UIGameEndPage : TTUIPage
         uiPath = "Game/UIGameEnd";
     }
 
-    public GameObject[] gam=new GameObject[3];
+    public GameObject[] panels=new GameObject[3];
     /// <summary>
     /// 页面组件初始化
     /// </summary>
@@ -30,8 +30,8 @@ public class UIGameEndPage : TTUIPage
     {
         for (int i = 0; i < 3; i++)
         {
-            gam[i] = transform.GetChild(i).gameObject;
-            gam[i].SetActive(false);
+            panels[i] = transform.GetChild(i).gameObject;
+            panels[i].SetActive(false);
         }
     }
     public bool win;
@@ -41,7 +41,7 @@ public class UIGameEndPage : TTUIPage
     /// </summary>
     public override void Refresh()
     {
-        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        panels[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
             if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && GameManager.Instance.Completefile.GameSettings.Round == Game.Instance.Roundlimit + 1)
@@ -51,15 +51,15 @@ public class UIGameEndPage : TTUIPage
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Game.Instance.Camp)].AI)
             {
-                    int Num = 0;
+                    int playersWithCities = 0;
                     for (int i = 0; i < Game.Instance.List.Count; i++)
                     {
                         if (Game.Instance.List[i].City.Count > 0)
                         {
-                            Num++;
+                            playersWithCities++;
                         }
                     }
-                if (Num == 1)
+                if (playersWithCities == 1)
                 {
                     transitionAI();
                 }
@@ -86,7 +86,7 @@ public class UIGameEndPage : TTUIPage
     {
         Game.Instance.Ending = true;
         List<int> list = new List<int>();
-        int Max = 0;
+        int maxPoints = 0;
         bool IsOurTeam = false;
         int Index = -1;
         for (int i = 0; i < 6; i++)
@@ -94,37 +94,37 @@ public class UIGameEndPage : TTUIPage
             if (i <= GameManager.Instance.Completefile.Playeinfo.Count - 1)
             {
                 list.Add(GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints);
-                if (GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints >= Max)
+                if (GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints >= maxPoints)
                 {
-                    Max = GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints;
+                    maxPoints = GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints;
                 }
-                gam[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(true);
+                panels[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(true);
             }
             else
             {
-                gam[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(false);
+                panels[0].transform.GetChild(3).GetChild(i + 1).gameObject.SetActive(false);
             }
 
         }
-        list.Sort((student1, student2) =>
+        list.Sort((a, b) =>
         {
-            return student1 > student2 ? -1 : 1;
+            return a > b ? -1 : 1;
         });
-        List<int> list1 = new List<int>();
+        List<int> ranked = new List<int>();
         for (int l = 0; l < list.Count; l++)
         {
             for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
             {
-                if (list[l] == GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints && (!list1.Contains(i)))
+                if (list[l] == GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints && (!ranked.Contains(i)))
                 {
-                    list1.Add(i);
+                    ranked.Add(i);
                     if (GameManager.Instance.Completefile.Playeinfo[i].AI)
                     {
-                        gam[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "(" + LocalizationManager.Get("computer") + ")" + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
+                        panels[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "(" + LocalizationManager.Get("computer") + ")" + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
                     }
                     else
                     {
-                        gam[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
+                        panels[0].transform.GetChild(3).GetChild(l + 1).GetComponent<Text>().text = GameManager.Instance.Completefile.Playeinfo[i].Name + "-----------" + GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints.ToString();
                     }
                     break;
 
@@ -142,7 +142,7 @@ public class UIGameEndPage : TTUIPage
         }
         for (int i = list.Count - 1; i >= 0; i--)
         {
-            if (list[i] == Max)
+            if (list[i] == maxPoints)
             {
                 if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
                 {
@@ -155,73 +155,73 @@ public class UIGameEndPage : TTUIPage
         {
             win = true;
             AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
-            gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
-            gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
-            gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
-            gam[0].transform.GetChild(3).GetChild(7).gameObject.SetActive(true);
-            gam[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
+            panels[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
+            panels[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
+            panels[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
+            panels[0].transform.GetChild(3).GetChild(7).gameObject.SetActive(true);
+            panels[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
             int Round = Game.Instance.Roundlimit;
-            int Referrer = 0;
-            int sc = 0;
-            int TotalBullet = 0;
+            int totalScore = 0;
+            int score = 0;
+            int ownPoints = 0;
             foreach (var item in GameManager.Instance.Completefile.Playeinfo)
             {
                 if (!item.AI)
                 {
-                    TotalBullet = item.VictoryPoints;
+                    ownPoints = item.VictoryPoints;
                 }
-                sc += item.VictoryPoints;
+                score += item.VictoryPoints;
             }
-            if (sc != 0)
+            if (score != 0)
             {
-                sc = Mathf.RoundToInt((float)TotalBullet / (float)sc * 90);
+                score = Mathf.RoundToInt((float)ownPoints / (float)score * 90);
             }
-            Referrer += sc;
-            gam[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + sc.ToString();
-            sc = 0;
+            totalScore += score;
+            panels[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + score.ToString();
+            score = 0;
             if (GameManager.Instance.Completefile.Playeinfo[Index].lossUnit != 0)
             {
                 if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f) > 60)
                 {
-                    sc = 60;
+                    score = 60;
                 }
                 else
                 {
-                    sc = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f);
+                    score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f);
                 }
             }
             else
             {
-                sc = 60;
+                score = 60;
             }
-            gam[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + sc.ToString();
-            Referrer += sc;
-            sc = 0;
+            panels[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + score.ToString();
+            totalScore += score;
+            score = 0;
             switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
             {
                 case 0:
-                    sc = 5;
+                    score = 5;
                     break;
                 case 1:
-                    sc = 15;
+                    score = 15;
                     break;
                 case 2:
-                    sc = 30;
+                    score = 30;
                     break;
                 case 3:
-                    sc = 60;
+                    score = 60;
                     break;
                 case 4:
-                    sc = 100;
+                    score = 100;
                     break;
 
             }
-            Referrer += sc;
-            gam[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + sc.ToString();
-            gam[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + Referrer.ToString();
+            totalScore += score;
+            panels[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + score.ToString();
+            panels[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + totalScore.ToString();
             for (int i = 7; i < 14; i++)
             {
-                gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
+                panels[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
             }
             GameData.Rankings rankings = new GameData.Rankings();
             rankings.Name = GameManager.Instance.Completefile.Playeinfo[Index].Name;
@@ -238,7 +238,7 @@ public class UIGameEndPage : TTUIPage
                     }
                 }
             }
-            rankings.Score = Referrer;
+            rankings.Score = totalScore;
             GameManager.Instance.GameRanking.DominateAndSingle.Add(rankings);
             {
                 if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 2)
@@ -368,23 +368,23 @@ public class UIGameEndPage : TTUIPage
         else
         {
             AudioManager.Instance.PlayNewSound("gameg", false, false, null, GameData.AudioTybe.Sound);
-            gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[1];
-            gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("failure1");
-            gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("failure2");
+            panels[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[1];
+            panels[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("failure1");
+            panels[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("failure2");
             for (int i = 7; i < 14; i++)
             {
-                gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
+                panels[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
             }
             Game.Instance.AddAchievement(2);
         }
-        gam[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
-        gam[0].transform.GetChild(3).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("victory_points");
-        gam[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
+        panels[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
+        panels[0].transform.GetChild(3).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("victory_points");
+        panels[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
         {
             Quit();
         });
-        gam[0].gameObject.SetActive(true);
-        gam[1].gameObject.SetActive(false);
+        panels[0].gameObject.SetActive(true);
+        panels[1].gameObject.SetActive(false);
     }
     /// <summary>
     /// 单机失败页
@@ -392,13 +392,13 @@ public class UIGameEndPage : TTUIPage
     public void SingleFailure()
     {
         Game.Instance.Ending = true;
-        gam[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").ToString().Replace("\\n", "\n");
-        gam[1].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
-        gam[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
-        gam[1].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=> {
+        panels[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").ToString().Replace("\\n", "\n");
+        panels[1].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        panels[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[1].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=> {
             Quit();
         });
-        gam[1].SetActive(true);
+        panels[1].SetActive(true);
         Game.Instance.AddAchievement(2);
         
     }
@@ -408,17 +408,17 @@ public class UIGameEndPage : TTUIPage
     public void transitionAI()
     {
         Game.Instance.Ending = true;
-        gam[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_"+Game.Instance.Camp) + LocalizationManager.Get("failure5");
-        gam[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
-        gam[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
-        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
-        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
+        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_"+Game.Instance.Camp) + LocalizationManager.Get("failure5");
+        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        panels[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        panels[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             Game.Instance.DestroyPlayer(Game.Instance.Camp);
-            gam[2].SetActive(false);
+            panels[2].SetActive(false);
             SingleMOde0Win();
         });
-        gam[2].SetActive(true);
+        panels[2].SetActive(true);
     }
     /// <summary>
     /// 单机模式0胜利处理
@@ -427,26 +427,26 @@ public class UIGameEndPage : TTUIPage
     {
         AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
         Debug.LogError("支配胜利");
-        int IndexFiter = 0;
+        int playerIndex = 0;
         for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
         {
             if (!GameManager.Instance.Completefile.Playeinfo[i].AI)
             {
-                IndexFiter = i;
+                playerIndex = i;
             }
         }
         Game.Instance.Ending = true;
-        gam[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
-        gam[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
-        gam[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
+        panels[0].transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[0];
+        panels[0].transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("win1");
+        panels[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
         for (int i = 0; i < 7; i++)
         {
-            gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
+            panels[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
         }
-        gam[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
+        panels[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
         int Round = Game.Instance.Roundlimit;
-        int Referrer = 0;
-        int sc = 0;
+        int totalScore = 0;
+        int score = 0;
         float Divisor = 0;
         switch (GameManager.Instance.Completefile.GameSettings.NumberOfCamps)
         {
@@ -466,73 +466,73 @@ public class UIGameEndPage : TTUIPage
                 Divisor = 50;
                 break;
         }
-        sc = Mathf.RoundToInt(Divisor / (GameManager.Instance.Completefile.GameSettings.Round) * 32);
-        if (sc > 90)
+        score = Mathf.RoundToInt(Divisor / (GameManager.Instance.Completefile.GameSettings.Round) * 32);
+        if (score > 90)
         {
-            sc = 90;
+            score = 90;
         }
-        Referrer += sc;
-        gam[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + sc.ToString();
-        sc = 0;
-        if (GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit != 0)
+        totalScore += score;
+        panels[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + score.ToString();
+        score = 0;
+        if (GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit != 0)
         {
-            if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit * 12) > 60)
+            if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12) > 60)
             {
-                sc = 60;
+                score = 60;
             }
             else
             {
-                sc = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[IndexFiter].lossUnit * 12);
+                score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12);
             }
         }
         else
         {
-            sc = 60;
+            score = 60;
         }
-        gam[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + sc.ToString();
-        Referrer += sc;
-        sc = 0;
+        panels[0].transform.GetChild(3).GetChild(9).GetComponent<Text>().text = LocalizationManager.Get("fight_score") + score.ToString();
+        totalScore += score;
+        score = 0;
         switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
         {
             case 0:
-                sc = 5;
+                score = 5;
                 break;
             case 1:
-                sc = 15;
+                score = 15;
                 break;
             case 2:
-                sc = 30;
+                score = 30;
                 break;
             case 3:
-                sc = 60;
+                score = 60;
                 break;
             case 4:
-                sc = 100;
+                score = 100;
                 break;
 
         }
-        Referrer += sc;
-        gam[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + sc.ToString();
-        gam[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + Referrer.ToString();
+        totalScore += score;
+        panels[0].transform.GetChild(3).GetChild(10).GetComponent<Text>().text = LocalizationManager.Get("difficult_scores") + score.ToString();
+        panels[0].transform.GetChild(3).GetChild(13).GetComponent<Text>().text = LocalizationManager.Get("total_score") + totalScore.ToString();
         for (int i = 7; i < 14; i++)
         {
-            gam[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
+            panels[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(true);
         }
 
 
-        gam[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
-        gam[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
+        panels[0].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("main_menu");
+        panels[0].transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
         {
             Quit();
         });
         if (!GameManager.Instance.SettingsDate.NoviceTeaching)
         {
             GameData.Rankings rankings = new GameData.Rankings();
-            rankings.Name = GameManager.Instance.Completefile.Playeinfo[IndexFiter].Name;
+            rankings.Name = GameManager.Instance.Completefile.Playeinfo[playerIndex].Name;
             rankings.Rounds = GameManager.Instance.Completefile.GameSettings.Round;
             rankings.Defficulty = LocalizationManager.Get("difficulty" + (GameManager.Instance.Completefile.GameSettings.GameDifficulty + 1).ToString());
-            rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp;
-            if (GameManager.Instance.Completefile.Playeinfo[IndexFiter].AI)
+            rankings.TheNumberOf = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].AI)
             {
                 for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
                 {
@@ -542,7 +542,7 @@ public class UIGameEndPage : TTUIPage
                     }
                 }
             }
-            rankings.Score = Referrer;
+            rankings.Score = totalScore;
             GameManager.Instance.GameRanking.ConquerAndSingle.Add(rankings);
             if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 2)
             {
@@ -554,7 +554,7 @@ public class UIGameEndPage : TTUIPage
             }
             else if (GameManager.Instance.Completefile.GameSettings.GameDifficulty == 4)
             {
-                switch (GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp)
+                switch (GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp)
                 {
                     case 0:
                         PlayerPrefs.SetInt("cmap0", 0);
@@ -582,8 +582,8 @@ public class UIGameEndPage : TTUIPage
                 }
                 else
                 {
-                    Debug.Log(GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp);
-                    switch (GameManager.Instance.Completefile.Playeinfo[IndexFiter].Camp)
+                    Debug.Log(GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp);
+                    switch (GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp)
                     {
                         case 0:
                             PlayerPrefs.SetInt("cmap0", 0);
@@ -666,7 +666,7 @@ public class UIGameEndPage : TTUIPage
                 PlayerPrefs.SetInt("win", 1);
             }
             int i1 = 0, i2 = 0, i3 = 0, i4 = 0;
-            foreach (var item in Game.Instance.List[IndexFiter].Unit)
+            foreach (var item in Game.Instance.List[playerIndex].Unit)
             {
                 switch (item.UnitInfo.Unit.ID)
                 {
@@ -690,8 +690,8 @@ public class UIGameEndPage : TTUIPage
             }
         }
         win = true;
-        gam[0].gameObject.SetActive(true);
-        gam[1].gameObject.SetActive(false);
+        panels[0].gameObject.SetActive(true);
+        panels[1].gameObject.SetActive(false);
 
     }
     /// <summary>
@@ -700,19 +700,19 @@ public class UIGameEndPage : TTUIPage
     public void SingAIFailuer()
     {
         GameAI.Instance.up = false;
-        gam[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
-        gam[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
-        gam[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
-        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
-        gam[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
+        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
+        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
+        panels[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        panels[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             Game.Instance.DestroyPlayer(Game.Instance.Camp);
             GameAI.Instance.up = true;
             Game.Instance.STOP = false;
-            gam[2].SetActive(false);
+            panels[2].SetActive(false);
             Hide();
         });
-        gam[2].SetActive(true);
+        panels[2].SetActive(true);
     }
 
     public void Quit()
