@@ -1414,7 +1414,7 @@ public class UIPolicyPage : TTUIPage
 
         Text.text = SkillTree.NotAssigned.ToString();
         Text2.text = "(" + "+" + researchPerTurn.ToString() + " " + LocalizationManager.Get("PER_Turn_Growth") + ")" + SkillTree.ResearchNumber.ToString() + "/" + SkillTree.Ratio.ToString();
-        Slider.value = (float)SkillTree.ResearchNumber / (float)SkillTree.Ratio;
+        Slider.value = (float)SkillTree.ResearchNumber / SkillTree.Ratio;
 
 
         PopupPage.gameObject.SetActive(false);

@@ -174,20 +174,20 @@ public class UIGameEndPage : TTUIPage
             }
             if (score != 0)
             {
-                score = Mathf.RoundToInt((float)ownPoints / (float)score * 90);
+                score = Mathf.RoundToInt((float)ownPoints / score * 90);
             }
             totalScore += score;
             panels[0].transform.GetChild(3).GetChild(11).GetComponent<Text>().text = LocalizationManager.Get("turn_score_points") + score.ToString();
             score = 0;
             if (GameManager.Instance.Completefile.Playeinfo[Index].lossUnit != 0)
             {
-                if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f) > 60)
+                if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f) > 60)
                 {
                     score = 60;
                 }
                 else
                 {
-                    score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f);
+                    score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[Index].AnnihilatedUnit / GameManager.Instance.Completefile.Playeinfo[Index].lossUnit * 10f);
                 }
             }
             else
@@ -476,13 +476,13 @@ public class UIGameEndPage : TTUIPage
         score = 0;
         if (GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit != 0)
         {
-            if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12) > 60)
+            if (Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12) > 60)
             {
                 score = 60;
             }
             else
             {
-                score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / (float)GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12);
+                score = Mathf.RoundToInt((float)GameManager.Instance.Completefile.Playeinfo[playerIndex].AnnihilatedUnit / GameManager.Instance.Completefile.Playeinfo[playerIndex].lossUnit * 12);
             }
         }
         else

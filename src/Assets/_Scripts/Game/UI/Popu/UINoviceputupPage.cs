@@ -67,11 +67,11 @@ public class UINoviceputupPage : TTUIPage
             }
             else
             {
-                float Ss = (float)Screen.height / (float)1334;                
+                float Ss = (float)Screen.height / 1334;                
                 Debug.Log(Ss);
                 if (Ss < 1.9)
                 {
-                    Ss = ((((float)Screen.height / (float)1334) - 1) * 50f);
+                    Ss = ((((float)Screen.height / 1334) - 1) * 50f);
                     Debug.Log(Ss);
                     Click.GetComponent<RectTransform>().anchoredPosition = new Vector2(94, -567 - Ss);
                 }
