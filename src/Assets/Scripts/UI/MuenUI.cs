@@ -31,9 +31,9 @@ public class MuenUI : MonoBehaviour
 
         if (GameManager.Instance.SettingsDate.AnimOpening)
         {
-            GameObject  A = Instantiate(MuenUISprites.AnimOpening);
-            A.transform.SetAsLastSibling();
-            A.SetActive(true);
+            GameObject  opening = Instantiate(MuenUISprites.AnimOpening);
+            opening.transform.SetAsLastSibling();
+            opening.SetActive(true);
         }
         else
         {

@@ -140,13 +140,13 @@ public class UIGameMenuPage : TTUIPage
             }
             else
             {
-                bool b = false;
+                bool canAct = false;
                 foreach (Tile v in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
                     if (!v.UnitInfo.Unit.rest)
                     {
-                        b = true;
+                        canAct = true;
                         break;
                     }
                 }
@@ -155,12 +155,12 @@ public class UIGameMenuPage : TTUIPage
 
                     if (v.UnitInfo.Unit.MovingForc > 0)
                     {
-                        b = true;
+                        canAct = true;
                         break;
                     }
                 }
 
-                if (!b)
+                if (!canAct)
                 {
                     Game.Instance.UiMenu.NextRed = true;
                 }

@@ -23,21 +23,21 @@ public class UIGameStateOfStatePage : TTUIPage
 		uiPath = "Game/UIGameStateOfStatePage";
 	}
 
-	int SS;
+	int csClicks;
 	public void cs()
     {
-		SS++;
-		if (SS == 3)
+		csClicks++;
+		if (csClicks == 3)
 		{
-			foreach (var VARIABLE in GameManager.Instance.Completefile.Playeinfo)
+			foreach (var player in GameManager.Instance.Completefile.Playeinfo)
 			{
-				if (!VARIABLE.AI)
+				if (!player.AI)
 				{
 					for (int i = 0; i < MapGenerator.Instance.width; i++)
 					{
 						for (int j = 0; j < MapGenerator.Instance.width; j++)
 						{
-							VARIABLE.Fog[i, j] = 1;
+							player.Fog[i, j] = 1;
 						}
 					}
 				}
@@ -82,9 +82,9 @@ public class UIGameStateOfStatePage : TTUIPage
 			Resources[i].init();
 		}
         Building[0] = BuildingG.transform.GetChild(0).gameObject.AddComponent<VictoryPoints>();
-        var C = Object.Instantiate(BuildingG.transform.GetChild(0).gameObject, BuildingG.transform);
-        C.transform.SetSiblingIndex(1);
-        Building[1] = C.GetComponent<VictoryPoints>();
+        var buildingRow = Object.Instantiate(BuildingG.transform.GetChild(0).gameObject, BuildingG.transform);
+        buildingRow.transform.SetSiblingIndex(1);
+        Building[1] = buildingRow.GetComponent<VictoryPoints>();
         Building[2] = BuildingG.transform.GetChild(2).gameObject.AddComponent<VictoryPoints>();
         Object.Instantiate(Building[0].transform.GetChild(1), Building[0].transform);
         Object.Instantiate(Building[0].transform.GetChild(1), Building[0].transform);
@@ -127,11 +127,11 @@ public class UIGameStateOfStatePage : TTUIPage
 					GameManager.Instance.Completefile.Playeinfo[i].Camp));
 			}
 			//按照分数进行排序
-			CmapVictoryPoints.Sort(delegate (CmapVictoryPoints student1, CmapVictoryPoints student2)
+			CmapVictoryPoints.Sort(delegate (CmapVictoryPoints a, CmapVictoryPoints b)
 			{
-				if (student1.VictoryPoints == student2.VictoryPoints)
+				if (a.VictoryPoints == b.VictoryPoints)
 					return 0;
-				return student1.VictoryPoints > student2.VictoryPoints ? -1 : 1;
+				return a.VictoryPoints > b.VictoryPoints ? -1 : 1;
 			});
 
 			//检索国名ID反向检索PlayeId
