@@ -7,13 +7,13 @@ public class AchievementDisplay : MonoBehaviour
     public Text text;
     public Button Button;
     public Image Image;
-    public bool clike;
+    public bool clicked;
 
     public void Init()
     {
         Button.onClick.AddListener(delegate
         {
-            clike = true;
+            clicked = true;
             Button.enabled = false;
             GetComponent<Animation>().Play("imagePOS1");
         });
@@ -23,7 +23,7 @@ public class AchievementDisplay : MonoBehaviour
     {
         if (Game.Instance.achievements.Count > 0)
         {
-            clike =false;
+            clicked =false;
             up = true;
             Debug.Log(Game.Instance.achievements[0]);
             Image.sprite = GameHelper.Instance.GameSprites.UI.Achievement[Game.Instance.achievements[0]];
@@ -54,7 +54,7 @@ public class AchievementDisplay : MonoBehaviour
 
     public void OnClike()
     {
-        if (!clike)
+        if (!clicked)
         {
             Button.enabled = false;
             GetComponent<Animation>().Play("imagePOS1");

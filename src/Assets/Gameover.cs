@@ -7,7 +7,7 @@ using UnityEngine.Rendering;
 public class Gameover : MonoBehaviour
 {
     public CanvasGroup CanvasGroup;
-    public bool have;
+    public bool fading;
 
     public int Speed = 10;
 
@@ -34,17 +34,17 @@ public class Gameover : MonoBehaviour
             Init();
         }
         CanvasGroup.alpha = 1;
-        have = true;
+        fading = true;
     }
 
     public void Update()
     {
-        if (have)
+        if (fading)
         {
             CanvasGroup.alpha -= Time.deltaTime * CanvasGroup.alpha;
             if (CanvasGroup.alpha < 0.1f)
             {
-                have = false;
+                fading = false;
                 TTUIPage.ClosePage<UIGameoverPage>();
             }
         }
