@@ -46,10 +46,10 @@ public class UINoviceUnoiActionPage : TTUIPage
             CameraController.Instance.Wait1 = false;
             text.text = LocalizationManager.Get("guidance_11");
             Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
-            var go1 = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
-            go1.transform.parent = Click.transform.parent;
-            Click.transform.position = go1.transform.position;
-            Destroy(go1);
+            var target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
+            target.transform.parent = Click.transform.parent;
+            Click.transform.position = target.transform.position;
+            Destroy(target);
             Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(() =>
             {
@@ -106,10 +106,10 @@ public class UINoviceUnoiActionPage : TTUIPage
 
                 case 2:
                     text.text = LocalizationManager.Get("guidance_10");
-                    var go = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
-                    go.transform.parent = Click.transform.parent;
-                    Click.transform.position = go.transform.position;
-                    Destroy(go);
+                    var marker = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
+                    marker.transform.parent = Click.transform.parent;
+                    Click.transform.position = marker.transform.position;
+                    Destroy(marker);
                     Click.GetComponent<Button>().enabled = false;
                     Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
                     Click.gameObject.SetActive(true);
@@ -133,10 +133,10 @@ public class UINoviceUnoiActionPage : TTUIPage
                         transform.GetChild(2).GetChild(3).GetComponent<Image>().raycastTarget = true;
                         Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
                         Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
-                        var go1 = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
-                        go1.transform.parent = Click.transform.parent;
-                        Click.transform.position = go1.transform.position;
-                        Destroy(go1);
+                        var target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(2).transform.parent);
+                        target.transform.parent = Click.transform.parent;
+                        Click.transform.position = target.transform.position;
+                        Destroy(target);
                         Click.onClick.RemoveAllListeners();
                         Click.onClick.AddListener(() =>
                         {

@@ -37,27 +37,27 @@ public class UINoviceClickPage : TTUIPage
         Button.onClick.AddListener(() =>
         {
             CameraController.Instance.ClickOccupied();
-            CliekOccupiedpos();
+            ClickOccupiedPos();
         });
     }
-    public void CliekOccupiedpos()
+    public void ClickOccupiedPos()
     {
         text.text = LocalizationManager.Get("guidance_3");
         AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-        var obj = Object.Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_2_3(Clone)/").transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_2_3(Clone)/").transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(1).transform.parent);
-        obj.transform.parent = Button.transform.parent;
-        Button.transform.position = obj.transform.position;
+        var target = Object.Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_2_3(Clone)/").transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_2_3(Clone)/").transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(1).transform.parent);
+        target.transform.parent = Button.transform.parent;
+        Button.transform.position = target.transform.position;
         Button.GetComponent<RectTransform>().anchoredPosition = Button.GetComponent<RectTransform>().anchoredPosition + new Vector2(94f,84f);
-        Object.Destroy(obj);
+        Object.Destroy(target);
         Button.onClick.RemoveAllListeners();
         Button.GetComponent<Animation>().CrossFade("Scale2", 0);
         Button.onClick.AddListener(() =>
         {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-            CliekOccupiedaction();
+            ClickOccupiedAction();
         });
     }
-    public void CliekOccupiedaction()
+    public void ClickOccupiedAction()
     {
         MobileAttack.instance.UIOccupied(Game.Instance.List[0].Unit[0].Position);
         if (Game.Instance.List[0].Unit[0].UnitInfo.Unit.MovingForc > 0) Refresh();

@@ -8,7 +8,7 @@ public class UINoviceIntroducePage : TTUIPage {
     public Text text;
     public Button Click;
     public Button Button;
-    private GameData.InitUnit IsUnit;
+    private GameData.InitUnit initUnit;
 	public UINoviceIntroducePage() : base(UIType.PopUp, UIMode.HideOther, UICollider.Normal) {
         uiPath = "Novice/IntroducePage";
 	}
@@ -27,9 +27,9 @@ public class UINoviceIntroducePage : TTUIPage {
             TTUIPage.ClosePage<UIGameMenuPage>();
             CameraController.Instance.Selected = Game.Instance.List[0].City[0].gameObject;
             TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.List[0].City[0].GetComponent<CityInfo>());
-            GameObject Bu = Instantiate(GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).gameObject, GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).transform.parent);
-            Bu.transform.parent = Click.transform.parent;
-            Click.transform.position = Bu.transform.position;
+            GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).gameObject, GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).transform.parent);
+            target.transform.parent = Click.transform.parent;
+            Click.transform.position = target.transform.position;
             if (GameManager.Instance.iPhone == GameData.IPhone.Default)
             {
                 Click.GetComponent<RectTransform>().anchoredPosition +=new Vector2(94, 184);
@@ -37,7 +37,7 @@ public class UINoviceIntroducePage : TTUIPage {
             else{
                 Click.GetComponent<RectTransform>().anchoredPosition += new Vector2(94, 84);
             }
-            Destroy(Bu);
+            Destroy(target);
             Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
             training();
         });
@@ -87,13 +87,13 @@ public class UINoviceIntroducePage : TTUIPage {
             Click.GetComponent<Animation>().Play("Scale1");
             AudioManager.Instance.PlayNewSound("checked");
             transform.Find("Text").gameObject.SetActive(false);
-            IsUnit = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<UIUnitInfo>()[0].InitUnit;
-            TTUIPage.ShowPage<UIUnitPage>(IsUnit);
+            initUnit = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<UIUnitInfo>()[0].InitUnit;
+            TTUIPage.ShowPage<UIUnitPage>(initUnit);
             Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
-            GameObject Bu = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_6(Clone)/Image/Training").gameObject, GameObject.Find("UIRoot/NormalRoot/UI_6(Clone)/Image/Training").gameObject.transform.parent.transform);
-            Bu.transform.parent = Click.transform.parent;
-            Click.transform.position = Bu.transform.position;
-            Destroy(Bu);
+            GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_6(Clone)/Image/Training").gameObject, GameObject.Find("UIRoot/NormalRoot/UI_6(Clone)/Image/Training").gameObject.transform.parent.transform);
+            target.transform.parent = Click.transform.parent;
+            Click.transform.position = target.transform.position;
+            Destroy(target);
             training1();
         });
     }
@@ -101,13 +101,13 @@ public class UINoviceIntroducePage : TTUIPage {
         Click.onClick.RemoveAllListeners();
         Click.onClick.AddListener(delegate() {
             AudioManager.Instance.PlayNewSound("checked");
-            IsUnit = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<UIUnitInfo>()[0].InitUnit;
-            GameUI.Instance.OnUiInitUnIt(IsUnit);
+            initUnit = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<UIUnitInfo>()[0].InitUnit;
+            GameUI.Instance.OnUiInitUnIt(initUnit);
             Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[2];
-            GameObject Bu = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).transform.parent);
-            Bu.transform.parent = Click.transform.parent;
-            Click.transform.position = Bu.transform.position;
-            Destroy(Bu);
+            GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).transform.parent);
+            target.transform.parent = Click.transform.parent;
+            Click.transform.position = target.transform.position;
+            Destroy(target);
             Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
             Next();
         });
@@ -120,10 +120,10 @@ public class UINoviceIntroducePage : TTUIPage {
             Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
             text.text = LocalizationManager.Get("guidance_21");
             TTUIPage.ShowPage<UIGameTipsPage>();
-            GameObject Bu = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIGameTips(Clone)").transform.GetChild(0).GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UIGameTips(Clone)").transform.GetChild(0).GetChild(2).transform.parent);
-            Bu.transform.parent = Click.transform.parent;
-            Destroy(Bu);
-            Click.transform.position = Bu.transform.position;            
+            GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIGameTips(Clone)").transform.GetChild(0).GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UIGameTips(Clone)").transform.GetChild(0).GetChild(2).transform.parent);
+            target.transform.parent = Click.transform.parent;
+            Destroy(target);
+            Click.transform.position = target.transform.position;            
             GameTips();
         });
     }

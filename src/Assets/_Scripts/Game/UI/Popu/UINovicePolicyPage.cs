@@ -27,19 +27,19 @@ public class UINovicePolicyPage : TTUIPage {
         });
         Button.transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("Ok_Recover");
         Button.gameObject.SetActive(false);
-        GameObject Y = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(2).GetChild(0).GetChild(7).gameObject, GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(2).GetChild(0).GetChild(7).transform.parent);
-        Y.transform.parent = Click.transform.parent;
-        Click.transform.position = Y.transform.position;
-        Destroy(Y);
+        GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(2).GetChild(0).GetChild(7).gameObject, GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(2).GetChild(0).GetChild(7).transform.parent);
+        target.transform.parent = Click.transform.parent;
+        Click.transform.position = target.transform.position;
+        Destroy(target);
     }  
     public void  Unlock()
     {        
         text.text = LocalizationManager.Get("guidance_13");
         transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 300);
-        GameObject Y =Instantiate (GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(12).GetChild(1).GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(12).GetChild(1).GetChild(2).transform.parent);
-        Y.transform.parent = Click.transform.parent;
-        Click.transform.position = Y.transform.position;
-        Destroy(Y);
+        GameObject target =Instantiate (GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(12).GetChild(1).GetChild(2).gameObject, GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(12).GetChild(1).GetChild(2).transform.parent);
+        target.transform.parent = Click.transform.parent;
+        Click.transform.position = target.transform.position;
+        Destroy(target);
         Click.onClick.RemoveAllListeners();
         Click.onClick.AddListener(delegate () {
             GameManager.Instance.Completefile.Playeinfo[0].SkillTree.NotAssigned =0;
@@ -47,10 +47,10 @@ public class UINovicePolicyPage : TTUIPage {
             TTUIPage.ShowPage<UIPolicyPage>();
            transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 52);
             text.text =  LocalizationManager.Get("guidance_14");
-           Y = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(6).gameObject,GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(9).transform.parent);
-            Y.transform.parent = Click.transform.parent;
-            Click.transform.position = Y.transform.position;
-            Destroy(Y);
+           target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(6).gameObject,GameObject.Find("UIRoot/NormalRoot/UIPolicy(Clone)").transform.GetChild(9).transform.parent);
+            target.transform.parent = Click.transform.parent;
+            Click.transform.position = target.transform.position;
+            Destroy(target);
             Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(delegate () {                
                 TTUIPage.ClosePage<UIPolicyPage>();

@@ -84,10 +84,10 @@ public class UINoviceputupPage : TTUIPage
                 GameData.IniuBuilding IniuBuilding = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<BuildingInfo>()[0].IniuBuilding;
                 TTUIPage.ShowPage<UIBuildingPage>(IniuBuilding);
                 Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
-                GameObject Bu =Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).transform.parent);
-                Bu.transform.parent = Click.transform.parent;
-                Click.transform.position = Bu.transform.position;
-                Destroy(Bu);
+                GameObject target =Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).transform.parent);
+                target.transform.parent = Click.transform.parent;
+                Click.transform.position = target.transform.position;
+                Destroy(target);
                 transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -476);
                 Click.onClick.RemoveAllListeners();
                 Click.onClick.AddListener(delegate () {
