@@ -66,7 +66,7 @@ public class UIGameEndPage : TTUIPage
                 else
                 {
                     AudioManager.Instance.PlayNewSound("cmapdeose", false, false, null, GameData.AudioTybe.Sound);
-                    SingAIFailuer();
+                    SingleAIFailure();
                 }
             }
             else
@@ -416,14 +416,14 @@ public class UIGameEndPage : TTUIPage
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             Game.Instance.DestroyPlayer(Game.Instance.Camp);
             panels[2].SetActive(false);
-            SingleMOde0Win();
+            SingleMode0Win();
         });
         panels[2].SetActive(true);
     }
     /// <summary>
     /// 单机模式0胜利处理
     /// </summary>
-    public void SingleMOde0Win()
+    public void SingleMode0Win()
     {
         AudioManager.Instance.PlayNewSound("gamev", false, false, null, GameData.AudioTybe.Sound);
         Debug.LogError("支配胜利");
@@ -697,7 +697,7 @@ public class UIGameEndPage : TTUIPage
     /// <summary>
     /// 弹出AI过渡窗口
     /// </summary>
-    public void SingAIFailuer()
+    public void SingleAIFailure()
     {
         GameAI.Instance.up = false;
         panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
