@@ -160,7 +160,6 @@ public class UIGameEndPage : TTUIPage
             panels[0].transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("win2");
             panels[0].transform.GetChild(3).GetChild(7).gameObject.SetActive(true);
             panels[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
-            int Round = Game.Instance.Roundlimit;
             int totalScore = 0;
             int score = 0;
             int ownPoints = 0;
@@ -444,7 +443,6 @@ public class UIGameEndPage : TTUIPage
             panels[0].transform.GetChild(3).GetChild(i).gameObject.SetActive(false);
         }
         panels[0].transform.GetChild(3).GetChild(8).GetComponent<Text>().text = LocalizationManager.Get("victory_score");
-        int Round = Game.Instance.Roundlimit;
         int totalScore = 0;
         int score = 0;
         float Divisor = 0;
