@@ -152,9 +152,9 @@ public class UIGameStateOfStatePage : TTUIPage
 		//重新加载资源收入情况
 		for (int i = 0; i < 3; i++)
 		{
-			Resources[i].init2();
-			Resources[i].Show2(i);
-			Building[i].Show3(i);
+			Resources[i].ResetValue();
+			Resources[i].ShowResource(i);
+			Building[i].ShowStats(i);
 		}
 
 		UINameText.text = LocalizationManager.Get("country_status");

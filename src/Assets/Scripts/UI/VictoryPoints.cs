@@ -16,7 +16,7 @@ public class VictoryPoints : MonoBehaviour
         Value = transform.GetChild(1).GetComponent<Text>();
     }
 
-    public void init2()
+    public void ResetValue()
     {
         Value.text = "0";
     }
@@ -36,7 +36,7 @@ public class VictoryPoints : MonoBehaviour
     }
 
     //资源点：0 金矿，1 水晶矿，2 农田
-    public void Show2(int i)
+    public void ShowResource(int i)
     {
         PlayerUnit unit = Game.Instance.List[GameManager.Instance.CurrentPlayer()];
         int[] icon = { 1, 2, 4 };
@@ -46,7 +46,7 @@ public class VictoryPoints : MonoBehaviour
     }
 
     //0 城市、兵力、建筑数量，1 研究值，2 各等级城市数量
-    public void Show3(int i)
+    public void ShowStats(int i)
     {
         Playeinfo info = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()];
         PlayerUnit unit = Game.Instance.List[GameManager.Instance.CurrentPlayer()];
