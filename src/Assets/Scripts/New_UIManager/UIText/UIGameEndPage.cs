@@ -391,7 +391,7 @@ public class UIGameEndPage : TTUIPage
     public void SingleFailure()
     {
         Game.Instance.Ending = true;
-        panels[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").ToString().Replace("\\n", "\n");
+        panels[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").Replace("\\n", "\n");
         panels[1].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
         panels[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
         panels[1].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=> {

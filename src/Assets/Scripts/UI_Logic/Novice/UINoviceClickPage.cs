@@ -30,7 +30,7 @@ public class UINoviceClickPage : TTUIPage
     }
     public void Click()
     {
-        text.text = LocalizationManager.Get("guidance_2").ToString().Replace("\\n", "\n");
+        text.text = LocalizationManager.Get("guidance_2").Replace("\\n", "\n");
         AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
         Button.GetComponent<RectTransform>().anchoredPosition = GameManager.Instance.WorldToUIPoint(MapGenerator.Instance.GridMap.Map[MapGenerator.Instance.GridMap.Get(2, 7)].transform) + new Vector2(0, 20);
         Button.onClick.RemoveAllListeners();

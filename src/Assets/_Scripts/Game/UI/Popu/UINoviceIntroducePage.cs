@@ -15,7 +15,7 @@ public class UINoviceIntroducePage : TTUIPage {
 
     public override void Active() {
         text = transform.Find("Text/Text").GetComponent<Text>();
-        text.text=LocalizationManager.Get("guidance_4").ToString().Replace("\\n", "\n");
+        text.text=LocalizationManager.Get("guidance_4").Replace("\\n", "\n");
         Click = transform.Find("Click").GetComponent<Button>();
         Button = transform.Find("Text/Button").GetComponent<Button>();
         if (GameManager.Instance.iPhone == GameData.IPhone.Default){
@@ -81,7 +81,7 @@ public class UINoviceIntroducePage : TTUIPage {
 
     }
     public void training() {
-        text.text = LocalizationManager.Get("guidance_6").ToString().Replace("\\n", "\n");
+        text.text = LocalizationManager.Get("guidance_6").Replace("\\n", "\n");
         Click.onClick.RemoveAllListeners();
         Click.onClick.AddListener(delegate() {
             Click.GetComponent<Animation>().Play("Scale1");

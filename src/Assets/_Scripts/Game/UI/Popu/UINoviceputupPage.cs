@@ -16,7 +16,7 @@ public class UINoviceputupPage : TTUIPage
     public override void Awake(GameObject go)
     {
         text = transform.Find("Text/Text").GetComponent<Text>();
-        text.text = LocalizationManager.Get("guidance_16").ToString().Replace("\\n", "\n");
+        text.text = LocalizationManager.Get("guidance_16").Replace("\\n", "\n");
         Click = transform.Find("Click").GetComponent<Button>();
         Button = transform.Find("Text/Button").GetComponent<Button>();
         TTUIPage.ShowPage<UIGameMenuPage>();
@@ -59,7 +59,7 @@ public class UINoviceputupPage : TTUIPage
                     CameraController.Instance.stratification = GameData.Stratification.IsUnit;
                 }
             }
-            text.text = LocalizationManager.Get("guidance_18").ToString().Replace("\\n", "\n");
+            text.text = LocalizationManager.Get("guidance_18").Replace("\\n", "\n");
             Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
             if (GameManager.Instance.iPhone == GameData.IPhone.Default)
             {
@@ -80,7 +80,7 @@ public class UINoviceputupPage : TTUIPage
             Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(delegate () {                
                 Click.GetComponent<Animation>().CrossFade("Scale1", 0f);
-                text.text= LocalizationManager.Get("guidance_19").ToString().Replace("\\n", "\n");
+                text.text= LocalizationManager.Get("guidance_19").Replace("\\n", "\n");
                 GameData.IniuBuilding IniuBuilding = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<BuildingInfo>()[0].IniuBuilding;
                 TTUIPage.ShowPage<UIBuildingPage>(IniuBuilding);
                 Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
@@ -91,7 +91,7 @@ public class UINoviceputupPage : TTUIPage
                 transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -476);
                 Click.onClick.RemoveAllListeners();
                 Click.onClick.AddListener(delegate () {
-                    text.text = LocalizationManager.Get("guidance_20").ToString().Replace("\\n", "\n");                    
+                    text.text = LocalizationManager.Get("guidance_20").Replace("\\n", "\n");                    
                     Click.gameObject.SetActive(false);
                     Click.onClick.RemoveAllListeners();
                     GameUI.Instance.OnUiinitBuilding(IniuBuilding);
