@@ -16,7 +16,7 @@ public class UINoviceputupPage : TTUIPage
     public override void Awake(GameObject go)
     {
         text = transform.Find("Text/Text").GetComponent<Text>();
-        text.text = LocalizationManager.Get("guidance_16").ToString().Replace("\\n", "\n");
+        text.text = LocalizationManager.Get("guidance_16").Replace("\\n", "\n");
         Click = transform.Find("Click").GetComponent<Button>();
         Button = transform.Find("Text/Button").GetComponent<Button>();
         TTUIPage.ShowPage<UIGameMenuPage>();
@@ -59,7 +59,7 @@ public class UINoviceputupPage : TTUIPage
                     CameraController.Instance.stratification = GameData.Stratification.IsUnit;
                 }
             }
-            text.text = LocalizationManager.Get("guidance_18").ToString().Replace("\\n", "\n");
+            text.text = LocalizationManager.Get("guidance_18").Replace("\\n", "\n");
             Click.GetComponent<Animation>().CrossFade("Scale2", 0f);
             if (GameManager.Instance.iPhone == GameData.IPhone.Default)
             {
@@ -67,11 +67,11 @@ public class UINoviceputupPage : TTUIPage
             }
             else
             {
-                float Ss = (float)Screen.height / (float)1334;                
+                float Ss = (float)Screen.height / 1334;                
                 Debug.Log(Ss);
                 if (Ss < 1.9)
                 {
-                    Ss = ((((float)Screen.height / (float)1334) - 1) * 50f);
+                    Ss = ((((float)Screen.height / 1334) - 1) * 50f);
                     Debug.Log(Ss);
                     Click.GetComponent<RectTransform>().anchoredPosition = new Vector2(94, -567 - Ss);
                 }
@@ -80,18 +80,18 @@ public class UINoviceputupPage : TTUIPage
             Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(delegate () {                
                 Click.GetComponent<Animation>().CrossFade("Scale1", 0f);
-                text.text= LocalizationManager.Get("guidance_19").ToString().Replace("\\n", "\n");
+                text.text= LocalizationManager.Get("guidance_19").Replace("\\n", "\n");
                 GameData.IniuBuilding IniuBuilding = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<BuildingInfo>()[0].IniuBuilding;
                 TTUIPage.ShowPage<UIBuildingPage>(IniuBuilding);
                 Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[3];
-                GameObject Bu =Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).transform.parent);
-                Bu.transform.parent = Click.transform.parent;
-                Click.transform.position = Bu.transform.position;
-                Destroy(Bu);
+                GameObject target =Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_8(Clone)").transform.GetChild(0).GetChild(5).transform.parent);
+                target.transform.parent = Click.transform.parent;
+                Click.transform.position = target.transform.position;
+                Destroy(target);
                 transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -476);
                 Click.onClick.RemoveAllListeners();
                 Click.onClick.AddListener(delegate () {
-                    text.text = LocalizationManager.Get("guidance_20").ToString().Replace("\\n", "\n");                    
+                    text.text = LocalizationManager.Get("guidance_20").Replace("\\n", "\n");                    
                     Click.gameObject.SetActive(false);
                     Click.onClick.RemoveAllListeners();
                     GameUI.Instance.OnUiinitBuilding(IniuBuilding);
