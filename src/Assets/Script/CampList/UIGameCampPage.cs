@@ -332,11 +332,11 @@ public class UIGameCampPage : TTUIPage
     {
         for (int i = 0; i < 6; i++)
         {
-            CreateRankingItem(i);
+            CreateCampItem(i);
         }
     }
 
-    public void CreateRankingItem(int number)
+    public void CreateCampItem(int number)
     {
         GameObject item = null;
         Campltem camp = null;
@@ -366,7 +366,7 @@ public class UIGameCampPage : TTUIPage
                     item.transform.SetAsLastSibling();
                     camp = item.AddComponent<Campltem>();
                     camp.Refresh(number);
-                    item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickSkillItem);
+                    item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickCampItem);
 
                     CampItemS.Add(item);
                 }
@@ -396,7 +396,7 @@ public class UIGameCampPage : TTUIPage
                     item.transform.SetAsLastSibling();
                     camp = item.AddComponent<Campltem>();
                     camp.Refresh(number);
-                    item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickSkillItem);
+                    item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickCampItem);
 
                     CampItemS.Add(item);
                 }
@@ -409,34 +409,34 @@ public class UIGameCampPage : TTUIPage
                 item.transform.SetAsLastSibling();
                 camp = item.AddComponent<Campltem>();
                 camp.Refresh(number);
-                item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickSkillItem);
+                item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(OnClickCampItem);
 
                 CampItemS.Add(item);
                 break;
         }
     }
 
-    void OnClickSkillItem()
+    void OnClickCampItem()
     {
         if (CampConfirm.activeSelf)
             return;
         if (GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Name == null)
             return;
         AudioManager.Instance.PlayNewSound("checked", false, false, null,AudioTybe.Sound);
-        var index = EventSystem.current.currentSelectedGameObject.transform.parent.GetComponent<Campltem>();
-        ShowDesc(index.number);
+        var campItem = EventSystem.current.currentSelectedGameObject.transform.parent.GetComponent<Campltem>();
+        ShowDesc(campItem.number);
     }
 
-    void ShowDesc(int item)
+    void ShowDesc(int camp)
     {
         
-        CampNameText.text = LocalizationManager.Get("camp_" + item);
-        CampExplanationText.text = LocalizationManager.Get("camp_Description_" + item);
+        CampNameText.text = LocalizationManager.Get("camp_" + camp);
+        CampExplanationText.text = LocalizationManager.Get("camp_Description_" + camp);
 
-        image[0].sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.PlayerCampSprite[item];
+        image[0].sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.PlayerCampSprite[camp];
             for (int j = 1; j < 5; j++)
             {
-                image[j].sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.CampSprite[item].Sprite[j - 1];
+                image[j].sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.CampSprite[camp].Sprite[j - 1];
             }
         
         Determine.onClick.RemoveAllListeners();
@@ -445,25 +445,25 @@ public class UIGameCampPage : TTUIPage
             AudioManager.Instance.PlayNewSound("determine", false, false, null, AudioTybe.Sound);
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.Single)
                     {
-                        GameManager.Instance.Completefile.Playeinfo[0].Camp = item;
-                        GameManager.Instance.Completefile.GameSettings.Camps[0] = item;
+                        GameManager.Instance.Completefile.Playeinfo[0].Camp = camp;
+                        GameManager.Instance.Completefile.GameSettings.Camps[0] = camp;
                         GameManager.Instance.Completefile.Playeinfo[0].AI = false;
 
-                        List<int> mylist = new List<int>();
+                        List<int> freeCamps = new List<int>();
                         for (int j = 0; j < 6; j++)
                         {
-                            if (j != item)
+                            if (j != camp)
                             {
-                                mylist.Add(j);
+                                freeCamps.Add(j);
                             }
                         }
 
                         for (int i = 1; i < GameManager.Instance.Completefile.GameSettings.NumberOfCamps + 2; i++)
                         {
                             GameManager.Instance.Completefile.Playeinfo[i].Name = LocalizationManager.Get("Player") + (i + 1);
-                            int index = UnityEngine.Random.Range(0, mylist.Count);
-                            index = mylist[index];
-                            mylist.Remove(index);
+                            int index = UnityEngine.Random.Range(0, freeCamps.Count);
+                            index = freeCamps[index];
+                            freeCamps.Remove(index);
                             GameManager.Instance.Completefile.Playeinfo[i].Camp = index;
                             GameManager.Instance.Completefile.Playeinfo[i].AI = true;
 
@@ -511,8 +511,8 @@ public class UIGameCampPage : TTUIPage
             else
             {
                 //第几个阵营
-                GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Camp = item;
-                GameManager.Instance.Completefile.GameSettings.Camps[NumberOfCamps] = item;
+                GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Camp = camp;
+                GameManager.Instance.Completefile.GameSettings.Camps[NumberOfCamps] = camp;
                 
                 if (!GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].AI)
                 {
@@ -552,7 +552,7 @@ public class UIGameCampPage : TTUIPage
                     GameManager.Instance.Completefile.Playeinfo[NumberOfCamps].Population = 10;
                 }
 
-                CampItemS[item].transform.GetChild(0).GetComponent<Button>().interactable = false;
+                CampItemS[camp].transform.GetChild(0).GetComponent<Button>().interactable = false;
 
                 CampConfirm.SetActive(false);
 
