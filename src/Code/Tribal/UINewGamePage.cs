@@ -169,7 +169,7 @@ public class UINewGamePage : TTUIPage
                         k--;
                         continue;
                     }
-                    CreateRankingItem(GameManager.Instance.GameData.Archive1[k], k);
+                    CreateArchiveItem(GameManager.Instance.GameData.Archive1[k], k);
                 }
                 break;
             case GameData.GameTybe.HotSeat:
@@ -181,7 +181,7 @@ public class UINewGamePage : TTUIPage
                         j--;
                         continue;
                     }
-                    CreateRankingItem(GameManager.Instance.GameData.Archive2[j], j);
+                    CreateArchiveItem(GameManager.Instance.GameData.Archive2[j], j);
                 }
                 break;
         }
@@ -236,7 +236,7 @@ public class UINewGamePage : TTUIPage
         NoviceDeletPage.SetActive(value: true);
     }
 
-    public void CreateRankingItem(GameData.Archive Archive, int number)
+    public void CreateArchiveItem(GameData.Archive Archive, int number)
     {
         GameObject gameObject = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
         gameObject.transform.localScale = Vector3.one;
@@ -245,7 +245,7 @@ public class UINewGamePage : TTUIPage
         component.Refresh(Archive, number);
         ArchivelItemS.Add(gameObject);
         gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>()
-            .onClick.AddListener(OnClickSkillItem);
+            .onClick.AddListener(OnClickDeleteItem);
         gameObject.transform.GetChild(1).GetChild(0).GetComponent<Button>()
             .onClick.AddListener(StartTheGame);
         gameObject.SetActive(value: true);
@@ -259,14 +259,14 @@ public class UINewGamePage : TTUIPage
         GameManager.Instance.ReadTheArchive(GameTybe, component.number);
     }
 
-    private void OnClickSkillItem()
+    private void OnClickDeleteItem()
     {
         AudioManager.Instance.PlayNewSound("determine");
         global::Archivelltem component = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform.parent.parent.GetComponent<global::Archivelltem>();
-        ShowDesc(component);
+        ShowDeletePage(component);
     }
 
-    private void ShowDesc(global::Archivelltem item)
+    private void ShowDeletePage(global::Archivelltem item)
     {
         currentItem = item;
         switch (GameTybe)
