@@ -18,9 +18,9 @@ public class RankingItem : MonoBehaviour
         Score = transform.Find("Score").GetComponent<Text>();
     }
 
-    public void Show(GameData.Rankings Rankings, int S)
+    public void Show(GameData.Rankings Rankings, int rank)
     {
-        Ranking.text = S.ToString();
+        Ranking.text = rank.ToString();
         Defficulty.text = Rankings.Defficulty;
         Name.text = Rankings.Name;
         TheNumberOf.text = Rankings.Rounds.ToString();

@@ -171,7 +171,7 @@ public class UIRankingPage : TTUIPage
         {
             Ranking = GameManager.Instance.GameRanking.DominateAndSingle;
         }
-        Ranking.Sort((GameData.Rankings student1, GameData.Rankings student2) => (student1.Score <= student2.Score) ? 1 : (-1));
+        Ranking.Sort((GameData.Rankings first, GameData.Rankings second) => (first.Score <= second.Score) ? 1 : (-1));
         if (Ranking.Count > 10)
         {
             Ranking.RemoveRange(10, Ranking.Count - 10);
@@ -182,11 +182,11 @@ public class UIRankingPage : TTUIPage
         }
     }
 
-    public void CreateRankingItem(GameData.Rankings Rankings, int S)
+    public void CreateRankingItem(GameData.Rankings Rankings, int rank)
     {
         GameObject gameObject = Object.Instantiate(Item, Item.transform.parent);
         gameObject.transform.localScale = Vector3.one;
-        gameObject.GetComponent<global::RankingItem>().Show(Rankings, S);
+        gameObject.GetComponent<global::RankingItem>().Show(Rankings, rank);
         gameObject.SetActive(value: true);
         RankingItemS.Add(gameObject);
     }
