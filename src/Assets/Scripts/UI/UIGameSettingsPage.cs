@@ -31,7 +31,7 @@ public class UIGameSettingsPage : TTUIPage
 	Text GameModeText;
 	Text DefficultyText;
 	Text[] Player = new Text[5];
-	Button[] PlarerButton = new Button[5];
+	Button[] PlayerButton = new Button[5];
 	Text[] GameMode_ = new Text[2];
 	Button[] GameMode_Button = new Button[2];
 	public Text[] Defficulty = new Text[5];
@@ -80,14 +80,14 @@ public class UIGameSettingsPage : TTUIPage
 			IMAGE.gameObject.SetActive(false);
 		});
 		for (int i = 0; i < 5; i++) {
-			PlarerButton[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
-			list _list = PlarerButton[i].gameObject.AddComponent <list>();
+			PlayerButton[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
+			list _list = PlayerButton[i].gameObject.AddComponent <list>();
 			_list .S = i ;
-			PlarerButton[i].onClick.AddListener (delegate {
+			PlayerButton[i].onClick.AddListener (delegate {
 				Content.Find("Player/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .S)	;
 				OnPlayer(_list .S);
 			});
-			PlarerButton[i].GetComponent<Image>().color = new Color (0,0,0,0);
+			PlayerButton[i].GetComponent<Image>().color = new Color (0,0,0,0);
 			Player[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetChild(0).GetComponent<Text>();
 		}
 		for (int i = 0; i < 2; i++) {
@@ -119,13 +119,13 @@ public class UIGameSettingsPage : TTUIPage
 			if (string.IsNullOrEmpty(ArchiveName))
 				return;
 			AudioManager.Instance.PlayNewSound("checked");
-			GameData.UIGameSettings m = new GameData.UIGameSettings ();
-			m.GameTybe = this.GameTybe;//遊戲類型
-			m.ArchiveName = this.ArchiveName;//存檔名稱
-			m.NumberOfCamps = this.NumberOfCamps;//陣營數量
-			m.GameDifficulty = this.GameDifficulty;//遊戲難度
-			m.GameMode = this.GameMode;//遊戲模式
-			ShowPage<UIGameCampPage> (m);
+			GameData.UIGameSettings settings = new GameData.UIGameSettings ();
+			settings.GameTybe = this.GameTybe;//遊戲類型
+			settings.ArchiveName = this.ArchiveName;//存檔名稱
+			settings.NumberOfCamps = this.NumberOfCamps;//陣營數量
+			settings.GameDifficulty = this.GameDifficulty;//遊戲難度
+			settings.GameMode = this.GameMode;//遊戲模式
+			ShowPage<UIGameCampPage> (settings);
 		});
 		//初始化
 		ArchiveInput.text = string.Empty;
@@ -176,14 +176,14 @@ public class UIGameSettingsPage : TTUIPage
 
 	}
 
-	public void OnPlayer(int W)
+	public void OnPlayer(int index)
 	{
 		for (int i = 0; i < 5; i++) {
-			if (i != W) {
-				PlarerButton[i].image.color = new Color (0,0,0,0);
+			if (i != index) {
+				PlayerButton[i].image.color = new Color (0,0,0,0);
 				Player[i].color = new Color (1,1,1,1);
 			} else {
-				PlarerButton[i].image.color = new Color (1,1,1,1);
+				PlayerButton[i].image.color = new Color (1,1,1,1);
 				Player[i].color = new Color (0,0,0,1);
 			}
 		}
@@ -192,17 +192,17 @@ public class UIGameSettingsPage : TTUIPage
 		if (Music == null) {
 			Music = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(NumberOfCamps != W  && Music.Playing == false){
+			if(NumberOfCamps != index  && Music.Playing == false){
 				Music = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
-		NumberOfCamps = W;
+		NumberOfCamps = index;
 	}
 
-	public void OnGameMode(int W)
+	public void OnGameMode(int index)
 	{
 		for (int i = 0; i < 2; i++) {
-			if (i != W) {
+			if (i != index) {
 				GameMode_Button[i].image.color = new Color (0,0,0,0);
 				GameMode_[i].color = new Color (1,1,1,1);
 			} else {
@@ -210,17 +210,17 @@ public class UIGameSettingsPage : TTUIPage
 				GameMode_[i].color = new Color (0,0,0,1);
 			}
 		}
-		int m = -1;
+		int previousIndex = -1;
 		switch (GameMode) {
 		case GameData.GameMode.Conquer:
-			m = 0;
+			previousIndex = 0;
 			break;
 		case GameData.GameMode.Dominate:
-			m = 1;
+			previousIndex = 1;
 			break;
 		}
 
-		switch (W) {
+		switch (index) {
 		case 0:
 			GameMode = GameData.GameMode.Conquer;
 			break;
@@ -233,16 +233,16 @@ public class UIGameSettingsPage : TTUIPage
 		if (Music == null) {
 			Music = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(m  != W  && Music.Playing == false){
+			if(previousIndex  != index  && Music.Playing == false){
 				Music = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
 	}
 
-	public void OnDefficulty(int W)
+	public void OnDefficulty(int index)
 	{
 		for (int i = 0; i < 5; i++) {
-			if (i != W) {
+			if (i != index) {
 				DefficultyButton[i].image.color = new Color (0,0,0,0);
 				Defficulty[i].color = new Color (1,1,1,1);
 			} else {
@@ -254,11 +254,11 @@ public class UIGameSettingsPage : TTUIPage
 		if (Music == null) {
 			Music = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(GameDifficulty != W && Music.Playing == false){
+			if(GameDifficulty != index && Music.Playing == false){
 				Music = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
-		GameDifficulty = W;
+		GameDifficulty = index;
 	}
 
 	public void Default()
