@@ -16,7 +16,7 @@ public class UICityPage : TTUIPage{
     public Text BuildingText;
     public List<GameObject> _UnitItem = new List<GameObject>();
     public Image Sprite;
-    public GameObject itme;
+    public GameObject BuildingItem;
 
     public Button Back;
       
@@ -33,8 +33,8 @@ public override void Awake(GameObject go) {
         Back = transform.GetChild(0).Find("Back").GetComponent<Button>();
         Sprite = transform.GetChild(0).Find("Sprite").GetComponent<Image>();
         BuildingText = transform.GetChild(0).Find("BuildingText").GetComponent<Text>();
-        itme = transform.GetChild(0).Find("Building").GetChild(0).gameObject;
-        itme.SetActive(false);
+        BuildingItem = transform.GetChild(0).Find("Building").GetChild(0).gameObject;
+        BuildingItem.SetActive(false);
         Back.onClick.AddListener(() =>
         {
             AudioManager.Instance.PlayNewSound("cancel", false, false, null, GameData.AudioTybe.Sound);
@@ -59,8 +59,8 @@ public override void Refresh()
             info = (GameData.City)data;
         }
         Name.text = info.Name;
-        int i = info.Grade+1;
-        int r=0;
+        int gold = info.Grade+1;
+        int crystal=0;
         int supply = 2;
         foreach (var c in info.Buildings)
         {
@@ -71,13 +71,13 @@ public override void Refresh()
                     supply = supply + 2;
                     break;
                 case 3:
-                    i = i + 2;
+                    gold = gold + 2;
                     break;
                 case 13:
-                    r = r + 1;
+                    crystal = crystal + 1;
                     break;
                 case 14:
-                    i = i + 2;
+                    gold = gold + 2;
                     supply = supply + 1;
                     break;
                 case 15:
@@ -87,7 +87,7 @@ public override void Refresh()
                     supply = supply + 2;
                     break;
                 case 7:
-                    r = r + 1;
+                    crystal = crystal + 1;
                     break;
                 default:
                     break;
@@ -96,37 +96,37 @@ public override void Refresh()
       
         if(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_1[0]==true)
         {
-            i = i + 1;
+            gold = gold + 1;
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_1[5] == true&&info.Grade>=2)
         {
-            i = i + 2;
+            gold = gold + 2;
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[5] == true&&info.Grade>=3)
         {
             if (info.Camp != 3)
             {
-                r = r + 1;
+                crystal = crystal + 1;
             }
             else
             {
-                i = i + 2;
-                r = r + 1;
+                gold = gold + 2;
+                crystal = crystal + 1;
             }
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_2[2] == true&&info.Camp== 2)
         {
-            i = i + 2;
+            gold = gold + 2;
         }
         else if(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[2] == true&&MapGenerator.Instance.GridMap.GetUnitZ(info.Camp, info.vector))
         {
-            i = i + 1;
+            gold = gold + 1;
         }
 
 
 
         BuildingText.text = LocalizationManager.Get("building");
-        Info.text =LocalizationManager.Get("output") + ":\n" + "<quad name=coin_icon size=35 width=1 />" + "+" + i.ToString() + "\n"  + "<quad name=crystal_icon size=35 width=1 />" + "+" + r.ToString() + "\n"+ "<quad name=supply_icon size=35 width=1 />" + "+" + supply.ToString();
+        Info.text =LocalizationManager.Get("output") + ":\n" + "<quad name=coin_icon size=35 width=1 />" + "+" + gold.ToString() + "\n"  + "<quad name=crystal_icon size=35 width=1 />" + "+" + crystal.ToString() + "\n"+ "<quad name=supply_icon size=35 width=1 />" + "+" + supply.ToString();
       
     
 
@@ -135,7 +135,7 @@ public override void Refresh()
 
         foreach (var c in info.Buildings)
         {
-                GameObject go = GameObject.Instantiate(itme, itme.transform.parent);
+                GameObject go = GameObject.Instantiate(BuildingItem, BuildingItem.transform.parent);
                 _UnitItem.Add(go);
                 Button Button= go.transform.GetComponent<Button>();
                 Button.gameObject.AddComponent<BuildingInfo>();
@@ -150,8 +150,8 @@ public override void Refresh()
     }
     public void OnBuilding()
     {
-        BuildingInfo a = EventSystem.current.currentSelectedGameObject.GetComponent<BuildingInfo>();
-        ShowPage<UIBuilding1Page>(GameHelper.Instance.Price(a.ID));
+        BuildingInfo buildingInfo = EventSystem.current.currentSelectedGameObject.GetComponent<BuildingInfo>();
+        ShowPage<UIBuilding1Page>(GameHelper.Instance.Price(buildingInfo.ID));
     }
     public override void Hide()
     {
