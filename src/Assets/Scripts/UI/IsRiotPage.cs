@@ -24,7 +24,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
 
         Peace.onClick.AddListener(() =>
         {
-            int temp = 1;
+            int riotTime = 1;
             AudioManager.Instance.PlayNewSound("occupied", false, false, null, AudioTybe.Sound);
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
             {
@@ -39,30 +39,30 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
             {
-                temp--;
+                riotTime--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
                     MapGenerator.Instance.GridMap.Cmpa_4_Riot(CityInfo.Tile.Position);
                 }
             }
-            CityInfo.info.RtotTime = temp;
+            CityInfo.info.RtotTime = riotTime;
             if (CityInfo.info.RtotTime <= 0)
             {
                 foreach (var item in GameHelper.Instance.CityTybe.CityList)
                 {
                     if (item.Camp == CityInfo.info.Camp)
                     {
-                        List<int> templist = new List<int>();
+                        List<int> campBuildings = new List<int>();
                         foreach (var buildings in item.Buildinglist)
                         {
-                            foreach (var item2 in buildings.Building)
+                            foreach (var building in buildings.Building)
                             {
-                                templist.Add(item2);
+                                campBuildings.Add(building);
                             }
                         }
                         for (int i = 0; i < CityInfo.info.Buildings.Count; i++)
                         {
-                            if (!templist.Contains(CityInfo.info.Buildings[i]))
+                            if (!campBuildings.Contains(CityInfo.info.Buildings[i]))
                             {
                                 CityInfo.info.Buildings.RemoveAt(i);
                                 i--;
@@ -146,7 +146,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
         });
         Violence.onClick.AddListener(() =>
         {
-            int temp = 3;
+            int riotTime = 3;
             AudioManager.Instance.PlayNewSound("occupied", false, false, null, AudioTybe.Sound);
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
             {
@@ -163,31 +163,31 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
             {
-                temp--;
+                riotTime--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
                     MapGenerator.Instance.GridMap.Cmpa_4_Riot(CityInfo.Tile.Position);
                 }
             }
             Game.Instance.SetaddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-            CityInfo.info.RtotTime = temp;
+            CityInfo.info.RtotTime = riotTime;
             if (CityInfo.info.RtotTime <= 0)
             {
                 foreach (var item in GameHelper.Instance.CityTybe.CityList)
                 {
                     if (item.Camp == CityInfo.info.Camp)
                     {
-                        List<int> templist = new List<int>();
+                        List<int> campBuildings = new List<int>();
                         foreach (var buildings in item.Buildinglist)
                         {
-                            foreach (var item2 in buildings.Building)
+                            foreach (var building in buildings.Building)
                             {
-                                templist.Add(item2);
+                                campBuildings.Add(building);
                             }
                         }
                         for (int i = 0; i < CityInfo.info.Buildings.Count; i++)
                         {
-                            if (!templist.Contains(CityInfo.info.Buildings[i]))
+                            if (!campBuildings.Contains(CityInfo.info.Buildings[i]))
                             {
                                 CityInfo.info.Buildings.RemoveAt(i);
                                 i--;

@@ -92,10 +92,10 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
                 {
                     Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
-                bool dd = Unit.UnitInfo.AddExp(Unit.UnitInfo.Unit.UpExp - Unit.UnitInfo.Unit.Exp, false);
+                bool leveledUp = Unit.UnitInfo.AddExp(Unit.UnitInfo.Unit.UpExp - Unit.UnitInfo.Unit.Exp, false);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
-                if (!dd)
+                if (!leveledUp)
                 {
                     MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
                 }
