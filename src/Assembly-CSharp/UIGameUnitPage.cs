@@ -22,7 +22,7 @@ public class UIGameUnitPage : TTUIPage
     public GameObject[] SK = new GameObject[5];
     public Button[] SKButton = new Button[5];
     public bool boolRestorebutton = false;
-    private int tmp_MovingForc;
+    private int movingForce;
     public UIGameUnitPage() : base(UIType.Normal, UIMode.DoNothing, UICollider.None) {uiPath="Game/UI_2_3";}
 
     public override void Awake(GameObject go)
@@ -94,7 +94,7 @@ public class UIGameUnitPage : TTUIPage
                 }
                 
                 MobileAttack.instance.Speed(GameData.UnitSpeed.Normal);
-                Info.text = LocalizationManager.Get("mobile") + ":" + tmp_MovingForc + "/" + UnitInfo.Unit.Mobile + "\n" +
+                Info.text = LocalizationManager.Get("mobile") + ":" + movingForce + "/" + UnitInfo.Unit.Mobile + "\n" +
     LocalizationManager.Get("hp") + ":" + UnitInfo.Unit.HP + "/" + UnitInfo.Unit.life + "\n" +
     LocalizationManager.Get("exp") + ":" + UnitInfo.Unit.Exp + "/" + UnitInfo.Unit.UpExp + "(" + LocalizationManager.Get("level") + (UnitInfo.Unit.Grade + 1) + ")";
                 Hide();
@@ -162,17 +162,17 @@ public class UIGameUnitPage : TTUIPage
         boolRestorebutton = false;
         if (UnitInfo.Unit.MovingForc < 0)
         {
-            tmp_MovingForc = 0;
+            movingForce = 0;
         }
         else
         {
-            tmp_MovingForc = UnitInfo.Unit.MovingForc;
+            movingForce = UnitInfo.Unit.MovingForc;
         }
         if (UnitInfo.Unit.UnitType != GameData.UnitType.Hero)
         {
             UnitinfoSprite.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.Unit[UnitInfo.Unit.Camp].Sprite[UnitInfo.Unit.ID];
         }
-        Info.text = LocalizationManager.Get("mobile") + ":" + tmp_MovingForc + "/" + UnitInfo.Unit.Mobile + "\n"+
+        Info.text = LocalizationManager.Get("mobile") + ":" + movingForce + "/" + UnitInfo.Unit.Mobile + "\n"+
             LocalizationManager.Get("hp") + ":" + UnitInfo.Unit.HP + "/" + UnitInfo.Unit.life + "\n"+
             LocalizationManager.Get("exp") + ":" + UnitInfo.Unit.Exp + "/" + UnitInfo.Unit.UpExp + "(" + LocalizationManager.Get("level") + (UnitInfo.Unit.Grade + 1) +")";
 

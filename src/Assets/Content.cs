@@ -6,7 +6,7 @@ public class Content : MonoBehaviour
     public RectTransform RectTransform;
     public float MoveToCenterSpeed = 10;
     public bool up;
-    private int S;
+    private int targetX;
     private Image[] buttonimage;
     private Text[] buttontext;
 
@@ -23,13 +23,13 @@ public class Content : MonoBehaviour
         switch (Index)
         {
             case 0:
-                S = 0;
+                targetX = 0;
                 break;
             case 1:
-                S = -750;
+                targetX = -750;
                 break;
             case 2:
-                S = -1500;
+                targetX = -1500;
                 break;
             default:
                 break;
@@ -71,11 +71,11 @@ public class Content : MonoBehaviour
         if (up)
         {
             Vector2 vec2 = RectTransform.anchoredPosition;
-            vec2.x = Mathf.Lerp(RectTransform.anchoredPosition.x, S, MoveToCenterSpeed * Time.deltaTime * 1.5f);
+            vec2.x = Mathf.Lerp(RectTransform.anchoredPosition.x, targetX, MoveToCenterSpeed * Time.deltaTime * 1.5f);
             RectTransform.anchoredPosition = new Vector2(vec2.x, 0);
-            if (System.Math.Abs(RectTransform.anchoredPosition.x - S) < 0.01f)
+            if (System.Math.Abs(RectTransform.anchoredPosition.x - targetX) < 0.01f)
             {
-                RectTransform.anchoredPosition = new Vector2(S, 0);
+                RectTransform.anchoredPosition = new Vector2(targetX, 0);
                 up = false;
             }
         }

@@ -163,57 +163,57 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
 
                 if (CityInfo.info.Grade < 3)
                 {
-                    GameObject cup = UnityEngine.Object.Instantiate(Unit, Unit.transform.parent);
-                    _UnitItem.Add(cup);
-                    Button Confirm = cup.transform.GetChild(1).GetComponent<Button>();
-                    UnityEngine.Object.DestroyImmediate(cup.transform.GetChild(7).gameObject);
-                    UnityEngine.Object.DestroyImmediate(cup.transform.GetChild(6).gameObject);
-                    cup.transform.GetChild(2).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[1];
+                    GameObject cityUp = UnityEngine.Object.Instantiate(Unit, Unit.transform.parent);
+                    _UnitItem.Add(cityUp);
+                    Button Confirm = cityUp.transform.GetChild(1).GetComponent<Button>();
+                    UnityEngine.Object.DestroyImmediate(cityUp.transform.GetChild(7).gameObject);
+                    UnityEngine.Object.DestroyImmediate(cityUp.transform.GetChild(6).gameObject);
+                    cityUp.transform.GetChild(2).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[1];
                     int Cost = 0;
                     if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3] == true)
                     {
                         Cost = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold);
-                        cup.transform.GetChild(3).GetComponent<Text>().text = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold) + "";
+                        cityUp.transform.GetChild(3).GetComponent<Text>().text = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold) + "";
                     }
                     else
                     {
                         Cost = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
-                        cup.transform.GetChild(3).GetComponent<Text>().text = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold + "";
+                        cityUp.transform.GetChild(3).GetComponent<Text>().text = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold + "";
                     }
 
 
                     if (CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal != 0)
                     {
-                        cup.transform.GetChild(4).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[2];
-                        cup.transform.GetChild(5).GetComponent<Text>().text = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal + "";
-                        cup.transform.GetChild(4).gameObject.SetActive(true);
-                        cup.transform.GetChild(5).gameObject.SetActive(true);
+                        cityUp.transform.GetChild(4).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[2];
+                        cityUp.transform.GetChild(5).GetComponent<Text>().text = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal + "";
+                        cityUp.transform.GetChild(4).gameObject.SetActive(true);
+                        cityUp.transform.GetChild(5).gameObject.SetActive(true);
                     }
                     else
                     {
-                        cup.transform.GetChild(4).gameObject.SetActive(false);
-                        cup.transform.GetChild(5).gameObject.SetActive(false);
+                        cityUp.transform.GetChild(4).gameObject.SetActive(false);
+                        cityUp.transform.GetChild(5).gameObject.SetActive(false);
                     }
 
                     Confirm.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUP[CityInfo.info.Camp].Sprite[CityInfo.info.Grade + 1];
                     Confirm.onClick.AddListener(OnCityUp);
-                    cup.transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("upgrade");
-                    cup.SetActive(true);
+                    cityUp.transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("upgrade");
+                    cityUp.SetActive(true);
                     if (CityInfo.info.Riot || CityInfo.info.use)
                     {
-                        foreach (var item in cup.GetComponentsInChildren<Image>())
+                        foreach (var item in cityUp.GetComponentsInChildren<Image>())
                         {
                             item.color = new Color(1, 1, 1, 0.6f);
                         }
-                        cup.GetComponent<Image>().color = new Color(1, 1, 1, 0f);
+                        cityUp.GetComponent<Image>().color = new Color(1, 1, 1, 0f);
                     }
                     if (Cost > Game.Instance.GetGold())
                     {
-                        cup.transform.GetChild(3).GetComponent<Text>().color = new Color(1f, 0.075f, 0.075f, 1);
+                        cityUp.transform.GetChild(3).GetComponent<Text>().color = new Color(1f, 0.075f, 0.075f, 1);
                     }
                     if (CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal > Game.Instance.GetCrystal())
                     {
-                        cup.transform.GetChild(5).GetComponent<Text>().color = new Color(1f, 0.075f, 0.075f, 1);
+                        cityUp.transform.GetChild(5).GetComponent<Text>().color = new Color(1f, 0.075f, 0.075f, 1);
                     }
 
 
@@ -223,11 +223,11 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                 bool army = CityInfo.info.Buildings.Contains(11); bool farmland = false;
                 bool playergold = false; bool reproductionclinic = false;
                 bool sawMill = false; bool stoneworks = false;
-                bool unlock = false;
-                unlock = false;
+                bool acted = false;
+                acted = false;
                 if (CityInfo.info.use || CityInfo.info.Riot )
                 {
-                    unlock = true;
+                    acted = true;
                 }
                 if (CityInfo.info.Buildings.Count < 10)
                 {
@@ -294,7 +294,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                                     Button Confirm = building.transform.GetChild(1).GetComponent<Button>();
                                     Confirm.gameObject.AddComponent<BuildingInfo>();
                                     Confirm.GetComponent<BuildingInfo>().show(GameHelper.Instance.Price(CityInfo.info.Buildinglist[i].Building[j], CityInfo));
-                                    if (unlock == false)
+                                    if (acted == false)
                                     {
                                         if (Confirm.GetComponent<BuildingInfo>().IniuBuilding.Gold > Game.Instance.GetGold())
                                         {
@@ -306,7 +306,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                                         }
                                     }
 
-                                    if (unlock == true)
+                                    if (acted == true)
                                     {
                                         foreach (var item in building.GetComponentsInChildren<Image>())
                                         {
@@ -342,7 +342,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                             GameObject unit = UnityEngine.Object.Instantiate(Unit, Unit.transform.parent);
                             _UnitItem.Add(unit);
                             Button Confirm = unit.transform.GetChild(1).GetComponent<Button>();
-                            if (unlock == true)
+                            if (acted == true)
                             {
                                 Confirm.interactable = false;
                             }
@@ -428,9 +428,9 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
     }
     public void OnDestroy()
     {
-        foreach (GameObject a in _UnitItem)
+        foreach (GameObject item in _UnitItem)
         {
-            UnityEngine.Object.Destroy(a.gameObject);
+            UnityEngine.Object.Destroy(item.gameObject);
         }
         _UnitItem.Clear();
     }
