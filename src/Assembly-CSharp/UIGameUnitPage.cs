@@ -220,7 +220,7 @@ public class UIGameUnitPage : TTUIPage
             }
             if ( GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp != MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].MapInfo.Cmap)
             {
-                if ((int)MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].GetComponent<MapInfo>().ResourcePoint!=0)
+                if (MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].GetComponent<MapInfo>().ResourcePoint!=GameData.ResourcePoint.DoesNotExist)
                 {
                     Occupied.transform.SetAsFirstSibling();
                     Occupied.SetActive(true);

@@ -126,7 +126,7 @@ public class UIGameCampPage : TTUIPage
                 CampConfirm.SetActive(false);
             });
 
-            if ((int)GameManager.Instance.iPhone == 0)
+            if (GameManager.Instance.iPhone == IPhone.iPhoneX)
             {
                 transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -200);
                 transform.GetChild(5).GetComponent<RectTransform>().anchoredPosition = new Vector2(375, -210);
@@ -210,7 +210,7 @@ public class UIGameCampPage : TTUIPage
                 sprite.gameObject.SetActive(false);
                 PlayerTypeText.gameObject.SetActive(false);
                 Camp.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -65);
-                if ((int)GameManager.Instance.iPhone == 0)
+                if (GameManager.Instance.iPhone == IPhone.iPhoneX)
                 {
                     transform.GetChild(3).GetChild(5).GetComponent<RectTransform>().anchoredPosition = new Vector2(-310, 1040);
                     transform.GetChild(3).GetChild(5).GetComponent<RectTransform>().sizeDelta = new Vector2(620, 1040);
@@ -220,7 +220,7 @@ public class UIGameCampPage : TTUIPage
                     Viewport.GetComponent<RectTransform>().anchoredPosition=new Vector2(-310,840);
                     Viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(620, 840);
                 }
-                if ((int)GameManager.Instance.SettingsDate.language == 0)
+                if (GameManager.Instance.SettingsDate.language == languages.Chinese)
                 {
                     UINameText.text = "<size=42>" + LocalizationManager.Get("pick_your_tribe") + "</size>" + "\n\n <size=32>" + LocalizationManager.Get("you_name") + "</size>";
                 }

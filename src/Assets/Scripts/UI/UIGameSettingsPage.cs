@@ -150,7 +150,7 @@ public class UIGameSettingsPage : TTUIPage
 			}
 			return;
 		}
-		if (GameManager.Instance.SettingsDate.language == 0) {
+		if (GameManager.Instance.SettingsDate.language == GameData.languages.Chinese) {
 			UINameText.fontStyle = FontStyle.Normal;
 		} else {
 			UINameText.fontStyle = FontStyle.Bold;
