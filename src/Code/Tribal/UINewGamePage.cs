@@ -241,8 +241,7 @@ public class UINewGamePage : TTUIPage
         GameObject gameObject = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.SetSiblingIndex(1);
-        global::Archivelltem component = gameObject.GetComponent<global::Archivelltem>();
-        component.Refresh(Archive, number);
+        gameObject.GetComponent<global::Archivelltem>().Refresh(Archive, number);
         ArchivelItemS.Add(gameObject);
         gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>()
             .onClick.AddListener(OnClickDeleteItem);
@@ -262,8 +261,7 @@ public class UINewGamePage : TTUIPage
     private void OnClickDeleteItem()
     {
         AudioManager.Instance.PlayNewSound("determine");
-        global::Archivelltem component = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform.parent.parent.GetComponent<global::Archivelltem>();
-        ShowDeletePage(component);
+        ShowDeletePage(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform.parent.parent.GetComponent<global::Archivelltem>());
     }
 
     private void ShowDeletePage(global::Archivelltem item)

@@ -61,8 +61,7 @@ public class UIAchievementPage : TTUIPage
             {
                 if (GameManager.Instance.GameAchievements.achievementlist[i])
                     reachedCount++;
-                GameObject AchievementPos = Object.Instantiate(Item, Item.transform.parent);
-                AchievementList Achievementlist = AchievementPos.AddComponent<AchievementList>();
+                AchievementList Achievementlist = Object.Instantiate(Item, Item.transform.parent).AddComponent<AchievementList>();
                 achievementLists.Add(Achievementlist);
                 Achievementlist.Init(i);
             }

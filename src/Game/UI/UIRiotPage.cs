@@ -31,8 +31,7 @@ public class UIRiotPage : TTUIPage
     {
         if (data != null)
         {
-            int MaxNumber = (int)data;
-            Info.text = LocalizationManager.Get("riot_interpretation") + "\n" + LocalizationManager.Get("riot_time") + ":" + MaxNumber.ToString();
+            Info.text = LocalizationManager.Get("riot_interpretation") + "\n" + LocalizationManager.Get("riot_time") + ":" + ((int)data).ToString();
         }
     }
 }

@@ -252,8 +252,7 @@ public class UIGameCampPage : TTUIPage
         GameManager.Instance.Completefile.Playeinfo = new List<Playeinfo>();
             for(int i = 0; i < GameManager.Instance.Completefile.GameSettings.NumberOfCamps + 2; i++)
             {
-                Playeinfo PlayinfoPlayeinfo = new Playeinfo();
-                GameManager.Instance.Completefile.Playeinfo.Add(PlayinfoPlayeinfo);
+                GameManager.Instance.Completefile.Playeinfo.Add(new Playeinfo());
             }
             
         GameManager.Instance.Completefile.Playeinfo[0].Camp = 0;

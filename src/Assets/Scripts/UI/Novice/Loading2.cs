@@ -18,8 +18,7 @@ public class Loading2 : MonoBehaviour
         instance = this;
         transform.Find("Text").GetComponent<Text>().text = LocalizationManager.Get("loading");
         Slider = transform.transform.Find("Slider").GetComponent<Slider>();
-        int a = Random.Range(1, 10);
-        Text.text = LocalizationManager.Get("tips_" + a);
+        Text.text = LocalizationManager.Get("tips_" + Random.Range(1, 10));
 
         Util_PoolLoading.OnPoolAwake(0, 0, 0, 0, 0);
     }
