@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class UIAchievementPage : TTUIPage
 {
     Button Back;
-    Text ConquerOrDominate;
+    Text ReachedText;
     Text UINameText;
 
     private GameObject Item;
@@ -22,7 +22,7 @@ public class UIAchievementPage : TTUIPage
     public override void Awake(GameObject go)
     {
         Back = transform.Find("Back").GetComponent<Button>();
-        ConquerOrDominate = transform.Find("ConquerOrDominate").GetComponent<Text>();
+        ReachedText = transform.Find("ConquerOrDominate").GetComponent<Text>();
         UINameText = transform.Find("UIName").GetComponent<Text>();
 
         Item = transform.Find("RankingList/Viewport/Content/item").gameObject;
@@ -68,7 +68,7 @@ public class UIAchievementPage : TTUIPage
         }
 
         UINameText.text = LocalizationManager.Get("achievement");
-        ConquerOrDominate.text = LocalizationManager.Get("havereached") + reachedCount + "/11";
+        ReachedText.text = LocalizationManager.Get("havereached") + reachedCount + "/11";
     }
 
 }

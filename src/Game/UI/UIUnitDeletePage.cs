@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UIUnitDeletePage : TTUIPage
 {
-    public Text Text1;
+    public Text UnitsText;
 
     public UIUnitDeletePage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
     {
@@ -14,7 +14,7 @@ public class UIUnitDeletePage : TTUIPage
     public override void Awake(GameObject go)
     {
         transform.GetChild(0).GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("forced_demobilization");
-        Text1 = transform.GetChild(0).GetChild(1).GetComponent<Text>();
+        UnitsText = transform.GetChild(0).GetChild(1).GetComponent<Text>();
         transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(delegate()
         {
             Hide();
@@ -33,14 +33,14 @@ public class UIUnitDeletePage : TTUIPage
             UnitCount = (int[])data;
         }
 
-        Text1.text = string.Empty;
+        UnitsText.text = string.Empty;
         for (int i = 0; i < 4; i++)
         {
 
 
             if (UnitCount[i] != 0)
             {
-                Text1.text += LocalizationManager.Get("unit_" + GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp.ToString() + "_" + i.ToString() + "_False") + " X " + UnitCount[i] + "\n";
+                UnitsText.text += LocalizationManager.Get("unit_" + GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp.ToString() + "_" + i.ToString() + "_False") + " X " + UnitCount[i] + "\n";
 
             }
 
