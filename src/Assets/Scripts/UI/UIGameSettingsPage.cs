@@ -14,9 +14,9 @@ public class UIGameSettingsPage : TTUIPage
 	private GameData.GameMode GameMode;//遊戲模式
 	#endregion
 	#region Unity检视面板可访问
-	public GameObject IMAGE;
+	public GameObject ModeTips;
 	//音效
-	public Sound Music;
+	public Sound CheckedSound;
 	#endregion
 	public Transform Content;
 
@@ -49,8 +49,8 @@ public class UIGameSettingsPage : TTUIPage
 		});
 		UINameText = transform.Find ("UIName").GetComponent<Text> ();
 		Content = transform.Find ("ArchiveList/Viewport/Content");
-		IMAGE = transform.Find ("Image").gameObject;
-		IMAGE.gameObject.SetActive (false);
+		ModeTips = transform.Find ("Image").gameObject;
+		ModeTips.gameObject.SetActive (false);
 		GameNameText = Content.Find ("Input/GameName").GetComponent<Text> ();
 		ArchiveInput = Content.Find ("Input/ArchiveInput").GetComponent<InputField> ();
 		StartGame = transform.Find ("StartGame").GetComponent<Button> ();
@@ -67,17 +67,17 @@ public class UIGameSettingsPage : TTUIPage
 		ScrollRectCenter[2].S = 5;
 
 		Tips.onClick.AddListener (delegate {
-			IMAGE.SetActive(true);
+			ModeTips.SetActive(true);
 		});
-		IMAGE.transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("conquer_mode");
-		IMAGE.transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("conquer_mode_explain");
+		ModeTips.transform.GetChild(1).GetComponent<Text>().text = LocalizationManager.Get("conquer_mode");
+		ModeTips.transform.GetChild(2).GetComponent<Text>().text = LocalizationManager.Get("conquer_mode_explain");
 
-		IMAGE.transform.GetChild(3).GetComponent<Text>().text = LocalizationManager.Get("dominate_mode");
-		IMAGE.transform.GetChild(4).GetComponent<Text>().text = LocalizationManager.Get("dominate_mode_explain");
+		ModeTips.transform.GetChild(3).GetComponent<Text>().text = LocalizationManager.Get("dominate_mode");
+		ModeTips.transform.GetChild(4).GetComponent<Text>().text = LocalizationManager.Get("dominate_mode_explain");
 
 
-		IMAGE.transform.Find ("Button").GetComponent<Button> ().onClick.AddListener (delegate {
-			IMAGE.gameObject.SetActive(false);
+		ModeTips.transform.Find ("Button").GetComponent<Button> ().onClick.AddListener (delegate {
+			ModeTips.gameObject.SetActive(false);
 		});
 		for (int i = 0; i < 5; i++) {
 			PlayerButton[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
@@ -189,11 +189,11 @@ public class UIGameSettingsPage : TTUIPage
 		}
 
 		//播放音效
-		if (Music == null) {
-			Music = AudioManager.Instance.PlayNewSound("checked");
+		if (CheckedSound == null) {
+			CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(NumberOfCamps != index  && Music.Playing == false){
-				Music = AudioManager.Instance.PlayNewSound("checked");
+			if(NumberOfCamps != index  && CheckedSound.Playing == false){
+				CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
 		NumberOfCamps = index;
@@ -230,11 +230,11 @@ public class UIGameSettingsPage : TTUIPage
 		}
 
 		//播放音效
-		if (Music == null) {
-			Music = AudioManager.Instance.PlayNewSound("checked");
+		if (CheckedSound == null) {
+			CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(previousIndex  != index  && Music.Playing == false){
-				Music = AudioManager.Instance.PlayNewSound("checked");
+			if(previousIndex  != index  && CheckedSound.Playing == false){
+				CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
 	}
@@ -251,11 +251,11 @@ public class UIGameSettingsPage : TTUIPage
 			}
 		}
 		//播放音效
-		if (Music == null) {
-			Music = AudioManager.Instance.PlayNewSound("checked");
+		if (CheckedSound == null) {
+			CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 		}else{
-			if(GameDifficulty != index && Music.Playing == false){
-				Music = AudioManager.Instance.PlayNewSound("checked");
+			if(GameDifficulty != index && CheckedSound.Playing == false){
+				CheckedSound = AudioManager.Instance.PlayNewSound("checked");
 			}
 		}
 		GameDifficulty = index;
