@@ -46,12 +46,12 @@ public class GridMap : MonoBehaviour
                     //instantiate tile object
                     GameObject m = Util_PoolManagerDatabase.GetObject("Prefab/Map", true);
                     m.transform.parent = gameObject.transform;//设置对象的父类
-                    Tile m_MapDatabase = m.GetComponent<Tile>();
-                    m_MapDatabase.MapInfo.Activation(true);//是否隐藏地图
-                    m_MapDatabase.TileYybe = GameData.TileYybe.Map;
-                    m_MapDatabase.Position = Vector3.Scale(new Vector3(x, y, z), tileSize);//初始化Map位置
+                    Tile tile = m.GetComponent<Tile>();
+                    tile.MapInfo.Activation(true);//是否隐藏地图
+                    tile.TileYybe = GameData.TileYybe.Map;
+                    tile.Position = Vector3.Scale(new Vector3(x, y, z), tileSize);//初始化Map位置
                     m.name = "map" + x + y + z;
-                    Map[Get(x, y)] = m_MapDatabase;
+                    Map[Get(x, y)] = tile;
                     m.SetActive(true);
                 }
             }
@@ -59,7 +59,7 @@ public class GridMap : MonoBehaviour
     }
 
     //初始化旌旗
-    internal void initTestBanner(Vector3 pos, GameData.Banner Banner, int Cmap)
+    internal void initTestBanner(Vector3 pos, GameData.Banner Banner, int camp)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/Banner", true);
         t.transform.parent = gameObject.transform;//设置对象的父类
@@ -67,7 +67,7 @@ public class GridMap : MonoBehaviour
         Tile.BannerInfo.Activation(false);
         Tile.TileYybe = GameData.TileYybe.Banner;
         Tile.Position = Vector3.Scale(pos, tileSize);
-        GameHelper.Instance.initBanner(Tile.BannerInfo, Cmap, Banner);
+        GameHelper.Instance.initBanner(Tile.BannerInfo, camp, Banner);
 
         t.name = "Banner_" + pos.x + pos.y + pos.z;
         this.Banner.Add(Tile);
@@ -87,39 +87,39 @@ public class GridMap : MonoBehaviour
         Tile.TileYybe = GameData.TileYybe.City;
         Tile.Position = Vector3.Scale(pos, tileSize);
 
-        GameData.City _City = new GameData.City();
+        GameData.City city = new GameData.City();
         switch (Castle)
         {
             case GameData.Castle.NeutralCity:
                 break;
             case GameData.Castle.Player1:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[0].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[0].Clone();
                 break;
             case GameData.Castle.Player2:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[1].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[1].Clone();
                 break;
             case GameData.Castle.Player3:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[2].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[2].Clone();
                 break;
             case GameData.Castle.Player4:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[3].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[3].Clone();
                 break;
             case GameData.Castle.Player5:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[4].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[4].Clone();
                 break;
             case GameData.Castle.Player6:
-                _City = (GameData.City)GameHelper.Instance.CityTybe.CityList[5].Clone();
+                city = (GameData.City)GameHelper.Instance.CityTybe.CityList[5].Clone();
                 break;
             default:
                 break;
         }
 
-        _City.Buildinglist = new List<GameData.Buildinglist>(_City.Buildinglist);
-        _City.Buildings = new List<int>(_City.Buildings);
-        _City.vector = pos;
-        _City.id = ID;
+        city.Buildinglist = new List<GameData.Buildinglist>(city.Buildinglist);
+        city.Buildings = new List<int>(city.Buildings);
+        city.vector = pos;
+        city.id = ID;
 
-        Tile.CityInfo.info = _City;
+        Tile.CityInfo.info = city;
         ID++;
         Tile.CityInfo.SetName();
         Tile.CityInfo.Init(true);
@@ -128,7 +128,7 @@ public class GridMap : MonoBehaviour
         t.name = "City_" + pos.x + " " + pos.y + pos.z;
         if (Castle != GameData.Castle.NeutralCity && Castle != default(GameData.Castle))
         {
-            initTestUnit(false, pos, _City.Camp, 0, 0, new List<int>(), true);
+            initTestUnit(false, pos, city.Camp, 0, 0, new List<int>(), true);
         }
         t.SetActive(true);
         return t.transform.position;
@@ -166,14 +166,14 @@ public class GridMap : MonoBehaviour
     }
 
     //初始单位
-    public UnitInfo initTestUnit(bool Hero, Vector3 pos, int cmap, int ID, int Grade, List<int> buildings, bool MovingForc)
+    public UnitInfo initTestUnit(bool Hero, Vector3 pos, int camp, int ID, int Grade, List<int> buildings, bool MovingForc)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/Unit", true);
         t.transform.parent = gameObject.transform;//设置对象的父类
         Tile Tile = t.GetComponent<Tile>();
         Tile.TileYybe = GameData.TileYybe.Unit;
         Tile.Position = Vector3.Scale(pos, tileSize);
-        Tile.UnitInfo.Unit = GameHelper.Instance.Price(Hero, cmap, ID, this.ID, Grade, buildings);
+        Tile.UnitInfo.Unit = GameHelper.Instance.Price(Hero, camp, ID, this.ID, Grade, buildings);
         if (t.transform.childCount == 5)
         {
             GameObject.Destroy(t.transform.GetChild(4).gameObject);//销毁战斗UI
@@ -184,7 +184,7 @@ public class GridMap : MonoBehaviour
             GameObject m_Anim = null;
             if (!Hero)
             {
-                m_Anim = GameObject.Instantiate(GameHelper.Instance.GameSprites.Map.UnitAINM[4 * cmap + ID], Tile.transform);
+                m_Anim = GameObject.Instantiate(GameHelper.Instance.GameSprites.Map.UnitAINM[4 * camp + ID], Tile.transform);
                 m_Anim.name = "Anim";
             }
             else
@@ -210,7 +210,7 @@ public class GridMap : MonoBehaviour
         }
         else
         {
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp == cmap &&
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp == camp &&
                 !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
             {
                 Tile.UnitInfo.Outline(GameData.Outline.Initial);//描边
@@ -302,7 +302,7 @@ public class GridMap : MonoBehaviour
     }
 
     //最开始初始化Bubble
-    public void initBubble(Vector3 pos, GameData.Bubble bubble, Tile Unit, bool XS)
+    public void initBubble(Vector3 pos, GameData.Bubble bubble, Tile Unit, bool visible)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/Bubble", true);
         t.transform.parent = gameObject.transform;//设置对象的父类
@@ -315,7 +315,7 @@ public class GridMap : MonoBehaviour
         t.transform.localPosition = new Vector3(t.transform.localPosition.x, t.transform.localPosition.y, t.transform.localPosition.z - 10);
         Tile.BubbleInfo.Tile = Map[(int)pos.x * (int)mapSize.x + (int)pos.y];
         Tile.BubbleInfo.Unit = Unit;
-        Tile.BubbleInfo.Activation(XS);
+        Tile.BubbleInfo.Activation(visible);
         t.name = "BubbleInfo" + pos.x + " " + pos.y + t.name;
 
         Tile.BubbleInfo.bubble = bubble;
@@ -374,28 +374,28 @@ public class GridMap : MonoBehaviour
         Tile.Position = Vector3.Scale(vector3, tileSize);
         Tile.BuffInfo.init();
         Tile.BuffInfo.Buff = buff;
-        bool XS = false;
+        bool visible = false;
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
 
-            int sq = GameManager.Instance.Completefile.Player;
-            bool fals = false;
+            int player = GameManager.Instance.Completefile.Player;
+            bool isAI = false;
             do
             {
-                sq = (sq + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
-                if (!GameManager.Instance.Completefile.Playeinfo[sq].AI)
+                player = (player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
+                if (!GameManager.Instance.Completefile.Playeinfo[player].AI)
                 {
-                    fals = false;
+                    isAI = false;
                 }
                 else
                 {
-                    fals = true;
+                    isAI = true;
                 }
-            } while (fals);
+            } while (isAI);
 
-            if (GameManager.Instance.Completefile.Playeinfo[sq].Fog[(int)vector3.x, (int)vector3.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)vector3.x, (int)vector3.y] == 1)
             {
-                XS = true;
+                visible = true;
             }
         }
         else
@@ -407,18 +407,18 @@ public class GridMap : MonoBehaviour
                 {
                     if (buff == GameData.Buff.CityRiot || buff == GameData.Buff.BeAttacked)
                     {
-                        XS = true;
+                        visible = true;
                     }
                 }
             }
             else
             {
-                XS = true;
+                visible = true;
             }
         }
         t.SetActive(true);
 
-        if (XS)
+        if (visible)
         {
             switch (buff)
             {
@@ -549,7 +549,7 @@ public class GridMap : MonoBehaviour
     {
         Debug.Log(vector3);
         List<Vector2> AddressList = new List<Vector2>();
-        int WY1 = 0;
+        int occupied = 0;
         for (int x = (int)vector3.x - 1; x <= vector3.x + 1; x++)
         {
             for (int y = (int)vector3.y - 1; y <= vector3.y + 1; y++)
@@ -560,7 +560,7 @@ public class GridMap : MonoBehaviour
                     {
                         if (UnitZ[x * (int)mapSize.x + y] != null)
                         {
-                            WY1++;
+                            occupied++;
                         }
                         else
                         {
@@ -659,7 +659,7 @@ public class GridMap : MonoBehaviour
     }
 
     //攻击范围显示
-    public Tile initAttackParticles(GameData.UnitType UnitType, Vector3 pos, Vector3 ToPos, int cmap, int id)
+    public Tile initAttackParticles(GameData.UnitType UnitType, Vector3 pos, Vector3 ToPos, int camp, int id)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/AttackParticles", true);
         t.transform.parent = gameObject.transform;//设置对象的父类
@@ -676,7 +676,7 @@ public class GridMap : MonoBehaviour
         t.transform.eulerAngles = new Vector3(0, 0, MobileAttack.instance.Angle(pos, ToPos));
         if (UnitType == GameData.UnitType.Soldier)
         {
-            t.GetComponent<SpriteRenderer>().sprite = GameHelper.Instance.GameSprites.Map.UnitAttackParticles[cmap * 4 + id];
+            t.GetComponent<SpriteRenderer>().sprite = GameHelper.Instance.GameSprites.Map.UnitAttackParticles[camp * 4 + id];
         }
         else
         {
@@ -687,11 +687,11 @@ public class GridMap : MonoBehaviour
     }
 
     //当前位置是否有该玩家
-    public bool GetUnitZ(int Cmap, Vector3 vector3)
+    public bool GetUnitZ(int camp, Vector3 vector3)
     {
         if (UnitZ[(int)vector3.x * (int)mapSize.x + (int)vector3.y] != null)
         {
-            if (UnitZ[(int)vector3.x * (int)mapSize.x + (int)vector3.y].UnitInfo.Unit.Camp == Cmap)
+            if (UnitZ[(int)vector3.x * (int)mapSize.x + (int)vector3.y].UnitInfo.Unit.Camp == camp)
             {
                 return true;
             }
