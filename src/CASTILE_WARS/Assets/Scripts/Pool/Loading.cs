@@ -45,7 +45,7 @@ public class Loading : MonoBehaviour {
     [HideInInspector]
     public int Remains;
     [HideInInspector]
-    public int Rribe;
+    public int Tribe;
     [HideInInspector]
     public int Castle;
     public Util_PoolLoading Util_PoolLoading;
@@ -177,21 +177,21 @@ public class Loading : MonoBehaviour {
         {
             CampSprite.Add(GameManager.Instance.Completefile.Playeinfo[i].Camp + 1);
         }
-        Rrrrandom(ref CampSprite);
+        Shuffle(ref CampSprite);
         wb = CampSprite.ToArray();/// 转换列表到数组
         GameManager.Instance.Completefile.GameSettings.Order = wb;//顺序
     }
-    void Rrrrandom(ref List<int> CampSprite)
+    void Shuffle(ref List<int> CampSprite)
     {
         System.Random random = new System.Random(System.DateTime.Now.Millisecond);//用 date.lisenconds
         for (int i = 0; i < CampSprite.Count; i++)
         {
-            int dex = random.Next(0, CampSprite.Count);//随机下坐标
-            int iddd = random.Next(0, CampSprite.Count);
-            iddd = random.Next(0, CampSprite.Count);
-            int tmep_ = CampSprite[dex];
-            CampSprite[dex] = CampSprite[iddd];
-            CampSprite[iddd] = tmep_;
+            int index = random.Next(0, CampSprite.Count);//随机下坐标
+            int other = random.Next(0, CampSprite.Count);
+            other = random.Next(0, CampSprite.Count);
+            int temp = CampSprite[index];
+            CampSprite[index] = CampSprite[other];
+            CampSprite[other] = temp;
         }
     }
     /// <summary>
@@ -255,7 +255,7 @@ public class Loading : MonoBehaviour {
             }
         }
     }
-    private  void RandomFillMap(int[,] _MAP)
+    private  void RandomFillMap(int[,] map)
     {
         if (useRandomSeed)
         {
@@ -267,26 +267,26 @@ public class Loading : MonoBehaviour {
         {
             for (int y = 0; y < height; y++)
             {
-                _MAP[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
+                map[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
             }
         }
     }
 
-    private void SmoothMap(int[,] _MAP)
+    private void SmoothMap(int[,] map)
     {
         for (int x = 0; x < width; x++)
         {
             for (int y = 0; y < height; y++)
             {
-                int surroundingWallCount = GetSurroundingWallCount(x, y, _MAP);
+                int surroundingWallCount = GetSurroundingWallCount(x, y, map);
 
                 if (surroundingWallCount > 4)
                 {
-                    _MAP[x, y] = 1;
+                    map[x, y] = 1;
                 }
                 else if (surroundingWallCount < 4)
                 {
-                    _MAP[x, y] = 0;
+                    map[x, y] = 0;
                 }
             }
         }
@@ -726,14 +726,14 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 4:
-                int Quandrant_16_9_4 = 0;
+                int Quadrant_16_9_4 = 0;
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 1; j < 6; j++)
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_16_9_4++;
+                            Quadrant_16_9_4++;
                         }
                     }
                 }
@@ -743,7 +743,7 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_16_9_4++;
+                            Quadrant_16_9_4++;
                         }
                     }
                 }
@@ -753,7 +753,7 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_16_9_4++;
+                            Quadrant_16_9_4++;
                         }
                     }
                 }
@@ -763,19 +763,19 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_16_9_4++;
+                            Quadrant_16_9_4++;
                         }
                     }
                 }
 
-                int Quandrant_8_7_11 = 0;
+                int Quadrant_8_7_11 = 0;
                 for (int i = 6; i < 12; i++)
                 {
                     for (int j = 1; j < 6; j++)
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_8_7_11++;
+                            Quadrant_8_7_11++;
                         }
                     }
                 }
@@ -785,7 +785,7 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_8_7_11++;
+                            Quadrant_8_7_11++;
                         }
                     }
                 }
@@ -795,7 +795,7 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_8_7_11++;
+                            Quadrant_8_7_11++;
                         }
                     }
                 }
@@ -805,12 +805,12 @@ public class Loading : MonoBehaviour {
                     {
                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
                         {
-                            Quandrant_8_7_11++;
+                            Quadrant_8_7_11++;
                         }
                     }
                 }
                 //17  11
-                if (Quandrant_16_9_4 > Quandrant_8_7_11) //17 象限
+                if (Quadrant_16_9_4 > Quadrant_8_7_11) //17 象限
                 { 
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(1, 5);
@@ -856,7 +856,7 @@ public class Loading : MonoBehaviour {
                     } while (y + range * 2 + p < 1);
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
                 }
-                else if (Quandrant_16_9_4 == Quandrant_8_7_11)
+                else if (Quadrant_16_9_4 == Quadrant_8_7_11)
                 {
                     int Quadrant_one = UnityEngine.Random.Range(0, 2);
                     if (Quadrant_one == 0)
@@ -938,7 +938,7 @@ public class Loading : MonoBehaviour {
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p] = 4;
                     }
                 }
-                if (Quandrant_16_9_4 < Quandrant_8_7_11)//11
+                if (Quadrant_16_9_4 < Quadrant_8_7_11)//11
                 { //左右
                     x = UnityEngine.Random.Range(7, 12);
                     y = UnityEngine.Random.Range(1, 5);
@@ -977,66 +977,66 @@ public class Loading : MonoBehaviour {
                 range = 9;
                 float Stepper = UnityEngine.Random.value;
                  Cycle = true;
-                 int ote=0;
-                 int otee=0;
+                 int cityX=0;
+                 int cityY=0;
                 do {
-                    ote =(int) (11  + range * Mathf.Sin( Mathf.PI * 2  + Stepper)+ UnityEngine.Random.Range(-1, 0));
-                    otee = (int)(11   + range * Mathf.Cos( Mathf.PI * 2 + Stepper ))+UnityEngine.Random.Range(-1, 0);
-                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    cityX =(int) (11  + range * Mathf.Sin( Mathf.PI * 2  + Stepper)+ UnityEngine.Random.Range(-1, 0));
+                    cityY = (int)(11   + range * Mathf.Cos( Mathf.PI * 2 + Stepper ))+UnityEngine.Random.Range(-1, 0);
+                    if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 1;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 1;
                         Cycle = false;
                     }
                 } while (Cycle);
                 Cycle = true;
                 do { 
-                    ote = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    otee = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 2;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 2;
                         Cycle = false;
                     }
                 } while (Cycle);
                 Cycle = true;
                 do
                 {
-                    ote = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    otee = (int)(11 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 3;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 3;
                         Cycle = false;
                     }
                 } while (Cycle);
                 Cycle = true;
                 do
                 {
-                    ote = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    otee = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 4;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 4;
                         Cycle = false;
                     }
                 } while (Cycle);
                 Cycle = true;
                 do
                 {
-                    ote = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    otee = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = 5;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 5;
                         Cycle = false;
                     }
                 } while (Cycle);
                 break;
             case 6:
-                int rrander = UnityEngine.Random.Range(0, 2);
-                 ote = 0;
-                 otee = 0;
-                if (rrander == 0)
+                int layout = UnityEngine.Random.Range(0, 2);
+                 cityX = 0;
+                 cityY = 0;
+                if (layout == 0)
                 {
                     range = 9;
                     Stepper = UnityEngine.Random.value;
@@ -1048,42 +1048,42 @@ public class Loading : MonoBehaviour {
                             switch (i)
                             {
                                 case 1:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2   + Stepper) + UnityEngine.Random.Range(-1, 0));
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2  + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2   + Stepper) + UnityEngine.Random.Range(-1, 0));
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2  + Stepper))+UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 2:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper))+UnityEngine.Random.Range(-1, 0);  
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper))+UnityEngine.Random.Range(-1, 0);  
                                     break;
                                 case 3:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper))+UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 4:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.2f + Stepper))+UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.2f + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 5:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 6:
-                                    ote =13+  UnityEngine.Random.Range(-1, 2);
-                                    otee =13+ UnityEngine.Random.Range(-1, 2);
+                                    cityX =13+  UnityEngine.Random.Range(-1, 2);
+                                    cityY =13+ UnityEngine.Random.Range(-1, 2);
                                     break;
                             }
-                            if (ote > 0 && ote < 25 && otee > 0 && otee < 25)
+                            if (cityX > 0 && cityX < 25 && cityY > 0 && cityY < 25)
                             {
                                 Cycle = false;
                             }
                         } while (Cycle);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = i;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
                 else
                 {
                     range = 10;
-                    int rrnpp = 0;
+                    int tries = 0;
                     Stepper = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
@@ -1094,41 +1094,41 @@ public class Loading : MonoBehaviour {
                             switch (i)
                             {
                                 case 1:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 + Stepper));
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 + Stepper));                            
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 + Stepper));
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 + Stepper));                            
                                     break;
                                 case 2:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 3:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 4:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI +  Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI  + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI +  Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI  + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 5:
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 6:    
-                                    ote = (int)(13 + range * Mathf.Sin(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    otee = (int)(13 + range * Mathf.Cos(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                             }
-                            if (ote > 0 && ote < 21 && otee > 0 && otee < 21)
+                            if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                             {
                                 Cycle = false;
                             }
-                            rrnpp++;
-                            if (rrnpp >= 10)
+                            tries++;
+                            if (tries >= 10)
                             {
                                 range-=1; 
                             }
                         } while (Cycle);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[ote, otee] = i;
+                        GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
                 break;
@@ -1237,14 +1237,14 @@ public class Loading : MonoBehaviour {
             {
                 if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
                 {
-                    int count = 0; bool cyculer = false;
+                    int count = 0; bool found = false;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
-                        if (cyculer)
+                        if (found)
                             break;
                         for (int l = j - 1; l <= j + 1; l++)
                         {
-                            if (cyculer)
+                            if (found)
                                 break;
                             if (k >= 0 && k < width && l >= 0 && l < height )
                             {
@@ -1253,30 +1253,30 @@ public class Loading : MonoBehaviour {
                                     count++;
                                     if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
                                     {
-                                        cyculer = true;
+                                        found = true;
                                     }
                                 }
                             }
                         }
                     }
-                    if (cyculer == false)
+                    if (found == false)
                     {
                         int Dimension = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
-                            if (cyculer) 
+                            if (found) 
                                 break;
                             for (int l = j - 1; l <= j + 1; l++)
                             {
-                                if (cyculer)
+                                if (found)
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height )
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 1;
-                                        cyculer = true;
+                                        found = true;
                                     }
                                 }
                             }
@@ -1292,14 +1292,14 @@ public class Loading : MonoBehaviour {
                 if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
                 {
                     int count = 0;
-                    bool cyculer = false;
+                    bool found = false;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
-                        if (cyculer) 
+                        if (found) 
                             break;
                         for (int l = j - 1; l <= j + 1; l++)
                         {
-                            if (cyculer)                            
+                            if (found)                            
                                 break;
                             if (k >= 0 && k < width && l >= 0 && l < height )
                             {
@@ -1308,30 +1308,30 @@ public class Loading : MonoBehaviour {
                                     count++;
                                     if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
                                     {
-                                        cyculer = true;
+                                        found = true;
                                     }
                                 }
                             }
                         }
                     }
-                    if (cyculer == false)
+                    if (found == false)
                     {
                         int Dimension = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
-                            if (cyculer) 
+                            if (found) 
                                 break;
                             for (int l = j - 1; l <= j + 1; l++)
                             {
-                                if (cyculer)
+                                if (found)
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 0;
-                                        cyculer = true;
+                                        found = true;
                                     }
                                 }
                             }
@@ -1361,11 +1361,11 @@ public class Loading : MonoBehaviour {
                     GameManager.Instance.Completefile.GameSettings.MapCity[i, j] = CampSprite[0];
                     int range = UnityEngine.Random.Range(5, 6);
                     int[,] map = new int[range * 2 + 1, range * 2 + 1];
-                    map = RandomColoerMap(map, range);
+                    map = RandomColorMap(map, range);
                     //细胞炎处理数据迭代  实现主城周围障碍物
                     for (int j7 = 0; j7 < smooth; j7++)
                     {
-                        map = SmoothColoerMap(map, range);
+                        map = SmoothColorMap(map, range);
                     }
                     int k1 = 0, k2 = 0;
                     for (int k = i - range; k <= i + range; k++) //数格子
@@ -1400,7 +1400,7 @@ public class Loading : MonoBehaviour {
             }
         }
     }
-    private int[,] RandomColoerMap(int[,] _MAP ,int w)
+    private int[,] RandomColorMap(int[,] map ,int w)
     {
         if (useRandomSeed)
         {
@@ -1412,26 +1412,26 @@ public class Loading : MonoBehaviour {
         {
             for (int y = 0; y < w * 2 + 1; y++)
             {
-                _MAP[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
+                map[x, y] = (pseudoRandom.Next(0, 100) < randomFillPercent) ? 1 : 0;
             }
         }
-        return _MAP;
+        return map;
     }
 
-    private int[,] SmoothColoerMap(int[,] _MAP ,int w)
+    private int[,] SmoothColorMap(int[,] map ,int w)
     {
         for (int x = 0; x < w * 2 + 1; x++)
         {
             for (int y = 0; y < w * 2 + 1; y++)
             {
-                int surroundingWallCount = GetSurroundingColoerCount(x, y, _MAP, w);
+                int surroundingWallCount = GetSurroundingColorCount(x, y, map, w);
 
                 if (surroundingWallCount > 4)
                 {
                     int shaker = UnityEngine.Random.Range(0, 2);
                     if (shaker ==0)
                     {
-                        _MAP[x, y] = 1;
+                        map[x, y] = 1;
                     }
                 }
                 else if (surroundingWallCount < 4)
@@ -1439,14 +1439,14 @@ public class Loading : MonoBehaviour {
                     int shaker = UnityEngine.Random.Range(0, 2);
                     if (shaker == 0)
                     {
-                        _MAP[x, y] = 0;
+                        map[x, y] = 0;
                     }
                 }
             }
         }
-        return _MAP;
+        return map;
     }
-    private int GetSurroundingColoerCount(int gridX, int gridY, int[,] t,int w)
+    private int GetSurroundingColorCount(int gridX, int gridY, int[,] t,int w)
     {
         int wallCount = 0;
         for (int neighbourX = gridX - 1; neighbourX <= gridX + 1; neighbourX++)
@@ -1498,7 +1498,7 @@ public class Loading : MonoBehaviour {
                 }
 
                 Remains = UnityEngine.Random.Range(4, 7);
-                Rribe = UnityEngine.Random.Range(4, 6);
+                Tribe = UnityEngine.Random.Range(4, 6);
                 Castle = UnityEngine.Random.Range(4, 7);
                 break;
             case 1:
@@ -1522,7 +1522,7 @@ public class Loading : MonoBehaviour {
                 }
 
                 Remains =UnityEngine.Random.Range(7, 10);
-                Rribe =UnityEngine.Random.Range(7, 9);
+                Tribe =UnityEngine.Random.Range(7, 9);
                 Castle =UnityEngine.Random.Range(6, 10);
                 break;
             case 2:
@@ -1546,7 +1546,7 @@ public class Loading : MonoBehaviour {
                 }
 
                 Remains =UnityEngine.Random.Range(9, 13);
-                Rribe = UnityEngine.Random.Range(8, 12);
+                Tribe = UnityEngine.Random.Range(8, 12);
                 Castle =UnityEngine.Random.Range(9, 15);
                 break;
             case 3:
@@ -1570,7 +1570,7 @@ public class Loading : MonoBehaviour {
                 }
 
                 Remains = UnityEngine.Random.Range(11, 17);
-                Rribe = UnityEngine.Random.Range(11, 16);
+                Tribe = UnityEngine.Random.Range(11, 16);
                 Castle = UnityEngine.Random.Range(16, 22);
                 break;
             case 4:
@@ -1594,7 +1594,7 @@ public class Loading : MonoBehaviour {
                 }
 
                 Remains = UnityEngine.Random.Range(17, 24);
-                Rribe = UnityEngine.Random.Range(17, 24);
+                Tribe = UnityEngine.Random.Range(17, 24);
                 Castle = UnityEngine.Random.Range(18, 26);
                 break;
         }
@@ -1697,7 +1697,7 @@ public class Loading : MonoBehaviour {
                 }
             }
         }
-        int[] number = RandomRrray(Quadrant_one, GoldMine);
+        int[] number = RandomArray(Quadrant_one, GoldMine);
         Array.Sort(number);
         Quadrant_one = 0;
         int num = 0;
@@ -1731,7 +1731,7 @@ public class Loading : MonoBehaviour {
                 }
             }
         }
-        number = RandomRrray(Quadrant_two, CrystalMine);
+        number = RandomArray(Quadrant_two, CrystalMine);
         Array.Sort(number);
         Quadrant_two = 0;
         num = 0;
@@ -1765,7 +1765,7 @@ public class Loading : MonoBehaviour {
                 }
             }
         }
-        number = RandomRrray(Quadrant_Three, Farmer);
+        number = RandomArray(Quadrant_Three, Farmer);
         Array.Sort(number);
         Quadrant_Three = 0;
         num = 0;
@@ -1799,7 +1799,7 @@ public class Loading : MonoBehaviour {
                 }
             }
         }
-        number = RandomRrray(Quadrant_Four, Remains);
+        number = RandomArray(Quadrant_Four, Remains);
         Array.Sort(number);
         Quadrant_Four = 0;
         num = 0;
@@ -1833,7 +1833,7 @@ public class Loading : MonoBehaviour {
                 }
             }
         }
-        number = RandomRrray(Quadrant_Five, Rribe);
+        number = RandomArray(Quadrant_Five, Tribe);
         Array.Sort(number);
         Quadrant_Five = 0;
         num = 0;
@@ -1967,11 +1967,11 @@ public class Loading : MonoBehaviour {
             }
         }
     }
-    public int[] RandomRrray(int length, int CrystalMine)
+    public int[] RandomArray(int length, int count)
     {
-        int[] temp = new int[CrystalMine];
+        int[] temp = new int[count];
 
-        for (int i = 0; i < CrystalMine; i++)
+        for (int i = 0; i < count; i++)
         {
 
             int rand = UnityEngine.Random.Range(0, length);//随机
