@@ -228,8 +228,8 @@ public class Loading : MonoBehaviour {
                 }
             }
             data.Add(maps);
-            data_.Add(Mathf.Abs(((float)count / (float)(width * height)) - 0.25f));
-            if (randomFillPercent / 100f < (float)count / (float)(width * height) && (float)count / (float)(width * height) < (randomFillPercent + 10) / 100f || outs>= bout)
+            data_.Add(Mathf.Abs(((float)count / (width * height)) - 0.25f));
+            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || outs>= bout)
             { 
                 if (outs >= bout)
                 {
