@@ -455,7 +455,7 @@ public class MobileAttack : MonoBehaviour
         tile.GetComponent<PoolDestroyObject>().PosId.Add(MapGenerator.Instance.GridMap.Get(tile.Position));
         CloseCollision(position);
         tile.UnitInfo.MovinForc(mobile);
-        MapGenerator.Instance.ResrtFog(position, tile.UnitInfo.Unit.Camp);
+        MapGenerator.Instance.ResetFog(position, tile.UnitInfo.Unit.Camp);
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
         {
             CameraController.Instance.UseMode = false;
@@ -523,7 +523,7 @@ public class MobileAttack : MonoBehaviour
         tile.Position = position;
         tile.UnitInfo.MovinForc(mobile);
         CloseCollision(position);
-        MapGenerator.Instance.ResrtFog(position, tile.UnitInfo.Unit.Camp);
+        MapGenerator.Instance.ResetFog(position, tile.UnitInfo.Unit.Camp);
         AddResource(position, tile);
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
         {
@@ -1130,7 +1130,7 @@ public class MobileAttack : MonoBehaviour
                 }
                 CloseCollision(Unit_GO_Pos);
                 tile.UnitInfo.MovinForc(mobile);
-                MapGenerator.Instance.ResrtFog(Unit_GO_Pos, tile.UnitInfo.Unit.Camp);
+                MapGenerator.Instance.ResetFog(Unit_GO_Pos, tile.UnitInfo.Unit.Camp);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
                 {
                     TTUIPage.ShowPage<UIGameUnitPage>(tile.UnitInfo);

@@ -651,7 +651,7 @@ public class Game : MonoBehaviour
             {
                 DeleteUNIT(Player);
             }
-            MapGenerator.Instance.PlaerMap(Player);
+            MapGenerator.Instance.PlayerMap(Player);
         }
         else
         {
@@ -664,7 +664,7 @@ public class Game : MonoBehaviour
                 Player = (Player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
                 if (GameManager.Instance.Completefile.Playeinfo[Player].AI)
                 {
-                    MapGenerator.Instance.PlaerMap(Player);
+                    MapGenerator.Instance.PlayerMap(Player);
                     Next = true;
                 }
                 else

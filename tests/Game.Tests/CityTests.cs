@@ -270,7 +270,7 @@ public class CityTests
     {
         Vector3 at = Beside(city).Value;
         UnitInfo unit = Map.initTestUnit(false, at, camp, 2, 0, new List<int>(), true);
-        MapGenerator.Instance.ResrtFog(at, camp);
+        MapGenerator.Instance.ResetFog(at, camp);
         unit.Activation(true);
         Engine.RunUntilIdle();
         return unit;

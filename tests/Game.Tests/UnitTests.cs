@@ -41,7 +41,7 @@ public class UnitTests
     static UnitInfo Spawn(int camp, int id, Vector3 pos, bool sight = true)
     {
         UnitInfo unit = Map.initTestUnit(false, pos, camp, id, 0, new List<int>(), true);
-        if (sight) MapGenerator.Instance.ResrtFog(pos, camp);
+        if (sight) MapGenerator.Instance.ResetFog(pos, camp);
         unit.Activation(true);
         Engine.RunUntilIdle();
         return unit;

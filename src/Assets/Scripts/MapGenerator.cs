@@ -375,22 +375,22 @@ public class MapGenerator : MonoBehaviour
                                 }
                             }
                             #region 迷雾化
-                            int Playerint = -1;
+                            int playerIndex = -1;
                             for (int c = 0; c < GameManager.Instance.Completefile.GameSettings.Camps.Length; c++)
                             {
                                 if (Order[0] - 1== GameManager.Instance.Completefile.GameSettings.Camps[c])
                                 {
-                                    Playerint= c;
+                                    playerIndex= c;
                                 }
                             }
-                            GameManager.Instance.Completefile.Playeinfo[Playerint].Fog = GameManager.Instance.Completefile.Playeinfo[Playerint].Fog ?? new int[width, height];
+                            GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog = GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog ?? new int[width, height];
                             for (int m = i - 2; m <= i + 2; m++)
                             {
                                 for (int n = j - 2; n <= j + 2; n++)
                                 {
                                     if (m >= 0 && m < width && n >= 0 && n < height)
                                     {
-                                        GameManager.Instance.Completefile.Playeinfo[Playerint].Fog[m, n] = 1;
+                                        GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[m, n] = 1;
                                     }
                                 }
                             }
@@ -608,43 +608,43 @@ public class MapGenerator : MonoBehaviour
     /// <summary>
     /// 玩家阵营建立
     /// </summary>
-    /// <param name="S"></param>
-    void PlayerRead(int S)//地图读取
+    /// <param name="playerIndex"></param>
+    void PlayerRead(int playerIndex)//地图读取
     {
         if (GameManager.Instance.Completefile.GameSettings.GameTybe != GameTybe.HotSeat)
         {
-            CameraController.Instance.ToPos(S);
+            CameraController.Instance.ToPos(playerIndex);
         }
-        PlaerMap(S);
+        PlayerMap(playerIndex);
     }
     /// <summary>
     /// 将非AI地图刷出
     /// </summary>
-    /// <param name="S"></param>
-    public void PlaerMap(int S)
+    /// <param name="playerIndex"></param>
+    public void PlayerMap(int playerIndex)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[S].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[playerIndex].AI)
         {
-            _PlaerMap(S);
+            _PlayerMap(playerIndex);
         }
         else
         {
-            AI.Add(GameManager.Instance.Completefile.Playeinfo[S].Camp);
+            AI.Add(GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp);
         }
     }
 
-    private void _PlaerMap(int S)
+    private void _PlayerMap(int playerIndex)
     {
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat)
         {
-            CameraController.Instance.ToPos(S);
+            CameraController.Instance.ToPos(playerIndex);
         }
         for (int i = 0; i < width; i++)
         {
             for (int j = 0; j < height; j++)
             {
                 MapInfo info = GridMap.Map[i * width + j].MapInfo;
-                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[i, j] == 1)
+                if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[i, j] == 1)
                 {
                     info.Fog = Fog.NO;
                     if (info.WaterAndland == WaterAndland.Water)
@@ -1054,7 +1054,7 @@ public class MapGenerator : MonoBehaviour
 
         foreach (var item in GridMap.Banner)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.BannerInfo.Activation(true);
             }
@@ -1065,7 +1065,7 @@ public class MapGenerator : MonoBehaviour
         }
         foreach (var item in GridMap.City)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.CityInfo.Activation(true);
             }
@@ -1076,7 +1076,7 @@ public class MapGenerator : MonoBehaviour
         }
         foreach (var item in GridMap.Unit)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.UnitInfo.Activation(true);
             }
@@ -1088,9 +1088,9 @@ public class MapGenerator : MonoBehaviour
         foreach (var item in GridMap.Bubble)
         {
             Vector3 vector3 = new Vector3(item.Position.x - 1, item.Position.y - 0.5f, item.Position.z);
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)vector3.x, (int)vector3.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)vector3.x, (int)vector3.y] == 1)
             {
-                if (item.BubbleInfo.Unit.UnitInfo.Unit.Camp == GameManager.Instance.Completefile.Playeinfo[S].Camp && item.BubbleInfo.Unit.UnitInfo.Unit.MovingForc >= 1)
+                if (item.BubbleInfo.Unit.UnitInfo.Unit.Camp == GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp && item.BubbleInfo.Unit.UnitInfo.Unit.MovingForc >= 1)
                 {
                     item.BubbleInfo.Activation(true);
                 }
@@ -1105,7 +1105,7 @@ public class MapGenerator : MonoBehaviour
             }
         }
         Debug.Log("完成实现");
-        Game.Instance.Open(S);
+        Game.Instance.Open(playerIndex);
     }
     #region AI执行
     public IEnumerator AIgo()
@@ -1116,20 +1116,20 @@ public class MapGenerator : MonoBehaviour
             int i = 0;
             while (i < AI.Count)
             {
-                int S = -1;
+                int playerIndex = -1;
                 for (int j = 0; j < GameManager.Instance.Completefile.Playeinfo.Count; j++)
                 {
                     if (AI[i] == GameManager.Instance.Completefile.Playeinfo[j].Camp)
                     {
-                        S = j;
+                        playerIndex = j;
                     }
                 }
-                if (S != -1)
+                if (playerIndex != -1)
                 {
                     
-                    yield return StartCoroutine(GameAI.Instance.GmaePlayerAI(S));
-                    S = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
-                    int Camp = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+                    yield return StartCoroutine(GameAI.Instance.GmaePlayerAI(playerIndex));
+                    playerIndex = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
+                    int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
                     Game.Instance.DeleteUNIT(GameManager.Instance.CurrentPlayer());
@@ -1146,15 +1146,15 @@ public class MapGenerator : MonoBehaviour
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population < GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].ActualPopulation)
             {
-                int roud=PlayerPrefs.GetInt("ronds",0);
-                if (roud == 20)
+                int rounds=PlayerPrefs.GetInt("ronds",0);
+                if (rounds == 20)
                 {
                     Game.Instance.AddAchievement(7); 
                 }
-                roud++;
-                PlayerPrefs.SetInt("ronds", roud);
+                rounds++;
+                PlayerPrefs.SetInt("ronds", rounds);
             }
-            PlaerMap(GameManager.Instance.Completefile.Player);
+            PlayerMap(GameManager.Instance.Completefile.Player);
             if (GameManager.Instance.SettingsDate.NoviceTeaching)
             {
                 switch (NoviceAIAction)
@@ -1224,8 +1224,8 @@ public class MapGenerator : MonoBehaviour
     /// 雾化重置
     /// </summary>
     /// <param name="vector3"></param>
-    /// <param name="cmap"></param>
-    public void ResrtFog(Vector3 vector3, int cmap)
+    /// <param name="camp"></param>
+    public void ResetFog(Vector3 vector3, int camp)
     {
         int v = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
         if (v == 0|| v == 1)
@@ -1238,12 +1238,12 @@ public class MapGenerator : MonoBehaviour
             {
                 if (i >= 0 && i < width && j >= 0 && j < height)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Fog[i, j] == 0)
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] == 0)
                     {
-                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Fog[i, j] = 1;
-                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AI)
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] = 1;
+                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].AI)
                         {
-                            GridMap.initTsetFog(new Vector3(i, j, 0));
+                            GridMap.initTestFog(new Vector3(i, j, 0));
                             RefreshMap(new Vector2(i, j));
                         }
                         

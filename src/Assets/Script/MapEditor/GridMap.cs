@@ -532,7 +532,7 @@ public class GridMap : MonoBehaviour
     }
 
     //设置雾动态
-    public void initTsetFog(Vector3 pos)
+    public void initTestFog(Vector3 pos)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/Fog", true);
         t.transform.parent = gameObject.transform;//设置对象的父类
