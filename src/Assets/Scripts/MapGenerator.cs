@@ -1832,7 +1832,7 @@ public class MapGenerator : MonoBehaviour
                 }
                 else
                 {
-                    if (item.GetComponent<CityInfo>().info.Camp == 2)
+                    if (item.GetComponent<CityInfo>().info.Camp == (int)Camps.mechanical)
                     {
                         foreach (var items in item.GetComponent<CityInfo>().info.Buildings)
                         {
@@ -1848,7 +1848,7 @@ public class MapGenerator : MonoBehaviour
             {
                 foreach (var item in GridMap.City)
                 {
-                    if (item.CityInfo.info.Camp == 2)
+                    if (item.CityInfo.info.Camp == (int)Camps.mechanical)
                     {
                         foreach (var items in item.CityInfo.info.Buildings)
                         {

@@ -584,7 +584,7 @@ public class GridMap : MonoBehaviour
 
             for (int i = 0; i < 2; i++)
             {
-                UnitInfo unitInfo = initTestUnit(false, AddressList[i], 4, 0, 0, new List<int>(), false);
+                UnitInfo unitInfo = initTestUnit(false, AddressList[i], (int)Camps.ghost, 0, 0, new List<int>(), false);
                 if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].Activation == true)
                 {
                     unitInfo.Activation(true);
@@ -622,7 +622,7 @@ public class GridMap : MonoBehaviour
         {
             if (AddressList.Count == 1)
             {
-                UnitInfo unitInfo = initTestUnit(false, AddressList[0], 4, 0, 0, new List<int>(), false);
+                UnitInfo unitInfo = initTestUnit(false, AddressList[0], (int)Camps.ghost, 0, 0, new List<int>(), false);
                 if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].Activation == true)
                 {
                     unitInfo.Activation(true);
