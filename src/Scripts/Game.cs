@@ -1641,7 +1641,7 @@ public class Game : MonoBehaviour
                                     tmp -= 1;
                                     if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                                     {
-                                        MapGenerator.Instance.GridMap.Cmpa_4_Riot(cityInfo.Tile.Position);
+                                        MapGenerator.Instance.GridMap.Camp_4_Riot(cityInfo.Tile.Position);
                                     }
                                 }
                                 cityInfo.info.RtotTime = tmp;

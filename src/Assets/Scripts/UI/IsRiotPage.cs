@@ -42,7 +42,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 temp--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
-                    MapGenerator.Instance.GridMap.Cmpa_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
                 }
             }
             CityInfo.info.RtotTime = temp;
@@ -166,7 +166,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 temp--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
-                    MapGenerator.Instance.GridMap.Cmpa_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
                 }
             }
             Game.Instance.SetaddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
