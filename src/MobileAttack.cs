@@ -535,7 +535,7 @@ public class MobileAttack : MonoBehaviour
     }
     public void AddResource(Vector3 vector3, Tile tile)
     {
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp != MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp != MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Camp)
         {
             bool x = false;
             if (tile.UnitInfo.Unit.MovingForc >= 1 && !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].AI)
@@ -598,7 +598,7 @@ public class MobileAttack : MonoBehaviour
                     return;
                 }
             }
-            else if (MapGenerator.Instance.GridMap.Map[((int)bubbleInfo.Unit.Position.x) * MapGenerator.Instance.width + (int)bubbleInfo.Unit.Position.y].MapInfo.Cmap == GameManager.Instance.CurrentCamp())
+            else if (MapGenerator.Instance.GridMap.Map[((int)bubbleInfo.Unit.Position.x) * MapGenerator.Instance.width + (int)bubbleInfo.Unit.Position.y].MapInfo.Camp == GameManager.Instance.CurrentCamp())
             {
                 PreAction(bubbleInfo.Unit);
                 return;
@@ -643,7 +643,7 @@ public class MobileAttack : MonoBehaviour
                             break;
                         }
                     }
-                    else if (MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Cmap == GameManager.Instance.CurrentCamp())
+                    else if (MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == GameManager.Instance.CurrentCamp())
                     {
                         PreAction(MapGenerator.Instance.GridMap.Bubble[i].BubbleInfo.Unit);
                         break;
@@ -671,7 +671,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     foreach (var s in GameManager.Instance.Completefile.Playeinfo)
                     {
-                        if (!s.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Cmap == s.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
+                        if (!s.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == s.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
                         {
                             Speed(GameData.UnitSpeed.Normal);
                             Vector3 camer = new Vector3(MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
@@ -885,14 +885,14 @@ public class MobileAttack : MonoBehaviour
     {
         if (MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
         {
-            MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap = Unit.UnitInfo.Unit.Camp;
+            MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Camp = Unit.UnitInfo.Unit.Camp;
             if (qz)
             {
                 for (int i = 0; i < MapGenerator.Instance.GridMap.Banner.Count; i++)
                 {
                     if (MapGenerator.Instance.GridMap.Banner[i].Position == vector3)
                     {
-                        MapGenerator.Instance.GridMap.Banner[i].BannerInfo.inte(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Cmap);
+                        MapGenerator.Instance.GridMap.Banner[i].BannerInfo.inte(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].MapInfo.Camp);
                     }
                 }
             }
@@ -1147,7 +1147,7 @@ public class MobileAttack : MonoBehaviour
                 tile.GetComponent<PoolDestroyObject>().GoPos.Add(Unit_GO_Pos);
                 tile.GetComponent<PoolDestroyObject>().Action.Add("攻击移动");
                 tile.GetComponent<PoolDestroyObject>().PosId.Add(MapGenerator.Instance.GridMap.Get(Unit_GO_Pos));
-                if (MapGenerator.Instance.GridMap.Map[((int)Unit_GO_Pos.x) * MapGenerator.Instance.width + (int)Unit_GO_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                if (MapGenerator.Instance.GridMap.Map[((int)Unit_GO_Pos.x) * MapGenerator.Instance.width + (int)Unit_GO_Pos.y].MapInfo.Camp != tile.UnitInfo.Unit.Camp)
                 {
                     switch (MapGenerator.Instance.GridMap.Map[((Int32)Unit_GO_Pos.x) * MapGenerator.Instance.width + (Int32)Unit_GO_Pos.y].GetComponent<MapInfo>().ResourcePoint)
                     {
@@ -1425,8 +1425,8 @@ public class MobileAttack : MonoBehaviour
                         Debug.Log(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint);
                         if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                         {
-                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
-                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Camp == tile.UnitInfo.Unit.Camp));
+                            if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Camp != tile.UnitInfo.Unit.Camp)
                             {
                                 yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                             }
@@ -1437,7 +1437,7 @@ public class MobileAttack : MonoBehaviour
                         }
                         else
                         {
-                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap == tile.UnitInfo.Unit.Camp));
+                            Debug.Log(!(MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Camp == tile.UnitInfo.Unit.Camp));
 
                             yield return StartCoroutine(GoPos(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                         }
@@ -1465,7 +1465,7 @@ public class MobileAttack : MonoBehaviour
                         {
                             if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                             {
-                                if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                                if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].MapInfo.Camp != tile.UnitInfo.Unit.Camp)
                                 {
                                     yield return StartCoroutine(GoOccupation(Unit_Attack_Pos, tile, tile.UnitInfo.Unit.MovingForc));
                                 }
@@ -1500,7 +1500,7 @@ public class MobileAttack : MonoBehaviour
                             {
                                 if (MapGenerator.Instance.GridMap.CityZ[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y] != null && MapGenerator.Instance.GridMap.CityZ[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].CityInfo.info.Camp != tile.UnitInfo.Unit.Camp ||
                                     MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist &&
-                                    MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                                    MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.Camp != tile.UnitInfo.Unit.Camp)
                                 {
                                     foreach (var item in MapGenerator.Instance.GridMap.Bubble)
                                     {
@@ -1565,7 +1565,7 @@ public class MobileAttack : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y] != null && MapGenerator.Instance.GridMap.CityZ[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].CityInfo.info.Camp != tile.UnitInfo.Unit.Camp ||
                             MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist &&
-                            MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.Cmap != tile.UnitInfo.Unit.Camp)
+                            MapGenerator.Instance.GridMap.Map[((int)tile.Position.x) * MapGenerator.Instance.width + (int)tile.Position.y].MapInfo.Camp != tile.UnitInfo.Unit.Camp)
                         {
                             foreach (var item in MapGenerator.Instance.GridMap.Bubble)
                             {
@@ -2181,7 +2181,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
-                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == Attack.Unit.Camp)
+                        if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Camp == Attack.Unit.Camp)
                         {
                             attack *= 0.5f;
                         }
@@ -2461,7 +2461,7 @@ public class MobileAttack : MonoBehaviour
             {
                 if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Cmap == Attack.Unit.Camp)
+                    if (MapGenerator.Instance.GridMap.Map[((int)Unit_Attack_Pos.x) * MapGenerator.Instance.width + (int)Unit_Attack_Pos.y].GetComponent<MapInfo>().Camp == Attack.Unit.Camp)
                     {
                         attack *= 0.5f;
                     }

@@ -50,11 +50,11 @@ public class UIGameMapinfoPage : TTUIPage
             {
                 MapGenerator.Instance.GridMap.initTestAttack(MapInfo.Tile.Position, GameData.MapCamp.Neutral);
             }else
-            if (MapInfo.Cmap == -1)
+            if (MapInfo.Camp == -1)
             {
                 MapGenerator.Instance.GridMap.initTestAttack(MapInfo.Tile.Position, GameData.MapCamp.Neutral);
             }else
-            if (MapInfo.Cmap == GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp)
+            if (MapInfo.Camp == GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp)
             {
                 MapGenerator.Instance.GridMap.initTestAttack(MapInfo.Tile.Position, GameData.MapCamp.Own);
             }

@@ -218,7 +218,7 @@ public class UIGameUnitPage : TTUIPage
             {
                 Restorebutton.interactable = true;
             }
-            if ( GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp != MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].MapInfo.Cmap)
+            if ( GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp != MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].MapInfo.Camp)
             {
                 if ((int)MapGenerator.Instance.GridMap.Map[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)UnitInfo.Tile.Position.y].GetComponent<MapInfo>().ResourcePoint!=0)
                 {

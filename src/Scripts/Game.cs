@@ -1438,7 +1438,7 @@ public class Game : MonoBehaviour
         int p2 = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Camp)
             {
                 p = i;
             }
@@ -2027,7 +2027,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[TMP].GoldMine.Count; j++)
         {
-            Instance.List[TMP].GoldMine[j].MapInfo.Cmap = -1;
+            Instance.List[TMP].GoldMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].GoldMine[j].Position)
@@ -2036,7 +2036,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[TMP].CrystalMine.Count; j++)
         {
-            Instance.List[TMP].CrystalMine[j].MapInfo.Cmap = -1;
+            Instance.List[TMP].CrystalMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].CrystalMine[j].Position)
@@ -2045,7 +2045,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[TMP].Farmland.Count; j++)
         {
-            Instance.List[TMP].Farmland[j].MapInfo.Cmap = -1;
+            Instance.List[TMP].Farmland[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[TMP].Farmland[j].Position)
@@ -2126,7 +2126,7 @@ public class Game : MonoBehaviour
         unitInfo.Activation(true);
         unitInfo.Outline(Outline.Initial);
         //判断是否为被占领区
-        if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Cmap != unitInfo.Unit.Camp)
+        if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Camp != unitInfo.Unit.Camp)
         {
             //获取资源点
             switch (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint)

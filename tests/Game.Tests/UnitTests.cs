@@ -128,7 +128,7 @@ public class UnitTests
         Tap(bubble.transform.position);
 
         Tile tile = Map.Map[Map.Get(farm)];
-        Assert.Equal(0, tile.MapInfo.Cmap);
+        Assert.Equal(0, tile.MapInfo.Camp);
         Assert.Contains(tile, Game.Instance.List[0].Farmland);
         Assert.Equal(population + 1, GameManager.Instance.Completefile.Playeinfo[0].Population);
         Assert.Empty(Map.Bubble);

@@ -493,14 +493,14 @@ public class MapGenerator : MonoBehaviour
     {
         for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Resources.Length; i++)
         {
-            GridMap.Resources[i].MapInfo.Cmap = GameManager.Instance.Completefile.GameSettings.Resources[i];
+            GridMap.Resources[i].MapInfo.Camp = GameManager.Instance.Completefile.GameSettings.Resources[i];
             if (GameManager.Instance.Completefile.GameSettings.Resources[i] != -1)
             {
                 for (int j = 0; j < Instance.GridMap.Banner.Count; j++)
                 {
                     if (Instance.GridMap.Banner[j].Position == GridMap.Resources[i].Position)
                     {
-                        Instance.GridMap.Banner[j].BannerInfo.inte(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Cmap);
+                        Instance.GridMap.Banner[j].BannerInfo.inte(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Camp);
                         break;
                     }
                 }
@@ -1736,7 +1736,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
-                                if (item.MapInfo.Cmap == unitInfo.Unit.Camp)
+                                if (item.MapInfo.Camp == unitInfo.Unit.Camp)
                                 {
                                     if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] != null)
                                     {
@@ -2308,7 +2308,7 @@ public class MapGenerator : MonoBehaviour
                 {
                     if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint!=ResourcePoint.DoesNotExist)
                     {
-                        if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.Cmap
+                        if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.Camp
                         != GameManager.Instance.CurrentCamp())
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();

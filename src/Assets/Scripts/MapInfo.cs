@@ -9,7 +9,7 @@ public class MapInfo : MonoBehaviour {
     public GameData.ResourcePoint ResourcePoint;
     public SpriteRenderer SpriteRenderer;
     public bool City;
-    public int Cmap = -1;
+    public int Camp = -1;
 
     public Tile Tile;
     public PolygonCollider2D PolygonCollider2D;

@@ -589,7 +589,7 @@ public class GridMap : MonoBehaviour
                 {
                     unitInfo.Activation(true);
                 }
-                if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Cmap != unitInfo.Unit.Camp)
+                if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Camp != unitInfo.Unit.Camp)
                 {
                     switch (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint)
                     {
@@ -627,7 +627,7 @@ public class GridMap : MonoBehaviour
                 {
                     unitInfo.Activation(true);
                 }
-                if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Cmap != unitInfo.Unit.Camp)
+                if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Camp != unitInfo.Unit.Camp)
                 {
                     switch (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint)
                     {

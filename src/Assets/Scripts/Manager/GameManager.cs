@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour
         }
         settings.Unit = map.Unit.Select(t => t.UnitInfo.Unit).ToArray();
         settings.Resources = map.Resources.Where(t => settings.MapResourcePoint[(int)t.Position.x, (int)t.Position.y] != 0)
-            .Select(t => t.MapInfo.Cmap).ToArray();
+            .Select(t => t.MapInfo.Camp).ToArray();
         settings.Bubble = map.Bubble.Select(t => new global::GameData.BubbleInfoArchive
         {
             vector = t.Position,
