@@ -539,8 +539,7 @@ public class GridMap : MonoBehaviour
         Tile Tile = t.GetComponent<Tile>();
         Tile.Position = Vector3.Scale(pos, tileSize);
         Tile.name = "Fog" + pos.x + " " + pos.y;
-        Animation anim = Tile.GetComponent<Animation>();
-        anim["Clouds"].speed = MobileAttack.instance.speed / 10;
+        Tile.GetComponent<Animation>()["Clouds"].speed = MobileAttack.instance.speed / 10;
         t.SetActive(true);
     }
 

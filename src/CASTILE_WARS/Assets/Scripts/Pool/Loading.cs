@@ -60,8 +60,7 @@ public class Loading : MonoBehaviour {
         instance = this;
         transform.Find("Text").GetComponent<Text>().text = LocalizationManager.Get("loading");
         Slider = transform.Find("Slider").GetComponent<Slider>();
-        int n = UnityEngine.Random.Range(1,10);
-        Text.text = LocalizationManager.Get("tips_" + n);
+        Text.text = LocalizationManager.Get("tips_" + UnityEngine.Random.Range(1,10));
         if (!GameManager.Instance.SettingsDate.NoviceTeaching)
         {
             initMap();
