@@ -1696,7 +1696,7 @@ public class MapGenerator : MonoBehaviour
             {
                 mobile1 = 0;
             }
-            int[,] a = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
+            int[,] moveCost = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
             Vector2 offset = new Vector2(-vector3.x, -vector3.y);
             #region 初始化这个二位数组数据
             for (int i = (int)vector3.x - mobile1; i <= (int)vector3.x + mobile1; i++)
@@ -1710,11 +1710,11 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 || GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 1)
                             {
-                                a[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
+                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
                             }
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
                             {
-                                a[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
+                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
                             }
                         }
                     }
@@ -1747,7 +1747,7 @@ public class MapGenerator : MonoBehaviour
                                         else
                                         {
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1766,7 +1766,7 @@ public class MapGenerator : MonoBehaviour
                                         else
                                         {
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1802,7 +1802,7 @@ public class MapGenerator : MonoBehaviour
                                         {
                                             UnityEngine.Debug.Log(GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y]);
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1818,7 +1818,7 @@ public class MapGenerator : MonoBehaviour
                                         {
                                             UnityEngine.Debug.LogWarning(item.gameObject.name);
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                     else
@@ -1899,7 +1899,7 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if ((int)item.Position.y - (int)vector3.y + mobile1 < mobile1 * 2 + 1)
                                                 {
-                                                    a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
+                                                    moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
                                                 }
                                             }
                                         }
@@ -1939,36 +1939,36 @@ public class MapGenerator : MonoBehaviour
                                     moveType[x, y] = mobile1;
                                     break;
                                 case 1:
-                                    if (a[x, y] != 0)
+                                    if (moveCost[x, y] != 0)
                                     {
-                                        moveType[x, y] = mobile1 - a[x, y];
+                                        moveType[x, y] = mobile1 - moveCost[x, y];
                                     }
                                     break;
                                 default:
-                                    if (a[x, y] != 0)
+                                    if (moveCost[x, y] != 0)
                                     {
                                         #region 从上往下 对下方左 下 右 OP
                                         if (j == (int)vector3.y - for_begin && i != (int)vector3.x - for_begin && i != (int)vector3.x + for_begin)
                                         {
-                                            if (a[x - 1, y + 1] != 0)
+                                            if (moveCost[x - 1, y + 1] != 0)
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x, y + 1] != 0)
+                                            if (moveCost[x, y + 1] != 0)
                                             {
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y + 1] != 0)
+                                            if (moveCost[x + 1, y + 1] != 0)
                                             {
-                                                if (moveType[x + 1, y + 1] > 0 && moveType[x, y] < moveType[x + 1, y + 1] - a[x, y])
+                                                if (moveType[x + 1, y + 1] > 0 && moveType[x, y] < moveType[x + 1, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -1976,25 +1976,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从下往上对上方左，上，右 OP
                                         if (j == (int)vector3.y + for_begin && i != (int)vector3.x - for_begin && i != (int)vector3.x + for_begin)
                                         {
-                                            if (a[x - 1, y - 1] != 0)
+                                            if (moveCost[x - 1, y - 1] != 0)
                                             {
                                                 if (moveType[x - 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x, y - 1] != 0)
+                                            if (moveCost[x, y - 1] != 0)
                                             {
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y - 1] != 0)
+                                            if (moveCost[x + 1, y - 1] != 0)
                                             {
-                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - a[x, y])
+                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2002,25 +2002,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从左往右对右 上 下  OP
                                         if (i == (int)vector3.x - for_begin && j != (int)vector3.y - for_begin && j != (int)vector3.y + for_begin)
                                         {
-                                            if (a[x + 1, y + 1] != 0)
+                                            if (moveCost[x + 1, y + 1] != 0)
                                             {
                                                 if (moveType[x + 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y] != 0)
+                                            if (moveCost[x + 1, y] != 0)
                                             {
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y - 1] != 0)
+                                            if (moveCost[x + 1, y - 1] != 0)
                                             {
-                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - a[x, y])
+                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2028,25 +2028,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从右往左对左 上 下 OP
                                         if (i == (int)vector3.x + for_begin && j != (int)vector3.y - for_begin && j != (int)vector3.y + for_begin)
                                         {
-                                            if (a[x - 1, y + 1] != 0)
+                                            if (moveCost[x - 1, y + 1] != 0)
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x - 1, y] != 0)
+                                            if (moveCost[x - 1, y] != 0)
                                             {
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x - 1, y - 1] != 0)
+                                            if (moveCost[x - 1, y - 1] != 0)
                                             {
-                                                if (moveType[x - 1, y - 1] > 0 && moveType[x, y] < moveType[x - 1, y - 1] - a[x, y])
+                                                if (moveType[x - 1, y - 1] > 0 && moveType[x, y] < moveType[x - 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2076,21 +2076,21 @@ public class MapGenerator : MonoBehaviour
                                         break;
 
                                     default:
-                                        if (a[x, y] != 0)
+                                        if (moveCost[x, y] != 0)
                                         {
                                             if (i == (int)vector3.x - for_begin && j == (int)vector3.y - for_begin)
                                             {
                                                 if (moveType[x + 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2098,15 +2098,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2114,15 +2114,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x + 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2130,15 +2130,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x - 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
                                             }
 
