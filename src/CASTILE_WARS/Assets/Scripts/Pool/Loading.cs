@@ -204,11 +204,11 @@ public class Loading : MonoBehaviour {
         bout = 10;
         GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[width, height];
         List<int[,]> data = new List<int[,]>();
-        List<float> data_ = new List<float>();
-        int outs = 0;
+        List<float> deviations = new List<float>();
+        int tries = 0;
         for (int i = 0; i < bout; i++)
         {
-            outs++;
+            tries++;
             int[,] maps = new int[width, height];
             RandomFillMap(maps);
             for (int j = 0; j < smooth; j++)
@@ -227,29 +227,29 @@ public class Loading : MonoBehaviour {
                 }
             }
             data.Add(maps);
-            data_.Add(Mathf.Abs(((float)count / (width * height)) - 0.25f));
-            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || outs>= bout)
+            deviations.Add(Mathf.Abs(((float)count / (width * height)) - 0.25f));
+            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || tries>= bout)
             { 
-                if (outs >= bout)
+                if (tries >= bout)
                 {
-                    int jk = 0;
-                    float one =data_[0];
-                    for (int k = 0; k < data_.Count; k++)
+                    int best = 0;
+                    float smallest =deviations[0];
+                    for (int k = 0; k < deviations.Count; k++)
                     {
-                        if (one > data_[k])
+                        if (smallest > deviations[k])
                         {
-                            jk = k;
-                            one = data_[k];
+                            best = k;
+                            smallest = deviations[k];
                         }
                     }
-                    GameManager.Instance.Completefile.GameSettings.MapWaterAndland = data[jk];
+                    GameManager.Instance.Completefile.GameSettings.MapWaterAndland = data[best];
                     data = null;
-                    data_ = null;
+                    deviations = null;
                     return;
                 }
                 GameManager.Instance.Completefile.GameSettings.MapWaterAndland = maps;
                 data = null;
-                data_ = null;
+                deviations = null;
                 return;
             }
         }
