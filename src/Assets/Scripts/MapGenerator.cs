@@ -1856,11 +1856,11 @@ public class MapGenerator : MonoBehaviour
                             {
                                 if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                 {
-                                    GameData.AI_Highlights newMidd = new GameData.AI_Highlights();
-                                    newMidd.mobile = mobile1 - 1;
-                                    newMidd.player_pos = item.Position;
-                                    newMidd.level = 3;
-                                    mobile.Add(newMidd);
+                                    GameData.AI_Highlights portal = new GameData.AI_Highlights();
+                                    portal.mobile = mobile1 - 1;
+                                    portal.player_pos = item.Position;
+                                    portal.level = 3;
+                                    mobile.Add(portal);
                                     UnityEngine.Debug.LogWarning(item.gameObject.name + " 传送门");
                                 }
                             }
