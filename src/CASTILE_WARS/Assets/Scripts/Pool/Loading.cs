@@ -171,26 +171,26 @@ public class Loading : MonoBehaviour {
                 break;
         }
         int[] wb = null;
-        List<int> CampSprite = new List<int>();
+        List<int> camps = new List<int>();
         for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
         {
-            CampSprite.Add(GameManager.Instance.Completefile.Playeinfo[i].Camp + 1);
+            camps.Add(GameManager.Instance.Completefile.Playeinfo[i].Camp + 1);
         }
-        Shuffle(ref CampSprite);
-        wb = CampSprite.ToArray();/// 转换列表到数组
+        Shuffle(ref camps);
+        wb = camps.ToArray();/// 转换列表到数组
         GameManager.Instance.Completefile.GameSettings.Order = wb;//顺序
     }
-    void Shuffle(ref List<int> CampSprite)
+    void Shuffle(ref List<int> camps)
     {
         System.Random random = new System.Random(System.DateTime.Now.Millisecond);//用 date.lisenconds
-        for (int i = 0; i < CampSprite.Count; i++)
+        for (int i = 0; i < camps.Count; i++)
         {
-            int index = random.Next(0, CampSprite.Count);//随机下坐标
-            int other = random.Next(0, CampSprite.Count);
-            other = random.Next(0, CampSprite.Count);
-            int temp = CampSprite[index];
-            CampSprite[index] = CampSprite[other];
-            CampSprite[other] = temp;
+            int index = random.Next(0, camps.Count);//随机下坐标
+            int other = random.Next(0, camps.Count);
+            other = random.Next(0, camps.Count);
+            int temp = camps[index];
+            camps[index] = camps[other];
+            camps[other] = temp;
         }
     }
     /// <summary>
@@ -974,13 +974,13 @@ public class Loading : MonoBehaviour {
                 break;
             case 5:
                 range = 9;
-                float Stepper = UnityEngine.Random.value;
+                float startAngle = UnityEngine.Random.value;
                  Cycle = true;
                  int cityX=0;
                  int cityY=0;
                 do {
-                    cityX =(int) (11  + range * Mathf.Sin( Mathf.PI * 2  + Stepper)+ UnityEngine.Random.Range(-1, 0));
-                    cityY = (int)(11   + range * Mathf.Cos( Mathf.PI * 2 + Stepper ))+UnityEngine.Random.Range(-1, 0);
+                    cityX =(int) (11  + range * Mathf.Sin( Mathf.PI * 2  + startAngle)+ UnityEngine.Random.Range(-1, 0));
+                    cityY = (int)(11   + range * Mathf.Cos( Mathf.PI * 2 + startAngle ))+UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 1;
@@ -989,8 +989,8 @@ public class Loading : MonoBehaviour {
                 } while (Cycle);
                 Cycle = true;
                 do { 
-                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 2;
@@ -1000,8 +1000,8 @@ public class Loading : MonoBehaviour {
                 Cycle = true;
                 do
                 {
-                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 1.25f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 3;
@@ -1011,8 +1011,8 @@ public class Loading : MonoBehaviour {
                 Cycle = true;
                 do
                 {
-                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.2f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 4;
@@ -1022,8 +1022,8 @@ public class Loading : MonoBehaviour {
                 Cycle = true;
                 do
                 {
-                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                    cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                    cityY = (int)(11 + range* Mathf.Cos(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 5;
@@ -1038,7 +1038,7 @@ public class Loading : MonoBehaviour {
                 if (layout == 0)
                 {
                     range = 9;
-                    Stepper = UnityEngine.Random.value;
+                    startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
                         Cycle = true;
@@ -1047,24 +1047,24 @@ public class Loading : MonoBehaviour {
                             switch (i)
                             {
                                 case 1:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2   + Stepper) + UnityEngine.Random.Range(-1, 0));
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2  + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2   + startAngle) + UnityEngine.Random.Range(-1, 0));
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2  + startAngle))+UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 2:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 2.5f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 2.5f + Stepper))+UnityEngine.Random.Range(-1, 0);  
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 2.5f + startAngle))+UnityEngine.Random.Range(-1, 0);  
                                     break;
                                 case 3:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 1.25f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 1.25f + Stepper))+UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 1.25f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 1.25f + startAngle))+UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 4:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.2f + Stepper))+UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.2f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.2f + startAngle))+UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.2f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 5:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.6f + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 6:
                                     cityX =13+  UnityEngine.Random.Range(-1, 2);
@@ -1083,7 +1083,7 @@ public class Loading : MonoBehaviour {
                 {
                     range = 10;
                     int tries = 0;
-                    Stepper = UnityEngine.Random.value;
+                    startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
                         Cycle = true;
@@ -1093,28 +1093,28 @@ public class Loading : MonoBehaviour {
                             switch (i)
                             {
                                 case 1:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 + Stepper));
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 + Stepper));                            
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 + startAngle));
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 + startAngle));                            
                                     break;
                                 case 2:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 3:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 2 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 2 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 4:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI +  Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI  + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI +  startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI  + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 5:
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 4 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 4 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 4 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                                 case 6:    
-                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
-                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 5 / 3 + Stepper)) + UnityEngine.Random.Range(-1, 0);
+                                    cityX = (int)(13 + range * Mathf.Sin(Mathf.PI * 5 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
+                                    cityY = (int)(13 + range * Mathf.Cos(Mathf.PI * 5 / 3 + startAngle)) + UnityEngine.Random.Range(-1, 0);
                                     break;
                             }
                             if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
@@ -1345,10 +1345,10 @@ public class Loading : MonoBehaviour {
     /// </summary>
     public void  inst_MapParcelColor()
     {
-        List<int> CampSprite = new List<int>();
+        List<int> camps = new List<int>();
         for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
         {
-            CampSprite.Add(GameManager.Instance.Completefile.GameSettings.Order [i]);
+            camps.Add(GameManager.Instance.Completefile.GameSettings.Order [i]);
         }
         GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[width, height];
         for (int i = 0; i < width; i++)
@@ -1357,7 +1357,7 @@ public class Loading : MonoBehaviour {
             {
                 if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
                 {
-                    GameManager.Instance.Completefile.GameSettings.MapCity[i, j] = CampSprite[0];
+                    GameManager.Instance.Completefile.GameSettings.MapCity[i, j] = camps[0];
                     int range = UnityEngine.Random.Range(5, 6);
                     int[,] map = new int[range * 2 + 1, range * 2 + 1];
                     map = RandomColorMap(map, range);
@@ -1380,12 +1380,12 @@ public class Loading : MonoBehaviour {
                                         int shaker = UnityEngine.Random.Range(0, 2);
                                         if (shaker == 0)
                                         {
-                                            GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = CampSprite[0];
+                                            GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = camps[0];
                                         }
                                     }
                                     else
                                     {
-                                        GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = CampSprite[0];
+                                        GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = camps[0];
                                     }
                                 }
                             }
@@ -1393,8 +1393,8 @@ public class Loading : MonoBehaviour {
                         }
                         k1++; k2 = 0;
                     }
-                    GameManager.Instance.Completefile.GameSettings.MapParcelColor[i, j] = CampSprite[0];
-                    CampSprite.RemoveAt(0);
+                    GameManager.Instance.Completefile.GameSettings.MapParcelColor[i, j] = camps[0];
+                    camps.RemoveAt(0);
                 }                
             }
         }
