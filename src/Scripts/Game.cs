@@ -651,7 +651,7 @@ public class Game : MonoBehaviour
             {
                 DeleteUNIT(Player);
             }
-            MapGenerator.Instance.PlaerMap(Player);
+            MapGenerator.Instance.PlayerMap(Player);
         }
         else
         {
@@ -664,7 +664,7 @@ public class Game : MonoBehaviour
                 Player = (Player + 1) % GameManager.Instance.Completefile.Playeinfo.Count;
                 if (GameManager.Instance.Completefile.Playeinfo[Player].AI)
                 {
-                    MapGenerator.Instance.PlaerMap(Player);
+                    MapGenerator.Instance.PlayerMap(Player);
                     Next = true;
                 }
                 else
@@ -1438,7 +1438,7 @@ public class Game : MonoBehaviour
         int occupier = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == tile.MapInfo.Camp)
             {
                 owner = i;
             }
@@ -1640,7 +1640,7 @@ public class Game : MonoBehaviour
                                     riotTime -= 1;
                                     if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                                     {
-                                        MapGenerator.Instance.GridMap.Cmpa_4_Riot(cityInfo.Tile.Position);
+                                        MapGenerator.Instance.GridMap.Camp_4_Riot(cityInfo.Tile.Position);
                                     }
                                 }
                                 cityInfo.info.RtotTime = riotTime;
@@ -2025,7 +2025,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[player].GoldMine.Count; j++)
         {
-            Instance.List[player].GoldMine[j].MapInfo.Cmap = -1;
+            Instance.List[player].GoldMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].GoldMine[j].Position)
@@ -2034,7 +2034,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[player].CrystalMine.Count; j++)
         {
-            Instance.List[player].CrystalMine[j].MapInfo.Cmap = -1;
+            Instance.List[player].CrystalMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].CrystalMine[j].Position)
@@ -2043,7 +2043,7 @@ public class Game : MonoBehaviour
         }
         for (int j = 0; j < Instance.List[player].Farmland.Count; j++)
         {
-            Instance.List[player].Farmland[j].MapInfo.Cmap = -1;
+            Instance.List[player].Farmland[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
                 if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].Farmland[j].Position)
@@ -2124,7 +2124,7 @@ public class Game : MonoBehaviour
         unitInfo.Activation(true);
         unitInfo.Outline(Outline.Initial);
         //判断是否为被占领区
-        if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Cmap != unitInfo.Unit.Camp)
+        if (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.Camp != unitInfo.Unit.Camp)
         {
             //获取资源点
             switch (MapGenerator.Instance.GridMap.Map[(int)unitInfo.Tile.Position.x * MapGenerator.Instance.width + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint)

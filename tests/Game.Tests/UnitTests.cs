@@ -41,7 +41,7 @@ public class UnitTests
     static UnitInfo Spawn(int camp, int id, Vector3 pos, bool sight = true)
     {
         UnitInfo unit = Map.initTestUnit(false, pos, camp, id, 0, new List<int>(), true);
-        if (sight) MapGenerator.Instance.ResrtFog(pos, camp);
+        if (sight) MapGenerator.Instance.ResetFog(pos, camp);
         unit.Activation(true);
         Engine.RunUntilIdle();
         return unit;
@@ -128,7 +128,7 @@ public class UnitTests
         Tap(bubble.transform.position);
 
         Tile tile = Map.Map[Map.Get(farm)];
-        Assert.Equal(0, tile.MapInfo.Cmap);
+        Assert.Equal(0, tile.MapInfo.Camp);
         Assert.Contains(tile, Game.Instance.List[0].Farmland);
         Assert.Equal(population + 1, GameManager.Instance.Completefile.Playeinfo[0].Population);
         Assert.Empty(Map.Bubble);

@@ -375,22 +375,22 @@ public class MapGenerator : MonoBehaviour
                                 }
                             }
                             #region 迷雾化
-                            int Playerint = -1;
+                            int playerIndex = -1;
                             for (int c = 0; c < GameManager.Instance.Completefile.GameSettings.Camps.Length; c++)
                             {
                                 if (Order[0] - 1== GameManager.Instance.Completefile.GameSettings.Camps[c])
                                 {
-                                    Playerint= c;
+                                    playerIndex= c;
                                 }
                             }
-                            GameManager.Instance.Completefile.Playeinfo[Playerint].Fog = GameManager.Instance.Completefile.Playeinfo[Playerint].Fog ?? new int[width, height];
+                            GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog = GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog ?? new int[width, height];
                             for (int m = i - 2; m <= i + 2; m++)
                             {
                                 for (int n = j - 2; n <= j + 2; n++)
                                 {
                                     if (m >= 0 && m < width && n >= 0 && n < height)
                                     {
-                                        GameManager.Instance.Completefile.Playeinfo[Playerint].Fog[m, n] = 1;
+                                        GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[m, n] = 1;
                                     }
                                 }
                             }
@@ -493,14 +493,14 @@ public class MapGenerator : MonoBehaviour
     {
         for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Resources.Length; i++)
         {
-            GridMap.Resources[i].MapInfo.Cmap = GameManager.Instance.Completefile.GameSettings.Resources[i];
+            GridMap.Resources[i].MapInfo.Camp = GameManager.Instance.Completefile.GameSettings.Resources[i];
             if (GameManager.Instance.Completefile.GameSettings.Resources[i] != -1)
             {
                 for (int j = 0; j < Instance.GridMap.Banner.Count; j++)
                 {
                     if (Instance.GridMap.Banner[j].Position == GridMap.Resources[i].Position)
                     {
-                        Instance.GridMap.Banner[j].BannerInfo.Init(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Cmap);
+                        Instance.GridMap.Banner[j].BannerInfo.Init(Instance.GridMap.Map[(int)GridMap.Resources[i].Position.x * Instance.width + (int)GridMap.Resources[i].Position.y].MapInfo.Camp);
                         break;
                     }
                 }
@@ -608,43 +608,43 @@ public class MapGenerator : MonoBehaviour
     /// <summary>
     /// 玩家阵营建立
     /// </summary>
-    /// <param name="S"></param>
-    void PlayerRead(int S)//地图读取
+    /// <param name="playerIndex"></param>
+    void PlayerRead(int playerIndex)//地图读取
     {
         if (GameManager.Instance.Completefile.GameSettings.GameTybe != GameTybe.HotSeat)
         {
-            CameraController.Instance.ToPos(S);
+            CameraController.Instance.ToPos(playerIndex);
         }
-        PlaerMap(S);
+        PlayerMap(playerIndex);
     }
     /// <summary>
     /// 将非AI地图刷出
     /// </summary>
-    /// <param name="S"></param>
-    public void PlaerMap(int S)
+    /// <param name="playerIndex"></param>
+    public void PlayerMap(int playerIndex)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[S].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[playerIndex].AI)
         {
-            _PlaerMap(S);
+            _PlayerMap(playerIndex);
         }
         else
         {
-            AI.Add(GameManager.Instance.Completefile.Playeinfo[S].Camp);
+            AI.Add(GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp);
         }
     }
 
-    private void _PlaerMap(int S)
+    private void _PlayerMap(int playerIndex)
     {
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameTybe.HotSeat)
         {
-            CameraController.Instance.ToPos(S);
+            CameraController.Instance.ToPos(playerIndex);
         }
         for (int i = 0; i < width; i++)
         {
             for (int j = 0; j < height; j++)
             {
                 MapInfo info = GridMap.Map[i * width + j].MapInfo;
-                if (GameManager.Instance.Completefile.Playeinfo[S].Fog[i, j] == 1)
+                if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[i, j] == 1)
                 {
                     info.Fog = Fog.NO;
                     if (info.WaterAndland == WaterAndland.Water)
@@ -1054,7 +1054,7 @@ public class MapGenerator : MonoBehaviour
 
         foreach (var item in GridMap.Banner)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.BannerInfo.Activation(true);
             }
@@ -1065,7 +1065,7 @@ public class MapGenerator : MonoBehaviour
         }
         foreach (var item in GridMap.City)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.CityInfo.Activation(true);
             }
@@ -1076,7 +1076,7 @@ public class MapGenerator : MonoBehaviour
         }
         foreach (var item in GridMap.Unit)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
             {
                 item.UnitInfo.Activation(true);
             }
@@ -1088,9 +1088,9 @@ public class MapGenerator : MonoBehaviour
         foreach (var item in GridMap.Bubble)
         {
             Vector3 vector3 = new Vector3(item.Position.x - 1, item.Position.y - 0.5f, item.Position.z);
-            if (GameManager.Instance.Completefile.Playeinfo[S].Fog[(int)vector3.x, (int)vector3.y] == 1)
+            if (GameManager.Instance.Completefile.Playeinfo[playerIndex].Fog[(int)vector3.x, (int)vector3.y] == 1)
             {
-                if (item.BubbleInfo.Unit.UnitInfo.Unit.Camp == GameManager.Instance.Completefile.Playeinfo[S].Camp && item.BubbleInfo.Unit.UnitInfo.Unit.MovingForc >= 1)
+                if (item.BubbleInfo.Unit.UnitInfo.Unit.Camp == GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp && item.BubbleInfo.Unit.UnitInfo.Unit.MovingForc >= 1)
                 {
                     item.BubbleInfo.Activation(true);
                 }
@@ -1105,7 +1105,7 @@ public class MapGenerator : MonoBehaviour
             }
         }
         Debug.Log("完成实现");
-        Game.Instance.Open(S);
+        Game.Instance.Open(playerIndex);
     }
     #region AI执行
     public IEnumerator AIgo()
@@ -1116,20 +1116,20 @@ public class MapGenerator : MonoBehaviour
             int i = 0;
             while (i < AI.Count)
             {
-                int S = -1;
+                int playerIndex = -1;
                 for (int j = 0; j < GameManager.Instance.Completefile.Playeinfo.Count; j++)
                 {
                     if (AI[i] == GameManager.Instance.Completefile.Playeinfo[j].Camp)
                     {
-                        S = j;
+                        playerIndex = j;
                     }
                 }
-                if (S != -1)
+                if (playerIndex != -1)
                 {
                     
-                    yield return StartCoroutine(GameAI.Instance.GamePlayerAI(S));
-                    S = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
-                    int Camp = GameManager.Instance.Completefile.Playeinfo[S].Camp;
+                    yield return StartCoroutine(GameAI.Instance.GamePlayerAI(playerIndex));
+                    playerIndex = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
+                    int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
                     Game.Instance.DeleteUNIT(GameManager.Instance.CurrentPlayer());
@@ -1146,15 +1146,15 @@ public class MapGenerator : MonoBehaviour
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population < GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].ActualPopulation)
             {
-                int roud=PlayerPrefs.GetInt("ronds",0);
-                if (roud == 20)
+                int rounds=PlayerPrefs.GetInt("ronds",0);
+                if (rounds == 20)
                 {
                     Game.Instance.AddAchievement(7); 
                 }
-                roud++;
-                PlayerPrefs.SetInt("ronds", roud);
+                rounds++;
+                PlayerPrefs.SetInt("ronds", rounds);
             }
-            PlaerMap(GameManager.Instance.Completefile.Player);
+            PlayerMap(GameManager.Instance.Completefile.Player);
             if (GameManager.Instance.SettingsDate.NoviceTeaching)
             {
                 switch (NoviceAIAction)
@@ -1224,8 +1224,8 @@ public class MapGenerator : MonoBehaviour
     /// 雾化重置
     /// </summary>
     /// <param name="vector3"></param>
-    /// <param name="cmap"></param>
-    public void ResrtFog(Vector3 vector3, int cmap)
+    /// <param name="camp"></param>
+    public void ResetFog(Vector3 vector3, int camp)
     {
         int v = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
         if (v == 0|| v == 1)
@@ -1238,12 +1238,12 @@ public class MapGenerator : MonoBehaviour
             {
                 if (i >= 0 && i < width && j >= 0 && j < height)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Fog[i, j] == 0)
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] == 0)
                     {
-                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Fog[i, j] = 1;
-                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AI)
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] = 1;
+                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].AI)
                         {
-                            GridMap.initTsetFog(new Vector3(i, j, 0));
+                            GridMap.initTestFog(new Vector3(i, j, 0));
                             RefreshMap(new Vector2(i, j));
                         }
                         
@@ -1696,7 +1696,7 @@ public class MapGenerator : MonoBehaviour
             {
                 mobile1 = 0;
             }
-            int[,] a = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
+            int[,] moveCost = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
             Vector2 offset = new Vector2(-vector3.x, -vector3.y);
             #region 初始化这个二位数组数据
             for (int i = (int)vector3.x - mobile1; i <= (int)vector3.x + mobile1; i++)
@@ -1710,11 +1710,11 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 || GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 1)
                             {
-                                a[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
+                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
                             }
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
                             {
-                                a[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
+                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
                             }
                         }
                     }
@@ -1736,7 +1736,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
-                                if (item.MapInfo.Cmap == unitInfo.Unit.Camp)
+                                if (item.MapInfo.Camp == unitInfo.Unit.Camp)
                                 {
                                     if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] != null)
                                     {
@@ -1747,7 +1747,7 @@ public class MapGenerator : MonoBehaviour
                                         else
                                         {
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1766,7 +1766,7 @@ public class MapGenerator : MonoBehaviour
                                         else
                                         {
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1802,7 +1802,7 @@ public class MapGenerator : MonoBehaviour
                                         {
                                             UnityEngine.Debug.Log(GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y]);
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1818,7 +1818,7 @@ public class MapGenerator : MonoBehaviour
                                         {
                                             UnityEngine.Debug.LogWarning(item.gameObject.name);
                                             attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
                                         }
                                     }
                                     else
@@ -1832,7 +1832,7 @@ public class MapGenerator : MonoBehaviour
                 }
                 else
                 {
-                    if (item.GetComponent<CityInfo>().info.Camp == 2)
+                    if (item.GetComponent<CityInfo>().info.Camp == (int)Camps.mechanical)
                     {
                         foreach (var items in item.GetComponent<CityInfo>().info.Buildings)
                         {
@@ -1848,7 +1848,7 @@ public class MapGenerator : MonoBehaviour
             {
                 foreach (var item in GridMap.City)
                 {
-                    if (item.CityInfo.info.Camp == 2)
+                    if (item.CityInfo.info.Camp == (int)Camps.mechanical)
                     {
                         foreach (var items in item.CityInfo.info.Buildings)
                         {
@@ -1856,11 +1856,11 @@ public class MapGenerator : MonoBehaviour
                             {
                                 if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                 {
-                                    GameData.AI_Highlights newMidd = new GameData.AI_Highlights();
-                                    newMidd.mobile = mobile1 - 1;
-                                    newMidd.player_pos = item.Position;
-                                    newMidd.level = 3;
-                                    mobile.Add(newMidd);
+                                    GameData.AI_Highlights portal = new GameData.AI_Highlights();
+                                    portal.mobile = mobile1 - 1;
+                                    portal.player_pos = item.Position;
+                                    portal.level = 3;
+                                    mobile.Add(portal);
                                     UnityEngine.Debug.LogWarning(item.gameObject.name + " 传送门");
                                 }
                             }
@@ -1899,7 +1899,7 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if ((int)item.Position.y - (int)vector3.y + mobile1 < mobile1 * 2 + 1)
                                                 {
-                                                    a[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
+                                                    moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
                                                 }
                                             }
                                         }
@@ -1939,36 +1939,36 @@ public class MapGenerator : MonoBehaviour
                                     moveType[x, y] = mobile1;
                                     break;
                                 case 1:
-                                    if (a[x, y] != 0)
+                                    if (moveCost[x, y] != 0)
                                     {
-                                        moveType[x, y] = mobile1 - a[x, y];
+                                        moveType[x, y] = mobile1 - moveCost[x, y];
                                     }
                                     break;
                                 default:
-                                    if (a[x, y] != 0)
+                                    if (moveCost[x, y] != 0)
                                     {
                                         #region 从上往下 对下方左 下 右 OP
                                         if (j == (int)vector3.y - for_begin && i != (int)vector3.x - for_begin && i != (int)vector3.x + for_begin)
                                         {
-                                            if (a[x - 1, y + 1] != 0)
+                                            if (moveCost[x - 1, y + 1] != 0)
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x, y + 1] != 0)
+                                            if (moveCost[x, y + 1] != 0)
                                             {
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y + 1] != 0)
+                                            if (moveCost[x + 1, y + 1] != 0)
                                             {
-                                                if (moveType[x + 1, y + 1] > 0 && moveType[x, y] < moveType[x + 1, y + 1] - a[x, y])
+                                                if (moveType[x + 1, y + 1] > 0 && moveType[x, y] < moveType[x + 1, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -1976,25 +1976,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从下往上对上方左，上，右 OP
                                         if (j == (int)vector3.y + for_begin && i != (int)vector3.x - for_begin && i != (int)vector3.x + for_begin)
                                         {
-                                            if (a[x - 1, y - 1] != 0)
+                                            if (moveCost[x - 1, y - 1] != 0)
                                             {
                                                 if (moveType[x - 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x, y - 1] != 0)
+                                            if (moveCost[x, y - 1] != 0)
                                             {
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y - 1] != 0)
+                                            if (moveCost[x + 1, y - 1] != 0)
                                             {
-                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - a[x, y])
+                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2002,25 +2002,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从左往右对右 上 下  OP
                                         if (i == (int)vector3.x - for_begin && j != (int)vector3.y - for_begin && j != (int)vector3.y + for_begin)
                                         {
-                                            if (a[x + 1, y + 1] != 0)
+                                            if (moveCost[x + 1, y + 1] != 0)
                                             {
                                                 if (moveType[x + 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y] != 0)
+                                            if (moveCost[x + 1, y] != 0)
                                             {
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x + 1, y - 1] != 0)
+                                            if (moveCost[x + 1, y - 1] != 0)
                                             {
-                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - a[x, y])
+                                                if (moveType[x + 1, y - 1] > 0 && moveType[x, y] < moveType[x + 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2028,25 +2028,25 @@ public class MapGenerator : MonoBehaviour
                                         #region 从右往左对左 上 下 OP
                                         if (i == (int)vector3.x + for_begin && j != (int)vector3.y - for_begin && j != (int)vector3.y + for_begin)
                                         {
-                                            if (a[x - 1, y + 1] != 0)
+                                            if (moveCost[x - 1, y + 1] != 0)
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x - 1, y] != 0)
+                                            if (moveCost[x - 1, y] != 0)
                                             {
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
                                             }
-                                            if (a[x - 1, y - 1] != 0)
+                                            if (moveCost[x - 1, y - 1] != 0)
                                             {
-                                                if (moveType[x - 1, y - 1] > 0 && moveType[x, y] < moveType[x - 1, y - 1] - a[x, y])
+                                                if (moveType[x - 1, y - 1] > 0 && moveType[x, y] < moveType[x - 1, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
                                             }
                                         }
@@ -2076,21 +2076,21 @@ public class MapGenerator : MonoBehaviour
                                         break;
 
                                     default:
-                                        if (a[x, y] != 0)
+                                        if (moveCost[x, y] != 0)
                                         {
                                             if (i == (int)vector3.x - for_begin && j == (int)vector3.y - for_begin)
                                             {
                                                 if (moveType[x + 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2098,15 +2098,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x - 1, y + 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - a[x, y])
+                                                if (moveType[x, y + 1] > 0 && moveType[x, y] < moveType[x, y + 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y + 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y + 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2114,15 +2114,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x + 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - a[x, y])
+                                                if (moveType[x + 1, y] > 0 && moveType[x, y] < moveType[x + 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x + 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x + 1, y] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2130,15 +2130,15 @@ public class MapGenerator : MonoBehaviour
                                             {
                                                 if (moveType[x - 1, y - 1] > 0)
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y - 1] - moveCost[x, y];
                                                 }
-                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - a[x, y])
+                                                if (moveType[x - 1, y] > 0 && moveType[x, y] < moveType[x - 1, y] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x - 1, y] - a[x, y];
+                                                    moveType[x, y] = moveType[x - 1, y] - moveCost[x, y];
                                                 }
-                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - a[x, y])
+                                                if (moveType[x, y - 1] > 0 && moveType[x, y] < moveType[x, y - 1] - moveCost[x, y])
                                                 {
-                                                    moveType[x, y] = moveType[x, y - 1] - a[x, y];
+                                                    moveType[x, y] = moveType[x, y - 1] - moveCost[x, y];
                                                 }
                                             }
 
@@ -2308,7 +2308,7 @@ public class MapGenerator : MonoBehaviour
                 {
                     if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.ResourcePoint!=ResourcePoint.DoesNotExist)
                     {
-                        if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.Cmap
+                        if (GridMap.Map[height * (int)unitInfo.Tile.Position.x + (int)unitInfo.Tile.Position.y].MapInfo.Camp
                         != GameManager.Instance.CurrentCamp())
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
