@@ -90,7 +90,7 @@ public class MobileAttack : MonoBehaviour
         this.movingTarget = pos;
         this.aiAction = false;
         int player = GameManager.Instance.Completefile.Player;
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI)
         {
             this.aiAction = true;
             bool ai = false;
@@ -446,7 +446,7 @@ public class MobileAttack : MonoBehaviour
         RestoreCollision(tile.Position);
         yield return StartCoroutine(UnitGoto(tile, position));
         tile.Position = position;
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI)
         {
             AudioManager.Instance.PlayNewSound("gopos", false, false);
         }
@@ -743,7 +743,7 @@ public class MobileAttack : MonoBehaviour
         {
             case GameData.ResourcePoint.MagicalRelics:
                 MapGenerator.Instance.GridMap.Resources.Remove(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y]);
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     TTUIPage.ShowPage<UIOccupationRwsource>(Unit);
                 }
@@ -751,7 +751,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     if (Unit.UnitInfo.Unit.SKill.Contains(6))
                     {
-                        Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                        Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                     }
                     if (!(UnityEngine.Random.value > 0.5f))
                     {
@@ -767,7 +767,7 @@ public class MobileAttack : MonoBehaviour
                 break;
             case GameData.ResourcePoint.Tribe:
                 MapGenerator.Instance.GridMap.Resources.Remove(MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y]);
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     TTUIPage.ShowPage<UIOccupationRwsource>(Unit);
                 }
@@ -779,20 +779,20 @@ public class MobileAttack : MonoBehaviour
                         case 0:
                             if (Unit.UnitInfo.Unit.SKill.Contains(6))
                             {
-                                Game.Instance.SetaddGold(1 + OccupationResourcePoints[z].Gold, Unit.UnitInfo.Unit.Camp);
+                                Game.Instance.AddGold(1 + OccupationResourcePoints[z].Gold, Unit.UnitInfo.Unit.Camp);
                             }
                             else
                             {
-                                Game.Instance.SetaddGold(OccupationResourcePoints[z].Gold, Unit.UnitInfo.Unit.Camp);
+                                Game.Instance.AddGold(OccupationResourcePoints[z].Gold, Unit.UnitInfo.Unit.Camp);
                             }
 
                             break;
                         case 1:
                             if (Unit.UnitInfo.Unit.SKill.Contains(6))
                             {
-                                Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                                Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                             }
-                            Game.Instance.SetaddCrystal(OccupationResourcePoints[z].Crystal, Unit.UnitInfo.Unit.Camp);
+                            Game.Instance.AddCrystal(OccupationResourcePoints[z].Crystal, Unit.UnitInfo.Unit.Camp);
                             break;
                     }
 
@@ -804,11 +804,11 @@ public class MobileAttack : MonoBehaviour
                 hasBanner = true;
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
                 Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.CrystalMine);
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
                     MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
@@ -818,20 +818,20 @@ public class MobileAttack : MonoBehaviour
                 hasBanner = true;
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[4])
                 {
-                    Game.Instance.SetaddPopulation(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddPopulation(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
                 else
                 {
-                    Game.Instance.SetaddPopulation(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddPopulation(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
 
                 Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.Farm);
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
                     MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
@@ -849,11 +849,11 @@ public class MobileAttack : MonoBehaviour
                 }
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
                 Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.GoldMine);
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
                     MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
@@ -864,7 +864,7 @@ public class MobileAttack : MonoBehaviour
                 {
                     if (Unit.UnitInfo.Unit.SKill.Contains(6))
                     {
-                        Game.Instance.SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        Game.Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                     }
                     if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)] != null && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].CityInfo.info.Camp != GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp)
                     {
@@ -1124,7 +1124,7 @@ public class MobileAttack : MonoBehaviour
                 RestoreCollision(tile.Position);
                 yield return StartCoroutine(UnitGoto(tile, Unit_GO_Pos));
                 tile.Position = Unit_GO_Pos;
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("gopos", false, false);
                 }
@@ -1232,7 +1232,7 @@ public class MobileAttack : MonoBehaviour
         UnitInfo target = MapGenerator.Instance.GridMap.UnitZ[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y].UnitInfo;
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(target.Unit.Camp)].AI)
             {
                 aiAction = false;
             }
@@ -1243,7 +1243,7 @@ public class MobileAttack : MonoBehaviour
         }
         else
         {
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(target.Unit.Camp)].AI)
             {
                 aiAction = true;
             }
@@ -1356,7 +1356,7 @@ public class MobileAttack : MonoBehaviour
         {
             Debug.Log("吸血");
             tile.UnitInfo.AddHp(AttackBcke.Vampire);
-            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI)
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI)
             {
                 TTUIPage.ShowPage<UIGameUnitPage>(tile.UnitInfo);
             }
@@ -1663,7 +1663,7 @@ public class MobileAttack : MonoBehaviour
             Unit_New_Attack_Pos = new Vector3(vector3.x + X, vector3.y + Y, vector3.z);
             if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
             {
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI || !GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(target.Unit.Camp)].AI)
                 {
                     aiAction = false;
                 }
@@ -1674,7 +1674,7 @@ public class MobileAttack : MonoBehaviour
             }
             else
             {
-                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(target.Unit.Camp)].AI)
+                if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(tile.UnitInfo.Unit.Camp)].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(target.Unit.Camp)].AI)
                 {
                     aiAction = true;
                 }
@@ -1870,7 +1870,7 @@ public class MobileAttack : MonoBehaviour
     }
     public GameData.AttackBcke AttackDamage(UnitInfo attacker, UnitInfo target, bool Counterattack)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attacker.Unit.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(attacker.Unit.Camp)].AI)
         {
             AudioManager.Instance.PlayNewSound("unithit", false, false);
         }

@@ -28,7 +28,7 @@ public class UnitInfo : MonoBehaviour
         {
             Anim.enabled = activation;
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.Camp)].AI)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.Camp)].AI)
         {
             if (!UnitAI)
             {
@@ -168,7 +168,7 @@ public class UnitInfo : MonoBehaviour
 
     public void Outline(GameData.Outline outline)
     {
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Unit.Camp)].AI)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.Camp)].AI)
         {
             return;
         }
@@ -228,7 +228,7 @@ public class UnitInfo : MonoBehaviour
         }
         if (!UnitAI)
         {
-            if (GameManager.Instance.SetCmapGetPlayr(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
+            if (GameManager.Instance.GetPlayerOfCamp(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
             {
                 if (Unit.MovingForc <= 0 && Unit.Outline != GameData.Outline.NoMoving)
                 {
@@ -252,7 +252,7 @@ public class UnitInfo : MonoBehaviour
         Debug.Log(gameObject.name + " " + Unit.MovingForc);
         if (!UnitAI)
         {
-            if (GameManager.Instance.SetCmapGetPlayr(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
+            if (GameManager.Instance.GetPlayerOfCamp(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
             {
                 if (Unit.MovingForc <= 0 && Unit.Outline != GameData.Outline.NoMoving)
                 {
@@ -281,7 +281,7 @@ public class UnitInfo : MonoBehaviour
 
         if (!UnitAI)
         {
-            if (GameManager.Instance.SetCmapGetPlayr(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
+            if (GameManager.Instance.GetPlayerOfCamp(Unit.Camp) == GameManager.Instance.CurrentPlayer() && Unit.Outline != GameData.Outline.Frozen && Unit.Outline != GameData.Outline.Bloodthirsty)
             {
                 if (Unit.MovingForc > 0 && Unit.Outline == GameData.Outline.NoMoving)
                 {
@@ -397,7 +397,7 @@ public class UnitInfo : MonoBehaviour
         MobileAttack.instance.PreAction(Tile);
 
         int exp = 1;
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attack.Unit.Camp)].SkillTree.Skil_3[3])
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(attack.Unit.Camp)].SkillTree.Skil_3[3])
         {
             exp = 2;
         }
@@ -419,7 +419,7 @@ public class UnitInfo : MonoBehaviour
         MobileAttack.instance.PreAction(Tile);
 
         int exp = 1;
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(attack.Unit.Camp)].SkillTree.Skil_3[3])
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(attack.Unit.Camp)].SkillTree.Skil_3[3])
         {
             exp = 2;
         }

@@ -211,7 +211,7 @@ public class Game : MonoBehaviour
     /// <param name="cityInfo"></param>
     public void GetCampAt(CityInfo cityInfo)
     {
-        var player = GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp);
+        var player = GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp);
         List[player].City.Add(cityInfo.Tile);
         if (!cityInfo.info.Riot)
         {
@@ -246,7 +246,7 @@ public class Game : MonoBehaviour
     /// <returns></returns>
     public int CityGetPopulation(CityInfo cityInfo)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].AI)
         {
             return 2;
         }
@@ -273,7 +273,7 @@ public class Game : MonoBehaviour
     /// <param name="UnitInfo"></param>
     public void GetCampAt(UnitInfo UnitInfo)
     {
-        var player = GameManager.Instance.SetCmapGetPlayr(UnitInfo.Unit.Camp);
+        var player = GameManager.Instance.GetPlayerOfCamp(UnitInfo.Unit.Camp);
         List[player].Unit.Add(UnitInfo.Tile);
         GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation += UnitInfo.Unit.Population;
         if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
@@ -284,7 +284,7 @@ public class Game : MonoBehaviour
     /// </summary>
     /// <param name="amount"></param>
     /// <param name="cmap"></param>
-    public void SetNusGold(int amount, int cmap)
+    public void SpendGold(int amount, int cmap)
     {
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
@@ -306,7 +306,7 @@ public class Game : MonoBehaviour
     /// </summary>
     /// <param name="amount"></param>
     /// <param name="cmap"></param>
-    public void SetNusCrystal(int amount, int cmap)
+    public void SpendCrystal(int amount, int cmap)
     {
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
@@ -327,9 +327,9 @@ public class Game : MonoBehaviour
     /// 增加金币
     /// </summary>
     /// <param name="amount"></param>
-    public void SetaddGold(int amount, int cmap)
+    public void AddGold(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Gold += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Gold += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -348,9 +348,9 @@ public class Game : MonoBehaviour
     /// 增加水晶
     /// </summary>
     /// <param name="amount"></param>
-    public void SetaddCrystal(int amount, int cmap)
+    public void AddCrystal(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Crystal += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Crystal += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -369,9 +369,9 @@ public class Game : MonoBehaviour
     /// 增加人口
     /// </summary>
     /// <param name="amount"></param>
-    public void SetaddPopulation(int amount, int cmap)
+    public void AddPopulation(int amount, int cmap)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].Population += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Population += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -818,11 +818,11 @@ public class Game : MonoBehaviour
 
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[1])
         {
-            SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            AddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_1[6])
         {
-            SetaddGold(Mathf.RoundToInt((GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation) * 0.5f), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            AddGold(Mathf.RoundToInt((GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation) * 0.5f), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
         }
         SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
         foreach (var i in List[player].City)
@@ -832,13 +832,13 @@ public class Game : MonoBehaviour
                 switch (GameManager.Instance.Completefile.GameSettings.GameDifficulty)
                 {
                     case 2:
-                        SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                         break;
                     case 3:
-                        SetaddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        AddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                         break;
                     case 4:
-                        SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                        AddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                         break;
                 }
             }
@@ -914,14 +914,14 @@ public class Game : MonoBehaviour
                             case 15:
                             case 0:
                             case 6:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].Population += 2;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(i.CityInfo.info.Camp)].Population += 2;
                                 break;
                             case 14:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].Population += 1;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(i.CityInfo.info.Camp)].Population += 1;
                                 break;
                         }
                     }
-                    SetaddPopulation(Instance.CityGetPopulation(i.CityInfo), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    AddPopulation(Instance.CityGetPopulation(i.CityInfo), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                     i.CityInfo.Activation(i.CityInfo.Tile.Activation);
                 }
             }
@@ -1019,15 +1019,15 @@ public class Game : MonoBehaviour
                     gold += 1;
                 }
 
-                SetaddGold(gold, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-                SetaddCrystal(crystal, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddGold(gold, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddCrystal(crystal, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 i.CityInfo.info.use = false;
                 i.CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[0];
             }
             else
             {
                 i.CityInfo.info.use = true;
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.CityInfo.info.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(i.CityInfo.info.Camp)].AI)
                 {
                     i.CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
                 }
@@ -1093,14 +1093,14 @@ public class Game : MonoBehaviour
                     }
                 }
                 else
-                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.UnitInfo.Unit.Camp)].AI)
+                if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(i.UnitInfo.Unit.Camp)].AI)
                 {
                     i.UnitInfo.Outline(Outline.Initial);
                 }
 
             }
             else
-            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(i.UnitInfo.Unit.Camp)].AI)
+            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(i.UnitInfo.Unit.Camp)].AI)
             {
                 i.UnitInfo.Outline(Outline.NoMoving);
 
@@ -1113,7 +1113,7 @@ public class Game : MonoBehaviour
             {
                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[4])
                 {
-                    SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
             }
         }
@@ -1121,22 +1121,22 @@ public class Game : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[2])
             {
-                SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
             else
             {
-                SetaddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
         }
         foreach (var i in List[player].CrystalMine)
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[3])
             {
-                SetaddCrystal(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddCrystal(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
             else
             {
-                SetaddCrystal(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                AddCrystal(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
         }
     }
@@ -1416,7 +1416,7 @@ public class Game : MonoBehaviour
     /// <param name="points"></param>
     public void VictoryPoints(int Cmap, int points)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Cmap)].VictoryPoints += points;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Cmap)].VictoryPoints += points;
     }
     /// <summary>
     /// 获得胜利点数
@@ -1562,7 +1562,7 @@ public class Game : MonoBehaviour
             cityInfo.Init(true);
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
             {
-                Instance.SetaddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
             GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].VictoryPoints++;
             if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
@@ -1594,7 +1594,7 @@ public class Game : MonoBehaviour
                             cityInfo.Init(true);
                             cityInfo.Activation(cityInfo.Tile.Activation);
                             //恢复原先的社会管理和原有的建筑
-                            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AI)
+                            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].AI)
                             {
                                 TinyTeam.UI.TTUIPage.ShowPage<UIRecoveryPage>(cityInfo);
                             }
@@ -1628,11 +1628,11 @@ public class Game : MonoBehaviour
                                 {
                                     if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[1])
                                     {
-                                        Instance.SetaddGold(6, cmap);
+                                        Instance.AddGold(6, cmap);
                                     }
                                     else
                                     {
-                                        Instance.SetaddGold(3, cmap);
+                                        Instance.AddGold(3, cmap);
                                     }
                                 }
                                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
@@ -1680,7 +1680,7 @@ public class Game : MonoBehaviour
                                                         case 0:
                                                         case 6:
                                                         case 15:
-                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 2;
+                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= 2;
                                                             cityInfo.info.Buildings.RemoveAt(k);
                                                             k--;
                                                             break;
@@ -1699,7 +1699,7 @@ public class Game : MonoBehaviour
                                                             k--;
                                                             break;
                                                         case 14:
-                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 1;
+                                                            GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= 1;
                                                             cityInfo.info.Buildings.RemoveAt(k);
                                                             k--;
                                                             break;
@@ -1709,7 +1709,7 @@ public class Game : MonoBehaviour
                                             }
                                         }
                                         //人口的减去
-                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
+                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
                                     }
                                     cityInfo.DownGrade();
                                 }
@@ -1725,15 +1725,15 @@ public class Game : MonoBehaviour
                                                 case 15:
                                                 case 0:
                                                 case 6:
-                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 2;
+                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= 2;
                                                     break;
                                                 case 14:
-                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= 1;
+                                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= 1;
                                                     break;
                                             }
                                         }
                                         //人口的减去
-                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
+                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
                                     }
                                 }
                                 cityInfo.info.Camp = cmap;
@@ -1859,7 +1859,7 @@ public class Game : MonoBehaviour
     /// <param name="count"></param>
     public void unitVictoryPoints(int cmap, int count)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].AnnihilatedUnit += count;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].AnnihilatedUnit += count;
     }
     /// <summary>
     /// 回收
@@ -1910,7 +1910,7 @@ public class Game : MonoBehaviour
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(unitInfo.Unit.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(unitInfo.Unit.Camp)].AI)
         {
             //删除数值模拟存储的单位的信息
             foreach (var j in GameAI.Instance.AI_Task)
@@ -1998,7 +1998,7 @@ public class Game : MonoBehaviour
     }
     public void DestroyPlayer(int cmap)
     {
-        int player = GameManager.Instance.SetCmapGetPlayr(cmap);
+        int player = GameManager.Instance.GetPlayerOfCamp(cmap);
         for (int i = 0; i < List[player].City.Count; i++)
         {
             List[player].City[i].CityInfo.OnReset();
@@ -2066,7 +2066,7 @@ public class Game : MonoBehaviour
     }
     public void Conversion(int camp, int id, UnitInfo unitInfo)
     {
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(unitInfo.Unit.Camp)].AI)
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(unitInfo.Unit.Camp)].AI)
         {
             //删除数值模拟存储的单位的信息
             foreach (var j in GameAI.Instance.AI_Task)

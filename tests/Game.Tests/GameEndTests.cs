@@ -24,11 +24,11 @@ public class GameEndTests
     static void TakeCapital(int camp, int owner)
     {
         GridMap map = MapGenerator.Instance.GridMap;
-        int p = GameManager.Instance.SetCmapGetPlayr(owner);
+        int p = GameManager.Instance.GetPlayerOfCamp(owner);
         CityInfo city = Game.Instance.List[p].City[0].CityInfo;
         if (map.UnitZ[map.Get(city.Tile.Position)] is Tile old) Game.Instance.Recycling(old.UnitInfo);
         map.initTestUnit(false, city.Tile.Position, camp, 0, 0, new List<int>(), true);
-        GameManager.Instance.Completefile.Player = GameManager.Instance.SetCmapGetPlayr(camp);
+        GameManager.Instance.Completefile.Player = GameManager.Instance.GetPlayerOfCamp(camp);
         Game.Instance.Occupie(camp, city);
         Engine.RunUntilIdle();
     }

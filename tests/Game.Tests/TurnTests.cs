@@ -79,9 +79,9 @@ public class TurnTests
         Playeinfo ai = GameManager.Instance.Completefile.Playeinfo[1];
         int gold = Me.Gold, crystal = Me.Crystal, population = Me.Population;
         int[] before = { ai.Gold, ai.Crystal, ai.Population };
-        Game.Instance.SetaddGold(5, ai.Camp);
-        Game.Instance.SetaddCrystal(2, ai.Camp);
-        Game.Instance.SetaddPopulation(1, ai.Camp);
+        Game.Instance.AddGold(5, ai.Camp);
+        Game.Instance.AddCrystal(2, ai.Camp);
+        Game.Instance.AddPopulation(1, ai.Camp);
         Assert.Equal(new[] { gold, crystal, population }, new[] { Me.Gold, Me.Crystal, Me.Population });
         Assert.Equal(new[] { before[0] + 5, before[1] + 2, before[2] + 1 }, new[] { ai.Gold, ai.Crystal, ai.Population });
     }

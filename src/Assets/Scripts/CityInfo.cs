@@ -154,18 +154,18 @@ public class CityInfo : MonoBehaviour {
         {
             return;
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_2[3])
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_2[3])
         {
-            Game.Instance.SetNusGold(Mathf.RoundToInt(info.Buildinglist[info.Grade + 1].CityUpResources.cityupgold * 0.7f), info.Camp);
+            Game.Instance.SpendGold(Mathf.RoundToInt(info.Buildinglist[info.Grade + 1].CityUpResources.cityupgold * 0.7f), info.Camp);
         }else
         {
-            Game.Instance.SetNusGold(info.Buildinglist[info.Grade + 1].CityUpResources.cityupgold, info.Camp);
+            Game.Instance.SpendGold(info.Buildinglist[info.Grade + 1].CityUpResources.cityupgold, info.Camp);
         }
-        Game.Instance.SetNusCrystal(info.Buildinglist[info.Grade + 1].CityUpResources.cityupcrystal, info.Camp);
+        Game.Instance.SpendCrystal(info.Buildinglist[info.Grade + 1].CityUpResources.cityupcrystal, info.Camp);
         info.use = true;
         info.Grade++;
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].VictoryPoints++;
-        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].AI)
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].VictoryPoints++;
+        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].AI)
         {
             MapGenerator.Instance.GridMap.inteBuff(0, Tile.Position, GameData.Buff.CityUP);
             AudioManager.Instance.PlayNewSound("unitup",false,false,null,GameData.AudioTybe.Sound);
@@ -179,7 +179,7 @@ public class CityInfo : MonoBehaviour {
     {
         int difference = grade - info.Grade;
         info.Grade += difference;
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].VictoryPoints += difference;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].VictoryPoints += difference;
         Occupied();
     }
     public void DownGrade()

@@ -242,7 +242,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (j >= 0 && j < width && k >= 0 && k < height)
                             {
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.GameSettings.City[i].Camp)].Fog[j, k] = 1;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(GameManager.Instance.Completefile.GameSettings.City[i].Camp)].Fog[j, k] = 1;
                             }
                         }
                     }
@@ -1128,7 +1128,7 @@ public class MapGenerator : MonoBehaviour
                 {
                     
                     yield return StartCoroutine(GameAI.Instance.GamePlayerAI(playerIndex));
-                    playerIndex = GameManager.Instance.SetCmapGetPlayr(GameManager.Instance.Completefile.Player);
+                    playerIndex = GameManager.Instance.GetPlayerOfCamp(GameManager.Instance.Completefile.Player);
                     int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
@@ -1238,10 +1238,10 @@ public class MapGenerator : MonoBehaviour
             {
                 if (i >= 0 && i < width && j >= 0 && j < height)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] == 0)
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].Fog[i, j] == 0)
                     {
-                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].Fog[i, j] = 1;
-                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(camp)].AI)
+                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].Fog[i, j] = 1;
+                        if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].AI)
                         {
                             GridMap.initTestFog(new Vector3(i, j, 0));
                             RefreshMap(new Vector2(i, j));

@@ -19,8 +19,8 @@ public class GameUI : MonoBehaviour
     public void OnUiInitUnIt(GameData.InitUnit InitUnit)
     {
         CityInfo CityInfo = InitUnit.CityInfo;
-        Game.Instance.SetNusGold(InitUnit.Gold, CityInfo.info.Camp);
-        Game.Instance.SetNusCrystal(InitUnit.Crystal, CityInfo.info.Camp);
+        Game.Instance.SpendGold(InitUnit.Gold, CityInfo.info.Camp);
+        Game.Instance.SpendCrystal(InitUnit.Crystal, CityInfo.info.Camp);
         CityInfo.info.use = true;
         CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
         if (InitUnit.Hero)
@@ -43,19 +43,19 @@ public class GameUI : MonoBehaviour
     public void OnUiinitBuilding(GameData.IniuBuilding IniuBuilding)
     {
         CityInfo CityInfo = IniuBuilding.CityInfo;
-        Game.Instance.SetNusGold(IniuBuilding.Gold, CityInfo.info.Camp);
-        Game.Instance.SetNusCrystal(IniuBuilding.Crystal, CityInfo.info.Camp);
+        Game.Instance.SpendGold(IniuBuilding.Gold, CityInfo.info.Camp);
+        Game.Instance.SpendCrystal(IniuBuilding.Crystal, CityInfo.info.Camp);
         CityInfo.info.use = true;
         CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
         switch (IniuBuilding.ID)
         {
             case 14:
-                Game.Instance.SetaddPopulation(1, CityInfo.info.Camp);
+                Game.Instance.AddPopulation(1, CityInfo.info.Camp);
                 break;
             case 0:
             case 6:
             case 15:
-                Game.Instance.SetaddPopulation(2, CityInfo.info.Camp);
+                Game.Instance.AddPopulation(2, CityInfo.info.Camp);
                 break;
         }
         CityInfo.info.Buildings.Add(IniuBuilding.ID);

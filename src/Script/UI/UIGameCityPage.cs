@@ -170,7 +170,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
                     UnityEngine.Object.DestroyImmediate(cityUp.transform.GetChild(6).gameObject);
                     cityUp.transform.GetChild(2).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[1];
                     int Cost = 0;
-                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3] == true)
+                    if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3] == true)
                     {
                         Cost = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold);
                         cityUp.transform.GetChild(3).GetComponent<Text>().text = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold) + "";
@@ -380,7 +380,7 @@ public class UIGameCityPage : TinyTeam.UI.TTUIPage
         Game.Instance.Recycling(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(CityInfo.Tile.Position)].UnitInfo);
         CityInfo.info.use = true;
         CityInfo.Round.sprite = GameHelper.Instance.GameSprites.Map.CityRound[1];
-        Game.Instance.SetaddCrystal(1, CityInfo.info.Camp);
+        Game.Instance.AddCrystal(1, CityInfo.info.Camp);
         Refresh();
     }
     public void OnUnitTraining()

@@ -158,11 +158,11 @@ public class GameHelper : MonoBehaviour
 
         int exp = 0;
 
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[6]&& !unit.sk15)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].SkillTree.Skil_3[6]&& !unit.sk15)
         {
             unit.SKill.Add(15);
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(cmap)].SkillTree.Skil_3[5]&&Grade >= 2)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].SkillTree.Skil_3[5]&&Grade >= 2)
         {
             exp++;
         }

@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// 由阵营找到玩家（没有该阵营时为第一个玩家）
     /// </summary>
-    public int SetCmapGetPlayr(int cmap)
+    public int GetPlayerOfCamp(int cmap)
     {
         for (int i = 0; i < Completefile.GameSettings.Camps.Length; i++)
         {

@@ -30,11 +30,11 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             {
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[1])
                 {
-                    Game.Instance.SetaddGold(6, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(6, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
                 else
                 {
-                    Game.Instance.SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
@@ -75,7 +75,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                                 case 0:
                                 case 6:
                                 case 15:
-                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].Population -= 2;
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].Population -= 2;
                                     CityInfo.info.Buildings.RemoveAt(i);
                                     i--;
                                     break;
@@ -94,7 +94,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                                     i--;
                                     break;
                                 case 14:
-                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].Population -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].Population -= 1;
                                     CityInfo.info.Buildings.RemoveAt(i);
                                     i--;
                                     break;
@@ -105,7 +105,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                         break;
                     }
                 }
-                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
+                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
                 CityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[CityInfo.info.Camp].Unlocklevel);
                 CityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[CityInfo.info.Camp].Buildinglist);
                 CityInfo.info.use = false;
@@ -124,16 +124,16 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                             case 15:
                             case 0:
                             case 6:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= 2;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= 2;
                                 break;
                             case 14:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= 1;
                                 break;
                             default:
                                 break;
                         }
                     }
-                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
                 }
                 CityInfo.info.Riot = true;
             }
@@ -152,13 +152,13 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             {
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[1])
                 {
-                    Game.Instance.SetaddGold(3 + (3 * (CityInfo.info.Grade + 1)) * 2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-                    Game.Instance.SetaddGold(6, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(3 + (3 * (CityInfo.info.Grade + 1)) * 2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(6, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
                 else
                 {
-                    Game.Instance.SetaddGold(3 + (3 * (CityInfo.info.Grade + 1)), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-                    Game.Instance.SetaddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(3 + (3 * (CityInfo.info.Grade + 1)), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+                    Game.Instance.AddGold(3, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
@@ -169,7 +169,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                     MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
                 }
             }
-            Game.Instance.SetaddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
+            Game.Instance.AddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             CityInfo.info.RtotTime = riotTime;
             if (CityInfo.info.RtotTime <= 0)
             {
@@ -200,7 +200,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                                 case 0:
                                 case 6:
                                 case 15:
-                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].Population -= 2;
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].Population -= 2;
                                     CityInfo.info.Buildings.RemoveAt(i);
                                     i--;
                                     break;
@@ -219,7 +219,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                                     i--;
                                     break;
                                 case 14:
-                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].Population -= 1;
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].Population -= 1;
                                     CityInfo.info.Buildings.RemoveAt(i);
                                     i--;
                                     break;
@@ -230,7 +230,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                         break;
                     }
                 }
-                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
+                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
                 CityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[CityInfo.info.Camp].Unlocklevel);
                 CityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[CityInfo.info.Camp].Buildinglist);
                 CityInfo.info.Riot = false;
@@ -249,16 +249,16 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                             case 15:
                             case 0:
                             case 6:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= 2;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= 2;
                                 break;
                             case 14:
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= 1;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= 1;
                                 break;
                             default:
                                 break;
                         }
                     }
-                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
+                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].Population -= Game.Instance.CityGetPopulation(CityInfo);
                 }
                 CityInfo.info.Riot = true;
             }
@@ -296,7 +296,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
     public void End()
     {
         CityInfo.Init(true);
-        if (Game.Instance.List[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.PreviousCamp)].City.Count == 0)
+        if (Game.Instance.List[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
         {
             Game.Instance.Camp = CityInfo.info.Havecity;
             Game.Instance.STOP = true;

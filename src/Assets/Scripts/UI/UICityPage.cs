@@ -94,11 +94,11 @@ public override void Refresh()
             }
         }
       
-        if(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_1[0]==true)
+        if(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_1[0]==true)
         {
             gold = gold + 1;
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_1[5] == true&&info.Grade>=2)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_1[5] == true&&info.Grade>=2)
         {
             gold = gold + 2;
         }
@@ -114,7 +114,7 @@ public override void Refresh()
                 crystal = crystal + 1;
             }
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(info.Camp)].SkillTree.Skil_2[2] == true&&info.Camp== 2)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_2[2] == true&&info.Camp== 2)
         {
             gold = gold + 2;
         }

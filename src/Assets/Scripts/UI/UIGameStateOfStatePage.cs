@@ -139,7 +139,7 @@ public class UIGameStateOfStatePage : TTUIPage
 			{
 				if (i < GameManager.Instance.Completefile.Playeinfo.Count)
 				{
-					VictoryPoints[i].Show(GameManager.Instance.SetCmapGetPlayr(CmapVictoryPoints[i].Cmap));
+					VictoryPoints[i].Show(GameManager.Instance.GetPlayerOfCamp(CmapVictoryPoints[i].Cmap));
 				}
 				else
 				{

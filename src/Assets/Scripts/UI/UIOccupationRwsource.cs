@@ -46,11 +46,11 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
             {
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1 + OccupationResourcePoints.Gold, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(1 + OccupationResourcePoints.Gold, Unit.UnitInfo.Unit.Camp);
                 }
                 else
                 {
-                    Game.Instance.SetaddGold(OccupationResourcePoints.Gold, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(OccupationResourcePoints.Gold, Unit.UnitInfo.Unit.Camp);
                 }
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
@@ -65,9 +65,9 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
             {
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
-                Game.Instance.SetaddCrystal(OccupationResourcePoints.Crystal, Unit.UnitInfo.Unit.Camp);
+                Game.Instance.AddCrystal(OccupationResourcePoints.Crystal, Unit.UnitInfo.Unit.Camp);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
                 MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
@@ -90,7 +90,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
             {
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
                 bool leveledUp = Unit.UnitInfo.AddExp(Unit.UnitInfo.Unit.UpExp - Unit.UnitInfo.Unit.Exp, false);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
@@ -106,7 +106,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
             {
                 if (Unit.UnitInfo.Unit.SKill.Contains(6))
                 {
-                    Game.Instance.SetaddGold(1, Unit.UnitInfo.Unit.Camp);
+                    Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
                 Game.Instance.SetAddResearchNumber(ResearchNumber, Unit.UnitInfo.Unit.Camp);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);

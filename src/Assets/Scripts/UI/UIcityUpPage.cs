@@ -59,7 +59,7 @@ public class UIcityUpPage : TinyTeam.UI.TTUIPage
         }
     
     int Gold = 0;
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3])
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
     {
         Gold = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold);
     }

@@ -1351,7 +1351,7 @@ public class GameAI : MonoBehaviour
         have = false;
         if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.tmpcrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3])
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
                 if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
@@ -1391,7 +1391,7 @@ public class GameAI : MonoBehaviour
         }
         if (have && PriorityUp <= Priority)
         {
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(CityInfo.info.Camp)].SkillTree.Skil_2[3])
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
                 if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
@@ -1653,7 +1653,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Tmp_UnitInfo = null;
-        yield return StartCoroutine(CityAction(GameManager.Instance.SetCmapGetPlayr(camp)));
+        yield return StartCoroutine(CityAction(GameManager.Instance.GetPlayerOfCamp(camp)));
     }
     public IEnumerator CityAction(int player)
     {
@@ -1728,17 +1728,17 @@ public class GameAI : MonoBehaviour
         {
             if (Game.Instance.GetCrystal() - IniuBuilding.Crystal >= 0)
             {
-                Game.Instance.SetNusGold(IniuBuilding.Gold, IniuBuilding.CityInfo.info.Camp);
-                Game.Instance.SetNusCrystal(IniuBuilding.Crystal, IniuBuilding.CityInfo.info.Camp);
+                Game.Instance.SpendGold(IniuBuilding.Gold, IniuBuilding.CityInfo.info.Camp);
+                Game.Instance.SpendCrystal(IniuBuilding.Crystal, IniuBuilding.CityInfo.info.Camp);
                 IniuBuilding.CityInfo.info.use = true;
                 switch (IniuBuilding.ID)
                 {
                     case 14:
-                        Game.Instance.SetaddPopulation(1, IniuBuilding.CityInfo.info.Camp); break;
+                        Game.Instance.AddPopulation(1, IniuBuilding.CityInfo.info.Camp); break;
                     case 0:
                     case 6:
                     case 15:
-                        Game.Instance.SetaddPopulation(2, IniuBuilding.CityInfo.info.Camp); break;
+                        Game.Instance.AddPopulation(2, IniuBuilding.CityInfo.info.Camp); break;
                 }
                 IniuBuilding.CityInfo.info.Buildings.Add(IniuBuilding.ID);
             }
@@ -1756,8 +1756,8 @@ public class GameAI : MonoBehaviour
         {
             if (Game.Instance.GetCrystal() - InitUnit.Crystal >= 0)
             {
-                Game.Instance.SetNusGold(InitUnit.Gold, InitUnit.CityInfo.info.Camp);
-                Game.Instance.SetNusCrystal(InitUnit.Crystal, InitUnit.CityInfo.info.Camp);
+                Game.Instance.SpendGold(InitUnit.Gold, InitUnit.CityInfo.info.Camp);
+                Game.Instance.SpendCrystal(InitUnit.Crystal, InitUnit.CityInfo.info.Camp);
                 InitUnit.CityInfo.info.use = true;
                 if (InitUnit.Hero)
                 {

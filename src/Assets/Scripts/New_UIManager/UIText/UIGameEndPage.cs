@@ -49,7 +49,7 @@ public class UIGameEndPage : TTUIPage
                 SingleTimeArrival();
                 return;
             }
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.SetCmapGetPlayr(Game.Instance.Camp)].AI)
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Game.Instance.Camp)].AI)
             {
                     int playersWithCities = 0;
                     for (int i = 0; i < Game.Instance.List.Count; i++)
