@@ -806,12 +806,12 @@ public class MobileAttack : MonoBehaviour
                 {
                     Game.Instance.AddGold(1, Unit.UnitInfo.Unit.Camp);
                 }
-                Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
+                Game.Instance.Occupy(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.CrystalMine);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
-                    MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
+                    MapGenerator.Instance.GridMap.initBuff(0, vector3, GameData.Buff.Occupied);
                 }
                 break;
             case GameData.ResourcePoint.Farm:
@@ -829,12 +829,12 @@ public class MobileAttack : MonoBehaviour
                     Game.Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
 
-                Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
+                Game.Instance.Occupy(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.Farm);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
-                    MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
+                    MapGenerator.Instance.GridMap.initBuff(0, vector3, GameData.Buff.Occupied);
                 }
                 break;
             case GameData.ResourcePoint.GoldMine:
@@ -851,12 +851,12 @@ public class MobileAttack : MonoBehaviour
                 {
                     Game.Instance.AddGold(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
                 }
-                Game.Instance.Occupie(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
+                Game.Instance.Occupy(GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp,
                     MapGenerator.Instance.GridMap.Map[((int)vector3.x) * MapGenerator.Instance.width + (int)vector3.y], GameData.ResourcePoint.GoldMine);
                 if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Unit.UnitInfo.Unit.Camp)].AI)
                 {
                     AudioManager.Instance.PlayNewSound("resource", false, false);
-                    MapGenerator.Instance.GridMap.inteBuff(0, vector3, GameData.Buff.Occupied);
+                    MapGenerator.Instance.GridMap.initBuff(0, vector3, GameData.Buff.Occupied);
                 }
                 break;
             case GameData.ResourcePoint.DoesNotExist:
@@ -868,7 +868,7 @@ public class MobileAttack : MonoBehaviour
                     }
                     if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)] != null && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].CityInfo.info.Camp != GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Camp)
                     {
-                        Game.Instance.Occupie(Unit.UnitInfo.Unit.Camp, MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].CityInfo);
+                        Game.Instance.Occupy(Unit.UnitInfo.Unit.Camp, MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(vector3)].CityInfo);
                     }
                 }
                 break;
@@ -1408,7 +1408,7 @@ public class MobileAttack : MonoBehaviour
                 }
                 if (upgraded)
                 {
-                    MapGenerator.Instance.GridMap.inteBuff(0, tile.Position, GameData.Buff.UnitUp);
+                    MapGenerator.Instance.GridMap.initBuff(0, tile.Position, GameData.Buff.UnitUp);
                 }
             }
             else
@@ -1522,7 +1522,7 @@ public class MobileAttack : MonoBehaviour
                 }
                 if (upgraded)
                 {
-                    MapGenerator.Instance.GridMap.inteBuff(0, tile.Position, GameData.Buff.UnitUp);
+                    MapGenerator.Instance.GridMap.initBuff(0, tile.Position, GameData.Buff.UnitUp);
                 }
                 Debug.Log("销毁");
             }
@@ -2230,7 +2230,7 @@ public class MobileAttack : MonoBehaviour
             target.SubHp(Mathf.RoundToInt(attack));
             Debug.Log(attack);
             Debug.Log("剩余血量" + target.Unit.HP + target.Unit.Name + attack + Unit_Attack_Pos);
-            MapGenerator.Instance.GridMap.inteBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
+            MapGenerator.Instance.GridMap.initBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
             Debug.Log(attacker.Unit.MovingForc);
             attacker.Unit.ISAttack = true;
             return bcke;
@@ -2509,7 +2509,7 @@ public class MobileAttack : MonoBehaviour
             attack = 1;
         }
         target.SubHp((int)attack);
-        MapGenerator.Instance.GridMap.inteBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
+        MapGenerator.Instance.GridMap.initBuff((int)attack, Unit_Attack_Pos, GameData.Buff.BeAttacked);
         return bcke;
     }
 }

@@ -347,7 +347,7 @@ public class UnitInfo : MonoBehaviour
                         upgraded = true;
                         if (!Display)
                         {
-                            MapGenerator.Instance.GridMap.inteBuff(0, Tile.Position, GameData.Buff.UnitUp);
+                            MapGenerator.Instance.GridMap.initBuff(0, Tile.Position, GameData.Buff.UnitUp);
                         }
                     }
                     if (Unit.HP != Unit.life - Unit.LifeGrows)

@@ -641,7 +641,7 @@ public class Game : MonoBehaviour
                 {
                     yield return StartCoroutine(GameAI.GamePlayerAI(Player));
                     yield return StartCoroutine(DealBeforeTurn(Player));
-                    DeleteUNIT(Player);
+                    DeleteUnit(Player);
                 }
             } while (GameManager.Instance.Completefile.Playeinfo[Player].AI);
             //交给下一位玩家
@@ -649,7 +649,7 @@ public class Game : MonoBehaviour
             yield return StartCoroutine(AddNext(Player));
             if (GameManager.Instance.Completefile.GameSettings.Round > 1)
             {
-                DeleteUNIT(Player);
+                DeleteUnit(Player);
             }
             MapGenerator.Instance.PlayerMap(Player);
         }
@@ -714,7 +714,7 @@ public class Game : MonoBehaviour
     /// 删除单位
     /// </summary>
     /// <param name="player"></param>
-    public void DeleteUNIT(int player)
+    public void DeleteUnit(int player)
     {
         bool Delete = false;
         List<int> populations = new List<int>();
@@ -1432,7 +1432,7 @@ public class Game : MonoBehaviour
     /// <param name="cmap"></param>
     /// <param name="tile"></param>
     /// <param name="resourcePoint"></param>
-    public void Occupie(int cmap, Tile tile, ResourcePoint resourcePoint)
+    public void Occupy(int cmap, Tile tile, ResourcePoint resourcePoint)
     {
         int owner = -1;
         int occupier = -1;
@@ -1542,7 +1542,7 @@ public class Game : MonoBehaviour
     /// </summary>
     /// <param name="cmap"></param>
     /// <param name="cityInfo"></param>
-    public void Occupie(int cmap, CityInfo cityInfo)
+    public void Occupy(int cmap, CityInfo cityInfo)
     {
         int owner = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
@@ -1569,7 +1569,7 @@ public class Game : MonoBehaviour
             {
                 TinyTeam.UI.TTUIPage.ShowPage<UIGameUnitPage>();
                 AudioManager.Instance.PlayNewSound("cityoccupied");
-                MapGenerator.Instance.GridMap.inteBuff(0, cityInfo.Tile.Position, Buff.Occupied);
+                MapGenerator.Instance.GridMap.initBuff(0, cityInfo.Tile.Position, Buff.Occupied);
             }
         }
         else

@@ -241,7 +241,7 @@ public class CityTests
         Assert.False(Labelled(OpenCity(run, Capital), "recycling").IsUsable());
     }
 
-    // 阵营 1 的第二座城（按 Game.Occupie 的做法从中立城改过来）
+    // 阵营 1 的第二座城（按 Game.Occupy 的做法从中立城改过来）
     static CityInfo EnemyCity()
     {
         CityInfo city = Map.City.Select(t => t.CityInfo).First(c => c.info.Camp == -1 && Beside(c) != null);

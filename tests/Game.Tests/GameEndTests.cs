@@ -29,7 +29,7 @@ public class GameEndTests
         if (map.UnitZ[map.Get(city.Tile.Position)] is Tile old) Game.Instance.Recycling(old.UnitInfo);
         map.initTestUnit(false, city.Tile.Position, camp, 0, 0, new List<int>(), true);
         GameManager.Instance.Completefile.Player = GameManager.Instance.GetPlayerOfCamp(camp);
-        Game.Instance.Occupie(camp, city);
+        Game.Instance.Occupy(camp, city);
         Engine.RunUntilIdle();
     }
 

@@ -87,7 +87,7 @@ public class CityInfo : MonoBehaviour {
                                 {
                                     Riot.gameObject.SetActive(true);
                                 }else{
-                                    Riot = MapGenerator.Instance.GridMap.inteBuff(0, Tile.Position, GameData.Buff.CityRiot);
+                                    Riot = MapGenerator.Instance.GridMap.initBuff(0, Tile.Position, GameData.Buff.CityRiot);
                                 }
                             }else
                             {
@@ -167,7 +167,7 @@ public class CityInfo : MonoBehaviour {
         GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].VictoryPoints++;
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].AI)
         {
-            MapGenerator.Instance.GridMap.inteBuff(0, Tile.Position, GameData.Buff.CityUP);
+            MapGenerator.Instance.GridMap.initBuff(0, Tile.Position, GameData.Buff.CityUP);
             AudioManager.Instance.PlayNewSound("unitup",false,false,null,GameData.AudioTybe.Sound);
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
             TinyTeam.UI.TTUIPage.ClosePage<UIGameCityPage>();

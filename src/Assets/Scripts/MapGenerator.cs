@@ -1132,7 +1132,7 @@ public class MapGenerator : MonoBehaviour
                     int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
-                    Game.Instance.DeleteUNIT(GameManager.Instance.CurrentPlayer());
+                    Game.Instance.DeleteUnit(GameManager.Instance.CurrentPlayer());
                 }
                 i++;
             }
@@ -1142,7 +1142,7 @@ public class MapGenerator : MonoBehaviour
             Debug.Log("刷新地图");
             if (GameManager.Instance.Completefile.GameSettings.Round > 1)
             {
-                Game.Instance.DeleteUNIT(GameManager.Instance.CurrentPlayer());
+                Game.Instance.DeleteUnit(GameManager.Instance.CurrentPlayer());
             }
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].Population < GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.Completefile.Player].ActualPopulation)
             {
@@ -1218,7 +1218,7 @@ public class MapGenerator : MonoBehaviour
     /// <param name="vector3"></param>
     public void Restore(int hp, Vector3 vector3)
     {
-        GridMap.inteBuff(hp, vector3, Buff.Restore);
+        GridMap.initBuff(hp, vector3, Buff.Restore);
     }
     /// <summary>
     /// 雾化重置

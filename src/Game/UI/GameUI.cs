@@ -16,7 +16,7 @@ public class GameUI : MonoBehaviour
     /// <summary>
     /// 训练兵种：花费资源，在城市上生成兵种
     /// </summary>
-    public void OnUiInitUnIt(GameData.InitUnit InitUnit)
+    public void OnUiInitUnit(GameData.InitUnit InitUnit)
     {
         CityInfo CityInfo = InitUnit.CityInfo;
         Game.Instance.SpendGold(InitUnit.Gold, CityInfo.info.Camp);
@@ -40,7 +40,7 @@ public class GameUI : MonoBehaviour
     /// <summary>
     /// 建造建筑：花费资源，增加人口上限，城市本回合已行动
     /// </summary>
-    public void OnUiinitBuilding(GameData.IniuBuilding IniuBuilding)
+    public void OnUiInitBuilding(GameData.IniuBuilding IniuBuilding)
     {
         CityInfo CityInfo = IniuBuilding.CityInfo;
         Game.Instance.SpendGold(IniuBuilding.Gold, CityInfo.info.Camp);

@@ -45,7 +45,7 @@ public class UIRecoveryPage : TTUIPage
             CityInfo = (CityInfo)data;
         }
         AudioManager.Instance.PlayNewSound("cityoccupied");
-        MapGenerator.Instance.GridMap.inteBuff(0, CityInfo.Tile.Position, GameData.Buff.Occupied);
+        MapGenerator.Instance.GridMap.initBuff(0, CityInfo.Tile.Position, GameData.Buff.Occupied);
         Sprite.sprite = GameHelper.Instance.GameSprites.UI.UICity[CityInfo.info.Camp + 1].Sprite[CityInfo.info.Grade];
         Info.text = CityInfo.info.Name + " " + LocalizationManager.Get("recovery");
         Back.transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("gotit");

@@ -53,7 +53,7 @@ public class UIUnitPage : TTUIPage
         Training.onClick.AddListener(delegate()
         {
             AudioManager.Instance.PlayNewSound("checked");
-            GameUI.Instance.OnUiInitUnIt(InitUnit);
+            GameUI.Instance.OnUiInitUnit(InitUnit);
         });
         if(GameManager.Instance.iPhone==GameData.IPhone.iPhoneX)
         {

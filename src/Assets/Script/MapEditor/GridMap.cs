@@ -365,7 +365,7 @@ public class GridMap : MonoBehaviour
     }
 
     //设置Buff
-    public GameObject inteBuff(int hp, Vector3 vector3, GameData.Buff buff)
+    public GameObject initBuff(int hp, Vector3 vector3, GameData.Buff buff)
     {
         GameObject t = Util_PoolManagerDatabase.GetObject("Prefab/Buff", true);
         t.transform.parent = gameObject.transform;//设置对象的父类

@@ -38,7 +38,7 @@ public GameData.IniuBuilding IniuBuilding;
         });
         Button.onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("determine", false, false, null, GameData.AudioTybe.Sound);
-            GameUI.Instance.OnUiinitBuilding(IniuBuilding);
+            GameUI.Instance.OnUiInitBuilding(IniuBuilding);
         });
         if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
         {

@@ -54,7 +54,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
                 }
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
-                MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
+                MapGenerator.Instance.GridMap.initBuff(0, Unit.Position, Buff.Occupied);
                 Hide();
             });
             Button2.onClick.RemoveAllListeners();
@@ -70,7 +70,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
                 Game.Instance.AddCrystal(OccupationResourcePoints.Crystal, Unit.UnitInfo.Unit.Camp);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
-                MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
+                MapGenerator.Instance.GridMap.initBuff(0, Unit.Position, Buff.Occupied);
                 Hide();
             });
         }
@@ -97,7 +97,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
                 if (!leveledUp)
                 {
-                    MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
+                    MapGenerator.Instance.GridMap.initBuff(0, Unit.Position, Buff.Occupied);
                 }
                 Hide();
             });
@@ -111,7 +111,7 @@ public class UIOccupationRwsource : TinyTeam.UI.TTUIPage
                 Game.Instance.SetAddResearchNumber(ResearchNumber, Unit.UnitInfo.Unit.Camp);
                 MobileAttack.instance.OccupiedUiUp(Unit.Position, Unit, false);
                 AudioManager.Instance.PlayNewSound("onetimeresources", false, false, null, AudioTybe.Sound);
-                MapGenerator.Instance.GridMap.inteBuff(0, Unit.Position, Buff.Occupied);
+                MapGenerator.Instance.GridMap.initBuff(0, Unit.Position, Buff.Occupied);
                 Hide();
             });
         }

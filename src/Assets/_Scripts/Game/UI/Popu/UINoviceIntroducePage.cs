@@ -102,7 +102,7 @@ public class UINoviceIntroducePage : TTUIPage {
         Click.onClick.AddListener(delegate() {
             AudioManager.Instance.PlayNewSound("checked");
             initUnit = transform.parent.parent.Find("NormalRoot").GetComponentsInChildren<UIUnitInfo>()[0].InitUnit;
-            GameUI.Instance.OnUiInitUnIt(initUnit);
+            GameUI.Instance.OnUiInitUnit(initUnit);
             Click.GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.END[2];
             GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).gameObject, GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)").transform.GetChild(4).transform.parent);
             target.transform.parent = Click.transform.parent;

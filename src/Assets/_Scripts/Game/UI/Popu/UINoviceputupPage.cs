@@ -94,7 +94,7 @@ public class UINoviceputupPage : TTUIPage
                     text.text = LocalizationManager.Get("guidance_20").Replace("\\n", "\n");                    
                     Click.gameObject.SetActive(false);
                     Click.onClick.RemoveAllListeners();
-                    GameUI.Instance.OnUiinitBuilding(IniuBuilding);
+                    GameUI.Instance.OnUiInitBuilding(IniuBuilding);
                     transform.Find("Text").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 340);
                     Button.transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("Ok_Recover");
                     Button.gameObject.SetActive(true);
