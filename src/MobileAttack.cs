@@ -932,7 +932,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -945,7 +945,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -958,7 +958,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -971,7 +971,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -984,7 +984,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -997,7 +997,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
                                             break;
                                     }
                                     break;
@@ -1010,7 +1010,7 @@ public class MobileAttack : MonoBehaviour
                                     switch (mapInfo.ResourcePoint)
                                     {
                                         case GameData.ResourcePoint.DoesNotExist:
-                                            mapInfo.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
+                                            mapInfo.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
                                             break;
                                     }
 

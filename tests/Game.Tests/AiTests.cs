@@ -53,7 +53,7 @@ public class AiTests
         {
             game.Playeinfo[1].Fog[(int)t.Position.x, (int)t.Position.y] = 1;
             Map.Resources.Remove(t);
-            t.MapInfo.Inte(GameData.ResourcePoint.DoesNotExist);
+            t.MapInfo.Init(GameData.ResourcePoint.DoesNotExist);
             game.GameSettings.MapResourcePoint[(int)t.Position.x, (int)t.Position.y] = 0;
         }
         UnitInfo unit = Map.initTestUnit(false, pos, camp, 0, 0, new List<int>(), true);
@@ -133,7 +133,7 @@ public class AiTests
         foreach (Tile t in grid.Resources.Where(t => Mathf.Abs(t.Position.x - enemy.Position.x) <= reach && Mathf.Abs(t.Position.y - enemy.Position.y) <= reach).ToList())
         {
             grid.Resources.Remove(t);
-            t.MapInfo.Inte(GameData.ResourcePoint.DoesNotExist);
+            t.MapInfo.Init(GameData.ResourcePoint.DoesNotExist);
             GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)t.Position.x, (int)t.Position.y] = 0;
         }
 
@@ -205,7 +205,7 @@ public class AiTests
         using var run = TwoTribes(NearHumanCity, out Vector3 at);
         UnitInfo unit = MarchOnEmptyCity(at);
         Tile farm = Beside(at);
-        farm.MapInfo.Inte(GameData.ResourcePoint.Farm);
+        farm.MapInfo.Init(GameData.ResourcePoint.Farm);
 
         Assert.Equal("", EndTurnLog(run));
 

@@ -31,7 +31,7 @@ public class UnitTests
         foreach (Vector3 v in new[] { p + d, p + d + d })
         {
             settings.MapWaterAndland[(int)v.x, (int)v.y] = settings.MapMountainsAndWoodlands[(int)v.x, (int)v.y] = settings.MapResourcePoint[(int)v.x, (int)v.y] = 0;
-            Map.Map[Map.Get(v)].MapInfo.Inte(GameData.WaterAndland.land);
+            Map.Map[Map.Get(v)].MapInfo.Init(GameData.WaterAndland.land);
             Map.Resources.Remove(Map.Map[Map.Get(v)]);
         }
         return d;
@@ -49,7 +49,7 @@ public class UnitTests
 
     static void PutResource(Vector3 pos, GameData.ResourcePoint resource)
     {
-        Map.Map[Map.Get(pos)].MapInfo.Inte(resource);
+        Map.Map[Map.Get(pos)].MapInfo.Init(resource);
         GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)pos.x, (int)pos.y] = (int)resource;
     }
 

@@ -152,11 +152,11 @@ public class MapGenerator : MonoBehaviour
                 {
                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 1)
                     {
-                        GridMap.Map[i * width + j].MapInfo.Inte(WaterAndland.Water);
+                        GridMap.Map[i * width + j].MapInfo.Init(WaterAndland.Water);
                     }
                     else
                     {
-                        GridMap.Map[i * width + j].MapInfo.Inte(WaterAndland.land);
+                        GridMap.Map[i * width + j].MapInfo.Init(WaterAndland.land);
                     }
                 }
             }
@@ -172,13 +172,13 @@ public class MapGenerator : MonoBehaviour
                         switch (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j])
                         {
                             case 0:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(LandType.FlatGround);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(LandType.FlatGround);
                                 break;
                             case 1:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(LandType.woodland);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(LandType.woodland);
                                 break;
                             case 2:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(LandType.Mountains);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(LandType.Mountains);
                                 break;
                         }
                     }
@@ -196,22 +196,22 @@ public class MapGenerator : MonoBehaviour
                         switch (GameManager.Instance.Completefile.GameSettings.MapParcelColor[i, j])
                         {
                             case 1:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player1);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player1);
                                 break;
                             case 2:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player2);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player2);
                                 break;
                             case 3:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player3);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player3);
                                 break;
                             case 4:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player4);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player4);
                                 break;
                             case 5:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player5);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player5);
                                 break;
                             case 6:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ParcelColor.Player6);
+                                GridMap.Map[i * width + j].MapInfo.Init(ParcelColor.Player6);
                                 break;
                         }
                     }
@@ -298,19 +298,19 @@ public class MapGenerator : MonoBehaviour
                         switch (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j])
                         {
                             case 1:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(ResourcePoint.GoldMine);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(ResourcePoint.GoldMine);
                                 break;
                             case 2:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(ResourcePoint.CrystalMine);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(ResourcePoint.CrystalMine);
                                 break;
                             case 3:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(ResourcePoint.Farm);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(ResourcePoint.Farm);
                                 break;
                             case 4:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(ResourcePoint.MagicalRelics);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(ResourcePoint.MagicalRelics);
                                 break;
                             case 5:
-                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Inte(ResourcePoint.Tribe);
+                                GridMap.Map[i * width + j].GetComponent<MapInfo>().Init(ResourcePoint.Tribe);
                                 break;
                             case 6:
                                 GridMap.ReadinitTestCity(new Vector3(i, j, 0), Castle.NeutralCity);
@@ -417,19 +417,19 @@ public class MapGenerator : MonoBehaviour
                         switch (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j])
                         {
                             case 1:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ResourcePoint.GoldMine);
+                                GridMap.Map[i * width + j].MapInfo.Init(ResourcePoint.GoldMine);
                                 break;
                             case 2:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ResourcePoint.CrystalMine);
+                                GridMap.Map[i * width + j].MapInfo.Init(ResourcePoint.CrystalMine);
                                 break;
                             case 3:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ResourcePoint.Farm);
+                                GridMap.Map[i * width + j].MapInfo.Init(ResourcePoint.Farm);
                                 break;
                             case 4:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ResourcePoint.MagicalRelics);
+                                GridMap.Map[i * width + j].MapInfo.Init(ResourcePoint.MagicalRelics);
                                 break;
                             case 5:
-                                GridMap.Map[i * width + j].MapInfo.Inte(ResourcePoint.Tribe);
+                                GridMap.Map[i * width + j].MapInfo.Init(ResourcePoint.Tribe);
                                 break;
                             case 6:
                                 GridMap.initTestCity(new Vector3(i, j, 0), Castle.NeutralCity);
@@ -653,24 +653,24 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (i == 0 && j == 0)
                             {
-                                info.Inte(GameHelper.Instance.GameSprites.Map.Water[0]);
+                                info.Init(GameHelper.Instance.GameSprites.Map.Water[0]);
                             }
                             else
                             {
                                 if (i == 0)
                                 {
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.Water[1]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.Water[1]);
                                 }
 
                                 if (j == 0)
                                 {
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.Water[2]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.Water[2]);
                                 }
                             }
                         }
                         else
                         {
-                            info.Inte(GameHelper.Instance.GameSprites.Map.Water[3]);
+                            info.Init(GameHelper.Instance.GameSprites.Map.Water[3]);
                         }
                     }
                     else
@@ -689,23 +689,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -718,23 +718,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -747,23 +747,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -776,23 +776,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -805,23 +805,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -834,23 +834,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -863,23 +863,23 @@ public class MapGenerator : MonoBehaviour
                                                 switch (info.ResourcePoint)
                                                 { //资源点不存在
                                                     case ResourcePoint.DoesNotExist:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
                                                         break;
                                                     //水晶矿
                                                     case ResourcePoint.CrystalMine:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[1]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[1]);
                                                         break;
                                                     //农田
                                                     case ResourcePoint.Farm:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[2]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[2]);
                                                         break;
                                                     //魔法遗迹
                                                     case ResourcePoint.MagicalRelics:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[3]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[3]);
                                                         break;
                                                     //部落
                                                     case ResourcePoint.Tribe:
-                                                        info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[4]);
+                                                        info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[4]);
                                                         break;
                                                 }
                                                 break;
@@ -896,11 +896,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -908,11 +908,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -920,11 +920,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -932,11 +932,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -944,11 +944,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -956,11 +956,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -968,11 +968,11 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[5]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[5]);
                                                 break;
                                             //金矿
                                             case ResourcePoint.GoldMine:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[6]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[6]);
                                                 break;
                                         }
                                         break;
@@ -987,7 +987,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -995,7 +995,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1003,7 +1003,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1011,7 +1011,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1019,7 +1019,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1027,7 +1027,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1035,7 +1035,7 @@ public class MapGenerator : MonoBehaviour
                                         switch (info.ResourcePoint)
                                         { //资源点不存在
                                             case ResourcePoint.DoesNotExist:
-                                                info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[7]);
+                                                info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[7]);
                                                 break;
                                         }
                                         break;
@@ -1267,24 +1267,24 @@ public class MapGenerator : MonoBehaviour
             {
                 if (vector2.x == 0 && vector2.y == 0)
                 {
-                    info.Inte(GameHelper.Instance.GameSprites.Map.Water[0]);
+                    info.Init(GameHelper.Instance.GameSprites.Map.Water[0]);
                 }
                 else
                 {
                     if (vector2.x == 0)
                     {
-                        info.Inte(GameHelper.Instance.GameSprites.Map.Water[1]);
+                        info.Init(GameHelper.Instance.GameSprites.Map.Water[1]);
                     }
 
                     if (vector2.y == 0)
                     {
-                        info.Inte(GameHelper.Instance.GameSprites.Map.Water[2]);
+                        info.Init(GameHelper.Instance.GameSprites.Map.Water[2]);
                     }
                 }
             }
             else
             {
-                info.Inte(GameHelper.Instance.GameSprites.Map.Water[3]);
+                info.Init(GameHelper.Instance.GameSprites.Map.Water[3]);
             }
         }
         else
@@ -1303,23 +1303,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1332,23 +1332,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1361,23 +1361,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1390,23 +1390,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1419,23 +1419,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1448,23 +1448,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1477,23 +1477,23 @@ public class MapGenerator : MonoBehaviour
                                     switch (info.ResourcePoint)
                                     { //资源点不存在
                                         case ResourcePoint.DoesNotExist:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[0]);
                                             break;
                                         //水晶矿
                                         case ResourcePoint.CrystalMine:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[1]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[1]);
                                             break;
                                         //农田
                                         case ResourcePoint.Farm:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[2]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[2]);
                                             break;
                                         //魔法遗迹
                                         case ResourcePoint.MagicalRelics:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[3]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[3]);
                                             break;
                                         //部落
                                         case ResourcePoint.Tribe:
-                                            info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[4]);
+                                            info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[4]);
                                             break;
                                     }
                                     break;
@@ -1510,11 +1510,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1522,11 +1522,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1534,11 +1534,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1546,11 +1546,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1558,11 +1558,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1570,11 +1570,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1582,11 +1582,11 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[5]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[5]);
                                     break;
                                 //金矿
                                 case ResourcePoint.GoldMine:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[6]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[6]);
                                     break;
                             }
                             break;
@@ -1601,7 +1601,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1609,7 +1609,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[0].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1617,7 +1617,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[1].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1625,7 +1625,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[2].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1633,7 +1633,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[3].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1641,7 +1641,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[4].Sprite[7]);
                                     break;
                             }
                             break;
@@ -1649,7 +1649,7 @@ public class MapGenerator : MonoBehaviour
                             switch (info.ResourcePoint)
                             { //资源点不存在
                                 case ResourcePoint.DoesNotExist:
-                                    info.Inte(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[7]);
+                                    info.Init(GameHelper.Instance.GameSprites.Map.CampSprite[5].Sprite[7]);
                                     break;
                             }
                             break;

@@ -13,7 +13,7 @@ public class MapInfo : MonoBehaviour {
 
     public Tile Tile;
     public PolygonCollider2D PolygonCollider2D;
-    public void Inte(GameData.WaterAndland WaterAndland)
+    public void Init(GameData.WaterAndland WaterAndland)
     {
         this.WaterAndland = WaterAndland;
         LandType = GameData.LandType.FlatGround;
@@ -21,11 +21,11 @@ public class MapInfo : MonoBehaviour {
         Castle = GameData.Castle.DoesNotExist;
         ResourcePoint = GameData.ResourcePoint.DoesNotExist;
     }
-    public void Inte(GameData.LandType LandType)
+    public void Init(GameData.LandType LandType)
     {
         this.LandType = LandType;
     }
-    public void Inte(GameData.ResourcePoint ResourcePoint)
+    public void Init(GameData.ResourcePoint ResourcePoint)
     {
         this.ResourcePoint = ResourcePoint;
         if (ResourcePoint != GameData.ResourcePoint.DoesNotExist)
@@ -33,18 +33,18 @@ public class MapInfo : MonoBehaviour {
             MapGenerator.Instance.GridMap.Resources.Add(this.GetComponent<Tile>());
         }
     }
-    public void Inte(GameData.ParcelColor ParcelColor)
+    public void Init(GameData.ParcelColor ParcelColor)
     {
         this.ParcelColor = ParcelColor;
     }
-    public void Inte(Sprite sprite)
+    public void Init(Sprite sprite)
     {
         SpriteRenderer.sprite = sprite;
     }
     public void SetFog()
     {
         Fog = GameData.Fog.Yes;
-        Inte(GameHelper.Instance.GameSprites.Map.Fog);
+        Init(GameHelper.Instance.GameSprites.Map.Fog);
     }
     public void Activation(bool activation)
     {
