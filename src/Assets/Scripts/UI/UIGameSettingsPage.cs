@@ -81,33 +81,33 @@ public class UIGameSettingsPage : TTUIPage
 		});
 		for (int i = 0; i < 5; i++) {
 			PlayerButton[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
-			list _list = PlayerButton[i].gameObject.AddComponent <list>();
-			_list .S = i ;
+			ListItem _list = PlayerButton[i].gameObject.AddComponent <ListItem>();
+			_list .Index = i ;
 			PlayerButton[i].onClick.AddListener (delegate {
-				Content.Find("Player/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .S)	;
-				OnPlayer(_list .S);
+				Content.Find("Player/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .Index)	;
+				OnPlayer(_list .Index);
 			});
 			PlayerButton[i].GetComponent<Image>().color = new Color (0,0,0,0);
 			Player[i] = Content.Find("Player/ArchiveList/Viewport/Content").GetChild(i).GetChild(0).GetComponent<Text>();
 		}
 		for (int i = 0; i < 2; i++) {
 			GameMode_Button[i] = Content.Find("GameMode/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
-			list _list = GameMode_Button[i].gameObject.AddComponent <list>();
-			_list .S = i ;
+			ListItem _list = GameMode_Button[i].gameObject.AddComponent <ListItem>();
+			_list .Index = i ;
 			GameMode_Button[i].onClick.AddListener (delegate {
-				Content.Find("GameMode/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .S)	;
-				OnGameMode(_list .S);
+				Content.Find("GameMode/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .Index)	;
+				OnGameMode(_list .Index);
 			});
 			GameMode_Button[i].GetComponent<Image>().color = new Color (0,0,0,0);
 			GameMode_[i] = Content.Find("GameMode/ArchiveList/Viewport/Content").GetChild(i).GetChild(0).GetComponent<Text>();
 		}
 		for (int i = 0; i < 5; i++) {
 			DefficultyButton[i] = Content.Find("Defficulty/ArchiveList/Viewport/Content").GetChild(i).GetComponent<Button>();
-			list _list = DefficultyButton[i].gameObject.AddComponent <list>();
-			_list .S = i ;
+			ListItem _list = DefficultyButton[i].gameObject.AddComponent <ListItem>();
+			_list .Index = i ;
 			DefficultyButton[i].onClick.AddListener (delegate {
-				Content.Find("Defficulty/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .S)	;
-				OnDefficulty(_list .S);
+				Content.Find("Defficulty/ArchiveList").gameObject.GetComponent<ScrollRectCenter>().On(_list .Index)	;
+				OnDefficulty(_list .Index);
 			});
 			DefficultyButton[i].GetComponent<Image>().color = new Color (0,0,0,0);
 			Defficulty[i] = Content.Find("Defficulty/ArchiveList/Viewport/Content").GetChild(i).GetChild(0).GetComponent<Text>();

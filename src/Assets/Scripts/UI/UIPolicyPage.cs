@@ -88,37 +88,37 @@ public class UIPolicyPage : TTUIPage
         for (int i = 0; i < 8; i++)
         {
             Points1[i] = transform.Find("Content2/Economic").GetChild(i).GetComponent<Button>();
-            Points1[i].gameObject.AddComponent<list>();
-            Points1[i].GetComponent<list>().S = i;
-            Points1[i].GetComponent<list>().tybe = 1;
+            Points1[i].gameObject.AddComponent<ListItem>();
+            Points1[i].GetComponent<ListItem>().Index = i;
+            Points1[i].GetComponent<ListItem>().Type = 1;
             Points1[i].onClick.AddListener(delegate ()
             {
                 AudioManager.Instance.PlayNewSound("checked", false);
-                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                ShowPointPopup(clickedButton.S, clickedButton.tybe);
+                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<ListItem>();
+                ShowPointPopup(clickedButton.Index, clickedButton.Type);
             });
 
             Points2[i] = transform.Find("Content2/RoyalPower").GetChild(i).GetComponent<Button>();
-            Points2[i].gameObject.AddComponent<list>();
-            Points2[i].GetComponent<list>().S = i;
-            Points2[i].GetComponent<list>().tybe = 2;
+            Points2[i].gameObject.AddComponent<ListItem>();
+            Points2[i].GetComponent<ListItem>().Index = i;
+            Points2[i].GetComponent<ListItem>().Type = 2;
             Points2[i].onClick.AddListener(delegate ()
             {
                 AudioManager.Instance.PlayNewSound("checked", false);
                 Debug.Log(EventSystem.current.currentSelectedGameObject.transform);
-                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                ShowPointPopup(clickedButton.S, clickedButton.tybe);
+                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<ListItem>();
+                ShowPointPopup(clickedButton.Index, clickedButton.Type);
             });
 
             Points3[i] = transform.Find("Content2/Military").GetChild(i).GetComponent<Button>();
-            Points3[i].gameObject.AddComponent<list>();
-            Points3[i].GetComponent<list>().S = i;
-            Points3[i].GetComponent<list>().tybe = 3;
+            Points3[i].gameObject.AddComponent<ListItem>();
+            Points3[i].GetComponent<ListItem>().Index = i;
+            Points3[i].GetComponent<ListItem>().Type = 3;
             Points3[i].onClick.AddListener(delegate ()
             {
                 AudioManager.Instance.PlayNewSound("checked", false);
-                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<list>();
-                ShowPointPopup(clickedButton.S, clickedButton.tybe);
+                var clickedButton = EventSystem.current.currentSelectedGameObject.transform.GetComponent<ListItem>();
+                ShowPointPopup(clickedButton.Index, clickedButton.Type);
             });
             if (i != 0)
             {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ListItem : MonoBehaviour
+{
+    public int Index;
+    public int Type;
+}

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public class list : MonoBehaviour
-{
-    public int S;
-    public int tybe;
-}
