@@ -1147,7 +1147,7 @@ public class Game : MonoBehaviour
     {
         if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned > 0)
         {
-            List<sk> choices = new List<sk>();
+            List<PolicyChoice> choices = new List<PolicyChoice>();
             //Skil_1
             for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1.Length; i++)
             {
@@ -1157,26 +1157,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            choices.Add(new sk(1, i));
+                            choices.Add(new PolicyChoice(1, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true)
                             {
-                                choices.Add(new sk(1, i));
+                                choices.Add(new PolicyChoice(1, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
-                                choices.Add(new sk(1, i));
+                                choices.Add(new PolicyChoice(1, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                             {
-                                choices.Add(new sk(1, i));
+                                choices.Add(new PolicyChoice(1, i));
                             }
                             break;
                         default:
@@ -1194,26 +1194,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            choices.Add(new sk(2, i));
+                            choices.Add(new PolicyChoice(2, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true)
                             {
-                                choices.Add(new sk(2, i));
+                                choices.Add(new PolicyChoice(2, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
-                                choices.Add(new sk(2, i));
+                                choices.Add(new PolicyChoice(2, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_2[1] == true)
                             {
-                                choices.Add(new sk(2, i));
+                                choices.Add(new PolicyChoice(2, i));
                             }
                             break;
                         default:
@@ -1231,26 +1231,26 @@ public class Game : MonoBehaviour
                     {
                         case 0:
                         case 1:
-                            choices.Add(new sk(3, i));
+                            choices.Add(new PolicyChoice(3, i));
                             break;
                         case 2:
                         case 3:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true)
                             {
-                                choices.Add(new sk(3, i));
+                                choices.Add(new PolicyChoice(3, i));
                             }
                             break;
                         case 4:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
-                                choices.Add(new sk(3, i));
+                                choices.Add(new PolicyChoice(3, i));
                             }
                             break;
                         case 5:
                         case 6:
                             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                             {
-                                choices.Add(new sk(3, i));
+                                choices.Add(new PolicyChoice(3, i));
                             }
                             break;
                         default:
@@ -1263,7 +1263,7 @@ public class Game : MonoBehaviour
                 return;
             }
             int randomIndex = UnityEngine.Random.Range(0, choices.Count);
-            switch (choices[randomIndex].tybe)
+            switch (choices[randomIndex].tree)
             {
                 case 1:
                     if (!GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id])

@@ -36,14 +36,14 @@ public class UiMenu
 }
 
 //可选政策
-public class sk
+public class PolicyChoice
 {
-    public int tybe;//政策树 1-3
+    public int tree;//政策树 1-3
     public int id;//政策编号
 
-    public sk(int tybe, int id)
+    public PolicyChoice(int tree, int id)
     {
-        this.tybe = tybe;
+        this.tree = tree;
         this.id = id;
     }
 }
