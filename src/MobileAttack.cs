@@ -1864,9 +1864,9 @@ public class MobileAttack : MonoBehaviour
             Debug.LogError("SS");
         }
     }
-    public Tile RemoteAttack(GameData.UnitType unitType, Vector3 Gopos, Vector3 Topos, int cmap, int id)
+    public Tile RemoteAttack(GameData.UnitType unitType, Vector3 Gopos, Vector3 Topos, int camp, int id)
     {
-        return MapGenerator.Instance.GridMap.initAttackParticles(unitType, Gopos, Topos, cmap, id);
+        return MapGenerator.Instance.GridMap.initAttackParticles(unitType, Gopos, Topos, camp, id);
     }
     public GameData.AttackBcke AttackDamage(UnitInfo attacker, UnitInfo target, bool Counterattack)
     {

@@ -283,20 +283,20 @@ public class Game : MonoBehaviour
     /// 花费金币
     /// </summary>
     /// <param name="amount"></param>
-    /// <param name="cmap"></param>
-    public void SpendGold(int amount, int cmap)
+    /// <param name="camp"></param>
+    public void SpendGold(int amount, int camp)
     {
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
         GameManager.Instance.Completefile.Playeinfo[player].Gold -= amount;
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -305,20 +305,20 @@ public class Game : MonoBehaviour
     /// 花费晶体
     /// </summary>
     /// <param name="amount"></param>
-    /// <param name="cmap"></param>
-    public void SpendCrystal(int amount, int cmap)
+    /// <param name="camp"></param>
+    public void SpendCrystal(int amount, int camp)
     {
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
         GameManager.Instance.Completefile.Playeinfo[player].Crystal -= amount;
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -327,19 +327,19 @@ public class Game : MonoBehaviour
     /// 增加金币
     /// </summary>
     /// <param name="amount"></param>
-    public void AddGold(int amount, int cmap)
+    public void AddGold(int amount, int camp)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Gold += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].Gold += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -348,19 +348,19 @@ public class Game : MonoBehaviour
     /// 增加水晶
     /// </summary>
     /// <param name="amount"></param>
-    public void AddCrystal(int amount, int cmap)
+    public void AddCrystal(int amount, int camp)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Crystal += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].Crystal += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -369,19 +369,19 @@ public class Game : MonoBehaviour
     /// 增加人口
     /// </summary>
     /// <param name="amount"></param>
-    public void AddPopulation(int amount, int cmap)
+    public void AddPopulation(int amount, int camp)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].Population += amount;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].Population += amount;
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
         }
@@ -390,8 +390,8 @@ public class Game : MonoBehaviour
     /// 加入研究值
     /// </summary>
     /// <param name="Number"></param>
-    /// <param name="cmap"></param>
-    public void SetAddResearchNumber(int Number, int cmap)
+    /// <param name="camp"></param>
+    public void SetAddResearchNumber(int Number, int camp)
     {
         GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber += Number;
         bool skil;
@@ -448,13 +448,13 @@ public class Game : MonoBehaviour
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 player = i;
                 break;
             }
         }
-        if (cmap == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
+        if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
         {
             Instance.UiMenu.PolicyRed = true;
             if (Instance.Menu)
@@ -1429,10 +1429,10 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 占领判定
     /// </summary>
-    /// <param name="cmap"></param>
+    /// <param name="camp"></param>
     /// <param name="tile"></param>
     /// <param name="resourcePoint"></param>
-    public void Occupy(int cmap, Tile tile, ResourcePoint resourcePoint)
+    public void Occupy(int camp, Tile tile, ResourcePoint resourcePoint)
     {
         int owner = -1;
         int occupier = -1;
@@ -1442,7 +1442,7 @@ public class Game : MonoBehaviour
             {
                 owner = i;
             }
-            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == cmap)
+            if (GameManager.Instance.Completefile.GameSettings.Camps[i] == camp)
             {
                 occupier = i;
             }
@@ -1472,7 +1472,7 @@ public class Game : MonoBehaviour
             {
                 GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints -= 1;
             }
-            VictoryPoints(cmap, 1);
+            VictoryPoints(camp, 1);
             if (!GameManager.Instance.Completefile.Playeinfo[occupier].AI)
             {
                 AudioManager.Instance.PlayNewSound("resource");
@@ -1540,9 +1540,9 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 城市占领判定
     /// </summary>
-    /// <param name="cmap"></param>
+    /// <param name="camp"></param>
     /// <param name="cityInfo"></param>
-    public void Occupy(int cmap, CityInfo cityInfo)
+    public void Occupy(int camp, CityInfo cityInfo)
     {
         int owner = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
@@ -1555,10 +1555,10 @@ public class Game : MonoBehaviour
         }
         if (owner == -1)
         {
-            cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
-            cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
-            cityInfo.info.Buildings = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Buildings);
-            cityInfo.info.Camp = cmap;
+            cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[camp].Unlocklevel);
+            cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[camp].Buildinglist);
+            cityInfo.info.Buildings = new List<int>(GameHelper.Instance.CityTybe.CityList[camp].Buildings);
+            cityInfo.info.Camp = camp;
             cityInfo.Init(true);
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[0])
             {
@@ -1585,16 +1585,16 @@ public class Game : MonoBehaviour
                         {
                             GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints -= GetVictoryPoints(cityInfo.info.Grade);
                         }
-                        VictoryPoints(cmap, GetVictoryPoints(cityInfo.info.Grade));
-                        if (cmap == cityInfo.info.Havecity && cityInfo.info.Riot)
+                        VictoryPoints(camp, GetVictoryPoints(cityInfo.info.Grade));
+                        if (camp == cityInfo.info.Havecity && cityInfo.info.Riot)
                         {
                             cityInfo.info.PreviousCamp = cityInfo.info.Camp;
-                            cityInfo.info.Camp = cmap;
+                            cityInfo.info.Camp = camp;
                             cityInfo.info.Riot = false;
                             cityInfo.Init(true);
                             cityInfo.Activation(cityInfo.Tile.Activation);
                             //恢复原先的社会管理和原有的建筑
-                            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].AI)
+                            if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].AI)
                             {
                                 TinyTeam.UI.TTUIPage.ShowPage<UIRecoveryPage>(cityInfo);
                             }
@@ -1609,7 +1609,7 @@ public class Game : MonoBehaviour
                                 {
                                     cityInfo.info.Havecity = oldCamp;
                                 }
-                                cityInfo.info.Camp = cmap;
+                                cityInfo.info.Camp = camp;
                                 TinyTeam.UI.TTUIPage.ShowPage<UIIsRiotPage>(cityInfo);
                                 break;
                             }
@@ -1628,11 +1628,11 @@ public class Game : MonoBehaviour
                                 {
                                     if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[1])
                                     {
-                                        Instance.AddGold(6, cmap);
+                                        Instance.AddGold(6, camp);
                                     }
                                     else
                                     {
-                                        Instance.AddGold(3, cmap);
+                                        Instance.AddGold(3, camp);
                                     }
                                 }
                                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
@@ -1649,13 +1649,13 @@ public class Game : MonoBehaviour
                                 {
                                     cityInfo.info.Riot = false;
                                     //原始属性的重组
-                                    cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[cmap].Unlocklevel);
-                                    cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[cmap].Buildinglist);
+                                    cityInfo.info.Unlocklevel = new List<int>(GameHelper.Instance.CityTybe.CityList[camp].Unlocklevel);
+                                    cityInfo.info.Buildinglist = new List<Buildinglist>(GameHelper.Instance.CityTybe.CityList[camp].Buildinglist);
                                     if (!wasRiot)
                                     {
                                         foreach (var i2 in GameHelper.Instance.CityTybe.CityList)
                                         {
-                                            if (i2.Camp == cmap)
+                                            if (i2.Camp == camp)
                                             {
                                                 List<int> NewBuildings = new List<int>();
                                                 foreach (var j in i2.Buildinglist)
@@ -1736,7 +1736,7 @@ public class Game : MonoBehaviour
                                         GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp)].Population -= Instance.CityGetPopulation(cityInfo);
                                     }
                                 }
-                                cityInfo.info.Camp = cmap;
+                                cityInfo.info.Camp = camp;
                             }
                             cityInfo.Activation(cityInfo.Tile.Activation);
                             if (Instance.List[owner].City.Count == 0)
@@ -1855,11 +1855,11 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 获得杀害点数
     /// </summary>
-    /// <param name="cmap"></param>
+    /// <param name="camp"></param>
     /// <param name="count"></param>
-    public void unitVictoryPoints(int cmap, int count)
+    public void unitVictoryPoints(int camp, int count)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].AnnihilatedUnit += count;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].AnnihilatedUnit += count;
     }
     /// <summary>
     /// 回收
@@ -1996,9 +1996,9 @@ public class Game : MonoBehaviour
         }
         Conversion(4, 0, unitInfo);
     }
-    public void DestroyPlayer(int cmap)
+    public void DestroyPlayer(int camp)
     {
-        int player = GameManager.Instance.GetPlayerOfCamp(cmap);
+        int player = GameManager.Instance.GetPlayerOfCamp(camp);
         for (int i = 0; i < List[player].City.Count; i++)
         {
             List[player].City[i].CityInfo.OnReset();

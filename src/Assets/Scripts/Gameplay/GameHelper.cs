@@ -117,21 +117,21 @@ public class GameHelper : MonoBehaviour
         return null;
     }
 
-    public GameData.Unit Price(bool Hero, int cmap, int id, int inteID,int Grade,List<int> buildings)
+    public GameData.Unit Price(bool Hero, int camp, int id, int inteID,int Grade,List<int> buildings)
     {
         GameData.Unit unit = new GameData.Unit();
-        unit.Camp = cmap;
+        unit.Camp = camp;
         unit.ID = id;
         unit.Grade = 0;
         unit.inteID = inteID;
 
-        unit.Name = LocalizationManager.Get("unit_" + cmap + "_" + id + "_" + Hero.ToString());
-        GameData.UnitList UnitList = GetUnitList(cmap, id, Hero);
+        unit.Name = LocalizationManager.Get("unit_" + camp + "_" + id + "_" + Hero.ToString());
+        GameData.UnitList UnitList = GetUnitList(camp, id, Hero);
        
         if (!Hero)
         {
-            unit.Sprite = Instance.GameSprites.Map.Unit[cmap].Sprite[id];
-            unit.Arms = Instance.GameSprites.Map.Arms[cmap].Sprite[id];
+            unit.Sprite = Instance.GameSprites.Map.Unit[camp].Sprite[id];
+            unit.Arms = Instance.GameSprites.Map.Arms[camp].Sprite[id];
         }
         else
         {
@@ -158,11 +158,11 @@ public class GameHelper : MonoBehaviour
 
         int exp = 0;
 
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].SkillTree.Skil_3[6]&& !unit.sk15)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].SkillTree.Skil_3[6]&& !unit.sk15)
         {
             unit.SKill.Add(15);
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(cmap)].SkillTree.Skil_3[5]&&Grade >= 2)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].SkillTree.Skil_3[5]&&Grade >= 2)
         {
             exp++;
         }

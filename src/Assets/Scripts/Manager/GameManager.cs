@@ -234,11 +234,11 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// 由阵营找到玩家（没有该阵营时为第一个玩家）
     /// </summary>
-    public int GetPlayerOfCamp(int cmap)
+    public int GetPlayerOfCamp(int camp)
     {
         for (int i = 0; i < Completefile.GameSettings.Camps.Length; i++)
         {
-            if (Completefile.GameSettings.Camps[i] == cmap)
+            if (Completefile.GameSettings.Camps[i] == camp)
             {
                 return i;
             }
