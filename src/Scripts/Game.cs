@@ -1106,10 +1106,10 @@ public class Game : MonoBehaviour
 
             }
         }
-        int Cmap = GameManager.Instance.Completefile.Playeinfo[player].Camp;
+        int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         foreach (var i in List[player].Farmland)
         {
-            if (Cmap == 0)
+            if (camp == 0)
             {
                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[4])
                 {
@@ -1412,11 +1412,11 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 获得胜利点数
     /// </summary>
-    /// <param name="Cmap"></param>
+    /// <param name="camp"></param>
     /// <param name="points"></param>
-    public void VictoryPoints(int Cmap, int points)
+    public void VictoryPoints(int camp, int points)
     {
-        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Cmap)].VictoryPoints += points;
+        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(camp)].VictoryPoints += points;
     }
     /// <summary>
     /// 获得胜利点数

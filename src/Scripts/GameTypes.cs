@@ -49,15 +49,15 @@ public class PolicyChoice
 }
 
 //阵营胜利点
-public class CmapVictoryPoints
+public class CampVictoryPoints
 {
     public int VictoryPoints;
-    public int Cmap;
+    public int Camp;
 
-    public CmapVictoryPoints(int VictoryPoints, int Cmap)
+    public CampVictoryPoints(int VictoryPoints, int Camp)
     {
         this.VictoryPoints = VictoryPoints;
-        this.Cmap = Cmap;
+        this.Camp = Camp;
     }
 }
 

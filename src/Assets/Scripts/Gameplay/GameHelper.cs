@@ -56,14 +56,14 @@ public class GameHelper : MonoBehaviour
         CityNames = null ;
     }
 
-    public void initBanner(BannerInfo BannerInfo, int Cmap, GameData.Banner Banner)
+    public void initBanner(BannerInfo BannerInfo, int camp, GameData.Banner Banner)
     {
         BannerInfo.Banner = Banner;
         int campIndex = 0;
         int resourceIndex = 0;
-        if ( Cmap != -1)
+        if ( camp != -1)
         {
-            campIndex = Cmap + 1;
+            campIndex = camp + 1;
         }
         else
         {
@@ -86,13 +86,13 @@ public class GameHelper : MonoBehaviour
 
         BannerInfo.spriteRenderer.sprite = Instance.GameSprites.Map.Banner[resourceIndex].Sprite[campIndex];
     }
-    public GameData.UnitList GetUnitList(int Cmap, int Id, bool hero)
+    public GameData.UnitList GetUnitList(int camp, int Id, bool hero)
     {
         foreach (var item in UnitTybe.UnitList)
         {
             if (hero)
             {
-                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Hero)
+                if (item.cmap == camp && item.id == Id && item.unittype == UnitType.Hero)
                 {
                     GameData.UnitList copy = (UnitList)item.Clone();
                     copy.skill = new List<int>(item.skill);
@@ -102,7 +102,7 @@ public class GameHelper : MonoBehaviour
             }
             else
             {
-                if (item.cmap == Cmap && item.id == Id && item.unittype == UnitType.Soldier)
+                if (item.cmap == camp && item.id == Id && item.unittype == UnitType.Soldier)
                 {
                     GameData.UnitList copy = (UnitList)item.Clone();
                     copy.skill = new List<int>(item.skill);

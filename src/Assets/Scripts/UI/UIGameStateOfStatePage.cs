@@ -17,7 +17,7 @@ public class UIGameStateOfStatePage : TTUIPage
 	public Text ResourcesGtext;
 	public VictoryPoints[] Resources = new VictoryPoints[3];
 	public VictoryPoints[] Building = new VictoryPoints[3];
-	public List<CmapVictoryPoints> CmapVictoryPoints = new List<CmapVictoryPoints>();
+	public List<CampVictoryPoints> CampVictoryPoints = new List<CampVictoryPoints>();
 	public UIGameStateOfStatePage() : base(UIType.Fixed, UIMode.DoNothing, UICollider.None)
     {
 		uiPath = "Game/UIGameStateOfStatePage";
@@ -119,15 +119,15 @@ public class UIGameStateOfStatePage : TTUIPage
 		//重新加载排名
 		if (GameManager.Instance.Completefile.GameSettings.GameMode == GameMode.Dominate)
 		{
-			CmapVictoryPoints.Clear();
+			CampVictoryPoints.Clear();
 
 			for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
 			{
-				CmapVictoryPoints.Add(new CmapVictoryPoints(GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints,
+				CampVictoryPoints.Add(new CampVictoryPoints(GameManager.Instance.Completefile.Playeinfo[i].VictoryPoints,
 					GameManager.Instance.Completefile.Playeinfo[i].Camp));
 			}
 			//按照分数进行排序
-			CmapVictoryPoints.Sort(delegate (CmapVictoryPoints a, CmapVictoryPoints b)
+			CampVictoryPoints.Sort(delegate (CampVictoryPoints a, CampVictoryPoints b)
 			{
 				if (a.VictoryPoints == b.VictoryPoints)
 					return 0;
@@ -139,7 +139,7 @@ public class UIGameStateOfStatePage : TTUIPage
 			{
 				if (i < GameManager.Instance.Completefile.Playeinfo.Count)
 				{
-					VictoryPoints[i].Show(GameManager.Instance.GetPlayerOfCamp(CmapVictoryPoints[i].Cmap));
+					VictoryPoints[i].Show(GameManager.Instance.GetPlayerOfCamp(CampVictoryPoints[i].Camp));
 				}
 				else
 				{
@@ -147,7 +147,7 @@ public class UIGameStateOfStatePage : TTUIPage
 				}
 			}
 
-			CmapVictoryPoints.Clear();
+			CampVictoryPoints.Clear();
 		}
 		//重新加载资源收入情况
 		for (int i = 0; i < 3; i++)
