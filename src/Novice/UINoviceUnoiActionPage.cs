@@ -36,7 +36,7 @@ public class UINoviceUnoiActionPage : TTUIPage
                 Click.GetComponent<RectTransform>().anchoredPosition = new Vector2(165, -10);
             }
 
-            CameraController.Instance.Camermobile(4);
+            CameraController.Instance.NoviceStep(4);
             Click.gameObject.SetActive(false);
             mobile();
         });
@@ -72,7 +72,7 @@ public class UINoviceUnoiActionPage : TTUIPage
             Click.onClick.RemoveAllListeners();
             Click.onClick.AddListener(() =>
             {
-                CameraController.Instance.Camermobile(3);
+                CameraController.Instance.NoviceStep(3);
                 Click.gameObject.SetActive(false);
             });
         
@@ -95,7 +95,7 @@ public class UINoviceUnoiActionPage : TTUIPage
                     Click.onClick.AddListener(()=>
                     {
                         AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-                        CameraController.Instance.Camermobile(5);
+                        CameraController.Instance.NoviceStep(5);
                         Click.gameObject.SetActive(false);
                     });
                     

@@ -414,7 +414,7 @@ public class CameraController : MonoBehaviour
     }
 
     public void ClickOccupied() {
-        Camermobile(1);
+        NoviceStep(1);
         for (int i = 0; i < MapGenerator.Instance.GridMap.Vision.Count; i++) {
             if (MapGenerator.Instance.GridMap.Vision[i].Position == new Vector3(2,7, 0)) {
                 StartCoroutine(MobileAttack.instance.GoOccupation(new Vector3(2, 7, 0), Selected.GetComponent<Tile>(), MapGenerator.Instance.GridMap.Vision[i].GetComponent<AttackInfo>().mobile));
@@ -426,22 +426,22 @@ public class CameraController : MonoBehaviour
 
 
 
-    public void Camermobile(int step) {
+    public void NoviceStep(int step) {
         switch(step) {
             case 1:
-                StartCoroutine(camermobile());
+                StartCoroutine(panToGoldMine());
                 break;
             case 2:
-                StartCoroutine(camermobile2());
+                StartCoroutine(panToCity());
                 break;
             case 3:
-                StartCoroutine(camermobile3());
+                StartCoroutine(moveTowardEnemy());
                 break;
             case 4:
-                StartCoroutine(camermobile4());
+                StartCoroutine(panBackToWarrior());
                 break;
             case 5:
-                StartCoroutine(camermobile5());
+                StartCoroutine(attackEnemy());
                 break;
 
         }
@@ -459,7 +459,7 @@ public class CameraController : MonoBehaviour
             TTUIPage.ShowPage<UINoviceIntroducePage>(Wait1);
         }
     }
-    IEnumerator camermobile() {
+    IEnumerator panToGoldMine() {
         yield return new WaitForSeconds(0.5f);
         while (Camerapos != new Vector3(-5,5,-10)) {
             
@@ -467,14 +467,14 @@ public class CameraController : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
     }
-    IEnumerator camermobile2() {
+    IEnumerator panToCity() {
         yield return new WaitForSeconds(0f);
         while (Camerapos != new Vector3(-7, 5, -10)) {
             Instance.Camerapos = Vector3.MoveTowards(Instance.Camerapos, new Vector3(-7, 5, -10), 0.1f);
             yield return new WaitForEndOfFrame();
         }
     }
-    IEnumerator camermobile3() {
+    IEnumerator moveTowardEnemy() {
         for (int i = 0; i < MapGenerator.Instance.GridMap.Vision.Count; i++) {
             if (MapGenerator.Instance.GridMap.Vision[i].Position == new Vector3(3, 6, 0)) {
                 StartCoroutine(MobileAttack.instance.GoPos(new Vector3(3, 6, 0), Selected.GetComponent<Tile>(), MapGenerator.Instance.GridMap.Vision[i].GetComponent<AttackInfo>().mobile));
@@ -488,14 +488,14 @@ public class CameraController : MonoBehaviour
         }
         TTUIPage.ShowPage<UINoviceUnoiActionPage>(1);
     }
-    IEnumerator camermobile4() {
+    IEnumerator panBackToWarrior() {
         while (Camerapos != new Vector3(-5, 5, -10)) {
             Instance.Camerapos = Vector3.MoveTowards(Instance.Camerapos, new Vector3(-5, 5, -10), 0.1f);
             yield return new WaitForEndOfFrame();
         }
         TTUIPage.ShowPage<UINoviceUnoiActionPage>(-1);
     }
-    IEnumerator camermobile5() {
+    IEnumerator attackEnemy() {
         for (int i = 0; i < MapGenerator.Instance.GridMap.Vision.Count; i++) {
             if (MapGenerator.Instance.GridMap.Vision[i].Position == new Vector3(4, 6, 0)) {
                 StartCoroutine(MobileAttack.instance.GoAttack(new Vector3(4, 6, 0), Selected.GetComponent<Tile>(), MapGenerator.Instance.GridMap.Vision[i].GetComponent<AttackInfo>().AttackPos, MapGenerator.Instance.GridMap.Vision[i].GetComponent<AttackInfo>().AttackPosmobile));

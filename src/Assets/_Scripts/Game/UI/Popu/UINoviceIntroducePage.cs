@@ -50,7 +50,7 @@ public class UINoviceIntroducePage : TTUIPage {
             Button.onClick.AddListener(delegate() {
                 transform.Find("Click2").gameObject.SetActive(false);
                 AudioManager.Instance.PlayNewSound("checked");
-                CameraController.Instance.Camermobile(2);
+                CameraController.Instance.NoviceStep(2);
                 text.text = LocalizationManager.Get("guidance_6");
                 transform.Find("Text").GetComponent<Animation>().Play("Moveup");
                 CameraController.Instance.Wait1 = true;
@@ -72,7 +72,7 @@ public class UINoviceIntroducePage : TTUIPage {
                  transform.GetChild(3).GetChild(3).GetComponent<Image>().raycastTarget = true;
                  transform.Find("Click2").gameObject.SetActive(false);
                  AudioManager.Instance.PlayNewSound("checked");
-                 CameraController.Instance.Camermobile(2);
+                 CameraController.Instance.NoviceStep(2);
                  text.text = LocalizationManager.Get("guidance_6");
                  transform.Find("Text").GetComponent<Animation>().Play("Moveup");
                  CameraController.Instance.Wait1 = true;
