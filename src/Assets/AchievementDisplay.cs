@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class AchievementDisplay : MonoBehaviour
 {
-    public bool up;
+    public bool showing;
     public Text text;
     public Button Button;
     public Image Image;
@@ -24,7 +24,7 @@ public class AchievementDisplay : MonoBehaviour
         if (Game.Instance.achievements.Count > 0)
         {
             clicked =false;
-            up = true;
+            showing = true;
             Debug.Log(Game.Instance.achievements[0]);
             Image.sprite = GameHelper.Instance.GameSprites.UI.Achievement[Game.Instance.achievements[0]];
             text.text = LocalizationManager.Get("achievementreached") + ":" + LocalizationManager.Get("achievement_" + (Game.Instance.achievements[0] + 1));
@@ -42,7 +42,7 @@ public class AchievementDisplay : MonoBehaviour
         }
         else
         {
-            up = false;
+            showing = false;
         }
     }
 

@@ -5,7 +5,7 @@ public class Content : MonoBehaviour
 {
     public RectTransform RectTransform;
     public float MoveToCenterSpeed = 10;
-    public bool up;
+    public bool moving;
     private int targetX;
     private Image[] buttonimage;
     private Text[] buttontext;
@@ -34,7 +34,7 @@ public class Content : MonoBehaviour
             default:
                 break;
         }
-        up = true;
+        moving = true;
     }
 
     public void Button(int id)
@@ -68,7 +68,7 @@ public class Content : MonoBehaviour
 
     private void Update()
     {
-        if (up)
+        if (moving)
         {
             Vector2 vec2 = RectTransform.anchoredPosition;
             vec2.x = Mathf.Lerp(RectTransform.anchoredPosition.x, targetX, MoveToCenterSpeed * Time.deltaTime * 1.5f);
@@ -76,7 +76,7 @@ public class Content : MonoBehaviour
             if (System.Math.Abs(RectTransform.anchoredPosition.x - targetX) < 0.01f)
             {
                 RectTransform.anchoredPosition = new Vector2(targetX, 0);
-                up = false;
+                moving = false;
             }
         }
     }

@@ -2173,7 +2173,7 @@ public class Game : MonoBehaviour
         GameManager.Instance.GameAchievements.achievementlist[id] = true;
         GameManager.Instance.SaveAchievements();
         achievements.Add(id);
-        if (!achievementDisplay.up)
+        if (!achievementDisplay.showing)
         {
             achievementDisplay.Display();
         }
@@ -2183,7 +2183,7 @@ public class Game : MonoBehaviour
         if (TMP)
         {
             TMP = false;
-            if (!achievementDisplay.up)
+            if (!achievementDisplay.showing)
             {
                 achievementDisplay.Display();
             }
