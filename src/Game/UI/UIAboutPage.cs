@@ -10,7 +10,7 @@ public class UIAboutPage : TTUIPage
     public Button Email;
     public Text UIName;
     public Text About;
-    public Text AbuoutFacebook;
+    public Text AboutFacebook;
     public Text AboutEmail;
     public Text About2;
     public Text AboutMusic;
@@ -47,7 +47,7 @@ public class UIAboutPage : TTUIPage
 
         UIName = transform.GetChild(1).GetComponent<Text>();
         About = transform.GetChild(3).GetComponent<Text>();
-        AbuoutFacebook = transform.GetChild(4).GetChild(0).GetChild(0).GetComponent<Text>();
+        AboutFacebook = transform.GetChild(4).GetChild(0).GetChild(0).GetComponent<Text>();
         AboutEmail = transform.GetChild(5).GetChild(0).GetChild(0).GetComponent<Text>();
 
         About2 = transform.GetChild(6).GetComponent<Text>();
@@ -60,7 +60,7 @@ public class UIAboutPage : TTUIPage
 
     public override void Refresh()
     {
-         AbuoutFacebook.text=LocalizationManager.Get("about_facebook");
+         AboutFacebook.text=LocalizationManager.Get("about_facebook");
         UIName.text = LocalizationManager.Get("about");
         About.text = LocalizationManager.Get("about_text");
         AboutEmail.text = LocalizationManager.Get("about_email");

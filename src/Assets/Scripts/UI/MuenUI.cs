@@ -68,7 +68,7 @@ public class MuenUI : MonoBehaviour
         Delay.gameObject.SetActive(false);
     }
 
-    public void ss()
+    public void CloseCampPage()
     {
         TTUIPage.ClosePage<UIGameCampPage>();
     }

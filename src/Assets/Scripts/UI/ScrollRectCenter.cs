@@ -6,7 +6,7 @@ using UnityEngine;
 public class ScrollRectCenter : MonoBehaviour
 {
     //设置界面中的列表编号（3 玩家数，4 模式，5 难度）
-    public int S;
+    public int ListNumber;
     //当前居中的子项
     public int _curCenterChildIndex;
 

@@ -60,11 +60,11 @@ public class UIGameSettingsPage : TTUIPage
 		Tips = Content.Find ("GameMode/Button").GetComponent<Button> ();
 		DefficultyText = Content.Find ("Defficulty/Txet").GetComponent<Text> ();
 		ScrollRectCenter[0] = Content.Find ("Player/ArchiveList").gameObject.AddComponent<ScrollRectCenter> ();
-		ScrollRectCenter[0].S = 3;
+		ScrollRectCenter[0].ListNumber = 3;
 		ScrollRectCenter[1] = Content.Find ("GameMode/ArchiveList").gameObject.AddComponent<ScrollRectCenter> ();
-		ScrollRectCenter[1].S = 4;
+		ScrollRectCenter[1].ListNumber = 4;
 		ScrollRectCenter[2] = Content.Find ("Defficulty/ArchiveList").gameObject.AddComponent<ScrollRectCenter> ();
-		ScrollRectCenter[2].S = 5;
+		ScrollRectCenter[2].ListNumber = 5;
 
 		Tips.onClick.AddListener (delegate {
 			ModeTips.SetActive(true);

@@ -327,35 +327,35 @@ public class UIPolicyPage : TTUIPage
 
 
     }
-    public void ShowPointPopup(int point, int tybe)
+    public void ShowPointPopup(int point, int type)
     {
         if (point == 0)
         {
-            ShowPopup(tybe);
+            ShowPopup(type);
         }
         else
         {
-            switch (tybe)
+            switch (type)
             {
                 case 1:
                     if (!SkillTree.Skil_1[point - 1])
                     {
-                        ShowPopup(tybe, point - 1, false);
+                        ShowPopup(type, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, point - 1, true);
+                        ShowPopup(type, point - 1, true);
                     }
                     break;
 
                 case 2:
                     if (!SkillTree.Skil_2[point - 1])
                     {
-                        ShowPopup(tybe, point - 1, false);
+                        ShowPopup(type, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, point - 1, true);
+                        ShowPopup(type, point - 1, true);
                     }
                     break;
 
@@ -363,11 +363,11 @@ public class UIPolicyPage : TTUIPage
                 case 3:
                     if (!SkillTree.Skil_3[point - 1])
                     {
-                        ShowPopup(tybe, point - 1, false);
+                        ShowPopup(type, point - 1, false);
                     }
                     else
                     {
-                        ShowPopup(tybe, point - 1, true);
+                        ShowPopup(type, point - 1, true);
                     }
                     break;
             }
