@@ -40,7 +40,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
             {
                 riotTime--;
-                if (GameManager.Instance.CurrentCamp() == 4)
+                if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                 {
                     MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
                 }
@@ -164,7 +164,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[4])
             {
                 riotTime--;
-                if (GameManager.Instance.CurrentCamp() == 4)
+                if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                 {
                     MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
                 }

@@ -70,7 +70,7 @@ public override void Refresh()
                 case 0:
                     supply = supply + 2;
                     break;
-                case 3:
+                case (int)GameData.Building.library:
                     gold = gold + 2;
                     break;
                 case 13:
@@ -104,7 +104,7 @@ public override void Refresh()
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Skil_2[5] == true&&info.Grade>=3)
         {
-            if (info.Camp != 3)
+            if (info.Camp != (int)Camps.Spright)
             {
                 crystal = crystal + 1;
             }
@@ -114,7 +114,7 @@ public override void Refresh()
                 crystal = crystal + 1;
             }
         }
-        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_2[2] == true&&info.Camp== 2)
+        if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(info.Camp)].SkillTree.Skil_2[2] == true&&info.Camp== (int)Camps.mechanical)
         {
             gold = gold + 2;
         }

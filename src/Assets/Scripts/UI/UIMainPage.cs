@@ -96,7 +96,7 @@ public class UIMainPage : TTUIPage
 	{
 
 		QuitText.text = LocalizationManager.Get ("exit&save");
-		if (GameManager.Instance.SettingsDate.language == 0) {
+		if (GameManager.Instance.SettingsDate.language == GameData.languages.Chinese) {
 			NewGameText.fontStyle = FontStyle.Normal;
 			RankingText.fontStyle = FontStyle.Normal;
 			AchievementText.fontStyle = FontStyle.Normal;

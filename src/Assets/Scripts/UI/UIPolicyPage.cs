@@ -250,7 +250,7 @@ public class UIPolicyPage : TTUIPage
         Unlock_Unlocktext.text = LocalizationManager.Get("unlock");
         Unlock_Canceltext.text = LocalizationManager.Get("cancel");
 
-        if((int)GameManager.Instance.SettingsDate.language == 0)
+        if(GameManager.Instance.SettingsDate.language == languages.Chinese)
         {
             EconomicText.fontSize = 50;
             RoyalPowerText.fontSize = 50;
