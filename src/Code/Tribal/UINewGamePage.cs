@@ -46,7 +46,7 @@ public class UINewGamePage : TTUIPage
 
     private Archivelltem currentItem;
 
-    private List<GameObject> ArchivelItemS = new List<GameObject>();
+    private List<GameObject> ArchiveItems = new List<GameObject>();
 
     public UINewGamePage()
             : base(UIType.Normal, UIMode.HideOther, UICollider.Normal)
@@ -118,11 +118,11 @@ public class UINewGamePage : TTUIPage
 
     public void OnDestroy()
     {
-        foreach (GameObject archivelItem in ArchivelItemS)
+        foreach (GameObject archiveItem in ArchiveItems)
         {
-            Object.Destroy(archivelItem);
+            Object.Destroy(archiveItem);
         }
-        ArchivelItemS.Clear();
+        ArchiveItems.Clear();
     }
 
     public override void Refresh()
@@ -212,7 +212,7 @@ public class UINewGamePage : TTUIPage
             gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(BranchesDelete);
             gameObject.transform.GetChild(1).GetChild(0).GetComponent<Button>().onClick.AddListener(BranchesStart);
             gameObject.SetActive(value: true);
-            ArchivelItemS.Add(gameObject);
+            ArchiveItems.Add(gameObject);
         }
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
@@ -242,7 +242,7 @@ public class UINewGamePage : TTUIPage
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.SetSiblingIndex(1);
         gameObject.GetComponent<global::Archivelltem>().Refresh(Archive, number);
-        ArchivelItemS.Add(gameObject);
+        ArchiveItems.Add(gameObject);
         gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>()
             .onClick.AddListener(OnClickDeleteItem);
         gameObject.transform.GetChild(1).GetChild(0).GetComponent<Button>()

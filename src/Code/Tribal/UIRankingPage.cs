@@ -39,7 +39,7 @@ public class UIRankingPage : TTUIPage
 
     private bool Single = true;
 
-    private List<GameObject> RankingItemS = new List<GameObject>();
+    private List<GameObject> RankingItems = new List<GameObject>();
 
     private Color color1 = new Color(0.98f, 0.282f, 0.561f, 0.8f);
 
@@ -139,11 +139,11 @@ public class UIRankingPage : TTUIPage
 
     public void OnDestroy()
     {
-        foreach (GameObject rankingItemS in RankingItemS)
+        foreach (GameObject rankingItem in RankingItems)
         {
-            Object.Destroy(rankingItemS);
+            Object.Destroy(rankingItem);
         }
-        RankingItemS.Clear();
+        RankingItems.Clear();
         Ranking = null;
     }
 
@@ -188,6 +188,6 @@ public class UIRankingPage : TTUIPage
         gameObject.transform.localScale = Vector3.one;
         gameObject.GetComponent<global::RankingItem>().Show(Rankings, rank);
         gameObject.SetActive(value: true);
-        RankingItemS.Add(gameObject);
+        RankingItems.Add(gameObject);
     }
 }

@@ -58,16 +58,16 @@ public class UIcityUpPage : TinyTeam.UI.TTUIPage
             ClosePage<UIGameMenuPage>();
         }
     
-    int Gold = 0;
+    int gold = 0;
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
     {
-        Gold = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold);
+        gold = Mathf.RoundToInt(0.7f * CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold);
     }
     else
     {
-        Gold = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
+        gold = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
     }
-        if (Game.Instance.GetGold() >= Gold && Game.Instance.GetCrystal() >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal
+        if (Game.Instance.GetGold() >= gold && Game.Instance.GetCrystal() >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal
             &&CityInfo.info.Riot==false&&CityInfo.info.use==false)
         {
             Button.interactable = true;
@@ -77,7 +77,7 @@ public class UIcityUpPage : TinyTeam.UI.TTUIPage
         }
         ButtonText.text = LocalizationManager.Get("upgrade");
         Name.text = LocalizationManager.Get("upgrade_to") +(CityInfo.info.Grade+2).ToString() + LocalizationManager.Get("level");
-        if (Gold == 0)
+        if (gold == 0)
         {
             GoldText.gameObject.SetActive(false);
             transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
@@ -108,7 +108,7 @@ public class UIcityUpPage : TinyTeam.UI.TTUIPage
             CrystalText.GetComponent<RectTransform>().anchoredPosition = new Vector2(475, -50);
             transform.GetChild(0).GetChild(2).GetComponent<RectTransform>().anchoredPosition = new Vector2(525, -50);
         }
-        GoldText.text = Gold.ToString();
+        GoldText.text = gold.ToString();
         CrystalText.text = CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal.ToString();
         Info.text = LocalizationManager.Get("upgrade_text");
         Sprite.sprite = GameHelper.Instance.GameSprites.UI.CityUP[CityInfo.info.Camp].Sprite[CityInfo.info.Grade + 1];
