@@ -187,32 +187,32 @@ public class UINewGamePage : TTUIPage
         }
         if (!GameManager.Instance.SettingsDate.Delet)
         {
-            GameObject gameObject = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
-            Object.Destroy(gameObject.GetComponent<global::Archivelltem>());
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.SetSiblingIndex(1);
-            gameObject.transform.GetChild(0).GetComponent<Image>().sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.PlayerCampSprite[0];
-            gameObject.transform.GetChild(1).GetChild(0).GetChild(0)
+            GameObject item = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
+            Object.Destroy(item.GetComponent<global::Archivelltem>());
+            item.transform.localScale = Vector3.one;
+            item.transform.SetSiblingIndex(1);
+            item.transform.GetChild(0).GetComponent<Image>().sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.PlayerCampSprite[0];
+            item.transform.GetChild(1).GetChild(0).GetChild(0)
                 .GetComponent<Text>()
                 .text = LocalizationManager.Get("guidance_name");
-            Object.Destroy(gameObject.transform.GetChild(1).GetChild(0).GetChild(1).gameObject);
-            Object.Destroy(gameObject.transform.GetChild(1).GetChild(0).GetChild(2).gameObject);
-            Object.Destroy(gameObject.transform.GetChild(1).GetChild(0).GetChild(3).gameObject);
-            gameObject.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 110f);
-            gameObject.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+            Object.Destroy(item.transform.GetChild(1).GetChild(0).GetChild(1).gameObject);
+            Object.Destroy(item.transform.GetChild(1).GetChild(0).GetChild(2).gameObject);
+            Object.Destroy(item.transform.GetChild(1).GetChild(0).GetChild(3).gameObject);
+            item.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 110f);
+            item.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
             if (GameManager.Instance.SettingsDate.CompleteNewbieGuide)
             {
-                gameObject.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: true);
+                item.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: true);
             }
             else
             {
-                gameObject.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: false);
+                item.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: false);
             }
-            gameObject.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: true);
-            gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(BranchesDelete);
-            gameObject.transform.GetChild(1).GetChild(0).GetComponent<Button>().onClick.AddListener(BranchesStart);
-            gameObject.SetActive(value: true);
-            ArchiveItems.Add(gameObject);
+            item.transform.GetChild(1).GetChild(1).gameObject.SetActive(value: true);
+            item.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(BranchesDelete);
+            item.transform.GetChild(1).GetChild(0).GetComponent<Button>().onClick.AddListener(BranchesStart);
+            item.SetActive(value: true);
+            ArchiveItems.Add(item);
         }
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
@@ -238,16 +238,16 @@ public class UINewGamePage : TTUIPage
 
     public void CreateArchiveItem(GameData.Archive Archive, int number)
     {
-        GameObject gameObject = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.SetSiblingIndex(1);
-        gameObject.GetComponent<global::Archivelltem>().Refresh(Archive, number);
-        ArchiveItems.Add(gameObject);
-        gameObject.transform.GetChild(1).GetChild(1).GetComponent<Button>()
+        GameObject item = Object.Instantiate(Archivelltem, Archivelltem.transform.parent);
+        item.transform.localScale = Vector3.one;
+        item.transform.SetSiblingIndex(1);
+        item.GetComponent<global::Archivelltem>().Refresh(Archive, number);
+        ArchiveItems.Add(item);
+        item.transform.GetChild(1).GetChild(1).GetComponent<Button>()
             .onClick.AddListener(OnClickDeleteItem);
-        gameObject.transform.GetChild(1).GetChild(0).GetComponent<Button>()
+        item.transform.GetChild(1).GetChild(0).GetComponent<Button>()
             .onClick.AddListener(StartTheGame);
-        gameObject.SetActive(value: true);
+        item.SetActive(value: true);
     }
 
     public void StartTheGame()

@@ -184,10 +184,10 @@ public class UIRankingPage : TTUIPage
 
     public void CreateRankingItem(GameData.Rankings Rankings, int rank)
     {
-        GameObject gameObject = Object.Instantiate(Item, Item.transform.parent);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.GetComponent<global::RankingItem>().Show(Rankings, rank);
-        gameObject.SetActive(value: true);
-        RankingItems.Add(gameObject);
+        GameObject item = Object.Instantiate(Item, Item.transform.parent);
+        item.transform.localScale = Vector3.one;
+        item.GetComponent<global::RankingItem>().Show(Rankings, rank);
+        item.SetActive(value: true);
+        RankingItems.Add(item);
     }
 }
