@@ -49,9 +49,9 @@ public class MuenUI : MonoBehaviour
             if (GameManager.Instance.SettingsDate.PopupComment)
             {
 
-                foreach (var v in MuenUISprites.wins)
+                foreach (var winCount in MuenUISprites.wins)
                 {
-                    if (v == GameManager.Instance.SettingsDate.Wins)
+                    if (winCount == GameManager.Instance.SettingsDate.Wins)
                     {
                         TTUIPage.ShowPage<UIPopupCommenPage>();
                     }

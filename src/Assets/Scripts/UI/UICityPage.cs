@@ -48,9 +48,9 @@ public override void Awake(GameObject go) {
     }
 public override void Refresh()
     {
-        foreach (GameObject c in _UnitItem)
+        foreach (GameObject item in _UnitItem)
 {
-    GameObject.Destroy(c.gameObject);
+    GameObject.Destroy(item.gameObject);
 }
         _UnitItem.Clear();
 
@@ -62,10 +62,10 @@ public override void Refresh()
         int gold = info.Grade+1;
         int crystal=0;
         int supply = 2;
-        foreach (var c in info.Buildings)
+        foreach (var building in info.Buildings)
         {
            
-         switch (c)
+         switch (building)
             {
                 case 0:
                     supply = supply + 2;
@@ -133,14 +133,14 @@ public override void Refresh()
         Grade.text =LocalizationManager.Get("level") + (info.Grade + 1).ToString();
         Sprite.sprite = GameHelper.Instance.GameSprites.UI.UICity[info.Camp+1].Sprite[info.Grade];
 
-        foreach (var c in info.Buildings)
+        foreach (var building in info.Buildings)
         {
                 GameObject go = GameObject.Instantiate(BuildingItem, BuildingItem.transform.parent);
                 _UnitItem.Add(go);
                 Button Button= go.transform.GetComponent<Button>();
                 Button.gameObject.AddComponent<BuildingInfo>();
-             go.transform.GetComponent<Image>().sprite= GameHelper.Instance.GameSprites.UI.UIBuilding[c];
-             Button.GetComponent<BuildingInfo>().ID = c;
+             go.transform.GetComponent<Image>().sprite= GameHelper.Instance.GameSprites.UI.UIBuilding[building];
+             Button.GetComponent<BuildingInfo>().ID = building;
                 Button.onClick.AddListener(() => { OnBuilding(); });
 
 
@@ -155,9 +155,9 @@ public override void Refresh()
     }
     public override void Hide()
     {
-        foreach (var c in _UnitItem)
+        foreach (var item in _UnitItem)
         {
-            GameObject.Destroy(c.gameObject);
+            GameObject.Destroy(item.gameObject);
         }
         _UnitItem.Clear();
         base.Hide();

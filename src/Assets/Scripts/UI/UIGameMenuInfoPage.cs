@@ -39,11 +39,11 @@ public class UIGameMenuInfoPage : TTUIPage
                 transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -75);
                 transform.GetComponent<RectTransform>().sizeDelta = new Vector2(750, 150);
 
-                foreach (RectTransform v in transform)
+                foreach (RectTransform child in transform)
                 {
-                    if (v.name != "Country")
+                    if (child.name != "Country")
                     {
-                        v.anchoredPosition = new Vector2(v.anchoredPosition.x, -30f);
+                        child.anchoredPosition = new Vector2(child.anchoredPosition.x, -30f);
                     }
                 }
                 break;

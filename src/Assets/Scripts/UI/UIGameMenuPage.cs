@@ -141,19 +141,19 @@ public class UIGameMenuPage : TTUIPage
             else
             {
                 bool canAct = false;
-                foreach (Tile v in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
-                    if (!v.UnitInfo.Unit.rest)
+                    if (!unit.UnitInfo.Unit.rest)
                     {
                         canAct = true;
                         break;
                     }
                 }
-                foreach (Tile v in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
-                    if (v.UnitInfo.Unit.MovingForc > 0)
+                    if (unit.UnitInfo.Unit.MovingForc > 0)
                     {
                         canAct = true;
                         break;
