@@ -4,7 +4,7 @@ using UnityEngine;
 public class GameAI : MonoBehaviour
 {
     public static GameAI Instance;
-    public bool up;
+    public bool CanContinue;
     public List<int> NearbyLlist = new List<int>();
     public List<GameData.AI_Task> AI_Task = new List<GameData.AI_Task>();
     public List<Vector3> ExplorePos = new List<Vector3>();
@@ -30,7 +30,7 @@ public class GameAI : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        up = true;
+        CanContinue = true;
         NearbyLlist.Add(6);
         NearbyLlist.Add(8);
         NearbyLlist.Add(10);
@@ -42,15 +42,15 @@ public class GameAI : MonoBehaviour
         GameManager.Instance.Completefile.Player = player;
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
-            bool up = false;
+            bool built = false;
             foreach (Tile Tile in Game.Instance.List[0].City)
             {
                 if (Tile.Position == new Vector3(5, 6, 0) && Tile.CityInfo.info.Buildings.Contains(0))
                 {
-                    up = true;
+                    built = true;
                 }
             }
-            if (up)
+            if (built)
             {
                 yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
                 Default(player);
@@ -3982,7 +3982,7 @@ public class GameAI : MonoBehaviour
             yield return new WaitUntil(() =>
             {
                 bool Out = true;
-                return Instance.up == Out;
+                return Instance.CanContinue == Out;
             });
         }
         Debug.Log(unitInfo.Unit.MovingForc >= 1);

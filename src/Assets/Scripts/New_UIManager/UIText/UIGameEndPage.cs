@@ -697,7 +697,7 @@ public class UIGameEndPage : TTUIPage
     /// </summary>
     public void SingleAIFailure()
     {
-        GameAI.Instance.up = false;
+        GameAI.Instance.CanContinue = false;
         panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
         panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
         panels[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
@@ -705,7 +705,7 @@ public class UIGameEndPage : TTUIPage
         panels[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             Game.Instance.DestroyPlayer(Game.Instance.Camp);
-            GameAI.Instance.up = true;
+            GameAI.Instance.CanContinue = true;
             Game.Instance.STOP = false;
             panels[2].SetActive(false);
             Hide();
