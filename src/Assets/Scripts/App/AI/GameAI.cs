@@ -3981,8 +3981,7 @@ public class GameAI : MonoBehaviour
             Debug.Log("占领S");
             yield return new WaitUntil(() =>
             {
-                bool Out = true;
-                return Instance.CanContinue == Out;
+                return Instance.CanContinue;
             });
         }
         Debug.Log(unitInfo.Unit.MovingForc >= 1);
