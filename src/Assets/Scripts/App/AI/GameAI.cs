@@ -13,9 +13,9 @@ public class GameAI : MonoBehaviour
     public GameData.Fog_AI[,] Fog_Fraction;
     public Vector3 Escape = new Vector3();
     public bool Escapebool;
-    public int unit_enemy;
-    public int unit_me;
-    public int unit_me_s;
+    public int enemyPower;
+    public int ownPower;
+    public int availablePower;
     public List<GameData.City_NearbyL_AI> NearbyL_Fraction = new List<GameData.City_NearbyL_AI>();
     public List<GameData.UnitStepCount> UnitStepCounts = new List<GameData.UnitStepCount>();
     public List<GameData.Occupied_AI> Occupied_Fraction = new List<GameData.Occupied_AI>();
@@ -505,18 +505,18 @@ public class GameAI : MonoBehaviour
         });
         foreach (GameData.City_AI City_AI in City_Fraction)
         {
-            unit_enemy = 0;
-            unit_me = 0;
-            unit_me_s = 0;
+            enemyPower = 0;
+            ownPower = 0;
+            availablePower = 0;
             FreeUnit.Clear();
             if (Defense_city_unit_3(City_AI))
             {
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
-                Unit_me(City_AI);
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower);
+                AddDefenderPower(City_AI);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower);
                 FreeUnitCalculate(City_AI);
-                Debug.Log(unit_me);
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s + " " + FreeUnit.Count);
+                Debug.Log(ownPower);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower + " " + FreeUnit.Count);
 
                 FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
@@ -524,12 +524,12 @@ public class GameAI : MonoBehaviour
                 });
 
 
-                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[player].City.Count >= 2)
+                if (enemyPower - availablePower > 9 && Game.Instance.List[player].City.Count >= 2)
                 {
                     Defense_Task_delete(City_AI);
                     continue;
                 }
-                else if (unit_enemy - unit_me < -1)
+                else if (enemyPower - ownPower < -1)
                 {
                     City_Save_Stop(City_AI);
                     break;
@@ -544,20 +544,20 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Defense_City_AI.City.info.id == City_AI.city.info.id)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Defense_City_AI.Unit.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
                     }
-                    if (unit_enemy - unit_me < -1)
+                    if (enemyPower - ownPower < -1)
                     {
                         City_Save_Stop(City_AI);
                         break;
@@ -570,14 +570,14 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Defense_City_AI.City.info.id == City_AI.city.info.id)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Defense_City_AI.Unit.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
@@ -617,7 +617,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != City_AI.city.info.Camp)
                             {
-                                unit_enemy += Mathf.RoundToInt(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life);
+                                enemyPower += Mathf.RoundToInt(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life);
                                 if (x != (int)City_AI.city.Tile.Position.x - 4 && x != (int)City_AI.city.Tile.Position.x + 4)
                                 {
                                     if (y != (int)City_AI.city.Tile.Position.y - 4 && y != (int)City_AI.city.Tile.Position.y + 4)
@@ -661,7 +661,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void Unit_me(GameData.City_AI City_AI)
+    public void AddDefenderPower(GameData.City_AI City_AI)
     {
         bool havecity = false;
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
@@ -672,7 +672,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Defense_City_AI.Unit)
                 {
 
-                    unit_me += Mathf.RoundToInt((Unit.Unit.Population * (float)Unit.Unit.HP / Unit.Unit.life));
+                    ownPower += Mathf.RoundToInt((Unit.Unit.Population * (float)Unit.Unit.HP / Unit.Unit.life));
                 }
             }
         }
@@ -687,7 +687,7 @@ public class GameAI : MonoBehaviour
     }
     public void FreeUnitCalculate(GameData.City_AI City_AI)
     {
-        unit_me_s += unit_me;
+        availablePower += ownPower;
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
         {
             if (Defense_City_AI.City.info.id == City_AI.city.info.id)
@@ -728,7 +728,7 @@ public class GameAI : MonoBehaviour
                                                     Unit_AI.fraction = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
-                                                unit_me_s += Unit_AI.FightingPower;
+                                                availablePower += Unit_AI.FightingPower;
                                                 FreeUnit.Add(Unit_AI);
 
                                             }
@@ -757,7 +757,7 @@ public class GameAI : MonoBehaviour
                 }
                 Defense_City_AI.Confirm = true;
                 Defense_City_AI.Fraction = City_AI.fraction;
-                Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
+                Defense_City_AI.PoorCombatPower = enemyPower - availablePower;
             }
         }
     }
@@ -838,12 +838,12 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log(Attack_City_AI.City.name);
         Attack_city_unit_4(Attack_City_AI);
-        if (unit_enemy - unit_me > -9)
+        if (enemyPower - ownPower > -9)
         {
             FreeUnit.Clear();
             FreeUnitCalculate(Attack_City_AI);
-            Debug.Log(unit_enemy + " " + unit_me_s);
-            if (unit_enemy - unit_me_s > -1)
+            Debug.Log(enemyPower + " " + availablePower);
+            if (enemyPower - availablePower > -1)
             {
                 Attack_Task_delete(Attack_City_AI);
             }
@@ -863,20 +863,20 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Attack_City_AI_2 == Attack_City_AI)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
                     }
-                    if (unit_enemy - unit_me < -1)
+                    if (enemyPower - ownPower < -1)
                     {
                         Attack_Save_Stop(Attack_City_AI);
                     }
@@ -888,14 +888,14 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Attack_City_AI_2 == Attack_City_AI)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
@@ -917,9 +917,9 @@ public class GameAI : MonoBehaviour
     }
     public void Attack_city_unit_4(GameData.Attack_City_AI Attack_City_AI)
     {
-        unit_enemy = 0;
-        unit_me = 0;
-        unit_me_s = 0;
+        enemyPower = 0;
+        ownPower = 0;
+        availablePower = 0;
         for (int x = (int)Attack_City_AI.City.Tile.Position.x - 4; x <= (int)Attack_City_AI.City.Tile.Position.x + 4; x++)
         {
             for (int y = (int)Attack_City_AI.City.Tile.Position.y - 4; y <= (int)Attack_City_AI.City.Tile.Position.y + 4; y++)
@@ -932,7 +932,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
                             {
-                                unit_enemy += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                                enemyPower += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                             }
                         }
                     }
@@ -943,7 +943,7 @@ public class GameAI : MonoBehaviour
         {
             if (!Attack_City_AI.Attack_Units[i].UnitInfoAI.Confirm)
             {
-                unit_me += Mathf.RoundToInt(Attack_City_AI.Attack_Units[i].Unit.Population * (float)Attack_City_AI.Attack_Units[i].Unit.HP / Attack_City_AI.Attack_Units[i].Unit.life);
+                ownPower += Mathf.RoundToInt(Attack_City_AI.Attack_Units[i].Unit.Population * (float)Attack_City_AI.Attack_Units[i].Unit.HP / Attack_City_AI.Attack_Units[i].Unit.life);
             }
             else
             {
@@ -987,7 +987,7 @@ public class GameAI : MonoBehaviour
     }
     public void FreeUnitCalculate(GameData.Attack_City_AI Attack_City_AI)
     {
-        unit_me_s += unit_me;
+        availablePower += ownPower;
         foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
             if (Attack_City_AI_2.City.info.id == Attack_City_AI.City.info.id)
@@ -1028,7 +1028,7 @@ public class GameAI : MonoBehaviour
                                                     Unit_AI.fraction = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
-                                                unit_me_s += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
+                                                availablePower += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
                                                                      MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                                                 FreeUnit.Add(Unit_AI);
                                             }
