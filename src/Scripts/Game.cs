@@ -1938,13 +1938,13 @@ public class Game : MonoBehaviour
 
             }
         }
-        if (GameAI.Instance.Tmp_UnitInfo != null)
+        if (GameAI.Instance.ActingUnits != null)
         {
-            for (int i = 0; i < GameAI.Instance.Tmp_UnitInfo.Length; i++)
+            for (int i = 0; i < GameAI.Instance.ActingUnits.Length; i++)
             {
-                if (GameAI.Instance.Tmp_UnitInfo[i] == unitInfo)
+                if (GameAI.Instance.ActingUnits[i] == unitInfo)
                 {
-                    GameAI.Instance.Tmp_UnitInfo[i] = null;
+                    GameAI.Instance.ActingUnits[i] = null;
                 }
             }
         }
@@ -2094,13 +2094,13 @@ public class Game : MonoBehaviour
 
             }
         }
-        if (GameAI.Instance.Tmp_UnitInfo != null)
+        if (GameAI.Instance.ActingUnits != null)
         {
-            for (int i = 0; i < GameAI.Instance.Tmp_UnitInfo.Length; i++)
+            for (int i = 0; i < GameAI.Instance.ActingUnits.Length; i++)
             {
-                if (GameAI.Instance.Tmp_UnitInfo[i] == unitInfo)
+                if (GameAI.Instance.ActingUnits[i] == unitInfo)
                 {
-                    GameAI.Instance.Tmp_UnitInfo[i] = null;
+                    GameAI.Instance.ActingUnits[i] = null;
                 }
             }
         }

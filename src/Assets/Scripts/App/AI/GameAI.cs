@@ -21,7 +21,7 @@ public class GameAI : MonoBehaviour
     public List<GameData.Occupied_AI> Occupied_Fraction = new List<GameData.Occupied_AI>();
     public List<GameData.Unit_AI> FreeUnit = new List<GameData.Unit_AI>();
     public GameData.Ai_back_init ai_Back_Init = new GameData.Ai_back_init();
-    public UnitInfo[] Tmp_UnitInfo;
+    public UnitInfo[] ActingUnits;
     bool repeat;
     public Tile Attack_Or_Occupied_pos;
     public bool AttackOrOccupied;
@@ -1592,67 +1592,67 @@ public class GameAI : MonoBehaviour
             }
             Debug.Log(Tile2.gameObject.name + " " + Tile2.UnitInfo.Unit.Camp);
         }
-        Tmp_UnitInfo = units.ToArray();
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        ActingUnits = units.ToArray();
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        yield return StartCoroutine(UnitDefense(Tmp_UnitInfo[i]));
+                        yield return StartCoroutine(UnitDefense(ActingUnits[i]));
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Attack)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Attack)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        if (!ActingUnits[i].UnitInfoAI.Stationed)
                         {
-                            yield return StartCoroutine(UnitAttack(Tmp_UnitInfo[i]));
+                            yield return StartCoroutine(UnitAttack(ActingUnits[i]));
                         }
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        if (!ActingUnits[i].UnitInfoAI.Stationed)
                         {
-                            Debug.Log(Tmp_UnitInfo[i]);
-                            yield return StartCoroutine(UnitExplore(Tmp_UnitInfo[i]));
+                            Debug.Log(ActingUnits[i]);
+                            yield return StartCoroutine(UnitExplore(ActingUnits[i]));
                         }
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (!Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                if (!ActingUnits[i].UnitInfoAI.Confirm)
                 {
-                    if (Tmp_UnitInfo[i].Unit.MovingForc >= 1)
+                    if (ActingUnits[i].Unit.MovingForc >= 1)
                     {
-                        yield return StartCoroutine(MobileReply(Tmp_UnitInfo[i]));
+                        yield return StartCoroutine(MobileReply(ActingUnits[i]));
                     }
                 }
             }
         }
-        Tmp_UnitInfo = null;
+        ActingUnits = null;
         yield return StartCoroutine(CityAction(GameManager.Instance.GetPlayerOfCamp(camp)));
     }
     public IEnumerator CityAction(int player)
@@ -2357,7 +2357,7 @@ public class GameAI : MonoBehaviour
                                 }
                                 else
                                 {
-                                    Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSSS" + Tmp_UnitInfo.Length);
+                                    Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSSS" + ActingUnits.Length);
                                     yield return StartCoroutine(Attack(unitInfo));
                                 }
                             }
