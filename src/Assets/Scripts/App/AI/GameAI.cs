@@ -1096,7 +1096,7 @@ public class GameAI : MonoBehaviour
             return;
         }
         Debug.Log(CityInfo.info.Name);
-        int Priority = 4;
+        int cityUpPriority = 4;
         CityInfo.CityInfoAI.Confirm = true;
         ai_Back_Init = Game.Instance.CityImit(CityInfo);
         if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && Game.Instance.Roundlimit - GameManager.Instance.Completefile.GameSettings.Round <= 5)
@@ -1114,17 +1114,17 @@ public class GameAI : MonoBehaviour
             {
                 if (Defense_City_AI.PoorCombatPower > -1)
                 {
-                    Priority -= 3;
+                    cityUpPriority -= 3;
                 }
                 for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
                 {
                     ai_Back_Init.TrainingPriority[i] += 2;
                 }
-                bool B = false;
-                bool F = false;
+                bool enemyOffAxis = false;
+                bool enemyNear = false;
                 for (int x = (int)CityInfo.Tile.Position.x - 2; x <= (int)CityInfo.Tile.Position.x + 2; x++)
                 {
-                    if (!B)
+                    if (!enemyOffAxis)
                     {
                         for (int y = (int)CityInfo.Tile.Position.y - 2; y <= (int)CityInfo.Tile.Position.y + 2; y++)
                         {
@@ -1140,7 +1140,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
                                                 {
-                                                    B = true;
+                                                    enemyOffAxis = true;
                                                 }
                                             }
                                         }
@@ -1150,14 +1150,14 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
                                     {
-                                        F = true;
+                                        enemyNear = true;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                if (F)
+                if (enemyNear)
                 {
                     for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
                     {
@@ -1207,14 +1207,14 @@ public class GameAI : MonoBehaviour
         }
         if (InEnemy)
         {
-            Priority++;
+            cityUpPriority++;
         }
         //人口优先级
         if (Game.Instance.tmpgold > 25)
         {
             if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
             {
-                Priority += 2;
+                cityUpPriority += 2;
             }
         }
         //是否危险
@@ -1240,7 +1240,7 @@ public class GameAI : MonoBehaviour
             }
             if (have)
             {
-                Priority -= 2;
+                cityUpPriority -= 2;
             }
         }
         //扩张城市人口限制优先级           
@@ -1324,14 +1324,14 @@ public class GameAI : MonoBehaviour
                 ai_Back_Init.TrainingPriority[u] -= 4;
             }
         }
-        int[] Number = new int[4];
+        int[] unitCount = new int[4];
         foreach (Tile Unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
         {
-            Number[Unit.UnitInfo.Unit.ID]++;
+            unitCount[Unit.UnitInfo.Unit.ID]++;
         }
         for (int u = 0; u < ai_Back_Init.Training.Count; u++)
         {
-            if (Number[u] < 3)
+            if (unitCount[u] < 3)
             {
                 ai_Back_Init.TrainingPriority[u]++;
             }
@@ -1368,14 +1368,14 @@ public class GameAI : MonoBehaviour
         }
         //获取优先级最大的
         int id = -1;
-        int PriorityUp = 1;
+        int maxPriority = 1;
         if (ai_Back_Init.Training.Count > 0)
         {
             for (int t = 0; t < ai_Back_Init.Training.Count; t++)
             {
-                if (ai_Back_Init.TrainingPriority[t] > PriorityUp)
+                if (ai_Back_Init.TrainingPriority[t] > maxPriority)
                 {
-                    PriorityUp = ai_Back_Init.TrainingPriority[t];
+                    maxPriority = ai_Back_Init.TrainingPriority[t];
                 }
             }
         }
@@ -1383,13 +1383,13 @@ public class GameAI : MonoBehaviour
         {
             for (int u = 0; u < ai_Back_Init.PutUp.Count; u++)
             {
-                if (ai_Back_Init.PutUpPriority[u] > PriorityUp)
+                if (ai_Back_Init.PutUpPriority[u] > maxPriority)
                 {
-                    PriorityUp = ai_Back_Init.PutUpPriority[u];
+                    maxPriority = ai_Back_Init.PutUpPriority[u];
                 }
             }
         }
-        if (have && PriorityUp <= Priority)
+        if (have && maxPriority <= cityUpPriority)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
@@ -1410,27 +1410,27 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
-        else if (PriorityUp > Priority || !have)
+        else if (maxPriority > cityUpPriority || !have)
         {
             int TrainingCount = 0;
             int PutUpCount = 0;
             for (int t = 0; t < ai_Back_Init.Training.Count; t++)
             {
-                if (ai_Back_Init.TrainingPriority[t] == PriorityUp)
+                if (ai_Back_Init.TrainingPriority[t] == maxPriority)
                 {
                     TrainingCount++;
                 }
             }
             for (int t = 0; t < ai_Back_Init.PutUp.Count; t++)
             {
-                if (ai_Back_Init.PutUpPriority[t] == PriorityUp)
+                if (ai_Back_Init.PutUpPriority[t] == maxPriority)
                 {
                     PutUpCount++;
                 }
             }
             Debug.Log(TrainingCount + " " + PutUpCount);
             int choice = UnityEngine.Random.Range(0, PutUpCount + TrainingCount);
-            Debug.Log(choice + " " + PriorityUp);
+            Debug.Log(choice + " " + maxPriority);
             for (int s = 0; s < ai_Back_Init.TrainingPriority.Count; s++)
             {
                 Debug.Log(ai_Back_Init.TrainingPriority[s]);
@@ -1440,7 +1440,7 @@ public class GameAI : MonoBehaviour
                 TrainingCount = 0;
                 for (int i = 0; i < ai_Back_Init.Training.Count; i++)
                 {
-                    if (ai_Back_Init.TrainingPriority[i] == PriorityUp)
+                    if (ai_Back_Init.TrainingPriority[i] == maxPriority)
                     {
                         if (TrainingCount == choice)
                         {
@@ -1461,7 +1461,7 @@ public class GameAI : MonoBehaviour
                 PutUpCount = TrainingCount;
                 for (int i = 0; i < ai_Back_Init.PutUp.Count; i++)
                 {
-                    if (ai_Back_Init.PutUpPriority[i] == PriorityUp)
+                    if (ai_Back_Init.PutUpPriority[i] == maxPriority)
                     {
                         if (PutUpCount == choice)
                         {
