@@ -531,7 +531,7 @@ public class GameAI : MonoBehaviour
                 }
                 else if (enemyPower - ownPower < -1)
                 {
-                    City_Save_Stop(City_AI);
+                    ConfirmDefense(City_AI);
                     break;
                 }
                 else if (FreeUnit.Count > 0)
@@ -559,7 +559,7 @@ public class GameAI : MonoBehaviour
                     }
                     if (enemyPower - ownPower < -1)
                     {
-                        City_Save_Stop(City_AI);
+                        ConfirmDefense(City_AI);
                         break;
                     }
                     else
@@ -582,13 +582,13 @@ public class GameAI : MonoBehaviour
                                 break;
                             }
                         }
-                        City_Save_Stop(City_AI);
+                        ConfirmDefense(City_AI);
                         break;
                     }
                 }
                 else
                 {
-                    City_Save_Stop(City_AI);
+                    ConfirmDefense(City_AI);
                     break;
                 }
             }
@@ -742,7 +742,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void City_Save_Stop(GameData.City_AI City_AI)
+    public void ConfirmDefense(GameData.City_AI City_AI)
     {
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
         {
@@ -878,7 +878,7 @@ public class GameAI : MonoBehaviour
                     }
                     if (enemyPower - ownPower < -1)
                     {
-                        Attack_Save_Stop(Attack_City_AI);
+                        ConfirmAttack(Attack_City_AI);
                     }
                     else
                     {
@@ -900,18 +900,18 @@ public class GameAI : MonoBehaviour
                                 break;
                             }
                         }
-                        Attack_Save_Stop(Attack_City_AI);
+                        ConfirmAttack(Attack_City_AI);
                     }
                 }
                 else
                 {
-                    Attack_Save_Stop(Attack_City_AI);
+                    ConfirmAttack(Attack_City_AI);
                 }
             }
         }
         else
         {
-            Attack_Save_Stop(Attack_City_AI);
+            ConfirmAttack(Attack_City_AI);
         }
         yield return null;
     }
@@ -952,7 +952,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void Attack_Save_Stop(GameData.Attack_City_AI Attack_City_AI)
+    public void ConfirmAttack(GameData.Attack_City_AI Attack_City_AI)
     {
         foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
@@ -1647,7 +1647,7 @@ public class GameAI : MonoBehaviour
                 {
                     if (ActingUnits[i].Unit.MovingForc >= 1)
                     {
-                        yield return StartCoroutine(MobileReply(ActingUnits[i]));
+                        yield return StartCoroutine(MoveOrRecover(ActingUnits[i]));
                     }
                 }
             }
@@ -1787,9 +1787,9 @@ public class GameAI : MonoBehaviour
             if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && unitInfo.Unit.MovingForc > 0)
             {
                 bool distance = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
-                bool life0_8F = !lifeValue(unitInfo, 0.8f);
-                bool IsHaveUnit = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-                bool UnitishaveUnit = Attack_ishaveenemy(unitInfo);
+                bool life0_8F = !HpAbove(unitInfo, 0.8f);
+                bool IsHaveUnit = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+                bool UnitishaveUnit = HasTargetInRange(unitInfo);
                 if (IsHaveUnit && unitInfo.UnitInfoAI.Stationed)
                 {
                         if (unitInfo.Tile.Position == unitInfo.UnitInfoAI.GoPos)
@@ -1801,7 +1801,7 @@ public class GameAI : MonoBehaviour
                                     Debug.LogError("测试点");
                                     if (unitInfo.Unit.HP != unitInfo.Unit.life)
                                     {
-                                        yield return StartCoroutine(Reply(unitInfo));
+                                        yield return StartCoroutine(Recover(unitInfo));
                                     }
                                     else
                                     {
@@ -1962,7 +1962,7 @@ public class GameAI : MonoBehaviour
                         }
                         else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                         {
-                            yield return StartCoroutine(MobileReply(unitInfo));
+                            yield return StartCoroutine(MoveOrRecover(unitInfo));
                         }
                         else
                         {
@@ -1982,15 +1982,15 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitDefense2(UnitInfo unitInfo)
     {
-        bool life0_4F = !lifeValue(unitInfo, 0.4f);
+        bool life0_4F = !HpAbove(unitInfo, 0.4f);
         if (life0_4F)
         {
-            yield return StartCoroutine(MobileReply(unitInfo));
+            yield return StartCoroutine(MoveOrRecover(unitInfo));
         }
         else
         {
-            bool IsHaveUnit2 = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-            bool UnitishaveUnit2 = Attack_ishaveenemy(unitInfo);
+            bool IsHaveUnit2 = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+            bool UnitishaveUnit2 = HasTargetInRange(unitInfo);
             if (IsHaveUnit2)
             {
                 yield return StartCoroutine(GoCityNearbyUnit(unitInfo));
@@ -2001,7 +2001,7 @@ public class GameAI : MonoBehaviour
             }
             else
             {
-                bool life0_8F = !lifeValue(unitInfo, 0.8f);
+                bool life0_8F = !HpAbove(unitInfo, 0.8f);
                 if (life0_8F)
                 {
                     yield return StartCoroutine(UnitDefense3(unitInfo));
@@ -2017,7 +2017,7 @@ public class GameAI : MonoBehaviour
                     }
                     else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                     {
-                        yield return StartCoroutine(MobileReply(unitInfo));
+                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                     }
                     else
                     {
@@ -2031,7 +2031,7 @@ public class GameAI : MonoBehaviour
     {
         if (Safety(unitInfo))
         {
-            yield return StartCoroutine(MobileReply(unitInfo));
+            yield return StartCoroutine(MoveOrRecover(unitInfo));
         }
         else
         {
@@ -2053,7 +2053,7 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            bool life0_8F = !lifeValue(unitInfo, 0.8f);
+            bool life0_8F = !HpAbove(unitInfo, 0.8f);
             if (life0_8F)
             {
                 yield return StartCoroutine(UnitDefense3(unitInfo));
@@ -2069,7 +2069,7 @@ public class GameAI : MonoBehaviour
                 }
                 else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                 {
-                    yield return StartCoroutine(MobileReply(unitInfo));
+                    yield return StartCoroutine(MoveOrRecover(unitInfo));
                 }
                 else
                 {
@@ -2154,12 +2154,12 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitAttack2(UnitInfo unitInfo)
     {
-        bool life0_4F = !lifeValue(unitInfo, 0.4f);
+        bool life0_4F = !HpAbove(unitInfo, 0.4f);
         if (life0_4F)
         {
             if (Safety(unitInfo))
             {
-                yield return StartCoroutine(MobileReply(unitInfo));
+                yield return StartCoroutine(MoveOrRecover(unitInfo));
             }
             else
             {
@@ -2168,22 +2168,22 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            if (City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo))
+            if (EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo))
             {
                 yield return StartCoroutine(GoCity_4_Unit(unitInfo));
             }
             else
             {
-                if (CityCamp(unitInfo))
+                if (GoalCityNotOwn(unitInfo))
                 {
                     yield return StartCoroutine(GoCityUnit(unitInfo));
                 }
                 else
                 {
-                    bool life1F = !lifeValue(unitInfo, 1);
+                    bool life1F = !HpAbove(unitInfo, 1);
                     if (life1F)
                     {
-                        yield return StartCoroutine(MobileReply(unitInfo));
+                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                     }
                     else
                     {
@@ -2216,7 +2216,7 @@ public class GameAI : MonoBehaviour
                 {
                     int haveEnemyOROccupied = UnitStep(unitInfo);
                     Debug.Log(haveEnemyOROccupied);
-                    bool life0_8F = !lifeValue(unitInfo, 0.8f);
+                    bool life0_8F = !HpAbove(unitInfo, 0.8f);
                     switch (haveEnemyOROccupied)
                     {
                         //0攻击1占领2探索3回复
@@ -2238,7 +2238,7 @@ public class GameAI : MonoBehaviour
                                 Debug.Log("环境安全判断");
                                 if (Safety(unitInfo))
                                 {
-                                    yield return StartCoroutine(MobileReply(unitInfo));
+                                    yield return StartCoroutine(MoveOrRecover(unitInfo));
                                 }
                                 else
                                 {
@@ -2264,7 +2264,7 @@ public class GameAI : MonoBehaviour
                     Debug.Log(unitInfo.Unit.HP > 0);
                     if (unitInfo.Unit.HP > 0 && unitInfo.Unit.MovingForc > 0)
                     {
-                        if (HaveMisty(unitInfo))
+                        if (FogNearGoal(unitInfo))
                         {
                             if (Explore_AttackOrOccupied(unitInfo, 4))
                             {
@@ -2284,7 +2284,7 @@ public class GameAI : MonoBehaviour
                                     Debug.Log("环境安全判断");
                                     if (Safety(unitInfo))
                                     {
-                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                                     }
                                     else
                                     {
@@ -2369,7 +2369,7 @@ public class GameAI : MonoBehaviour
                                     Debug.Log("环境安全判断");
                                     if (Safety(unitInfo))
                                     {
-                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                                     }
                                     else
                                     {
@@ -2512,7 +2512,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool HaveMisty(UnitInfo unitInfo)
+    public bool FogNearGoal(UnitInfo unitInfo)
     {
         for (int x = (int)unitInfo.UnitInfoAI.GoPos.x - 1; x <= (int)unitInfo.UnitInfoAI.GoPos.x + 1; x++)
         {
@@ -2538,7 +2538,7 @@ public class GameAI : MonoBehaviour
         }
         return Out;
     }
-    public bool lifeValue(UnitInfo UnitInfo, float ratio)
+    public bool HpAbove(UnitInfo UnitInfo, float ratio)
     {
         if ((float)UnitInfo.Unit.HP / UnitInfo.Unit.life > ratio)
         {
@@ -2546,7 +2546,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool City_IsHaveUnit(CityInfo cityInfo)
+    public bool EnemyNearCity(CityInfo cityInfo)
     {
         for (int x = (int)cityInfo.Tile.Position.x - 4; x <= (int)cityInfo.Tile.Position.x + 4; x++)
         {
@@ -2569,7 +2569,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool Attack_ishaveenemy(UnitInfo unitInfo)
+    public bool HasTargetInRange(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count > 0 || MapGenerator.Instance.occupied.Count > 0)
@@ -3349,7 +3349,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool CityCamp(UnitInfo unitInfo)
+    public bool GoalCityNotOwn(UnitInfo unitInfo)
     {
         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.UnitInfoAI.GoPos.x + (int)unitInfo.UnitInfoAI.GoPos.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
         {
@@ -3686,7 +3686,7 @@ public class GameAI : MonoBehaviour
         return doOut ? action : 4;
     }
 
-    public IEnumerator Reply(UnitInfo UnitInfo)
+    public IEnumerator Recover(UnitInfo UnitInfo)
     {
         if (UnitInfo.Unit.MovingForc >= 1)
         {
@@ -3832,7 +3832,7 @@ public class GameAI : MonoBehaviour
         }
         if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
         {
-            StartCoroutine(Reply(UnitInfo));
+            StartCoroutine(Recover(UnitInfo));
         }
     }
     public IEnumerator SupplementaryMovement(UnitInfo UnitInfo)
@@ -3879,11 +3879,11 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            yield return StartCoroutine(MobileReply(UnitInfo));
+            yield return StartCoroutine(MoveOrRecover(UnitInfo));
         }
         Debug.Log("如果不能逃跑 就进行回复");
     }
-    public IEnumerator MobileReply(UnitInfo UnitInfo)
+    public IEnumerator MoveOrRecover(UnitInfo UnitInfo)
     {
         if (MapGenerator.Instance.GridMap.CityZ[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.height + (int)UnitInfo.Tile.Position.y] != null)
         {
@@ -3902,17 +3902,17 @@ public class GameAI : MonoBehaviour
                     }
                     else
                     {
-                        yield return StartCoroutine(Reply(UnitInfo));
+                        yield return StartCoroutine(Recover(UnitInfo));
                     }
                 }
                 else
                 {
-                    yield return StartCoroutine(Reply(UnitInfo));
+                    yield return StartCoroutine(Recover(UnitInfo));
                 }
                 yield break;
             }
         }
-        yield return StartCoroutine(Reply(UnitInfo));
+        yield return StartCoroutine(Recover(UnitInfo));
     }
     public IEnumerator Attack(UnitInfo unitInfo)
     {
@@ -4085,7 +4085,7 @@ public class GameAI : MonoBehaviour
         {
             if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
             {
-                StartCoroutine(MobileReply(UnitInfo));
+                StartCoroutine(MoveOrRecover(UnitInfo));
             }
         }
         yield return null;
@@ -4130,7 +4130,7 @@ public class GameAI : MonoBehaviour
         {
             if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
             {
-                StartCoroutine(MobileReply(UnitInfo));
+                StartCoroutine(MoveOrRecover(UnitInfo));
             }
         }
         yield return null;
