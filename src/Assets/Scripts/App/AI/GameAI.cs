@@ -1786,11 +1786,11 @@ public class GameAI : MonoBehaviour
             repeat = false;
             if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && unitInfo.Unit.MovingForc > 0)
             {
-                bool distance = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
+                bool nearGoal = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
                 bool life0_8F = !HpAbove(unitInfo, 0.8f);
-                bool IsHaveUnit = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-                bool UnitishaveUnit = HasTargetInRange(unitInfo);
-                if (IsHaveUnit && unitInfo.UnitInfoAI.Stationed)
+                bool enemyNearCity = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+                bool targetInRange = HasTargetInRange(unitInfo);
+                if (enemyNearCity && unitInfo.UnitInfoAI.Stationed)
                 {
                         if (unitInfo.Tile.Position == unitInfo.UnitInfoAI.GoPos)
                         {
@@ -1930,15 +1930,15 @@ public class GameAI : MonoBehaviour
                             }
                         }
                 }
-                else if (distance)
+                else if (nearGoal)
                 {
-                    if (IsHaveUnit)
+                    if (enemyNearCity)
                     {
                         if (UnitOccupied(unitInfo))
                         {
                             yield return StartCoroutine(Occupied(unitInfo));
                         }
-                        else if (UnitishaveUnit)
+                        else if (targetInRange)
                         {
                             yield return StartCoroutine(UnitDefense4(unitInfo));
                         }
@@ -1989,13 +1989,13 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            bool IsHaveUnit2 = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-            bool UnitishaveUnit2 = HasTargetInRange(unitInfo);
-            if (IsHaveUnit2)
+            bool enemyNearCity = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+            bool targetInRange = HasTargetInRange(unitInfo);
+            if (enemyNearCity)
             {
                 yield return StartCoroutine(GoCityNearbyUnit(unitInfo));
             }
-            else if (UnitishaveUnit2)
+            else if (targetInRange)
             {
                 yield return StartCoroutine(UnitDefense4(unitInfo));
             }
