@@ -5,14 +5,14 @@ public class GameAI : MonoBehaviour
 {
     public static GameAI Instance;
     public bool CanContinue;
-    public List<int> NearbyLlist = new List<int>();
+    public List<int> NearbyRanges = new List<int>();
     public List<GameData.AI_Task> AI_Task = new List<GameData.AI_Task>();
     public List<Vector3> ExplorePos = new List<Vector3>();
     public List<GameData.City_AI> City_Fraction = new List<GameData.City_AI>();
     public List<GameData.Unit_AI> Unit_Fraction = new List<GameData.Unit_AI>();
     public GameData.Fog_AI[,] Fog_Fraction;
     public Vector3 Escape = new Vector3();
-    public bool Escapebool;
+    public bool HasEscape;
     public int enemyPower;
     public int ownPower;
     public int availablePower;
@@ -23,18 +23,18 @@ public class GameAI : MonoBehaviour
     public GameData.Ai_back_init ai_Back_Init = new GameData.Ai_back_init();
     public UnitInfo[] ActingUnits;
     bool repeat;
-    public Tile Attack_Or_Occupied_pos;
-    public bool AttackOrOccupied;
-    public Vector3 Explore_Pos = new Vector3();
+    public Tile TargetTile;
+    public bool OccupyTarget;
+    public Vector3 ExploreTarget = new Vector3();
     public int Unit_City_StepCount;
     void Awake()
     {
         Instance = this;
         CanContinue = true;
-        NearbyLlist.Add(6);
-        NearbyLlist.Add(8);
-        NearbyLlist.Add(10);
-        NearbyLlist.Add(12);
+        NearbyRanges.Add(6);
+        NearbyRanges.Add(8);
+        NearbyRanges.Add(10);
+        NearbyRanges.Add(12);
     }
     public IEnumerator GamePlayerAI(int player)
     {
@@ -127,7 +127,7 @@ public class GameAI : MonoBehaviour
         City_Fraction.Clear();
         Unit_Fraction.Clear();
         Fog_Fraction = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
-        Escapebool = false;
+        HasEscape = false;
         NearbyL_Fraction.Clear();
         UnitStepCounts.Clear();
     }
@@ -441,13 +441,13 @@ public class GameAI : MonoBehaviour
                 NearbyL_AI.pos = City.Position;
                 foreach (Tile Tile in Game.Instance.List[player].City)
                 {
-                    for (int i = 0; i < NearbyLlist.Count; i++)
+                    for (int i = 0; i < NearbyRanges.Count; i++)
                     {
-                        if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyLlist[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyLlist[i])
+                        if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyRanges[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyRanges[i])
                         {
-                            if (NearbyL_AI.fraction < NearbyLlist.Count - i)
+                            if (NearbyL_AI.fraction < NearbyRanges.Count - i)
                             {
-                                NearbyL_AI.fraction = NearbyLlist.Count - i;
+                                NearbyL_AI.fraction = NearbyRanges.Count - i;
                             }
                             break;
                         }
@@ -637,10 +637,10 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            if (!Escapebool)
+            if (!HasEscape)
             {
                 Escape = City_AI.city.Tile.Position;
-                Escapebool = true;
+                HasEscape = true;
             }
             return false;
         }
@@ -1824,7 +1824,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (TMP.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = TMP[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
@@ -1845,7 +1845,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (TMP.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = TMP[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
@@ -1873,7 +1873,7 @@ public class GameAI : MonoBehaviour
                                                 if (TMP.Count <= 2)
                                                 {
                                                     int T1 = UnityEngine.Random.Range(0, TMP.Count);
-                                                    Attack_Or_Occupied_pos = TMP[T1].Tile;
+                                                    TargetTile = TMP[T1].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
@@ -1896,7 +1896,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (TMP.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = TMP[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
@@ -1920,7 +1920,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (TMP.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = TMP[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
@@ -1957,7 +1957,7 @@ public class GameAI : MonoBehaviour
                         if (Explore(unitInfo))
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                             unitInfo.UnitInfoAI.Gopops = true;
                         }
                         else if (unitInfo.Unit.HP != unitInfo.Unit.life)
@@ -2012,7 +2012,7 @@ public class GameAI : MonoBehaviour
                     if (Explore(unitInfo))
                     {
                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                         unitInfo.UnitInfoAI.Gopops = true;
                     }
                     else if (unitInfo.Unit.HP != unitInfo.Unit.life)
@@ -2042,7 +2042,7 @@ public class GameAI : MonoBehaviour
     {
         if (Attack_Or_Occupied(unitInfo))
         {
-            if (AttackOrOccupied)
+            if (OccupyTarget)
             {
                 yield return StartCoroutine(Occupied(unitInfo));
             }
@@ -2064,7 +2064,7 @@ public class GameAI : MonoBehaviour
                 if (Explore(unitInfo))
                 {
                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                    unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                     unitInfo.UnitInfoAI.Gopops = true;
                 }
                 else if (unitInfo.Unit.HP != unitInfo.Unit.life)
@@ -2095,7 +2095,7 @@ public class GameAI : MonoBehaviour
                 {
                     if (Attack_Or_Occupied(unitInfo))
                     {
-                        if (AttackOrOccupied)
+                        if (OccupyTarget)
                         {
                             yield return StartCoroutine(Occupied(unitInfo));
                         }
@@ -2116,7 +2116,7 @@ public class GameAI : MonoBehaviour
                         MapGenerator.Instance.AttackRange(unitInfo);
                         if (Explore_AttackOrOccupied(unitInfo, 4))
                         {
-                            if (AttackOrOccupied)
+                            if (OccupyTarget)
                             {
                                 yield return StartCoroutine(Occupied(unitInfo));
                             }
@@ -2134,7 +2134,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (Attack_Or_Occupied(unitInfo))
                         {
-                            if (AttackOrOccupied)
+                            if (OccupyTarget)
                             {
                                 yield return StartCoroutine(Occupied(unitInfo));
                             }
@@ -2190,7 +2190,7 @@ public class GameAI : MonoBehaviour
                         if (Explore(unitInfo))
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                             unitInfo.UnitInfoAI.Gopops = true;
                         }
                         else
@@ -2205,8 +2205,8 @@ public class GameAI : MonoBehaviour
     public IEnumerator UnitExplore(UnitInfo unitInfo)
     {
         yield return StartCoroutine(OccupationBeforeMoving(unitInfo));
-        AttackOrOccupied = false;
-        Attack_Or_Occupied_pos = null;
+        OccupyTarget = false;
+        TargetTile = null;
         do
         {
             repeat = false;
@@ -2229,7 +2229,7 @@ public class GameAI : MonoBehaviour
                         case 2:
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.Gopops = true;
-                            unitInfo.UnitInfoAI.GoPos = Attack_Or_Occupied_pos.Position;
+                            unitInfo.UnitInfoAI.GoPos = TargetTile.Position;
                             yield return StartCoroutine(GoExplore(unitInfo));
                             break;
                         case 3:
@@ -2254,7 +2254,7 @@ public class GameAI : MonoBehaviour
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                     unitInfo.UnitInfoAI.Gopops = true;
-                                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                    unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                     yield return StartCoroutine(GoExplore(unitInfo));
                                 }
                                 Debug.Log("完成");
@@ -2268,7 +2268,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (Explore_AttackOrOccupied(unitInfo, 4))
                             {
-                                if (AttackOrOccupied)
+                                if (OccupyTarget)
                                 {
                                     yield return StartCoroutine(Occupied(unitInfo));
                                 }
@@ -2298,7 +2298,7 @@ public class GameAI : MonoBehaviour
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
-                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
                                     else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
@@ -2351,7 +2351,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (Explore_AttackOrOccupied(unitInfo, 1))
                             {
-                                if (AttackOrOccupied)
+                                if (OccupyTarget)
                                 {
                                     yield return StartCoroutine(Occupied(unitInfo));
                                 }
@@ -2385,7 +2385,7 @@ public class GameAI : MonoBehaviour
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
-                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
                                     else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
@@ -2506,7 +2506,7 @@ public class GameAI : MonoBehaviour
                 );
             if (Occupied_Fraction.Count > 0)
             {
-                Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+                TargetTile = Occupied_Fraction[0].Tile;
                 return true;
             }
         }
@@ -2601,7 +2601,7 @@ public class GameAI : MonoBehaviour
                                     Out = false;
                                     maxFraction = Fog_Fraction[x, y].fraction;
                                     Fog_Fraction[x, y] = null;
-                                    Explore_Pos = new Vector3(x, y, 0);
+                                    ExploreTarget = new Vector3(x, y, 0);
                                 }
                             }
                         }
@@ -2948,33 +2948,33 @@ public class GameAI : MonoBehaviour
         if (Unit_Fraction.Count > 0)
         {
             fraction = Unit_Fraction[0].fraction;
-            AttackOrOccupied = false;
+            OccupyTarget = false;
             doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Fraction[0].unit.Tile;
         }
         else if (Occupied_Fraction.Count > 0)
         {
             fraction = Occupied_Fraction[0].fraction;
-            AttackOrOccupied = true;
+            OccupyTarget = true;
             doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Fraction[0].Tile;
         }
         for (int s = 0; s < Unit_Fraction.Count; s++)
         {
             if (Unit_Fraction[s].fraction > fraction)
             {
-                AttackOrOccupied = false;
+                OccupyTarget = false;
                 fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                TargetTile = Unit_Fraction[s].unit.Tile;
             }
         }
         for (int s = 0; s < Occupied_Fraction.Count; s++)
         {
             if (Occupied_Fraction[s].fraction > fraction)
             {
-                AttackOrOccupied = true;
+                OccupyTarget = true;
                 fraction = Occupied_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                TargetTile = Occupied_Fraction[s].Tile;
             }
         }
         if (!doOut)
@@ -2985,7 +2985,7 @@ public class GameAI : MonoBehaviour
     }
     public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int threshold)
     {
-        Debug.Log(Attack_Or_Occupied_pos);
+        Debug.Log(TargetTile);
         Unit_Fraction.Clear();
         Occupied_Fraction.Clear();
         Debug.Log(unitInfo.Unit.MovingForc);
@@ -3284,42 +3284,42 @@ public class GameAI : MonoBehaviour
         if (Unit_Fraction.Count > 0)
         {
             fraction = Unit_Fraction[0].fraction;
-            AttackOrOccupied = false;
+            OccupyTarget = false;
             doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Fraction[0].unit.Tile;
         }
         else if (Occupied_Fraction.Count > 0)
         {
             fraction = Occupied_Fraction[0].fraction;
-            AttackOrOccupied = true;
+            OccupyTarget = true;
             doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Fraction[0].Tile;
         }
         for (int s = 0; s < Unit_Fraction.Count; s++)
         {
             if (Unit_Fraction[s].fraction > fraction)
             {
-                AttackOrOccupied = false;
+                OccupyTarget = false;
                 fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                TargetTile = Unit_Fraction[s].unit.Tile;
             }
         }
-        Debug.Log(Attack_Or_Occupied_pos);
+        Debug.Log(TargetTile);
         for (int s = 0; s < Occupied_Fraction.Count; s++)
         {
             if (Occupied_Fraction[s].fraction > fraction)
             {
-                AttackOrOccupied = true;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                OccupyTarget = true;
+                TargetTile = Occupied_Fraction[s].Tile;
                 fraction = Occupied_Fraction[s].fraction;
             }
         }
-        Debug.Log(Attack_Or_Occupied_pos);
+        Debug.Log(TargetTile);
         if (!doOut || fraction <= threshold)
         {
             return false;
         }
-        Debug.Log(Attack_Or_Occupied_pos);
+        Debug.Log(TargetTile);
         return true;
     }
     public bool StepCount(UnitInfo unitInfo)
@@ -3605,14 +3605,14 @@ public class GameAI : MonoBehaviour
             fraction = Unit_Fraction[0].fraction;
             action = 0;
             doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Fraction[0].unit.Tile;
         }
         else if (Occupied_Fraction.Count > 0)
         {
             fraction = Occupied_Fraction[0].fraction;
             action = 1;
             doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Fraction[0].Tile;
         }
         for (int s = 0; s < Unit_Fraction.Count; s++)
         {
@@ -3620,7 +3620,7 @@ public class GameAI : MonoBehaviour
             {
                 action = 0;
                 fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                TargetTile = Unit_Fraction[s].unit.Tile;
             }
         }
         for (int s = 0; s < Occupied_Fraction.Count; s++)
@@ -3628,7 +3628,7 @@ public class GameAI : MonoBehaviour
             if (Occupied_Fraction[s].fraction > fraction)
             {
                 action = 1;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                TargetTile = Occupied_Fraction[s].Tile;
                 fraction = Occupied_Fraction[s].fraction;
             }
         }
@@ -3650,7 +3650,7 @@ public class GameAI : MonoBehaviour
                         {
                             doOut = true;
                             action = 2;
-                            Attack_Or_Occupied_pos = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
+                            TargetTile = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
                             fraction = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction;
                         }
                     }
@@ -3663,7 +3663,7 @@ public class GameAI : MonoBehaviour
                         {
                             doOut = true;
                             action = 2;
-                            Attack_Or_Occupied_pos = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
+                            TargetTile = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
                             fraction = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction;
                         }
                     }
@@ -3844,7 +3844,7 @@ public class GameAI : MonoBehaviour
     public IEnumerator EscapeAction(UnitInfo UnitInfo)
     {
         Debug.Log("逃跑");
-        if (Escapebool)
+        if (HasEscape)
         {
             MapGenerator.Instance.AttackRange(UnitInfo);
             float Distance = 100;
@@ -3917,22 +3917,22 @@ public class GameAI : MonoBehaviour
     public IEnumerator Attack(UnitInfo unitInfo)
     {
         Debug.Log("攻击" + unitInfo.Unit.MovingForc);
-        if (Attack_Or_Occupied_pos != null)
+        if (TargetTile != null)
         {
             int mobile = 0;
             Vector3 Attack = new Vector3();
             bool attack_one = true;
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
-                if (AI_Highlights.player_pos == Attack_Or_Occupied_pos.Position)
+                if (AI_Highlights.player_pos == TargetTile.Position)
                 {
                     attack_one = false;
                     mobile = AI_Highlights.Attack_pos_Mobile;
                     Attack = AI_Highlights.attack;
                 }
             }
-            Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)Attack_Or_Occupied_pos.Position.x * MapGenerator.Instance.height + (int)Attack_Or_Occupied_pos.Position.y].name);
-            yield return StartCoroutine(MobileAttack.instance.GoAttack(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Attack, mobile));
+            Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)TargetTile.Position.x * MapGenerator.Instance.height + (int)TargetTile.Position.y].name);
+            yield return StartCoroutine(MobileAttack.instance.GoAttack(TargetTile.Position, unitInfo.Tile, Attack, mobile));
             if (unitInfo != null)
             {
                 if (unitInfo.Unit.MovingForc >= 1)
@@ -3954,18 +3954,18 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator Occupied(UnitInfo unitInfo)
     {
-        Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + Attack_Or_Occupied_pos.Position);
-        if (unitInfo.Tile.Position != Attack_Or_Occupied_pos.Position)
+        Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + TargetTile.Position);
+        if (unitInfo.Tile.Position != TargetTile.Position)
         {
             int mobile = 0;
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
-                if (occupied.player_pos == Attack_Or_Occupied_pos.Position)
+                if (occupied.player_pos == TargetTile.Position)
                 {
                     mobile = occupied.mobile;
                 }
             }
-            yield return StartCoroutine(MobileAttack.instance.GoOccupation(Attack_Or_Occupied_pos.Position, unitInfo.Tile, mobile));
+            yield return StartCoroutine(MobileAttack.instance.GoOccupation(TargetTile.Position, unitInfo.Tile, mobile));
         }
         else
         {
@@ -4211,7 +4211,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)] != UnitInfo)
                             {
-                                Attack_Or_Occupied_pos = MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)];
+                                TargetTile = MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)];
                                 yield return StartCoroutine(Occupied(UnitInfo));
                                 yield break;
                             }
@@ -4281,7 +4281,7 @@ public class GameAI : MonoBehaviour
                         if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Fraction[0].Tile.Position)] == null)
                         {
                             Debug.Log(Occupied_Fraction[0].Tile);
-                            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+                            TargetTile = Occupied_Fraction[0].Tile;
                             Occupied_Fraction.Clear();
                             yield return StartCoroutine(Occupied(UnitInfo));
                         }
