@@ -17,7 +17,7 @@ namespace GameData
         public CityInfo City;
         public List<UnitInfo> Attack_Units = new List<UnitInfo>();
         public bool Confirm;
-        public int Fraction;
+        public int Score;
     }
 
     //防守城市任务
@@ -26,7 +26,7 @@ namespace GameData
         public CityInfo City;
         public List<UnitInfo> Unit = new List<UnitInfo>();
         public bool Confirm;
-        public int Fraction;
+        public int Score;
         public int PoorCombatPower;//战力差
     }
 
@@ -34,21 +34,21 @@ namespace GameData
     public class City_AI
     {
         public CityInfo city;
-        public int fraction;
+        public int score;
     }
 
     //城市附近评分
     public class City_NearbyL_AI
     {
         public Vector3 pos;
-        public int fraction;
+        public int score;
     }
 
     //兵种评分
     public class Unit_AI
     {
         public UnitInfo unit;
-        public int fraction;
+        public int score;
         public int FightingPower;//战力
     }
 
@@ -56,14 +56,14 @@ namespace GameData
     public class Fog_AI
     {
         public Tile Fog;
-        public int fraction;
+        public int score;
     }
 
     //占领评分
     public class Occupied_AI
     {
         public Tile Tile;
-        public int fraction;
+        public int score;
     }
 
     //到目标的步数

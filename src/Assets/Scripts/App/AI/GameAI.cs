@@ -8,17 +8,17 @@ public class GameAI : MonoBehaviour
     public List<int> NearbyRanges = new List<int>();
     public List<GameData.AI_Task> AI_Task = new List<GameData.AI_Task>();
     public List<Vector3> ExplorePos = new List<Vector3>();
-    public List<GameData.City_AI> City_Fraction = new List<GameData.City_AI>();
-    public List<GameData.Unit_AI> Unit_Fraction = new List<GameData.Unit_AI>();
-    public GameData.Fog_AI[,] Fog_Fraction;
+    public List<GameData.City_AI> City_Scores = new List<GameData.City_AI>();
+    public List<GameData.Unit_AI> Unit_Scores = new List<GameData.Unit_AI>();
+    public GameData.Fog_AI[,] Fog_Scores;
     public Vector3 Escape = new Vector3();
     public bool HasEscape;
     public int enemyPower;
     public int ownPower;
     public int availablePower;
-    public List<GameData.City_NearbyL_AI> NearbyL_Fraction = new List<GameData.City_NearbyL_AI>();
+    public List<GameData.City_NearbyL_AI> NearbyL_Scores = new List<GameData.City_NearbyL_AI>();
     public List<GameData.UnitStepCount> UnitStepCounts = new List<GameData.UnitStepCount>();
-    public List<GameData.Occupied_AI> Occupied_Fraction = new List<GameData.Occupied_AI>();
+    public List<GameData.Occupied_AI> Occupied_Scores = new List<GameData.Occupied_AI>();
     public List<GameData.Unit_AI> FreeUnit = new List<GameData.Unit_AI>();
     public GameData.Ai_back_init ai_Back_Init = new GameData.Ai_back_init();
     public UnitInfo[] ActingUnits;
@@ -86,7 +86,7 @@ public class GameAI : MonoBehaviour
                 }
             }
             AI_Task[player].Attack_City_AI[i].Confirm = false;
-            AI_Task[player].Attack_City_AI[i].Fraction = 0;
+            AI_Task[player].Attack_City_AI[i].Score = 0;
         }
         for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
@@ -106,7 +106,7 @@ public class GameAI : MonoBehaviour
                 }
             }
             AI_Task[player].Defense_City_AI[i].Confirm = false;
-            AI_Task[player].Defense_City_AI[i].Fraction = 0;
+            AI_Task[player].Defense_City_AI[i].Score = 0;
 
         }
         foreach (Tile Unit in Game.Instance.List[player].Unit)
@@ -124,11 +124,11 @@ public class GameAI : MonoBehaviour
             City.CityInfo.CityInfoAI.Confirm = false;
         }
 
-        City_Fraction.Clear();
-        Unit_Fraction.Clear();
-        Fog_Fraction = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
+        City_Scores.Clear();
+        Unit_Scores.Clear();
+        Fog_Scores = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
         HasEscape = false;
-        NearbyL_Fraction.Clear();
+        NearbyL_Scores.Clear();
         UnitStepCounts.Clear();
     }
     public void Front(int player)
@@ -137,7 +137,7 @@ public class GameAI : MonoBehaviour
         {
             GameData.City_AI City_AI = new GameData.City_AI();
             City_AI.city = city.CityInfo;
-            int fraction = city.CityInfo.info.Grade + 1;
+            int score = city.CityInfo.info.Grade + 1;
             int incidence = 0;
             for (int x = (int)city.Position.x - 6; x <= (int)city.Position.x + 6; x++)
             {
@@ -160,11 +160,11 @@ public class GameAI : MonoBehaviour
             }
             switch (incidence)
             {
-                case 2: fraction += 1; break;
-                case 3: fraction += 2; break;
+                case 2: score += 1; break;
+                case 3: score += 2; break;
             }
-            City_AI.fraction = fraction;
-            City_Fraction.Add(City_AI);
+            City_AI.score = score;
+            City_Scores.Add(City_AI);
         }
         foreach (Tile Unit in MapGenerator.Instance.GridMap.Unit)
         {
@@ -176,11 +176,11 @@ public class GameAI : MonoBehaviour
                     Unit_AI.unit = Unit.UnitInfo;
                     if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.City)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                     else if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                     bool far1 = true;
                     bool far2 = true;
@@ -199,7 +199,7 @@ public class GameAI : MonoBehaviour
                                         {
                                             if (far1)
                                             {
-                                                Unit_AI.fraction++;
+                                                Unit_AI.score++;
                                                 far1 = false;
                                             }
                                             continue;
@@ -207,7 +207,7 @@ public class GameAI : MonoBehaviour
                                     }
                                     if (far2)
                                     {
-                                        Unit_AI.fraction += 2;
+                                        Unit_AI.score += 2;
                                         far2 = false;
                                     }
 
@@ -228,11 +228,11 @@ public class GameAI : MonoBehaviour
                     {
                         if ((float)Unit.UnitInfo.Unit.HP / Unit.UnitInfo.Unit.life < 0.4f)
                         {
-                            Unit_AI.fraction += 3;
+                            Unit_AI.score += 3;
                         }
                         else
                         {
-                            Unit_AI.fraction++;
+                            Unit_AI.score++;
                         }
                     }
                     foreach (GameData.Attack_City_AI A in AI_Task[player].Attack_City_AI)
@@ -240,7 +240,7 @@ public class GameAI : MonoBehaviour
                         Vector2 Distance = A.City.Tile.Position - Unit.Position;
                         if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                         {
-                            Unit_AI.fraction += 2;
+                            Unit_AI.score += 2;
                             break;
                         }
                     }
@@ -271,21 +271,21 @@ public class GameAI : MonoBehaviour
                     }
                     if (enemyPopulation > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                         if (enemyPopulation - 4 > ownPopulation)
                         {
-                            Unit_AI.fraction--;
+                            Unit_AI.score--;
                         }
                     }
                     if (enemyPopulation < ownPopulation)
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                         if (enemyPopulation + 4 < ownPopulation)
                         {
-                            Unit_AI.fraction += 2;
+                            Unit_AI.score += 2;
                         }
                     }
-                    Unit_Fraction.Add(Unit_AI);
+                    Unit_Scores.Add(Unit_AI);
                 }
             }
 
@@ -294,9 +294,9 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
             {
-                foreach (GameData.Unit_AI U in Unit_Fraction)
+                foreach (GameData.Unit_AI U in Unit_Scores)
                 {
-                    U.fraction += 2;
+                    U.score += 2;
                 }
             }
         }
@@ -328,7 +328,7 @@ public class GameAI : MonoBehaviour
                         Fog_AI.Fog = Map;
                         if (Map.Position.x == MapGenerator.Instance.width - 1 || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.height - 1 || Map.Position.y == 0)
                         {
-                            Fog_AI.fraction--;
+                            Fog_AI.score--;
                         }
                         bool far1 = true;
                         bool far2 = true;
@@ -356,11 +356,11 @@ public class GameAI : MonoBehaviour
                         }
                         if (!far1)
                         {
-                            Fog_AI.fraction--;
+                            Fog_AI.score--;
                         }
                         if (!far2)
                         {
-                            Fog_AI.fraction -= 2;
+                            Fog_AI.score -= 2;
                         }
                         for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
                         {
@@ -370,7 +370,7 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] == 1)
                                     {
-                                        Fog_AI.fraction--;
+                                        Fog_AI.score--;
                                     }
                                 }
                             }
@@ -395,7 +395,7 @@ public class GameAI : MonoBehaviour
                         }
                         if (City_Far1)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         int nearby = 0;
                         for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
@@ -413,21 +413,21 @@ public class GameAI : MonoBehaviour
                         }
                         if (nearby >= 2)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (nearby >= 4)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)Map.Position.x, (int)Map.Position.y] == 2)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)Map.Position.x, (int)Map.Position.y] != 0)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
-                        Fog_Fraction[(int)Map.Position.x, (int)Map.Position.y] = Fog_AI;
+                        Fog_Scores[(int)Map.Position.x, (int)Map.Position.y] = Fog_AI;
                     }
                 }
             }
@@ -445,17 +445,17 @@ public class GameAI : MonoBehaviour
                     {
                         if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyRanges[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyRanges[i])
                         {
-                            if (NearbyL_AI.fraction < NearbyRanges.Count - i)
+                            if (NearbyL_AI.score < NearbyRanges.Count - i)
                             {
-                                NearbyL_AI.fraction = NearbyRanges.Count - i;
+                                NearbyL_AI.score = NearbyRanges.Count - i;
                             }
                             break;
                         }
                     }
                 }
-                if (NearbyL_AI.fraction > 0)
+                if (NearbyL_AI.score > 0)
                 {
-                    NearbyL_Fraction.Add(NearbyL_AI);
+                    NearbyL_Scores.Add(NearbyL_AI);
                 }
             }
         }
@@ -484,9 +484,9 @@ public class GameAI : MonoBehaviour
             {
                 for (int x = 0; x < MapGenerator.Instance.width; x++)
                 {
-                    if (Fog_Fraction[y, x] != null)
+                    if (Fog_Scores[y, x] != null)
                     {
-                        Fog_Fraction[y, x].fraction += 2;
+                        Fog_Scores[y, x].score += 2;
                     }
                 }
             }
@@ -499,11 +499,11 @@ public class GameAI : MonoBehaviour
     public IEnumerator DefenseTask(int player)
     {
         Debug.Log("防御任务开始");
-        City_Fraction.Sort((GameData.City_AI a, GameData.City_AI b) =>
+        City_Scores.Sort((GameData.City_AI a, GameData.City_AI b) =>
         {
-            return a.fraction > b.fraction ? -1 : 1;
+            return a.score > b.score ? -1 : 1;
         });
-        foreach (GameData.City_AI City_AI in City_Fraction)
+        foreach (GameData.City_AI City_AI in City_Scores)
         {
             enemyPower = 0;
             ownPower = 0;
@@ -520,7 +520,7 @@ public class GameAI : MonoBehaviour
 
                 FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 });
 
 
@@ -597,9 +597,9 @@ public class GameAI : MonoBehaviour
                 Defense_Task_delete(City_AI);
             }
         }
-        City_Fraction.Clear();
+        City_Scores.Clear();
         FreeUnit.Clear();
-        Unit_Fraction.Clear();
+        Unit_Scores.Clear();
         yield return StartCoroutine(AttackTask(player));
     }
     public bool Defense_city_unit_3(GameData.City_AI City_AI)
@@ -721,11 +721,11 @@ public class GameAI : MonoBehaviour
                                                 Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
                                                 if (Mathf.Abs(x - City_AI.city.Tile.Position.x) < Mathf.Abs(y - City_AI.city.Tile.Position.y))
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(x - City_AI.city.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(x - City_AI.city.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 else
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                                                 availablePower += Unit_AI.FightingPower;
@@ -756,7 +756,7 @@ public class GameAI : MonoBehaviour
                     Unit.UnitInfoAI.Confirm = true;
                 }
                 Defense_City_AI.Confirm = true;
-                Defense_City_AI.Fraction = City_AI.fraction;
+                Defense_City_AI.Score = City_AI.score;
                 Defense_City_AI.PoorCombatPower = enemyPower - availablePower;
             }
         }
@@ -767,9 +767,9 @@ public class GameAI : MonoBehaviour
     /// <returns></returns>
     public IEnumerator AttackTask(int player)
     {
-        NearbyL_Fraction.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
+        NearbyL_Scores.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
         {
-            return a.fraction > b.fraction ? -1 : 1;
+            return a.score > b.score ? -1 : 1;
         }
        );
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
@@ -780,7 +780,7 @@ public class GameAI : MonoBehaviour
                 {
                     if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != -1)
                     {
-                        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+                        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Scores)
                         {
                             if (Map.Position == NearbyL_AI.pos)
                             {
@@ -792,7 +792,7 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
-        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Scores)
         {
             bool have = false;
             foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
@@ -851,7 +851,7 @@ public class GameAI : MonoBehaviour
             {
                 FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 });
                 if (FreeUnit.Count > 0)
                 {
@@ -1021,11 +1021,11 @@ public class GameAI : MonoBehaviour
                                                 Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
                                                 if (Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) < Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y))
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 else
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                                                 availablePower += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
@@ -1068,7 +1068,7 @@ public class GameAI : MonoBehaviour
         Game.Instance.InitVirtualResources();
         AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Sort((GameData.Defense_City_AI a, GameData.Defense_City_AI b) =>
         {
-            return a.Fraction > b.Fraction ? -1 : 1;
+            return a.Score > b.Score ? -1 : 1;
         }
         );
         for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
@@ -2449,7 +2449,7 @@ public class GameAI : MonoBehaviour
     public bool UnitOccupied(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
-        Occupied_Fraction.Clear();
+        Occupied_Scores.Clear();
         if (MapGenerator.Instance.occupied.Count != 0)
         {
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
@@ -2462,13 +2462,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (AI_Highlights.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -2477,13 +2477,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (AI_Highlights.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -2491,22 +2491,22 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
                 (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 }
                 );
-            if (Occupied_Fraction.Count > 0)
+            if (Occupied_Scores.Count > 0)
             {
-                TargetTile = Occupied_Fraction[0].Tile;
+                TargetTile = Occupied_Scores[0].Tile;
                 return true;
             }
         }
@@ -2585,22 +2585,22 @@ public class GameAI : MonoBehaviour
         int T = 0;
         do
         {
-            int maxFraction = 0;
+            int maxScore = 0;
             for (int x = (int)unitInfo.Tile.Position.x - move[T]; x <= (int)unitInfo.Tile.Position.x + move[T]; x++)
             {
                 for (int y = (int)unitInfo.Tile.Position.y - move[T]; y <= (int)unitInfo.Tile.Position.y + move[T]; y++)
                 {
                     if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                     {
-                        if (Fog_Fraction[x, y] != null)
+                        if (Fog_Scores[x, y] != null)
                         {
-                            if (Fog_Fraction[x, y].fraction >= 1)
+                            if (Fog_Scores[x, y].score >= 1)
                             {
-                                if (Fog_Fraction[x, y].fraction > maxFraction)
+                                if (Fog_Scores[x, y].score > maxScore)
                                 {
                                     Out = false;
-                                    maxFraction = Fog_Fraction[x, y].fraction;
-                                    Fog_Fraction[x, y] = null;
+                                    maxScore = Fog_Scores[x, y].score;
+                                    Fog_Scores[x, y] = null;
                                     ExploreTarget = new Vector3(x, y, 0);
                                 }
                             }
@@ -2661,8 +2661,8 @@ public class GameAI : MonoBehaviour
     public bool Attack_Or_Occupied(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         if (MapGenerator.Instance.attack.Count != 0)
         {
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
@@ -2688,11 +2688,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -2708,11 +2708,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
 
                                 }
                             }
@@ -2723,11 +2723,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -2735,7 +2735,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -2766,23 +2766,23 @@ public class GameAI : MonoBehaviour
                 }
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -2807,34 +2807,34 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
-                    Unit_AI.fraction += -3;
+                    Unit_AI.score += -3;
                 }
 
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
                (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return a.fraction > b.fraction ? -1 : 1;
+                   return a.score > b.score ? -1 : 1;
                }
                );
         }
         if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (MapGenerator.Instance.occupied.Count != 0)
@@ -2849,11 +2849,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -2878,9 +2878,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -2889,11 +2889,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -2918,9 +2918,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -2928,53 +2928,53 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
 
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
                            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                            {
-                               return a.fraction > b.fraction ? -1 : 1;
+                               return a.score > b.score ? -1 : 1;
                            }
                            );
         }
-        int fraction = 0;
+        int score = 0;
         bool doOut = false;
-        if (Unit_Fraction.Count > 0)
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
+            score = Unit_Scores[0].score;
             OccupyTarget = false;
             doOut = true;
-            TargetTile = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
+            score = Occupied_Scores[0].score;
             OccupyTarget = true;
             doOut = true;
-            TargetTile = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
                 OccupyTarget = false;
-                fraction = Unit_Fraction[s].fraction;
-                TargetTile = Unit_Fraction[s].unit.Tile;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
                 OccupyTarget = true;
-                fraction = Occupied_Fraction[s].fraction;
-                TargetTile = Occupied_Fraction[s].Tile;
+                score = Occupied_Scores[s].score;
+                TargetTile = Occupied_Scores[s].Tile;
             }
         }
         if (!doOut)
@@ -2986,8 +2986,8 @@ public class GameAI : MonoBehaviour
     public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int threshold)
     {
         Debug.Log(TargetTile);
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         Debug.Log(unitInfo.Unit.MovingForc);
         foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
         {
@@ -2996,7 +2996,7 @@ public class GameAI : MonoBehaviour
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count != 0)
         {
-            Unit_Fraction.Clear();
+            Unit_Scores.Clear();
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
                 GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
@@ -3020,11 +3020,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -3040,11 +3040,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
 
                                 }
                             }
@@ -3055,11 +3055,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -3067,7 +3067,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -3098,23 +3098,23 @@ public class GameAI : MonoBehaviour
                 }
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -3139,38 +3139,38 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
-                    Unit_AI.fraction += -3;
+                    Unit_AI.score += -3;
                 }
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
                (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return a.fraction > b.fraction ? -1 : 1;
+                   return a.score > b.score ? -1 : 1;
                }
                );
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
         {
-            for (int s = 0; s < Unit_Fraction.Count; s++)
+            for (int s = 0; s < Unit_Scores.Count; s++)
             {
-                Unit_Fraction[s].fraction += 2;
+                Unit_Scores[s].score += 2;
             }
         }
         if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (MapGenerator.Instance.occupied.Count != 0)
         {
-            Occupied_Fraction.Clear();
+            Occupied_Scores.Clear();
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 Debug.Log(occupied.player_pos);
@@ -3182,11 +3182,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -3211,9 +3211,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -3222,11 +3222,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -3251,9 +3251,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -3261,61 +3261,61 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return a.fraction > b.fraction ? -1 : 1;
+               return a.score > b.score ? -1 : 1;
            }
            );
         }
-        int fraction = 0;
+        int score = 0;
         bool doOut = false;
-        if (Unit_Fraction.Count > 0)
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
+            score = Unit_Scores[0].score;
             OccupyTarget = false;
             doOut = true;
-            TargetTile = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
+            score = Occupied_Scores[0].score;
             OccupyTarget = true;
             doOut = true;
-            TargetTile = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
                 OccupyTarget = false;
-                fraction = Unit_Fraction[s].fraction;
-                TargetTile = Unit_Fraction[s].unit.Tile;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
         Debug.Log(TargetTile);
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
                 OccupyTarget = true;
-                TargetTile = Occupied_Fraction[s].Tile;
-                fraction = Occupied_Fraction[s].fraction;
+                TargetTile = Occupied_Scores[s].Tile;
+                score = Occupied_Scores[s].score;
             }
         }
         Debug.Log(TargetTile);
-        if (!doOut || fraction <= threshold)
+        if (!doOut || score <= threshold)
         {
             return false;
         }
@@ -3359,12 +3359,12 @@ public class GameAI : MonoBehaviour
     }
     public int UnitStep(UnitInfo unitInfo)
     {
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count != 0)
         {
-            Unit_Fraction.Clear();
+            Unit_Scores.Clear();
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
                 GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
@@ -3389,11 +3389,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -3409,11 +3409,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
                                 }
                             }
                         }
@@ -3423,11 +3423,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -3435,7 +3435,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -3467,23 +3467,23 @@ public class GameAI : MonoBehaviour
 
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -3508,31 +3508,31 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life < 0.8f)
                 {
                     if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += -4;
+                        Unit_AI.score += -4;
                     }
                     else
                     {
-                        Unit_AI.fraction += -1;
+                        Unit_AI.score += -1;
                     }
                 }
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
               (GameData.Unit_AI a, GameData.Unit_AI b) =>
               {
-                  return a.fraction > b.fraction ? -1 : 1;
+                  return a.score > b.score ? -1 : 1;
               }
               );
         }
         if (MapGenerator.Instance.occupied.Count != 0)
         {
-            Occupied_Fraction.Clear();
+            Occupied_Scores.Clear();
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
@@ -3543,13 +3543,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -3558,13 +3558,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -3572,64 +3572,64 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return a.fraction > b.fraction ? -1 : 1;
+               return a.score > b.score ? -1 : 1;
            }
            );
         }
         if (GameManager.Instance.Completefile.GameSettings.Round > 8)
         {
-            foreach (GameData.Occupied_AI O in Occupied_Fraction)
+            foreach (GameData.Occupied_AI O in Occupied_Scores)
             {
-                O.fraction -= 3;
+                O.score -= 3;
             }
-            foreach (GameData.Unit_AI U in Unit_Fraction)
+            foreach (GameData.Unit_AI U in Unit_Scores)
             {
-                U.fraction -= 3;
+                U.score -= 3;
             }
         }
-        int fraction = 0;
+        int score = 0;
         bool doOut = false;
         int action = 0;
-        if (Unit_Fraction.Count > 0)
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
+            score = Unit_Scores[0].score;
             action = 0;
             doOut = true;
-            TargetTile = Unit_Fraction[0].unit.Tile;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
+            score = Occupied_Scores[0].score;
             action = 1;
             doOut = true;
-            TargetTile = Occupied_Fraction[0].Tile;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
                 action = 0;
-                fraction = Unit_Fraction[s].fraction;
-                TargetTile = Unit_Fraction[s].unit.Tile;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
                 action = 1;
-                TargetTile = Occupied_Fraction[s].Tile;
-                fraction = Occupied_Fraction[s].fraction;
+                TargetTile = Occupied_Scores[s].Tile;
+                score = Occupied_Scores[s].score;
             }
         }
         int moving = unitInfo.Unit.MovingForc;
@@ -3644,27 +3644,27 @@ public class GameAI : MonoBehaviour
                 }
                 foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
                 {
-                    if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y] != null)
+                    if (Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y] != null)
                     {
-                        if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction > fraction)
+                        if (Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score > score)
                         {
                             doOut = true;
                             action = 2;
-                            TargetTile = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
-                            fraction = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction;
+                            TargetTile = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
+                            score = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score;
                         }
                     }
                 }
                 foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                 {
-                    if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y] != null)
+                    if (Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y] != null)
                     {
-                        if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction > fraction)
+                        if (Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score > score)
                         {
                             doOut = true;
                             action = 2;
-                            TargetTile = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
-                            fraction = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction;
+                            TargetTile = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
+                            score = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score;
                         }
                     }
                 }
@@ -4221,7 +4221,7 @@ public class GameAI : MonoBehaviour
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
 
-                        Occupied_Fraction.Clear();
+                        Occupied_Scores.Clear();
                         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                         {
                             GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
@@ -4233,13 +4233,13 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                                     {
-                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                        Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                                     }
                                     if (occupied.player_pos == UnitInfo.Tile.Position)
                                     {
-                                        Occupied_AI.fraction += 3;
+                                        Occupied_AI.score += 3;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                             }
                             else
@@ -4248,13 +4248,13 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                                     {
-                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                        Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                                     }
                                     if (occupied.player_pos == UnitInfo.Tile.Position)
                                     {
-                                        Occupied_AI.fraction += 3;
+                                        Occupied_AI.score += 3;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                                 else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                                 {
@@ -4262,27 +4262,27 @@ public class GameAI : MonoBehaviour
                                     {
                                         case GameData.ResourcePoint.MagicalRelics:
                                         case GameData.ResourcePoint.Tribe:
-                                            Occupied_AI.fraction += 3; break;
+                                            Occupied_AI.score += 3; break;
                                         default: break;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                             }
                         }
-                        Occupied_Fraction.Sort(
+                        Occupied_Scores.Sort(
                        (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                        {
-                           return a.fraction > b.fraction ? -1 : 1;
+                           return a.score > b.score ? -1 : 1;
                        }
                        );
                     }
-                    if (Occupied_Fraction.Count > 0)
+                    if (Occupied_Scores.Count > 0)
                     {
-                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Fraction[0].Tile.Position)] == null)
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Scores[0].Tile.Position)] == null)
                         {
-                            Debug.Log(Occupied_Fraction[0].Tile);
-                            TargetTile = Occupied_Fraction[0].Tile;
-                            Occupied_Fraction.Clear();
+                            Debug.Log(Occupied_Scores[0].Tile);
+                            TargetTile = Occupied_Scores[0].Tile;
+                            Occupied_Scores.Clear();
                             yield return StartCoroutine(Occupied(UnitInfo));
                         }
                     }
