@@ -53,20 +53,20 @@ public class GameAI : MonoBehaviour
             if (built)
             {
                 yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-                Default(player);
-                Front(player);
+                ResetTurnState(player);
+                ScoreMap(player);
                 yield return StartCoroutine(DefenseTask(player));
             }
         }
         else
         {
             yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-            Default(player);
-            Front(player);
+            ResetTurnState(player);
+            ScoreMap(player);
             yield return StartCoroutine(DefenseTask(player));
         }
     }
-    public void Default(int player)
+    public void ResetTurnState(int player)
     {
         ExplorePos.Clear();
         for (int i = 0; i < AI_Task[player].Attack_City_AI.Count; i++)
@@ -131,7 +131,7 @@ public class GameAI : MonoBehaviour
         NearbyL_Scores.Clear();
         UnitStepCounts.Clear();
     }
-    public void Front(int player)
+    public void ScoreMap(int player)
     {
         foreach (Tile city in Game.Instance.List[player].City)
         {
@@ -784,7 +784,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (Map.Position == NearbyL_AI.pos)
                             {
-                                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], player));
+                                yield return StartCoroutine(CityAttackTask(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], player));
                                 break;
                             }
                         }
@@ -805,12 +805,12 @@ public class GameAI : MonoBehaviour
             }
             if (!have)
             {
-                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], player));
+                yield return StartCoroutine(CityAttackTask(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], player));
             }
         }
-        yield return StartCoroutine(_CityAction(player));
+        yield return StartCoroutine(PlanCityAction(player));
     }
-    public IEnumerator _CityAttack(Tile tile, int player)
+    public IEnumerator CityAttackTask(Tile tile, int player)
     {
         bool have = false;
         foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
@@ -1062,7 +1062,7 @@ public class GameAI : MonoBehaviour
     /// 城市行为
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _CityAction(int player)
+    public IEnumerator PlanCityAction(int player)
     {
         Debug.Log("城市行为预测");
         Game.Instance.InitVirtualResources();
@@ -1087,7 +1087,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为预测2");
-        yield return StartCoroutine(_UnitAction(player));
+        yield return StartCoroutine(UnitAction(player));
     }
     public void CityAIDetermination(CityInfo CityInfo)
     {
@@ -1577,7 +1577,7 @@ public class GameAI : MonoBehaviour
     /// 兵种任务
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _UnitAction(int player)
+    public IEnumerator UnitAction(int player)
     {
 
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
@@ -1668,7 +1668,7 @@ public class GameAI : MonoBehaviour
             {
                 if (AI_Task[player].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
                 {
-                    PutUpGold(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
+                    PutUp(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
 
                 }
                 if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.x * MapGenerator.Instance.height + (int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.y] == null)
@@ -1690,7 +1690,7 @@ public class GameAI : MonoBehaviour
                     Debug.Log(Tile.CityInfo.info.Name + " " + Tile.CityInfo.CityInfoAI.CityStatus);
                     if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
                     {
-                        PutUpGold(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
+                        PutUp(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
                     }
                     if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                     {
@@ -1721,7 +1721,7 @@ public class GameAI : MonoBehaviour
 
         yield return null;
     }
-    public void PutUpGold(int ID, CityInfo CityInfo)
+    public void PutUp(int ID, CityInfo CityInfo)
     {
         GameData.IniuBuilding IniuBuilding = GameHelper.Instance.Price(ID, CityInfo);
         if (Game.Instance.GetGold() - IniuBuilding.Gold >= 0)
@@ -1786,7 +1786,7 @@ public class GameAI : MonoBehaviour
             repeat = false;
             if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && unitInfo.Unit.MovingForc > 0)
             {
-                bool nearGoal = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
+                bool nearGoal = Within(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
                 bool life0_8F = !HpAbove(unitInfo, 0.8f);
                 bool enemyNearCity = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
                 bool targetInRange = HasTargetInRange(unitInfo);
@@ -2529,7 +2529,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool Distance(Vector3 go, Vector3 pos, int distance)
+    public bool Within(Vector3 go, Vector3 pos, int distance)
     {
         bool Out = false;
         if (Mathf.Abs(go.x - pos.x) <= distance && Mathf.Abs(go.y - pos.y) <= distance)
