@@ -304,7 +304,7 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
             {
-                bool Exploredindividual = false;
+                bool fogBeside = false;
                 for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
                 {
                     for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
@@ -313,13 +313,13 @@ public class GameAI : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 0)
                             {
-                                Exploredindividual = true;
+                                fogBeside = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (Exploredindividual)
+                if (fogBeside)
                 {
 
                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[(int)Map.Position.x, (int)Map.Position.y] != 1)
@@ -375,7 +375,7 @@ public class GameAI : MonoBehaviour
                                 }
                             }
                         }
-                        bool City_Far1 = false;
+                        bool ownCityNear = false;
                         for (int x = (int)Map.Position.x - 4; x <= (int)Map.Position.x + 4; x++)
                         {
                             for (int y = (int)Map.Position.y - 4; y <= (int)Map.Position.y + 4; y++)
@@ -384,16 +384,16 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null && MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
                                     {
-                                        City_Far1 = true;
+                                        ownCityNear = true;
                                     }
                                 }
                             }
-                            if (City_Far1)
+                            if (ownCityNear)
                             {
                                 break;
                             }
                         }
-                        if (City_Far1)
+                        if (ownCityNear)
                         {
                             Fog_AI.score++;
                         }
@@ -1805,122 +1805,122 @@ public class GameAI : MonoBehaviour
                                     }
                                     else
                                     {
-                                        List<GameData.AI_Highlights> TMP = new List<GameData.AI_Highlights>();
+                                        List<GameData.AI_Highlights> targets = new List<GameData.AI_Highlights>();
                                         MapGenerator.Instance.AttackRange(unitInfo);
                                         if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
                                         {
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.ISAttack)
                                                     {
-                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        targets.Add(MapGenerator.Instance.attack[i]);
                                                     }
                                                 }
                                             }
-                                            int T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            int T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    TargetTile = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            TMP.Clear();
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            targets.Clear();
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
                                                     {
-                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        targets.Add(MapGenerator.Instance.attack[i]);
                                                     }
                                                 }
                                             }
-                                            T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    TargetTile = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.x - unitInfo.Tile.Position.x) >= 2)
+                                                    if (Mathf.Abs(MapGenerator.Instance.attack[i].player_pos.x - unitInfo.Tile.Position.x) >= 2)
                                                     {
-                                                        if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.y - unitInfo.Tile.Position.y) >= 2)
+                                                        if (Mathf.Abs(MapGenerator.Instance.attack[i].player_pos.y - unitInfo.Tile.Position.y) >= 2)
                                                         {
-                                                            if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                            if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                             {
-                                                                TMP.Add(MapGenerator.Instance.attack[A]);
+                                                                targets.Add(MapGenerator.Instance.attack[i]);
                                                             }
                                                         }
                                                     }
                                                 }
                                             }
-                                            if (TMP.Count != 0)
+                                            if (targets.Count != 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    int T1 = UnityEngine.Random.Range(0, TMP.Count);
-                                                    TargetTile = TMP[T1].Tile;
+                                                    int T1 = UnityEngine.Random.Range(0, targets.Count);
+                                                    TargetTile = targets[T1].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.ISAttack)
                                                     {
-                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                         {
-                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                            targets.Add(MapGenerator.Instance.attack[i]);
                                                         }
                                                     }
                                                 }
                                             }
-                                            int T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            int T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    TargetTile = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            TMP.Clear();
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            targets.Clear();
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
                                                     {
-                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                         {
-                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                            targets.Add(MapGenerator.Instance.attack[i]);
                                                         }
                                                     }
                                                 }
                                             }
-                                            T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    TargetTile = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
@@ -2305,7 +2305,7 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                                         {
-                                            List<Vector3> tmp = new List<Vector3>();
+                                            List<Vector3> freeTiles = new List<Vector3>();
                                             for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
                                             {
                                                 for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
@@ -2320,7 +2320,7 @@ public class GameAI : MonoBehaviour
                                                                 {
                                                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] != 1)
                                                                     {
-                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                        freeTiles.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
                                                                     }
                                                                 }
                                                             }
@@ -2328,11 +2328,11 @@ public class GameAI : MonoBehaviour
                                                     }
                                                 }
                                             }
-                                            int m = UnityEngine.Random.Range(0, tmp.Count);
-                                            if (tmp.Count > 0)
+                                            int pick = UnityEngine.Random.Range(0, freeTiles.Count);
+                                            if (freeTiles.Count > 0)
                                             {
                                                 int mobile = 0;
-                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)freeTiles[pick].x, (int)freeTiles[pick].y] == 2)
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 2;
                                                 }
@@ -2340,7 +2340,7 @@ public class GameAI : MonoBehaviour
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 1;
                                                 }
-                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(freeTiles[pick], unitInfo.Tile, mobile));
                                             }
                                         }
                                     }
@@ -2392,7 +2392,7 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                                         {
-                                            List<Vector3> tmp = new List<Vector3>();
+                                            List<Vector3> freeTiles = new List<Vector3>();
                                             for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
                                             {
                                                 for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
@@ -2409,7 +2409,7 @@ public class GameAI : MonoBehaviour
                                                                     {
                                                                         Debug.Log(MapGenerator.Instance.GridMap.Get(new Vector3(x, y, unitInfo.Tile.Position.z)));
                                                                         Debug.Log(new Vector3(x, y, unitInfo.Tile.Position.z));
-                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                        freeTiles.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
                                                                     }
                                                                 }
                                                             }
@@ -2417,11 +2417,11 @@ public class GameAI : MonoBehaviour
                                                     }
                                                 }
                                             }
-                                            int m = UnityEngine.Random.Range(0, tmp.Count);
-                                            if (tmp.Count > 0)
+                                            int pick = UnityEngine.Random.Range(0, freeTiles.Count);
+                                            if (freeTiles.Count > 0)
                                             {
                                                 int mobile = 0;
-                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)freeTiles[pick].x, (int)freeTiles[pick].y] == 2)
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 2;
                                                 }
@@ -2429,12 +2429,12 @@ public class GameAI : MonoBehaviour
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 1;
                                                 }
-                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tmp[m])] != null)
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(freeTiles[pick])] != null)
                                                 {
-                                                    Debug.LogError(tmp[m]);
+                                                    Debug.LogError(freeTiles[pick]);
                                                 }
-                                                Debug.Log(tmp[m]);
-                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                                Debug.Log(freeTiles[pick]);
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(freeTiles[pick], unitInfo.Tile, mobile));
                                             }
                                         }
                                     }
@@ -3735,58 +3735,58 @@ public class GameAI : MonoBehaviour
         {
             if (Mathf.Abs(UnitInfo.Tile.Position.y - UnitInfo.UnitInfoAI.GoPos.y) != 1)
             {
-                bool ishave = true;
-                int s = 0;
-                List<Tile> tmp_unit = new List<Tile>();
+                bool searching = true;
+                int ring = 0;
+                List<Tile> enemies = new List<Tile>();
                 do
                 {
-                    for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+                    for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - ring; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + ring; x++)
                     {
-                        for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                        for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - ring; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + ring; y++)
                         {
                             if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                             {
-                                if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                                if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - ring || x == (int)UnitInfo.UnitInfoAI.GoPos.x + ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y - ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y + ring)
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
                                         {
-                                            tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                            enemies.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
                                         }
                                     }
                                 }
                             }
                         }
                     }
-                    if (tmp_unit.Count == 0)
+                    if (enemies.Count == 0)
                     {
-                        if (s >= 4)
+                        if (ring >= 4)
                         {
-                            ishave = false;
+                            searching = false;
                         }
                         else
                         {
-                            s++;
+                            ring++;
                         }
                     }
                     else
                     {
-                        ishave = false;
+                        searching = false;
                     }
 
-                } while (ishave);
-                Debug.Log(tmp_unit.Count);
-                if (tmp_unit.Count != 0)
+                } while (searching);
+                Debug.Log(enemies.Count);
+                if (enemies.Count != 0)
                 {
-                    Tile Tile = tmp_unit[0];
+                    Tile nearest = enemies[0];
                     float Distance = 100;
-                    foreach (Tile tmp in tmp_unit)
+                    foreach (Tile enemy in enemies)
                     {
-                        if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(enemy.Position, UnitInfo.Tile.Position)) < Distance)
                         {
-                            Tile = tmp;
-                            Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+                            nearest = enemy;
+                            Distance = Mathf.Abs(Vector3.Distance(nearest.Position, UnitInfo.Tile.Position));
                         }
                     }
 
@@ -3797,20 +3797,20 @@ public class GameAI : MonoBehaviour
                     Distance = 100;
                     foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                     {
-                        if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position)) < Distance)
                         {
                             AI_Highlights = occupied;
                             isMove = false;
-                            Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+                            Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position));
                         }
                     }
                     foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
                     {
-                        if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position)) < Distance)
                         {
                             AI_Highlights = mobile;
                             isMove = true;
-                            Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+                            Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position));
                         }
                     }
                     if (AI_Highlights != null)
@@ -3894,10 +3894,10 @@ public class GameAI : MonoBehaviour
                     if (UnitInfo.Unit.MovingForc >= 1)
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
-                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
+                        int pick = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
                         if (MapGenerator.Instance.mobile.Count > 0)
                         {
-                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[pick].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[pick].mobile));
                         }
                     }
                     else
@@ -3920,7 +3920,7 @@ public class GameAI : MonoBehaviour
         if (TargetTile != null)
         {
             int mobile = 0;
-            Vector3 Attack = new Vector3();
+            Vector3 attackFrom = new Vector3();
             bool attack_one = true;
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
@@ -3928,18 +3928,18 @@ public class GameAI : MonoBehaviour
                 {
                     attack_one = false;
                     mobile = AI_Highlights.Attack_pos_Mobile;
-                    Attack = AI_Highlights.attack;
+                    attackFrom = AI_Highlights.attack;
                 }
             }
             Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)TargetTile.Position.x * MapGenerator.Instance.height + (int)TargetTile.Position.y].name);
-            yield return StartCoroutine(MobileAttack.instance.GoAttack(TargetTile.Position, unitInfo.Tile, Attack, mobile));
+            yield return StartCoroutine(MobileAttack.instance.GoAttack(TargetTile.Position, unitInfo.Tile, attackFrom, mobile));
             if (unitInfo != null)
             {
                 if (unitInfo.Unit.MovingForc >= 1)
                 {
                     if (unitInfo.Unit.HP > 0)
                     {
-                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Attack)] == null)
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(attackFrom)] == null)
                         {
                             if (unitInfo.Unit.ISAttack)
                             {
@@ -3997,55 +3997,55 @@ public class GameAI : MonoBehaviour
     public IEnumerator GoCity_4_Unit(UnitInfo UnitInfo)
     {
         Debug.Log("向目标敌人单位移动（城市距离4以内分数最高的敌人单位）");
-        bool ishave = true;
-        int s = 0;
-        List<Tile> tmp_unit = new List<Tile>();
+        bool searching = true;
+        int ring = 0;
+        List<Tile> enemies = new List<Tile>();
         do
         {
-            for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+            for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - ring; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + ring; x++)
             {
-                for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - ring; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + ring; y++)
                 {
                     if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                     {
-                        if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                        if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - ring || x == (int)UnitInfo.UnitInfoAI.GoPos.x + ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y - ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y + ring)
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                             {
                                 if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
                                 {
-                                    tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                    enemies.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
                                 }
                             }
                         }
                     }
                 }
             }
-            if (tmp_unit.Count == 0)
+            if (enemies.Count == 0)
             {
-                if (s >= 4)
+                if (ring >= 4)
                 {
-                    ishave = false;
+                    searching = false;
                 }
                 else
                 {
-                    s++;
+                    ring++;
                 }
             }
             else
             {
-                ishave = false;
+                searching = false;
             }
 
-        } while (ishave);
-        Tile Tile = null;
+        } while (searching);
+        Tile nearest = null;
         float Distance = 100;
-        foreach (Tile tmp in tmp_unit)
+        foreach (Tile enemy in enemies)
         {
-            if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(enemy.Position, UnitInfo.Tile.Position)) < Distance)
             {
-                Tile = tmp;
-                Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+                nearest = enemy;
+                Distance = Mathf.Abs(Vector3.Distance(nearest.Position, UnitInfo.Tile.Position));
             }
         }
         MapGenerator.Instance.AttackRange(UnitInfo);
@@ -4054,20 +4054,20 @@ public class GameAI : MonoBehaviour
         Distance = 100;
         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
         {
-            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position)) < Distance)
             {
                 AI_Highlights = occupied;
                 isMove = false;
-                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position));
             }
         }
         foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
         {
-            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position)) < Distance)
             {
                 AI_Highlights = mobile;
                 isMove = true;
-                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position));
             }
         }
         if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
