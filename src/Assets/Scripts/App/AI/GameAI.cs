@@ -1982,8 +1982,7 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitDefense2(UnitInfo unitInfo)
     {
-        bool life0_4F = !HpAbove(unitInfo, 0.4f);
-        if (life0_4F)
+        if (!HpAbove(unitInfo, 0.4f))
         {
             yield return StartCoroutine(MoveOrRecover(unitInfo));
         }
@@ -2001,8 +2000,7 @@ public class GameAI : MonoBehaviour
             }
             else
             {
-                bool life0_8F = !HpAbove(unitInfo, 0.8f);
-                if (life0_8F)
+                if (!HpAbove(unitInfo, 0.8f))
                 {
                     yield return StartCoroutine(UnitDefense3(unitInfo));
                 }
@@ -2053,8 +2051,7 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            bool life0_8F = !HpAbove(unitInfo, 0.8f);
-            if (life0_8F)
+            if (!HpAbove(unitInfo, 0.8f))
             {
                 yield return StartCoroutine(UnitDefense3(unitInfo));
             }
@@ -2154,8 +2151,7 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitAttack2(UnitInfo unitInfo)
     {
-        bool life0_4F = !HpAbove(unitInfo, 0.4f);
-        if (life0_4F)
+        if (!HpAbove(unitInfo, 0.4f))
         {
             if (Safety(unitInfo))
             {
@@ -2180,8 +2176,7 @@ public class GameAI : MonoBehaviour
                 }
                 else
                 {
-                    bool life1F = !HpAbove(unitInfo, 1);
-                    if (life1F)
+                    if (!HpAbove(unitInfo, 1))
                     {
                         yield return StartCoroutine(MoveOrRecover(unitInfo));
                     }
