@@ -3916,12 +3916,10 @@ public class GameAI : MonoBehaviour
         {
             int mobile = 0;
             Vector3 attackFrom = new Vector3();
-            bool attack_one = true;
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
                 if (AI_Highlights.player_pos == TargetTile.Position)
                 {
-                    attack_one = false;
                     mobile = AI_Highlights.Attack_pos_Mobile;
                     attackFrom = AI_Highlights.attack;
                 }
