@@ -2526,12 +2526,12 @@ public class GameAI : MonoBehaviour
     }
     public bool Within(Vector3 go, Vector3 pos, int distance)
     {
-        bool Out = false;
+        bool within = false;
         if (Mathf.Abs(go.x - pos.x) <= distance && Mathf.Abs(go.y - pos.y) <= distance)
         {
-            Out = true;
+            within = true;
         }
-        return Out;
+        return within;
     }
     public bool HpAbove(UnitInfo UnitInfo, float ratio)
     {
@@ -2575,7 +2575,7 @@ public class GameAI : MonoBehaviour
     }
     public bool Explore(UnitInfo unitInfo)
     {
-        bool Out = true;
+        bool searching = true;
         int[] move = { 1, 2, 3, 4 };
         int T = 0;
         do
@@ -2593,7 +2593,7 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Fog_Scores[x, y].score > maxScore)
                                 {
-                                    Out = false;
+                                    searching = false;
                                     maxScore = Fog_Scores[x, y].score;
                                     Fog_Scores[x, y] = null;
                                     ExploreTarget = new Vector3(x, y, 0);
@@ -2603,7 +2603,7 @@ public class GameAI : MonoBehaviour
                     }
                 }
             }
-            if (!Out)
+            if (!searching)
             {
                 return true;
             }
@@ -2615,11 +2615,11 @@ public class GameAI : MonoBehaviour
                 }
                 else
                 {
-                    Out = false;
+                    searching = false;
                     return false;
                 }
             }
-        } while (Out);
+        } while (searching);
         return false;
     }
     public bool Safety(UnitInfo unitInfo)
@@ -2939,19 +2939,19 @@ public class GameAI : MonoBehaviour
                            );
         }
         int score = 0;
-        bool doOut = false;
+        bool found = false;
         if (Unit_Scores.Count > 0)
         {
             score = Unit_Scores[0].score;
             OccupyTarget = false;
-            doOut = true;
+            found = true;
             TargetTile = Unit_Scores[0].unit.Tile;
         }
         else if (Occupied_Scores.Count > 0)
         {
             score = Occupied_Scores[0].score;
             OccupyTarget = true;
-            doOut = true;
+            found = true;
             TargetTile = Occupied_Scores[0].Tile;
         }
         for (int s = 0; s < Unit_Scores.Count; s++)
@@ -2972,7 +2972,7 @@ public class GameAI : MonoBehaviour
                 TargetTile = Occupied_Scores[s].Tile;
             }
         }
-        if (!doOut)
+        if (!found)
         {
             return false;
         }
@@ -3275,19 +3275,19 @@ public class GameAI : MonoBehaviour
            );
         }
         int score = 0;
-        bool doOut = false;
+        bool found = false;
         if (Unit_Scores.Count > 0)
         {
             score = Unit_Scores[0].score;
             OccupyTarget = false;
-            doOut = true;
+            found = true;
             TargetTile = Unit_Scores[0].unit.Tile;
         }
         else if (Occupied_Scores.Count > 0)
         {
             score = Occupied_Scores[0].score;
             OccupyTarget = true;
-            doOut = true;
+            found = true;
             TargetTile = Occupied_Scores[0].Tile;
         }
         for (int s = 0; s < Unit_Scores.Count; s++)
@@ -3310,7 +3310,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log(TargetTile);
-        if (!doOut || score <= threshold)
+        if (!found || score <= threshold)
         {
             return false;
         }
@@ -3593,20 +3593,20 @@ public class GameAI : MonoBehaviour
             }
         }
         int score = 0;
-        bool doOut = false;
+        bool found = false;
         int action = 0;
         if (Unit_Scores.Count > 0)
         {
             score = Unit_Scores[0].score;
             action = 0;
-            doOut = true;
+            found = true;
             TargetTile = Unit_Scores[0].unit.Tile;
         }
         else if (Occupied_Scores.Count > 0)
         {
             score = Occupied_Scores[0].score;
             action = 1;
-            doOut = true;
+            found = true;
             TargetTile = Occupied_Scores[0].Tile;
         }
         for (int s = 0; s < Unit_Scores.Count; s++)
@@ -3628,7 +3628,7 @@ public class GameAI : MonoBehaviour
             }
         }
         int moving = unitInfo.Unit.MovingForc;
-        if (!doOut && moving > 0)
+        if (!found && moving > 0)
         {
             for (int i = 0; i <= 7; i++)
             {
@@ -3643,7 +3643,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score > score)
                         {
-                            doOut = true;
+                            found = true;
                             action = 2;
                             TargetTile = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
                             score = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score;
@@ -3656,7 +3656,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score > score)
                         {
-                            doOut = true;
+                            found = true;
                             action = 2;
                             TargetTile = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
                             score = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score;
@@ -3664,21 +3664,21 @@ public class GameAI : MonoBehaviour
                     }
                 }
 
-                if (doOut)
+                if (found)
                 {
                     Debug.Log(moving);
                     unitInfo.Unit.MovingForc = moving;
                     return 2;
                 }
             }
-            if (!doOut)
+            if (!found)
             {
                 unitInfo.Unit.MovingForc = moving;
                 return 3;
             }
 
         }
-        return doOut ? action : 4;
+        return found ? action : 4;
     }
 
     public IEnumerator Recover(UnitInfo UnitInfo)
