@@ -1949,7 +1949,7 @@ public class GameAI : MonoBehaviour
                     }
                     else if (life0_8F)
                     {
-                        yield return StartCoroutine(UnitDefense3(unitInfo));
+                        yield return StartCoroutine(RecoverOrEscape(unitInfo));
                     }
                     else
                     {
@@ -2002,7 +2002,7 @@ public class GameAI : MonoBehaviour
             {
                 if (!HpAbove(unitInfo, 0.8f))
                 {
-                    yield return StartCoroutine(UnitDefense3(unitInfo));
+                    yield return StartCoroutine(RecoverOrEscape(unitInfo));
                 }
                 else
                 {
@@ -2025,7 +2025,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public IEnumerator UnitDefense3(UnitInfo unitInfo)
+    public IEnumerator RecoverOrEscape(UnitInfo unitInfo)
     {
         if (Safety(unitInfo))
         {
@@ -2053,7 +2053,7 @@ public class GameAI : MonoBehaviour
         {
             if (!HpAbove(unitInfo, 0.8f))
             {
-                yield return StartCoroutine(UnitDefense3(unitInfo));
+                yield return StartCoroutine(RecoverOrEscape(unitInfo));
             }
             else
             {
