@@ -1582,15 +1582,15 @@ public class GameAI : MonoBehaviour
 
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         List<UnitInfo> units = new List<UnitInfo>();
-        foreach (Tile Tile2 in Game.Instance.List[player].Unit)
+        foreach (Tile unitTile in Game.Instance.List[player].Unit)
         {
-            Tile2.UnitInfo.UnitInfoAI.Confirm = true;
-            units.Add(Tile2.UnitInfo);
-            if (Tile2.UnitInfo.Unit.Camp != camp)
+            unitTile.UnitInfo.UnitInfoAI.Confirm = true;
+            units.Add(unitTile.UnitInfo);
+            if (unitTile.UnitInfo.Unit.Camp != camp)
             {
                 Debug.LogError("sssssss");
             }
-            Debug.Log(Tile2.gameObject.name + " " + Tile2.UnitInfo.Unit.Camp);
+            Debug.Log(unitTile.gameObject.name + " " + unitTile.UnitInfo.Unit.Camp);
         }
         ActingUnits = units.ToArray();
         for (int i = 0; i < ActingUnits.Length; i++)
@@ -2209,10 +2209,10 @@ public class GameAI : MonoBehaviour
             {
                 if (unitInfo.Unit.HP > 0)
                 {
-                    int haveEnemyOROccupied = UnitStep(unitInfo);
-                    Debug.Log(haveEnemyOROccupied);
+                    int action = UnitStep(unitInfo);
+                    Debug.Log(action);
                     bool life0_8F = !HpAbove(unitInfo, 0.8f);
-                    switch (haveEnemyOROccupied)
+                    switch (action)
                     {
                         //0攻击1占领2探索3回复
                         case 0:
@@ -3687,14 +3687,14 @@ public class GameAI : MonoBehaviour
         {
             Debug.Log("回复");
             UnitInfo.SetMovingForc(0);
-            bool Is_City = false;
+            bool inOwnCity = false;
             foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
             {
                 if (City.CityInfo.Tile.Position == UnitInfo.Tile.Position)
                 {
                     if (City.CityInfo.info.Camp == UnitInfo.Unit.Camp)
                     {
-                        Is_City = true;
+                        inOwnCity = true;
                         if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.4f * UnitInfo.Unit.HP))
                         {
                             UnitInfo.AddHp(Mathf.RoundToInt(0.4f * UnitInfo.Unit.HP));
@@ -3707,7 +3707,7 @@ public class GameAI : MonoBehaviour
                     }
                 }
             }
-            if (!Is_City)
+            if (!inOwnCity)
             {
                 if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.2f * UnitInfo.Unit.HP))
                 {
