@@ -4,37 +4,37 @@ using UnityEngine;
 public class GameAI : MonoBehaviour
 {
     public static GameAI Instance;
-    public bool up;
-    public List<int> NearbyLlist = new List<int>();
+    public bool CanContinue;
+    public List<int> NearbyRanges = new List<int>();
     public List<GameData.AI_Task> AI_Task = new List<GameData.AI_Task>();
     public List<Vector3> ExplorePos = new List<Vector3>();
-    public List<GameData.City_AI> City_Fraction = new List<GameData.City_AI>();
-    public List<GameData.Unit_AI> Unit_Fraction = new List<GameData.Unit_AI>();
-    public GameData.Fog_AI[,] Fog_Fraction;
+    public List<GameData.City_AI> City_Scores = new List<GameData.City_AI>();
+    public List<GameData.Unit_AI> Unit_Scores = new List<GameData.Unit_AI>();
+    public GameData.Fog_AI[,] Fog_Scores;
     public Vector3 Escape = new Vector3();
-    public bool Escapebool;
-    public int unit_enemy;
-    public int unit_me;
-    public int unit_me_s;
-    public List<GameData.City_NearbyL_AI> NearbyL_Fraction = new List<GameData.City_NearbyL_AI>();
+    public bool HasEscape;
+    public int enemyPower;
+    public int ownPower;
+    public int availablePower;
+    public List<GameData.City_NearbyL_AI> NearbyL_Scores = new List<GameData.City_NearbyL_AI>();
     public List<GameData.UnitStepCount> UnitStepCounts = new List<GameData.UnitStepCount>();
-    public List<GameData.Occupied_AI> Occupied_Fraction = new List<GameData.Occupied_AI>();
+    public List<GameData.Occupied_AI> Occupied_Scores = new List<GameData.Occupied_AI>();
     public List<GameData.Unit_AI> FreeUnit = new List<GameData.Unit_AI>();
     public GameData.Ai_back_init ai_Back_Init = new GameData.Ai_back_init();
-    public UnitInfo[] Tmp_UnitInfo;
+    public UnitInfo[] ActingUnits;
     bool repeat;
-    public Tile Attack_Or_Occupied_pos;
-    public bool AttackOrOccupied;
-    public Vector3 Explore_Pos = new Vector3();
+    public Tile TargetTile;
+    public bool OccupyTarget;
+    public Vector3 ExploreTarget = new Vector3();
     public int Unit_City_StepCount;
     void Awake()
     {
         Instance = this;
-        up = true;
-        NearbyLlist.Add(6);
-        NearbyLlist.Add(8);
-        NearbyLlist.Add(10);
-        NearbyLlist.Add(12);
+        CanContinue = true;
+        NearbyRanges.Add(6);
+        NearbyRanges.Add(8);
+        NearbyRanges.Add(10);
+        NearbyRanges.Add(12);
     }
     public IEnumerator GamePlayerAI(int player)
     {
@@ -42,31 +42,31 @@ public class GameAI : MonoBehaviour
         GameManager.Instance.Completefile.Player = player;
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
-            bool up = false;
+            bool built = false;
             foreach (Tile Tile in Game.Instance.List[0].City)
             {
                 if (Tile.Position == new Vector3(5, 6, 0) && Tile.CityInfo.info.Buildings.Contains(0))
                 {
-                    up = true;
+                    built = true;
                 }
             }
-            if (up)
+            if (built)
             {
                 yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-                Default(player);
-                Front(player);
+                ResetTurnState(player);
+                ScoreMap(player);
                 yield return StartCoroutine(DefenseTask(player));
             }
         }
         else
         {
             yield return StartCoroutine(Game.Instance.AddNext(GameManager.Instance.Completefile.Player));
-            Default(player);
-            Front(player);
+            ResetTurnState(player);
+            ScoreMap(player);
             yield return StartCoroutine(DefenseTask(player));
         }
     }
-    public void Default(int player)
+    public void ResetTurnState(int player)
     {
         ExplorePos.Clear();
         for (int i = 0; i < AI_Task[player].Attack_City_AI.Count; i++)
@@ -86,7 +86,7 @@ public class GameAI : MonoBehaviour
                 }
             }
             AI_Task[player].Attack_City_AI[i].Confirm = false;
-            AI_Task[player].Attack_City_AI[i].Fraction = 0;
+            AI_Task[player].Attack_City_AI[i].Score = 0;
         }
         for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
         {
@@ -106,7 +106,7 @@ public class GameAI : MonoBehaviour
                 }
             }
             AI_Task[player].Defense_City_AI[i].Confirm = false;
-            AI_Task[player].Defense_City_AI[i].Fraction = 0;
+            AI_Task[player].Defense_City_AI[i].Score = 0;
 
         }
         foreach (Tile Unit in Game.Instance.List[player].Unit)
@@ -124,20 +124,20 @@ public class GameAI : MonoBehaviour
             City.CityInfo.CityInfoAI.Confirm = false;
         }
 
-        City_Fraction.Clear();
-        Unit_Fraction.Clear();
-        Fog_Fraction = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
-        Escapebool = false;
-        NearbyL_Fraction.Clear();
+        City_Scores.Clear();
+        Unit_Scores.Clear();
+        Fog_Scores = new GameData.Fog_AI[MapGenerator.Instance.height, MapGenerator.Instance.width];
+        HasEscape = false;
+        NearbyL_Scores.Clear();
         UnitStepCounts.Clear();
     }
-    public void Front(int player)
+    public void ScoreMap(int player)
     {
         foreach (Tile city in Game.Instance.List[player].City)
         {
             GameData.City_AI City_AI = new GameData.City_AI();
             City_AI.city = city.CityInfo;
-            int fraction = city.CityInfo.info.Grade + 1;
+            int score = city.CityInfo.info.Grade + 1;
             int incidence = 0;
             for (int x = (int)city.Position.x - 6; x <= (int)city.Position.x + 6; x++)
             {
@@ -160,11 +160,11 @@ public class GameAI : MonoBehaviour
             }
             switch (incidence)
             {
-                case 2: fraction += 1; break;
-                case 3: fraction += 2; break;
+                case 2: score += 1; break;
+                case 3: score += 2; break;
             }
-            City_AI.fraction = fraction;
-            City_Fraction.Add(City_AI);
+            City_AI.score = score;
+            City_Scores.Add(City_AI);
         }
         foreach (Tile Unit in MapGenerator.Instance.GridMap.Unit)
         {
@@ -176,11 +176,11 @@ public class GameAI : MonoBehaviour
                     Unit_AI.unit = Unit.UnitInfo;
                     if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.City)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                     else if (MapGenerator.Instance.GridMap.Map[(int)Unit.Position.x * MapGenerator.Instance.width + (int)Unit.Position.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                     bool far1 = true;
                     bool far2 = true;
@@ -199,7 +199,7 @@ public class GameAI : MonoBehaviour
                                         {
                                             if (far1)
                                             {
-                                                Unit_AI.fraction++;
+                                                Unit_AI.score++;
                                                 far1 = false;
                                             }
                                             continue;
@@ -207,7 +207,7 @@ public class GameAI : MonoBehaviour
                                     }
                                     if (far2)
                                     {
-                                        Unit_AI.fraction += 2;
+                                        Unit_AI.score += 2;
                                         far2 = false;
                                     }
 
@@ -228,11 +228,11 @@ public class GameAI : MonoBehaviour
                     {
                         if ((float)Unit.UnitInfo.Unit.HP / Unit.UnitInfo.Unit.life < 0.4f)
                         {
-                            Unit_AI.fraction += 3;
+                            Unit_AI.score += 3;
                         }
                         else
                         {
-                            Unit_AI.fraction++;
+                            Unit_AI.score++;
                         }
                     }
                     foreach (GameData.Attack_City_AI A in AI_Task[player].Attack_City_AI)
@@ -240,7 +240,7 @@ public class GameAI : MonoBehaviour
                         Vector2 Distance = A.City.Tile.Position - Unit.Position;
                         if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                         {
-                            Unit_AI.fraction += 2;
+                            Unit_AI.score += 2;
                             break;
                         }
                     }
@@ -271,21 +271,21 @@ public class GameAI : MonoBehaviour
                     }
                     if (enemyPopulation > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                         if (enemyPopulation - 4 > ownPopulation)
                         {
-                            Unit_AI.fraction--;
+                            Unit_AI.score--;
                         }
                     }
                     if (enemyPopulation < ownPopulation)
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                         if (enemyPopulation + 4 < ownPopulation)
                         {
-                            Unit_AI.fraction += 2;
+                            Unit_AI.score += 2;
                         }
                     }
-                    Unit_Fraction.Add(Unit_AI);
+                    Unit_Scores.Add(Unit_AI);
                 }
             }
 
@@ -294,9 +294,9 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
             {
-                foreach (GameData.Unit_AI U in Unit_Fraction)
+                foreach (GameData.Unit_AI U in Unit_Scores)
                 {
-                    U.fraction += 2;
+                    U.score += 2;
                 }
             }
         }
@@ -304,7 +304,7 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].Fog[(int)Map.Position.x, (int)Map.Position.y] == 1)
             {
-                bool Exploredindividual = false;
+                bool fogBeside = false;
                 for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
                 {
                     for (int y = (int)Map.Position.y - 1; y <= (int)Map.Position.y + 1; y++)
@@ -313,13 +313,13 @@ public class GameAI : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[player].Fog[x, y] == 0)
                             {
-                                Exploredindividual = true;
+                                fogBeside = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (Exploredindividual)
+                if (fogBeside)
                 {
 
                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[(int)Map.Position.x, (int)Map.Position.y] != 1)
@@ -328,7 +328,7 @@ public class GameAI : MonoBehaviour
                         Fog_AI.Fog = Map;
                         if (Map.Position.x == MapGenerator.Instance.width - 1 || Map.Position.x == 0 || Map.Position.y == MapGenerator.Instance.height - 1 || Map.Position.y == 0)
                         {
-                            Fog_AI.fraction--;
+                            Fog_AI.score--;
                         }
                         bool far1 = true;
                         bool far2 = true;
@@ -356,11 +356,11 @@ public class GameAI : MonoBehaviour
                         }
                         if (!far1)
                         {
-                            Fog_AI.fraction--;
+                            Fog_AI.score--;
                         }
                         if (!far2)
                         {
-                            Fog_AI.fraction -= 2;
+                            Fog_AI.score -= 2;
                         }
                         for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
                         {
@@ -370,12 +370,12 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] == 1)
                                     {
-                                        Fog_AI.fraction--;
+                                        Fog_AI.score--;
                                     }
                                 }
                             }
                         }
-                        bool City_Far1 = false;
+                        bool ownCityNear = false;
                         for (int x = (int)Map.Position.x - 4; x <= (int)Map.Position.x + 4; x++)
                         {
                             for (int y = (int)Map.Position.y - 4; y <= (int)Map.Position.y + 4; y++)
@@ -384,18 +384,18 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y] != null && MapGenerator.Instance.GridMap.CityZ[x * MapGenerator.Instance.height + y].CityInfo.info.Camp == GameManager.Instance.CurrentCamp())
                                     {
-                                        City_Far1 = true;
+                                        ownCityNear = true;
                                     }
                                 }
                             }
-                            if (City_Far1)
+                            if (ownCityNear)
                             {
                                 break;
                             }
                         }
-                        if (City_Far1)
+                        if (ownCityNear)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         int nearby = 0;
                         for (int x = (int)Map.Position.x - 1; x <= (int)Map.Position.x + 1; x++)
@@ -413,21 +413,21 @@ public class GameAI : MonoBehaviour
                         }
                         if (nearby >= 2)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (nearby >= 4)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)Map.Position.x, (int)Map.Position.y] == 2)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
                         if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[(int)Map.Position.x, (int)Map.Position.y] != 0)
                         {
-                            Fog_AI.fraction++;
+                            Fog_AI.score++;
                         }
-                        Fog_Fraction[(int)Map.Position.x, (int)Map.Position.y] = Fog_AI;
+                        Fog_Scores[(int)Map.Position.x, (int)Map.Position.y] = Fog_AI;
                     }
                 }
             }
@@ -441,21 +441,21 @@ public class GameAI : MonoBehaviour
                 NearbyL_AI.pos = City.Position;
                 foreach (Tile Tile in Game.Instance.List[player].City)
                 {
-                    for (int i = 0; i < NearbyLlist.Count; i++)
+                    for (int i = 0; i < NearbyRanges.Count; i++)
                     {
-                        if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyLlist[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyLlist[i])
+                        if (Mathf.Abs(City.Position.x - Tile.Position.x) <= NearbyRanges[i] && Mathf.Abs(City.Position.y - Tile.Position.y) <= NearbyRanges[i])
                         {
-                            if (NearbyL_AI.fraction < NearbyLlist.Count - i)
+                            if (NearbyL_AI.score < NearbyRanges.Count - i)
                             {
-                                NearbyL_AI.fraction = NearbyLlist.Count - i;
+                                NearbyL_AI.score = NearbyRanges.Count - i;
                             }
                             break;
                         }
                     }
                 }
-                if (NearbyL_AI.fraction > 0)
+                if (NearbyL_AI.score > 0)
                 {
-                    NearbyL_Fraction.Add(NearbyL_AI);
+                    NearbyL_Scores.Add(NearbyL_AI);
                 }
             }
         }
@@ -484,9 +484,9 @@ public class GameAI : MonoBehaviour
             {
                 for (int x = 0; x < MapGenerator.Instance.width; x++)
                 {
-                    if (Fog_Fraction[y, x] != null)
+                    if (Fog_Scores[y, x] != null)
                     {
-                        Fog_Fraction[y, x].fraction += 2;
+                        Fog_Scores[y, x].score += 2;
                     }
                 }
             }
@@ -499,39 +499,39 @@ public class GameAI : MonoBehaviour
     public IEnumerator DefenseTask(int player)
     {
         Debug.Log("防御任务开始");
-        City_Fraction.Sort((GameData.City_AI a, GameData.City_AI b) =>
+        City_Scores.Sort((GameData.City_AI a, GameData.City_AI b) =>
         {
-            return a.fraction > b.fraction ? -1 : 1;
+            return a.score > b.score ? -1 : 1;
         });
-        foreach (GameData.City_AI City_AI in City_Fraction)
+        foreach (GameData.City_AI City_AI in City_Scores)
         {
-            unit_enemy = 0;
-            unit_me = 0;
-            unit_me_s = 0;
+            enemyPower = 0;
+            ownPower = 0;
+            availablePower = 0;
             FreeUnit.Clear();
             if (Defense_city_unit_3(City_AI))
             {
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
-                Unit_me(City_AI);
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower);
+                AddDefenderPower(City_AI);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower);
                 FreeUnitCalculate(City_AI);
-                Debug.Log(unit_me);
-                Debug.Log(unit_enemy + " " + unit_me + " " + unit_me_s + " " + FreeUnit.Count);
+                Debug.Log(ownPower);
+                Debug.Log(enemyPower + " " + ownPower + " " + availablePower + " " + FreeUnit.Count);
 
                 FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 });
 
 
-                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[player].City.Count >= 2)
+                if (enemyPower - availablePower > 9 && Game.Instance.List[player].City.Count >= 2)
                 {
                     Defense_Task_delete(City_AI);
                     continue;
                 }
-                else if (unit_enemy - unit_me < -1)
+                else if (enemyPower - ownPower < -1)
                 {
-                    City_Save_Stop(City_AI);
+                    ConfirmDefense(City_AI);
                     break;
                 }
                 else if (FreeUnit.Count > 0)
@@ -544,22 +544,22 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Defense_City_AI.City.info.id == City_AI.city.info.id)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Defense_City_AI.Unit.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
                     }
-                    if (unit_enemy - unit_me < -1)
+                    if (enemyPower - ownPower < -1)
                     {
-                        City_Save_Stop(City_AI);
+                        ConfirmDefense(City_AI);
                         break;
                     }
                     else
@@ -570,25 +570,25 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Defense_City_AI.City.info.id == City_AI.city.info.id)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Defense_City_AI.Unit.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
-                        City_Save_Stop(City_AI);
+                        ConfirmDefense(City_AI);
                         break;
                     }
                 }
                 else
                 {
-                    City_Save_Stop(City_AI);
+                    ConfirmDefense(City_AI);
                     break;
                 }
             }
@@ -597,9 +597,9 @@ public class GameAI : MonoBehaviour
                 Defense_Task_delete(City_AI);
             }
         }
-        City_Fraction.Clear();
+        City_Scores.Clear();
         FreeUnit.Clear();
-        Unit_Fraction.Clear();
+        Unit_Scores.Clear();
         yield return StartCoroutine(AttackTask(player));
     }
     public bool Defense_city_unit_3(GameData.City_AI City_AI)
@@ -617,7 +617,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != City_AI.city.info.Camp)
                             {
-                                unit_enemy += Mathf.RoundToInt(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life);
+                                enemyPower += Mathf.RoundToInt(MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life);
                                 if (x != (int)City_AI.city.Tile.Position.x - 4 && x != (int)City_AI.city.Tile.Position.x + 4)
                                 {
                                     if (y != (int)City_AI.city.Tile.Position.y - 4 && y != (int)City_AI.city.Tile.Position.y + 4)
@@ -637,10 +637,10 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            if (!Escapebool)
+            if (!HasEscape)
             {
                 Escape = City_AI.city.Tile.Position;
-                Escapebool = true;
+                HasEscape = true;
             }
             return false;
         }
@@ -661,7 +661,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void Unit_me(GameData.City_AI City_AI)
+    public void AddDefenderPower(GameData.City_AI City_AI)
     {
         bool havecity = false;
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
@@ -672,7 +672,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Defense_City_AI.Unit)
                 {
 
-                    unit_me += Mathf.RoundToInt((Unit.Unit.Population * (float)Unit.Unit.HP / Unit.Unit.life));
+                    ownPower += Mathf.RoundToInt((Unit.Unit.Population * (float)Unit.Unit.HP / Unit.Unit.life));
                 }
             }
         }
@@ -687,7 +687,7 @@ public class GameAI : MonoBehaviour
     }
     public void FreeUnitCalculate(GameData.City_AI City_AI)
     {
-        unit_me_s += unit_me;
+        availablePower += ownPower;
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
         {
             if (Defense_City_AI.City.info.id == City_AI.city.info.id)
@@ -721,14 +721,14 @@ public class GameAI : MonoBehaviour
                                                 Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
                                                 if (Mathf.Abs(x - City_AI.city.Tile.Position.x) < Mathf.Abs(y - City_AI.city.Tile.Position.y))
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(x - City_AI.city.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(x - City_AI.city.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 else
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(y - City_AI.city.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
-                                                unit_me_s += Unit_AI.FightingPower;
+                                                availablePower += Unit_AI.FightingPower;
                                                 FreeUnit.Add(Unit_AI);
 
                                             }
@@ -742,7 +742,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void City_Save_Stop(GameData.City_AI City_AI)
+    public void ConfirmDefense(GameData.City_AI City_AI)
     {
         foreach (GameData.Defense_City_AI Defense_City_AI in AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI)
         {
@@ -756,8 +756,8 @@ public class GameAI : MonoBehaviour
                     Unit.UnitInfoAI.Confirm = true;
                 }
                 Defense_City_AI.Confirm = true;
-                Defense_City_AI.Fraction = City_AI.fraction;
-                Defense_City_AI.PoorCombatPower = unit_enemy - unit_me_s;
+                Defense_City_AI.Score = City_AI.score;
+                Defense_City_AI.PoorCombatPower = enemyPower - availablePower;
             }
         }
     }
@@ -767,9 +767,9 @@ public class GameAI : MonoBehaviour
     /// <returns></returns>
     public IEnumerator AttackTask(int player)
     {
-        NearbyL_Fraction.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
+        NearbyL_Scores.Sort((GameData.City_NearbyL_AI a, GameData.City_NearbyL_AI b) =>
         {
-            return a.fraction > b.fraction ? -1 : 1;
+            return a.score > b.score ? -1 : 1;
         }
        );
         foreach (Tile Map in MapGenerator.Instance.GridMap.Map)
@@ -780,11 +780,11 @@ public class GameAI : MonoBehaviour
                 {
                     if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != GameManager.Instance.CurrentCamp() && MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)].CityInfo.info.Camp != -1)
                     {
-                        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+                        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Scores)
                         {
                             if (Map.Position == NearbyL_AI.pos)
                             {
-                                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], player));
+                                yield return StartCoroutine(CityAttackTask(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(Map.Position)], player));
                                 break;
                             }
                         }
@@ -792,7 +792,7 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
-        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Fraction)
+        foreach (GameData.City_NearbyL_AI NearbyL_AI in NearbyL_Scores)
         {
             bool have = false;
             foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
@@ -805,12 +805,12 @@ public class GameAI : MonoBehaviour
             }
             if (!have)
             {
-                yield return StartCoroutine(_CityAttack(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], player));
+                yield return StartCoroutine(CityAttackTask(MapGenerator.Instance.GridMap.CityZ[(int)NearbyL_AI.pos.x * MapGenerator.Instance.height + (int)NearbyL_AI.pos.y], player));
             }
         }
-        yield return StartCoroutine(_CityAction(player));
+        yield return StartCoroutine(PlanCityAction(player));
     }
-    public IEnumerator _CityAttack(Tile tile, int player)
+    public IEnumerator CityAttackTask(Tile tile, int player)
     {
         bool have = false;
         foreach (GameData.Attack_City_AI Attack_City_AI in AI_Task[player].Attack_City_AI)
@@ -838,12 +838,12 @@ public class GameAI : MonoBehaviour
     {
         Debug.Log(Attack_City_AI.City.name);
         Attack_city_unit_4(Attack_City_AI);
-        if (unit_enemy - unit_me > -9)
+        if (enemyPower - ownPower > -9)
         {
             FreeUnit.Clear();
             FreeUnitCalculate(Attack_City_AI);
-            Debug.Log(unit_enemy + " " + unit_me_s);
-            if (unit_enemy - unit_me_s > -1)
+            Debug.Log(enemyPower + " " + availablePower);
+            if (enemyPower - availablePower > -1)
             {
                 Attack_Task_delete(Attack_City_AI);
             }
@@ -851,7 +851,7 @@ public class GameAI : MonoBehaviour
             {
                 FreeUnit.Sort((GameData.Unit_AI a, GameData.Unit_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 });
                 if (FreeUnit.Count > 0)
                 {
@@ -863,22 +863,22 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Attack_City_AI_2 == Attack_City_AI)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
                     }
-                    if (unit_enemy - unit_me < -1)
+                    if (enemyPower - ownPower < -1)
                     {
-                        Attack_Save_Stop(Attack_City_AI);
+                        ConfirmAttack(Attack_City_AI);
                     }
                     else
                     {
@@ -888,38 +888,38 @@ public class GameAI : MonoBehaviour
                             {
                                 if (Attack_City_AI_2 == Attack_City_AI)
                                 {
-                                    unit_me += FreeUnit[i].FightingPower;
+                                    ownPower += FreeUnit[i].FightingPower;
                                     Attack_City_AI_2.Attack_Units.Add(FreeUnit[i].unit);
                                     FreeUnit.RemoveAt(i);
                                     i--;
                                     break;
                                 }
                             }
-                            if (unit_enemy - unit_me < -1)
+                            if (enemyPower - ownPower < -1)
                             {
                                 break;
                             }
                         }
-                        Attack_Save_Stop(Attack_City_AI);
+                        ConfirmAttack(Attack_City_AI);
                     }
                 }
                 else
                 {
-                    Attack_Save_Stop(Attack_City_AI);
+                    ConfirmAttack(Attack_City_AI);
                 }
             }
         }
         else
         {
-            Attack_Save_Stop(Attack_City_AI);
+            ConfirmAttack(Attack_City_AI);
         }
         yield return null;
     }
     public void Attack_city_unit_4(GameData.Attack_City_AI Attack_City_AI)
     {
-        unit_enemy = 0;
-        unit_me = 0;
-        unit_me_s = 0;
+        enemyPower = 0;
+        ownPower = 0;
+        availablePower = 0;
         for (int x = (int)Attack_City_AI.City.Tile.Position.x - 4; x <= (int)Attack_City_AI.City.Tile.Position.x + 4; x++)
         {
             for (int y = (int)Attack_City_AI.City.Tile.Position.y - 4; y <= (int)Attack_City_AI.City.Tile.Position.y + 4; y++)
@@ -932,7 +932,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[x, y] == 1)
                             {
-                                unit_enemy += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
+                                enemyPower += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                             }
                         }
                     }
@@ -943,7 +943,7 @@ public class GameAI : MonoBehaviour
         {
             if (!Attack_City_AI.Attack_Units[i].UnitInfoAI.Confirm)
             {
-                unit_me += Mathf.RoundToInt(Attack_City_AI.Attack_Units[i].Unit.Population * (float)Attack_City_AI.Attack_Units[i].Unit.HP / Attack_City_AI.Attack_Units[i].Unit.life);
+                ownPower += Mathf.RoundToInt(Attack_City_AI.Attack_Units[i].Unit.Population * (float)Attack_City_AI.Attack_Units[i].Unit.HP / Attack_City_AI.Attack_Units[i].Unit.life);
             }
             else
             {
@@ -952,7 +952,7 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public void Attack_Save_Stop(GameData.Attack_City_AI Attack_City_AI)
+    public void ConfirmAttack(GameData.Attack_City_AI Attack_City_AI)
     {
         foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
@@ -987,7 +987,7 @@ public class GameAI : MonoBehaviour
     }
     public void FreeUnitCalculate(GameData.Attack_City_AI Attack_City_AI)
     {
-        unit_me_s += unit_me;
+        availablePower += ownPower;
         foreach (GameData.Attack_City_AI Attack_City_AI_2 in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
         {
             if (Attack_City_AI_2.City.info.id == Attack_City_AI.City.info.id)
@@ -1021,14 +1021,14 @@ public class GameAI : MonoBehaviour
                                                 Unit_AI.unit = MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo;
                                                 if (Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) < Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y))
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(x - Attack_City_AI.City.Tile.Position.x) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 else
                                                 {
-                                                    Unit_AI.fraction = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
+                                                    Unit_AI.score = (int)Mathf.Abs(y - Attack_City_AI.City.Tile.Position.y) / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Mobile;
                                                 }
                                                 Unit_AI.FightingPower = Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
-                                                unit_me_s += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
+                                                availablePower += Mathf.RoundToInt((MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Population * (float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.HP /
                                                                      MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.life));
                                                 FreeUnit.Add(Unit_AI);
                                             }
@@ -1062,13 +1062,13 @@ public class GameAI : MonoBehaviour
     /// 城市行为
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _CityAction(int player)
+    public IEnumerator PlanCityAction(int player)
     {
         Debug.Log("城市行为预测");
         Game.Instance.InitVirtualResources();
         AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Sort((GameData.Defense_City_AI a, GameData.Defense_City_AI b) =>
         {
-            return a.Fraction > b.Fraction ? -1 : 1;
+            return a.Score > b.Score ? -1 : 1;
         }
         );
         for (int i = 0; i < AI_Task[player].Defense_City_AI.Count; i++)
@@ -1087,7 +1087,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为预测2");
-        yield return StartCoroutine(_UnitAction(player));
+        yield return StartCoroutine(UnitAction(player));
     }
     public void CityAIDetermination(CityInfo CityInfo)
     {
@@ -1096,7 +1096,7 @@ public class GameAI : MonoBehaviour
             return;
         }
         Debug.Log(CityInfo.info.Name);
-        int Priority = 4;
+        int cityUpPriority = 4;
         CityInfo.CityInfoAI.Confirm = true;
         ai_Back_Init = Game.Instance.CityImit(CityInfo);
         if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && Game.Instance.Roundlimit - GameManager.Instance.Completefile.GameSettings.Round <= 5)
@@ -1114,17 +1114,17 @@ public class GameAI : MonoBehaviour
             {
                 if (Defense_City_AI.PoorCombatPower > -1)
                 {
-                    Priority -= 3;
+                    cityUpPriority -= 3;
                 }
                 for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
                 {
                     ai_Back_Init.TrainingPriority[i] += 2;
                 }
-                bool B = false;
-                bool F = false;
+                bool enemyOffAxis = false;
+                bool enemyNear = false;
                 for (int x = (int)CityInfo.Tile.Position.x - 2; x <= (int)CityInfo.Tile.Position.x + 2; x++)
                 {
-                    if (!B)
+                    if (!enemyOffAxis)
                     {
                         for (int y = (int)CityInfo.Tile.Position.y - 2; y <= (int)CityInfo.Tile.Position.y + 2; y++)
                         {
@@ -1140,7 +1140,7 @@ public class GameAI : MonoBehaviour
                                             {
                                                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
                                                 {
-                                                    B = true;
+                                                    enemyOffAxis = true;
                                                 }
                                             }
                                         }
@@ -1150,14 +1150,14 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * x + y].UnitInfo.Unit.Camp != CityInfo.info.Camp)
                                     {
-                                        F = true;
+                                        enemyNear = true;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                if (F)
+                if (enemyNear)
                 {
                     for (int i = 0; i < ai_Back_Init.TrainingPriority.Count; i++)
                     {
@@ -1207,14 +1207,14 @@ public class GameAI : MonoBehaviour
         }
         if (InEnemy)
         {
-            Priority++;
+            cityUpPriority++;
         }
         //人口优先级
         if (Game.Instance.tmpgold > 25)
         {
             if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
             {
-                Priority += 2;
+                cityUpPriority += 2;
             }
         }
         //是否危险
@@ -1240,7 +1240,7 @@ public class GameAI : MonoBehaviour
             }
             if (have)
             {
-                Priority -= 2;
+                cityUpPriority -= 2;
             }
         }
         //扩张城市人口限制优先级           
@@ -1324,14 +1324,14 @@ public class GameAI : MonoBehaviour
                 ai_Back_Init.TrainingPriority[u] -= 4;
             }
         }
-        int[] Number = new int[4];
+        int[] unitCount = new int[4];
         foreach (Tile Unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
         {
-            Number[Unit.UnitInfo.Unit.ID]++;
+            unitCount[Unit.UnitInfo.Unit.ID]++;
         }
         for (int u = 0; u < ai_Back_Init.Training.Count; u++)
         {
-            if (Number[u] < 3)
+            if (unitCount[u] < 3)
             {
                 ai_Back_Init.TrainingPriority[u]++;
             }
@@ -1368,14 +1368,14 @@ public class GameAI : MonoBehaviour
         }
         //获取优先级最大的
         int id = -1;
-        int PriorityUp = 1;
+        int maxPriority = 1;
         if (ai_Back_Init.Training.Count > 0)
         {
             for (int t = 0; t < ai_Back_Init.Training.Count; t++)
             {
-                if (ai_Back_Init.TrainingPriority[t] > PriorityUp)
+                if (ai_Back_Init.TrainingPriority[t] > maxPriority)
                 {
-                    PriorityUp = ai_Back_Init.TrainingPriority[t];
+                    maxPriority = ai_Back_Init.TrainingPriority[t];
                 }
             }
         }
@@ -1383,13 +1383,13 @@ public class GameAI : MonoBehaviour
         {
             for (int u = 0; u < ai_Back_Init.PutUp.Count; u++)
             {
-                if (ai_Back_Init.PutUpPriority[u] > PriorityUp)
+                if (ai_Back_Init.PutUpPriority[u] > maxPriority)
                 {
-                    PriorityUp = ai_Back_Init.PutUpPriority[u];
+                    maxPriority = ai_Back_Init.PutUpPriority[u];
                 }
             }
         }
-        if (have && PriorityUp <= Priority)
+        if (have && maxPriority <= cityUpPriority)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
@@ -1410,27 +1410,27 @@ public class GameAI : MonoBehaviour
                 }
             }
         }
-        else if (PriorityUp > Priority || !have)
+        else if (maxPriority > cityUpPriority || !have)
         {
             int TrainingCount = 0;
             int PutUpCount = 0;
             for (int t = 0; t < ai_Back_Init.Training.Count; t++)
             {
-                if (ai_Back_Init.TrainingPriority[t] == PriorityUp)
+                if (ai_Back_Init.TrainingPriority[t] == maxPriority)
                 {
                     TrainingCount++;
                 }
             }
             for (int t = 0; t < ai_Back_Init.PutUp.Count; t++)
             {
-                if (ai_Back_Init.PutUpPriority[t] == PriorityUp)
+                if (ai_Back_Init.PutUpPriority[t] == maxPriority)
                 {
                     PutUpCount++;
                 }
             }
             Debug.Log(TrainingCount + " " + PutUpCount);
             int choice = UnityEngine.Random.Range(0, PutUpCount + TrainingCount);
-            Debug.Log(choice + " " + PriorityUp);
+            Debug.Log(choice + " " + maxPriority);
             for (int s = 0; s < ai_Back_Init.TrainingPriority.Count; s++)
             {
                 Debug.Log(ai_Back_Init.TrainingPriority[s]);
@@ -1440,7 +1440,7 @@ public class GameAI : MonoBehaviour
                 TrainingCount = 0;
                 for (int i = 0; i < ai_Back_Init.Training.Count; i++)
                 {
-                    if (ai_Back_Init.TrainingPriority[i] == PriorityUp)
+                    if (ai_Back_Init.TrainingPriority[i] == maxPriority)
                     {
                         if (TrainingCount == choice)
                         {
@@ -1461,7 +1461,7 @@ public class GameAI : MonoBehaviour
                 PutUpCount = TrainingCount;
                 for (int i = 0; i < ai_Back_Init.PutUp.Count; i++)
                 {
-                    if (ai_Back_Init.PutUpPriority[i] == PriorityUp)
+                    if (ai_Back_Init.PutUpPriority[i] == maxPriority)
                     {
                         if (PutUpCount == choice)
                         {
@@ -1577,82 +1577,82 @@ public class GameAI : MonoBehaviour
     /// 兵种任务
     /// </summary>
     /// <returns></returns>
-    public IEnumerator _UnitAction(int player)
+    public IEnumerator UnitAction(int player)
     {
 
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         List<UnitInfo> units = new List<UnitInfo>();
-        foreach (Tile Tile2 in Game.Instance.List[player].Unit)
+        foreach (Tile unitTile in Game.Instance.List[player].Unit)
         {
-            Tile2.UnitInfo.UnitInfoAI.Confirm = true;
-            units.Add(Tile2.UnitInfo);
-            if (Tile2.UnitInfo.Unit.Camp != camp)
+            unitTile.UnitInfo.UnitInfoAI.Confirm = true;
+            units.Add(unitTile.UnitInfo);
+            if (unitTile.UnitInfo.Unit.Camp != camp)
             {
                 Debug.LogError("sssssss");
             }
-            Debug.Log(Tile2.gameObject.name + " " + Tile2.UnitInfo.Unit.Camp);
+            Debug.Log(unitTile.gameObject.name + " " + unitTile.UnitInfo.Unit.Camp);
         }
-        Tmp_UnitInfo = units.ToArray();
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        ActingUnits = units.ToArray();
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        yield return StartCoroutine(UnitDefense(Tmp_UnitInfo[i]));
+                        yield return StartCoroutine(UnitDefense(ActingUnits[i]));
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Attack)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Attack)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        if (!ActingUnits[i].UnitInfoAI.Stationed)
                         {
-                            yield return StartCoroutine(UnitAttack(Tmp_UnitInfo[i]));
+                            yield return StartCoroutine(UnitAttack(ActingUnits[i]));
                         }
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (Tmp_UnitInfo[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
+                if (ActingUnits[i].UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore)
                 {
-                    if (Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                    if (ActingUnits[i].UnitInfoAI.Confirm)
                     {
-                        if (!Tmp_UnitInfo[i].UnitInfoAI.Stationed)
+                        if (!ActingUnits[i].UnitInfoAI.Stationed)
                         {
-                            Debug.Log(Tmp_UnitInfo[i]);
-                            yield return StartCoroutine(UnitExplore(Tmp_UnitInfo[i]));
+                            Debug.Log(ActingUnits[i]);
+                            yield return StartCoroutine(UnitExplore(ActingUnits[i]));
                         }
                     }
                 }
             }
         }
-        for (int i = 0; i < Tmp_UnitInfo.Length; i++)
+        for (int i = 0; i < ActingUnits.Length; i++)
         {
-            if (Tmp_UnitInfo[i] != null)
+            if (ActingUnits[i] != null)
             {
-                if (!Tmp_UnitInfo[i].UnitInfoAI.Confirm)
+                if (!ActingUnits[i].UnitInfoAI.Confirm)
                 {
-                    if (Tmp_UnitInfo[i].Unit.MovingForc >= 1)
+                    if (ActingUnits[i].Unit.MovingForc >= 1)
                     {
-                        yield return StartCoroutine(MobileReply(Tmp_UnitInfo[i]));
+                        yield return StartCoroutine(MoveOrRecover(ActingUnits[i]));
                     }
                 }
             }
         }
-        Tmp_UnitInfo = null;
+        ActingUnits = null;
         yield return StartCoroutine(CityAction(GameManager.Instance.GetPlayerOfCamp(camp)));
     }
     public IEnumerator CityAction(int player)
@@ -1668,7 +1668,7 @@ public class GameAI : MonoBehaviour
             {
                 if (AI_Task[player].Defense_City_AI[i].City.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
                 {
-                    PutUpGold(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
+                    PutUp(AI_Task[player].Defense_City_AI[i].City.CityInfoAI.id, AI_Task[player].Defense_City_AI[i].City);
 
                 }
                 if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.x * MapGenerator.Instance.height + (int)AI_Task[player].Defense_City_AI[i].City.Tile.Position.y] == null)
@@ -1690,7 +1690,7 @@ public class GameAI : MonoBehaviour
                     Debug.Log(Tile.CityInfo.info.Name + " " + Tile.CityInfo.CityInfoAI.CityStatus);
                     if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.PutUp)
                     {
-                        PutUpGold(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
+                        PutUp(Tile.CityInfo.CityInfoAI.id, Tile.CityInfo);
                     }
                     if (Tile.CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                     {
@@ -1721,7 +1721,7 @@ public class GameAI : MonoBehaviour
 
         yield return null;
     }
-    public void PutUpGold(int ID, CityInfo CityInfo)
+    public void PutUp(int ID, CityInfo CityInfo)
     {
         GameData.IniuBuilding IniuBuilding = GameHelper.Instance.Price(ID, CityInfo);
         if (Game.Instance.GetGold() - IniuBuilding.Gold >= 0)
@@ -1786,11 +1786,11 @@ public class GameAI : MonoBehaviour
             repeat = false;
             if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && unitInfo.Unit.MovingForc > 0)
             {
-                bool distance = Distance(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
-                bool life0_8F = !lifeValue(unitInfo, 0.8f);
-                bool IsHaveUnit = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-                bool UnitishaveUnit = Attack_ishaveenemy(unitInfo);
-                if (IsHaveUnit && unitInfo.UnitInfoAI.Stationed)
+                bool nearGoal = Within(unitInfo.UnitInfoAI.GoPos, unitInfo.Tile.Position, 3);
+                bool life0_8F = !HpAbove(unitInfo, 0.8f);
+                bool enemyNearCity = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+                bool targetInRange = HasTargetInRange(unitInfo);
+                if (enemyNearCity && unitInfo.UnitInfoAI.Stationed)
                 {
                         if (unitInfo.Tile.Position == unitInfo.UnitInfoAI.GoPos)
                         {
@@ -1801,126 +1801,126 @@ public class GameAI : MonoBehaviour
                                     Debug.LogError("测试点");
                                     if (unitInfo.Unit.HP != unitInfo.Unit.life)
                                     {
-                                        yield return StartCoroutine(Reply(unitInfo));
+                                        yield return StartCoroutine(Recover(unitInfo));
                                     }
                                     else
                                     {
-                                        List<GameData.AI_Highlights> TMP = new List<GameData.AI_Highlights>();
+                                        List<GameData.AI_Highlights> targets = new List<GameData.AI_Highlights>();
                                         MapGenerator.Instance.AttackRange(unitInfo);
                                         if (unitInfo.Unit.AttackMode == GameData.AttackMode.Melee)
                                         {
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.ISAttack)
                                                     {
-                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        targets.Add(MapGenerator.Instance.attack[i]);
                                                     }
                                                 }
                                             }
-                                            int T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            int T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            TMP.Clear();
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            targets.Clear();
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
                                                     {
-                                                        TMP.Add(MapGenerator.Instance.attack[A]);
+                                                        targets.Add(MapGenerator.Instance.attack[i]);
                                                     }
                                                 }
                                             }
-                                            T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.x - unitInfo.Tile.Position.x) >= 2)
+                                                    if (Mathf.Abs(MapGenerator.Instance.attack[i].player_pos.x - unitInfo.Tile.Position.x) >= 2)
                                                     {
-                                                        if (Mathf.Abs(MapGenerator.Instance.attack[A].player_pos.y - unitInfo.Tile.Position.y) >= 2)
+                                                        if (Mathf.Abs(MapGenerator.Instance.attack[i].player_pos.y - unitInfo.Tile.Position.y) >= 2)
                                                         {
-                                                            if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                            if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                             {
-                                                                TMP.Add(MapGenerator.Instance.attack[A]);
+                                                                targets.Add(MapGenerator.Instance.attack[i]);
                                                             }
                                                         }
                                                     }
                                                 }
                                             }
-                                            if (TMP.Count != 0)
+                                            if (targets.Count != 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    int T1 = UnityEngine.Random.Range(0, TMP.Count);
-                                                    Attack_Or_Occupied_pos = TMP[T1].Tile;
+                                                    int T1 = UnityEngine.Random.Range(0, targets.Count);
+                                                    TargetTile = targets[T1].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.ISAttack)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.ISAttack)
                                                     {
-                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                         {
-                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                            targets.Add(MapGenerator.Instance.attack[i]);
                                                         }
                                                     }
                                                 }
                                             }
-                                            int T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            int T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                     continue;
                                                 }
                                             }
-                                            TMP.Clear();
-                                            for (int A = 0; A < MapGenerator.Instance.attack.Count; A++)
+                                            targets.Clear();
+                                            for (int i = 0; i < MapGenerator.Instance.attack.Count; i++)
                                             {
-                                                if (MapGenerator.Instance.attack[A].attack == unitInfo.UnitInfoAI.GoPos)
+                                                if (MapGenerator.Instance.attack[i].attack == unitInfo.UnitInfoAI.GoPos)
                                                 {
-                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[A].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
+                                                    if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(MapGenerator.Instance.attack[i].player_pos)].UnitInfo.Unit.Attack < unitInfo.Unit.HP / 2)
                                                     {
-                                                        if (MapGenerator.Instance.attack[A].attack == unitInfo.Tile.Position)
+                                                        if (MapGenerator.Instance.attack[i].attack == unitInfo.Tile.Position)
                                                         {
-                                                            TMP.Add(MapGenerator.Instance.attack[A]);
+                                                            targets.Add(MapGenerator.Instance.attack[i]);
                                                         }
                                                     }
                                                 }
                                             }
-                                            T = UnityEngine.Random.Range(0, TMP.Count);
-                                            if (TMP.Count > 0)
+                                            T = UnityEngine.Random.Range(0, targets.Count);
+                                            if (targets.Count > 0)
                                             {
-                                                if (TMP.Count <= 2)
+                                                if (targets.Count <= 2)
                                                 {
-                                                    Attack_Or_Occupied_pos = TMP[T].Tile;
+                                                    TargetTile = targets[T].Tile;
                                                     yield return StartCoroutine(Attack(unitInfo));
                                                 }
                                             }
@@ -1930,15 +1930,15 @@ public class GameAI : MonoBehaviour
                             }
                         }
                 }
-                else if (distance)
+                else if (nearGoal)
                 {
-                    if (IsHaveUnit)
+                    if (enemyNearCity)
                     {
                         if (UnitOccupied(unitInfo))
                         {
                             yield return StartCoroutine(Occupied(unitInfo));
                         }
-                        else if (UnitishaveUnit)
+                        else if (targetInRange)
                         {
                             yield return StartCoroutine(UnitDefense4(unitInfo));
                         }
@@ -1949,7 +1949,7 @@ public class GameAI : MonoBehaviour
                     }
                     else if (life0_8F)
                     {
-                        yield return StartCoroutine(UnitDefense3(unitInfo));
+                        yield return StartCoroutine(RecoverOrEscape(unitInfo));
                     }
                     else
                     {
@@ -1957,12 +1957,12 @@ public class GameAI : MonoBehaviour
                         if (Explore(unitInfo))
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                             unitInfo.UnitInfoAI.Gopops = true;
                         }
                         else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                         {
-                            yield return StartCoroutine(MobileReply(unitInfo));
+                            yield return StartCoroutine(MoveOrRecover(unitInfo));
                         }
                         else
                         {
@@ -1982,29 +1982,27 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitDefense2(UnitInfo unitInfo)
     {
-        bool life0_4F = !lifeValue(unitInfo, 0.4f);
-        if (life0_4F)
+        if (!HpAbove(unitInfo, 0.4f))
         {
-            yield return StartCoroutine(MobileReply(unitInfo));
+            yield return StartCoroutine(MoveOrRecover(unitInfo));
         }
         else
         {
-            bool IsHaveUnit2 = City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
-            bool UnitishaveUnit2 = Attack_ishaveenemy(unitInfo);
-            if (IsHaveUnit2)
+            bool enemyNearCity = EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo);
+            bool targetInRange = HasTargetInRange(unitInfo);
+            if (enemyNearCity)
             {
                 yield return StartCoroutine(GoCityNearbyUnit(unitInfo));
             }
-            else if (UnitishaveUnit2)
+            else if (targetInRange)
             {
                 yield return StartCoroutine(UnitDefense4(unitInfo));
             }
             else
             {
-                bool life0_8F = !lifeValue(unitInfo, 0.8f);
-                if (life0_8F)
+                if (!HpAbove(unitInfo, 0.8f))
                 {
-                    yield return StartCoroutine(UnitDefense3(unitInfo));
+                    yield return StartCoroutine(RecoverOrEscape(unitInfo));
                 }
                 else
                 {
@@ -2012,12 +2010,12 @@ public class GameAI : MonoBehaviour
                     if (Explore(unitInfo))
                     {
                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                         unitInfo.UnitInfoAI.Gopops = true;
                     }
                     else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                     {
-                        yield return StartCoroutine(MobileReply(unitInfo));
+                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                     }
                     else
                     {
@@ -2027,11 +2025,11 @@ public class GameAI : MonoBehaviour
             }
         }
     }
-    public IEnumerator UnitDefense3(UnitInfo unitInfo)
+    public IEnumerator RecoverOrEscape(UnitInfo unitInfo)
     {
         if (Safety(unitInfo))
         {
-            yield return StartCoroutine(MobileReply(unitInfo));
+            yield return StartCoroutine(MoveOrRecover(unitInfo));
         }
         else
         {
@@ -2042,7 +2040,7 @@ public class GameAI : MonoBehaviour
     {
         if (Attack_Or_Occupied(unitInfo))
         {
-            if (AttackOrOccupied)
+            if (OccupyTarget)
             {
                 yield return StartCoroutine(Occupied(unitInfo));
             }
@@ -2053,10 +2051,9 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            bool life0_8F = !lifeValue(unitInfo, 0.8f);
-            if (life0_8F)
+            if (!HpAbove(unitInfo, 0.8f))
             {
-                yield return StartCoroutine(UnitDefense3(unitInfo));
+                yield return StartCoroutine(RecoverOrEscape(unitInfo));
             }
             else
             {
@@ -2064,12 +2061,12 @@ public class GameAI : MonoBehaviour
                 if (Explore(unitInfo))
                 {
                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                    unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                     unitInfo.UnitInfoAI.Gopops = true;
                 }
                 else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                 {
-                    yield return StartCoroutine(MobileReply(unitInfo));
+                    yield return StartCoroutine(MoveOrRecover(unitInfo));
                 }
                 else
                 {
@@ -2095,7 +2092,7 @@ public class GameAI : MonoBehaviour
                 {
                     if (Attack_Or_Occupied(unitInfo))
                     {
-                        if (AttackOrOccupied)
+                        if (OccupyTarget)
                         {
                             yield return StartCoroutine(Occupied(unitInfo));
                         }
@@ -2116,7 +2113,7 @@ public class GameAI : MonoBehaviour
                         MapGenerator.Instance.AttackRange(unitInfo);
                         if (Explore_AttackOrOccupied(unitInfo, 4))
                         {
-                            if (AttackOrOccupied)
+                            if (OccupyTarget)
                             {
                                 yield return StartCoroutine(Occupied(unitInfo));
                             }
@@ -2134,7 +2131,7 @@ public class GameAI : MonoBehaviour
                     {
                         if (Attack_Or_Occupied(unitInfo))
                         {
-                            if (AttackOrOccupied)
+                            if (OccupyTarget)
                             {
                                 yield return StartCoroutine(Occupied(unitInfo));
                             }
@@ -2154,12 +2151,11 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator UnitAttack2(UnitInfo unitInfo)
     {
-        bool life0_4F = !lifeValue(unitInfo, 0.4f);
-        if (life0_4F)
+        if (!HpAbove(unitInfo, 0.4f))
         {
             if (Safety(unitInfo))
             {
-                yield return StartCoroutine(MobileReply(unitInfo));
+                yield return StartCoroutine(MoveOrRecover(unitInfo));
             }
             else
             {
@@ -2168,29 +2164,28 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            if (City_IsHaveUnit(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo))
+            if (EnemyNearCity(MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.UnitInfoAI.GoPos)].CityInfo))
             {
                 yield return StartCoroutine(GoCity_4_Unit(unitInfo));
             }
             else
             {
-                if (CityCamp(unitInfo))
+                if (GoalCityNotOwn(unitInfo))
                 {
                     yield return StartCoroutine(GoCityUnit(unitInfo));
                 }
                 else
                 {
-                    bool life1F = !lifeValue(unitInfo, 1);
-                    if (life1F)
+                    if (!HpAbove(unitInfo, 1))
                     {
-                        yield return StartCoroutine(MobileReply(unitInfo));
+                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                     }
                     else
                     {
                         if (Explore(unitInfo))
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                            unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                             unitInfo.UnitInfoAI.Gopops = true;
                         }
                         else
@@ -2205,8 +2200,8 @@ public class GameAI : MonoBehaviour
     public IEnumerator UnitExplore(UnitInfo unitInfo)
     {
         yield return StartCoroutine(OccupationBeforeMoving(unitInfo));
-        AttackOrOccupied = false;
-        Attack_Or_Occupied_pos = null;
+        OccupyTarget = false;
+        TargetTile = null;
         do
         {
             repeat = false;
@@ -2214,10 +2209,10 @@ public class GameAI : MonoBehaviour
             {
                 if (unitInfo.Unit.HP > 0)
                 {
-                    int haveEnemyOROccupied = UnitStep(unitInfo);
-                    Debug.Log(haveEnemyOROccupied);
-                    bool life0_8F = !lifeValue(unitInfo, 0.8f);
-                    switch (haveEnemyOROccupied)
+                    int action = UnitStep(unitInfo);
+                    Debug.Log(action);
+                    bool life0_8F = !HpAbove(unitInfo, 0.8f);
+                    switch (action)
                     {
                         //0攻击1占领2探索3回复
                         case 0:
@@ -2229,7 +2224,7 @@ public class GameAI : MonoBehaviour
                         case 2:
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.Gopops = true;
-                            unitInfo.UnitInfoAI.GoPos = Attack_Or_Occupied_pos.Position;
+                            unitInfo.UnitInfoAI.GoPos = TargetTile.Position;
                             yield return StartCoroutine(GoExplore(unitInfo));
                             break;
                         case 3:
@@ -2238,7 +2233,7 @@ public class GameAI : MonoBehaviour
                                 Debug.Log("环境安全判断");
                                 if (Safety(unitInfo))
                                 {
-                                    yield return StartCoroutine(MobileReply(unitInfo));
+                                    yield return StartCoroutine(MoveOrRecover(unitInfo));
                                 }
                                 else
                                 {
@@ -2254,7 +2249,7 @@ public class GameAI : MonoBehaviour
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                     unitInfo.UnitInfoAI.Gopops = true;
-                                    unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                    unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                     yield return StartCoroutine(GoExplore(unitInfo));
                                 }
                                 Debug.Log("完成");
@@ -2264,11 +2259,11 @@ public class GameAI : MonoBehaviour
                     Debug.Log(unitInfo.Unit.HP > 0);
                     if (unitInfo.Unit.HP > 0 && unitInfo.Unit.MovingForc > 0)
                     {
-                        if (HaveMisty(unitInfo))
+                        if (FogNearGoal(unitInfo))
                         {
                             if (Explore_AttackOrOccupied(unitInfo, 4))
                             {
-                                if (AttackOrOccupied)
+                                if (OccupyTarget)
                                 {
                                     yield return StartCoroutine(Occupied(unitInfo));
                                 }
@@ -2284,7 +2279,7 @@ public class GameAI : MonoBehaviour
                                     Debug.Log("环境安全判断");
                                     if (Safety(unitInfo))
                                     {
-                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                                     }
                                     else
                                     {
@@ -2298,14 +2293,14 @@ public class GameAI : MonoBehaviour
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
-                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
                                     else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
                                     {
                                         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                                         {
-                                            List<Vector3> tmp = new List<Vector3>();
+                                            List<Vector3> freeTiles = new List<Vector3>();
                                             for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
                                             {
                                                 for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
@@ -2320,7 +2315,7 @@ public class GameAI : MonoBehaviour
                                                                 {
                                                                     if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] != 1)
                                                                     {
-                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                        freeTiles.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
                                                                     }
                                                                 }
                                                             }
@@ -2328,11 +2323,11 @@ public class GameAI : MonoBehaviour
                                                     }
                                                 }
                                             }
-                                            int m = UnityEngine.Random.Range(0, tmp.Count);
-                                            if (tmp.Count > 0)
+                                            int pick = UnityEngine.Random.Range(0, freeTiles.Count);
+                                            if (freeTiles.Count > 0)
                                             {
                                                 int mobile = 0;
-                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)freeTiles[pick].x, (int)freeTiles[pick].y] == 2)
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 2;
                                                 }
@@ -2340,7 +2335,7 @@ public class GameAI : MonoBehaviour
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 1;
                                                 }
-                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(freeTiles[pick], unitInfo.Tile, mobile));
                                             }
                                         }
                                     }
@@ -2351,13 +2346,13 @@ public class GameAI : MonoBehaviour
                         {
                             if (Explore_AttackOrOccupied(unitInfo, 1))
                             {
-                                if (AttackOrOccupied)
+                                if (OccupyTarget)
                                 {
                                     yield return StartCoroutine(Occupied(unitInfo));
                                 }
                                 else
                                 {
-                                    Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSSS" + Tmp_UnitInfo.Length);
+                                    Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSSS" + ActingUnits.Length);
                                     yield return StartCoroutine(Attack(unitInfo));
                                 }
                             }
@@ -2369,7 +2364,7 @@ public class GameAI : MonoBehaviour
                                     Debug.Log("环境安全判断");
                                     if (Safety(unitInfo))
                                     {
-                                        yield return StartCoroutine(MobileReply(unitInfo));
+                                        yield return StartCoroutine(MoveOrRecover(unitInfo));
                                     }
                                     else
                                     {
@@ -2385,14 +2380,14 @@ public class GameAI : MonoBehaviour
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                                         unitInfo.UnitInfoAI.Gopops = true;
-                                        unitInfo.UnitInfoAI.GoPos = Explore_Pos;
+                                        unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
                                     else if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] != null)
                                     {
                                         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)].CityInfo.CityInfoAI.CityStatus == GameData.CityStatus.Training)
                                         {
-                                            List<Vector3> tmp = new List<Vector3>();
+                                            List<Vector3> freeTiles = new List<Vector3>();
                                             for (int x = (int)unitInfo.Tile.Position.x - 1; x <= (int)unitInfo.Tile.Position.x + 1; x++)
                                             {
                                                 for (int y = (int)unitInfo.Tile.Position.y - 1; y <= (int)unitInfo.Tile.Position.y + 1; y++)
@@ -2409,7 +2404,7 @@ public class GameAI : MonoBehaviour
                                                                     {
                                                                         Debug.Log(MapGenerator.Instance.GridMap.Get(new Vector3(x, y, unitInfo.Tile.Position.z)));
                                                                         Debug.Log(new Vector3(x, y, unitInfo.Tile.Position.z));
-                                                                        tmp.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
+                                                                        freeTiles.Add(new Vector3(x, y, unitInfo.Tile.Position.z));
                                                                     }
                                                                 }
                                                             }
@@ -2417,11 +2412,11 @@ public class GameAI : MonoBehaviour
                                                     }
                                                 }
                                             }
-                                            int m = UnityEngine.Random.Range(0, tmp.Count);
-                                            if (tmp.Count > 0)
+                                            int pick = UnityEngine.Random.Range(0, freeTiles.Count);
+                                            if (freeTiles.Count > 0)
                                             {
                                                 int mobile = 0;
-                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)tmp[m].x, (int)tmp[m].y] == 2)
+                                                if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)freeTiles[pick].x, (int)freeTiles[pick].y] == 2)
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 2;
                                                 }
@@ -2429,12 +2424,12 @@ public class GameAI : MonoBehaviour
                                                 {
                                                     mobile = unitInfo.Unit.MovingForc - 1;
                                                 }
-                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(tmp[m])] != null)
+                                                if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(freeTiles[pick])] != null)
                                                 {
-                                                    Debug.LogError(tmp[m]);
+                                                    Debug.LogError(freeTiles[pick]);
                                                 }
-                                                Debug.Log(tmp[m]);
-                                                yield return StartCoroutine(MobileAttack.instance.GoPos(tmp[m], unitInfo.Tile, mobile));
+                                                Debug.Log(freeTiles[pick]);
+                                                yield return StartCoroutine(MobileAttack.instance.GoPos(freeTiles[pick], unitInfo.Tile, mobile));
                                             }
                                         }
                                     }
@@ -2449,7 +2444,7 @@ public class GameAI : MonoBehaviour
     public bool UnitOccupied(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
-        Occupied_Fraction.Clear();
+        Occupied_Scores.Clear();
         if (MapGenerator.Instance.occupied.Count != 0)
         {
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
@@ -2462,13 +2457,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (AI_Highlights.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -2477,13 +2472,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.height + (int)AI_Highlights.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (AI_Highlights.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -2491,28 +2486,28 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
                 (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                 {
-                    return a.fraction > b.fraction ? -1 : 1;
+                    return a.score > b.score ? -1 : 1;
                 }
                 );
-            if (Occupied_Fraction.Count > 0)
+            if (Occupied_Scores.Count > 0)
             {
-                Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+                TargetTile = Occupied_Scores[0].Tile;
                 return true;
             }
         }
         return false;
     }
-    public bool HaveMisty(UnitInfo unitInfo)
+    public bool FogNearGoal(UnitInfo unitInfo)
     {
         for (int x = (int)unitInfo.UnitInfoAI.GoPos.x - 1; x <= (int)unitInfo.UnitInfoAI.GoPos.x + 1; x++)
         {
@@ -2529,16 +2524,16 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool Distance(Vector3 go, Vector3 pos, int distance)
+    public bool Within(Vector3 go, Vector3 pos, int distance)
     {
-        bool Out = false;
+        bool within = false;
         if (Mathf.Abs(go.x - pos.x) <= distance && Mathf.Abs(go.y - pos.y) <= distance)
         {
-            Out = true;
+            within = true;
         }
-        return Out;
+        return within;
     }
-    public bool lifeValue(UnitInfo UnitInfo, float ratio)
+    public bool HpAbove(UnitInfo UnitInfo, float ratio)
     {
         if ((float)UnitInfo.Unit.HP / UnitInfo.Unit.life > ratio)
         {
@@ -2546,7 +2541,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool City_IsHaveUnit(CityInfo cityInfo)
+    public bool EnemyNearCity(CityInfo cityInfo)
     {
         for (int x = (int)cityInfo.Tile.Position.x - 4; x <= (int)cityInfo.Tile.Position.x + 4; x++)
         {
@@ -2569,7 +2564,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool Attack_ishaveenemy(UnitInfo unitInfo)
+    public bool HasTargetInRange(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count > 0 || MapGenerator.Instance.occupied.Count > 0)
@@ -2580,35 +2575,35 @@ public class GameAI : MonoBehaviour
     }
     public bool Explore(UnitInfo unitInfo)
     {
-        bool Out = true;
+        bool searching = true;
         int[] move = { 1, 2, 3, 4 };
         int T = 0;
         do
         {
-            int maxFraction = 0;
+            int maxScore = 0;
             for (int x = (int)unitInfo.Tile.Position.x - move[T]; x <= (int)unitInfo.Tile.Position.x + move[T]; x++)
             {
                 for (int y = (int)unitInfo.Tile.Position.y - move[T]; y <= (int)unitInfo.Tile.Position.y + move[T]; y++)
                 {
                     if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                     {
-                        if (Fog_Fraction[x, y] != null)
+                        if (Fog_Scores[x, y] != null)
                         {
-                            if (Fog_Fraction[x, y].fraction >= 1)
+                            if (Fog_Scores[x, y].score >= 1)
                             {
-                                if (Fog_Fraction[x, y].fraction > maxFraction)
+                                if (Fog_Scores[x, y].score > maxScore)
                                 {
-                                    Out = false;
-                                    maxFraction = Fog_Fraction[x, y].fraction;
-                                    Fog_Fraction[x, y] = null;
-                                    Explore_Pos = new Vector3(x, y, 0);
+                                    searching = false;
+                                    maxScore = Fog_Scores[x, y].score;
+                                    Fog_Scores[x, y] = null;
+                                    ExploreTarget = new Vector3(x, y, 0);
                                 }
                             }
                         }
                     }
                 }
             }
-            if (!Out)
+            if (!searching)
             {
                 return true;
             }
@@ -2620,11 +2615,11 @@ public class GameAI : MonoBehaviour
                 }
                 else
                 {
-                    Out = false;
+                    searching = false;
                     return false;
                 }
             }
-        } while (Out);
+        } while (searching);
         return false;
     }
     public bool Safety(UnitInfo unitInfo)
@@ -2661,8 +2656,8 @@ public class GameAI : MonoBehaviour
     public bool Attack_Or_Occupied(UnitInfo unitInfo)
     {
         MapGenerator.Instance.AttackRange(unitInfo);
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         if (MapGenerator.Instance.attack.Count != 0)
         {
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
@@ -2688,11 +2683,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -2708,11 +2703,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
 
                                 }
                             }
@@ -2723,11 +2718,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -2735,7 +2730,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -2766,23 +2761,23 @@ public class GameAI : MonoBehaviour
                 }
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -2807,34 +2802,34 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
-                    Unit_AI.fraction += -3;
+                    Unit_AI.score += -3;
                 }
 
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
                (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return a.fraction > b.fraction ? -1 : 1;
+                   return a.score > b.score ? -1 : 1;
                }
                );
         }
         if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (MapGenerator.Instance.occupied.Count != 0)
@@ -2849,11 +2844,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -2878,9 +2873,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -2889,11 +2884,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -2918,9 +2913,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -2928,56 +2923,56 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
 
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
                            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                            {
-                               return a.fraction > b.fraction ? -1 : 1;
+                               return a.score > b.score ? -1 : 1;
                            }
                            );
         }
-        int fraction = 0;
-        bool doOut = false;
-        if (Unit_Fraction.Count > 0)
+        int score = 0;
+        bool found = false;
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
-            AttackOrOccupied = false;
-            doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            score = Unit_Scores[0].score;
+            OccupyTarget = false;
+            found = true;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
-            AttackOrOccupied = true;
-            doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            score = Occupied_Scores[0].score;
+            OccupyTarget = true;
+            found = true;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
-                AttackOrOccupied = false;
-                fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                OccupyTarget = false;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
-                AttackOrOccupied = true;
-                fraction = Occupied_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
+                OccupyTarget = true;
+                score = Occupied_Scores[s].score;
+                TargetTile = Occupied_Scores[s].Tile;
             }
         }
-        if (!doOut)
+        if (!found)
         {
             return false;
         }
@@ -2985,9 +2980,9 @@ public class GameAI : MonoBehaviour
     }
     public bool Explore_AttackOrOccupied(UnitInfo unitInfo, int threshold)
     {
-        Debug.Log(Attack_Or_Occupied_pos);
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Debug.Log(TargetTile);
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         Debug.Log(unitInfo.Unit.MovingForc);
         foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.occupied)
         {
@@ -2996,7 +2991,7 @@ public class GameAI : MonoBehaviour
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count != 0)
         {
-            Unit_Fraction.Clear();
+            Unit_Scores.Clear();
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
                 GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
@@ -3020,11 +3015,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -3040,11 +3035,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
 
                                 }
                             }
@@ -3055,11 +3050,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -3067,7 +3062,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -3098,23 +3093,23 @@ public class GameAI : MonoBehaviour
                 }
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -3139,38 +3134,38 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                 {
-                    Unit_AI.fraction += -3;
+                    Unit_AI.score += -3;
                 }
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
                (GameData.Unit_AI a, GameData.Unit_AI b) =>
                {
-                   return a.fraction > b.fraction ? -1 : 1;
+                   return a.score > b.score ? -1 : 1;
                }
                );
         }
         if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation < 2)
         {
-            for (int s = 0; s < Unit_Fraction.Count; s++)
+            for (int s = 0; s < Unit_Scores.Count; s++)
             {
-                Unit_Fraction[s].fraction += 2;
+                Unit_Scores[s].score += 2;
             }
         }
         if (unitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Defense)
         {
-            for (int i = 0; i < Unit_Fraction.Count; i++)
+            for (int i = 0; i < Unit_Scores.Count; i++)
             {
-                Unit_Fraction[i].fraction += 2;
+                Unit_Scores[i].score += 2;
             }
         }
         if (MapGenerator.Instance.occupied.Count != 0)
         {
-            Occupied_Fraction.Clear();
+            Occupied_Scores.Clear();
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 Debug.Log(occupied.player_pos);
@@ -3182,11 +3177,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -3211,9 +3206,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -3222,11 +3217,11 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
                         bool far = true;
                         for (int x = (int)occupied.player_pos.x - 2; x <= (int)occupied.player_pos.x + 2; x++)
@@ -3251,9 +3246,9 @@ public class GameAI : MonoBehaviour
                         }
                         if (far)
                         {
-                            Occupied_AI.fraction += 2;
+                            Occupied_AI.score += 2;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -3261,65 +3256,65 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return a.fraction > b.fraction ? -1 : 1;
+               return a.score > b.score ? -1 : 1;
            }
            );
         }
-        int fraction = 0;
-        bool doOut = false;
-        if (Unit_Fraction.Count > 0)
+        int score = 0;
+        bool found = false;
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
-            AttackOrOccupied = false;
-            doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            score = Unit_Scores[0].score;
+            OccupyTarget = false;
+            found = true;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
-            AttackOrOccupied = true;
-            doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            score = Occupied_Scores[0].score;
+            OccupyTarget = true;
+            found = true;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
-                AttackOrOccupied = false;
-                fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                OccupyTarget = false;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
-        Debug.Log(Attack_Or_Occupied_pos);
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        Debug.Log(TargetTile);
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
-                AttackOrOccupied = true;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
-                fraction = Occupied_Fraction[s].fraction;
+                OccupyTarget = true;
+                TargetTile = Occupied_Scores[s].Tile;
+                score = Occupied_Scores[s].score;
             }
         }
-        Debug.Log(Attack_Or_Occupied_pos);
-        if (!doOut || fraction <= threshold)
+        Debug.Log(TargetTile);
+        if (!found || score <= threshold)
         {
             return false;
         }
-        Debug.Log(Attack_Or_Occupied_pos);
+        Debug.Log(TargetTile);
         return true;
     }
     public bool StepCount(UnitInfo unitInfo)
@@ -3349,7 +3344,7 @@ public class GameAI : MonoBehaviour
         }
         return false;
     }
-    public bool CityCamp(UnitInfo unitInfo)
+    public bool GoalCityNotOwn(UnitInfo unitInfo)
     {
         if (MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.height * (int)unitInfo.UnitInfoAI.GoPos.x + (int)unitInfo.UnitInfoAI.GoPos.y].CityInfo.info.Camp == unitInfo.Unit.Camp)
         {
@@ -3359,12 +3354,12 @@ public class GameAI : MonoBehaviour
     }
     public int UnitStep(UnitInfo unitInfo)
     {
-        Unit_Fraction.Clear();
-        Occupied_Fraction.Clear();
+        Unit_Scores.Clear();
+        Occupied_Scores.Clear();
         MapGenerator.Instance.AttackRange(unitInfo);
         if (MapGenerator.Instance.attack.Count != 0)
         {
-            Unit_Fraction.Clear();
+            Unit_Scores.Clear();
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
                 GameData.Unit_AI Unit_AI = new GameData.Unit_AI();
@@ -3389,11 +3384,11 @@ public class GameAI : MonoBehaviour
                 }
                 if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.City)
                 {
-                    Unit_AI.fraction += 2;
+                    Unit_AI.score += 2;
                 }
                 else if (MapGenerator.Instance.GridMap.Map[(int)AI_Highlights.player_pos.x * MapGenerator.Instance.width + (int)AI_Highlights.player_pos.y].MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                 }
                 for (int x1 = (int)AI_Highlights.player_pos.x - 4; x1 <= (int)AI_Highlights.player_pos.x + 4; x1++)
                 {
@@ -3409,11 +3404,11 @@ public class GameAI : MonoBehaviour
                                     {
                                         if (Mathf.Abs(y1 - AI_Highlights.player_pos.y) > 2f)
                                         {
-                                            Unit_AI.fraction++;
+                                            Unit_AI.score++;
                                             continue;
                                         }
                                     }
-                                    Unit_AI.fraction += 2;
+                                    Unit_AI.score += 2;
                                 }
                             }
                         }
@@ -3423,11 +3418,11 @@ public class GameAI : MonoBehaviour
                 {
                     if ((float)MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP / MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += 3;
+                        Unit_AI.score += 3;
                     }
                     else
                     {
-                        Unit_AI.fraction++;
+                        Unit_AI.score++;
                     }
                 }
                 foreach (GameData.Attack_City_AI A in AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI)
@@ -3435,7 +3430,7 @@ public class GameAI : MonoBehaviour
                     Vector2 Distance = A.City.Tile.Position - AI_Highlights.player_pos;
                     if (Distance.x >= -3 && Distance.x <= 3 && Distance.y >= -3 && Distance.y <= 3)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                         break;
                     }
                 }
@@ -3467,23 +3462,23 @@ public class GameAI : MonoBehaviour
 
                 if (enemyPopulation > ownPopulation)
                 {
-                    Unit_AI.fraction--;
+                    Unit_AI.score--;
                     if (enemyPopulation - 4 > ownPopulation)
                     {
-                        Unit_AI.fraction--;
+                        Unit_AI.score--;
                     }
                 }
                 if (enemyPopulation < ownPopulation)
                 {
-                    Unit_AI.fraction++;
+                    Unit_AI.score++;
                     if (enemyPopulation + 4 < ownPopulation)
                     {
-                        Unit_AI.fraction += 2;
+                        Unit_AI.score += 2;
                     }
                 }
                 if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.height * (int)AI_Highlights.player_pos.x + (int)AI_Highlights.player_pos.y].UnitInfo.Unit.HP < unitInfo.Unit.Attack)
                 {
-                    Unit_AI.fraction += Unit_AI.unit.Unit.Population;
+                    Unit_AI.score += Unit_AI.unit.Unit.Population;
                 }
                 bool far = true;
                 for (int x = (int)AI_Highlights.player_pos.x - 2; x <= (int)AI_Highlights.player_pos.x + 2; x++)
@@ -3508,31 +3503,31 @@ public class GameAI : MonoBehaviour
                 }
                 if (far)
                 {
-                    Unit_AI.fraction += -1;
+                    Unit_AI.score += -1;
                 }
                 if ((float)unitInfo.Unit.HP / unitInfo.Unit.life < 0.8f)
                 {
                     if ((float)unitInfo.Unit.HP / unitInfo.Unit.life <= 0.4f)
                     {
-                        Unit_AI.fraction += -4;
+                        Unit_AI.score += -4;
                     }
                     else
                     {
-                        Unit_AI.fraction += -1;
+                        Unit_AI.score += -1;
                     }
                 }
-                Unit_Fraction.Add(Unit_AI);
+                Unit_Scores.Add(Unit_AI);
             }
-            Unit_Fraction.Sort(
+            Unit_Scores.Sort(
               (GameData.Unit_AI a, GameData.Unit_AI b) =>
               {
-                  return a.fraction > b.fraction ? -1 : 1;
+                  return a.score > b.score ? -1 : 1;
               }
               );
         }
         if (MapGenerator.Instance.occupied.Count != 0)
         {
-            Occupied_Fraction.Clear();
+            Occupied_Scores.Clear();
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
                 GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
@@ -3543,13 +3538,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
                 else
@@ -3558,13 +3553,13 @@ public class GameAI : MonoBehaviour
                     {
                         if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                         {
-                            Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                            Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                         }
                         if (occupied.player_pos == unitInfo.Tile.Position)
                         {
-                            Occupied_AI.fraction += 3;
+                            Occupied_AI.score += 3;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                     else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                     {
@@ -3572,68 +3567,68 @@ public class GameAI : MonoBehaviour
                         {
                             case GameData.ResourcePoint.MagicalRelics:
                             case GameData.ResourcePoint.Tribe:
-                                Occupied_AI.fraction += 3; break;
+                                Occupied_AI.score += 3; break;
                             default: break;
                         }
-                        Occupied_Fraction.Add(Occupied_AI);
+                        Occupied_Scores.Add(Occupied_AI);
                     }
                 }
             }
-            Occupied_Fraction.Sort(
+            Occupied_Scores.Sort(
            (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
            {
-               return a.fraction > b.fraction ? -1 : 1;
+               return a.score > b.score ? -1 : 1;
            }
            );
         }
         if (GameManager.Instance.Completefile.GameSettings.Round > 8)
         {
-            foreach (GameData.Occupied_AI O in Occupied_Fraction)
+            foreach (GameData.Occupied_AI O in Occupied_Scores)
             {
-                O.fraction -= 3;
+                O.score -= 3;
             }
-            foreach (GameData.Unit_AI U in Unit_Fraction)
+            foreach (GameData.Unit_AI U in Unit_Scores)
             {
-                U.fraction -= 3;
+                U.score -= 3;
             }
         }
-        int fraction = 0;
-        bool doOut = false;
+        int score = 0;
+        bool found = false;
         int action = 0;
-        if (Unit_Fraction.Count > 0)
+        if (Unit_Scores.Count > 0)
         {
-            fraction = Unit_Fraction[0].fraction;
+            score = Unit_Scores[0].score;
             action = 0;
-            doOut = true;
-            Attack_Or_Occupied_pos = Unit_Fraction[0].unit.Tile;
+            found = true;
+            TargetTile = Unit_Scores[0].unit.Tile;
         }
-        else if (Occupied_Fraction.Count > 0)
+        else if (Occupied_Scores.Count > 0)
         {
-            fraction = Occupied_Fraction[0].fraction;
+            score = Occupied_Scores[0].score;
             action = 1;
-            doOut = true;
-            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
+            found = true;
+            TargetTile = Occupied_Scores[0].Tile;
         }
-        for (int s = 0; s < Unit_Fraction.Count; s++)
+        for (int s = 0; s < Unit_Scores.Count; s++)
         {
-            if (Unit_Fraction[s].fraction > fraction)
+            if (Unit_Scores[s].score > score)
             {
                 action = 0;
-                fraction = Unit_Fraction[s].fraction;
-                Attack_Or_Occupied_pos = Unit_Fraction[s].unit.Tile;
+                score = Unit_Scores[s].score;
+                TargetTile = Unit_Scores[s].unit.Tile;
             }
         }
-        for (int s = 0; s < Occupied_Fraction.Count; s++)
+        for (int s = 0; s < Occupied_Scores.Count; s++)
         {
-            if (Occupied_Fraction[s].fraction > fraction)
+            if (Occupied_Scores[s].score > score)
             {
                 action = 1;
-                Attack_Or_Occupied_pos = Occupied_Fraction[s].Tile;
-                fraction = Occupied_Fraction[s].fraction;
+                TargetTile = Occupied_Scores[s].Tile;
+                score = Occupied_Scores[s].score;
             }
         }
         int moving = unitInfo.Unit.MovingForc;
-        if (!doOut && moving > 0)
+        if (!found && moving > 0)
         {
             for (int i = 0; i <= 7; i++)
             {
@@ -3644,62 +3639,62 @@ public class GameAI : MonoBehaviour
                 }
                 foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
                 {
-                    if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y] != null)
+                    if (Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y] != null)
                     {
-                        if (Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction > fraction)
+                        if (Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score > score)
                         {
-                            doOut = true;
+                            found = true;
                             action = 2;
-                            Attack_Or_Occupied_pos = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
-                            fraction = Fog_Fraction[(int)mobile.player_pos.x, (int)mobile.player_pos.y].fraction;
+                            TargetTile = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].Fog;
+                            score = Fog_Scores[(int)mobile.player_pos.x, (int)mobile.player_pos.y].score;
                         }
                     }
                 }
                 foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                 {
-                    if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y] != null)
+                    if (Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y] != null)
                     {
-                        if (Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction > fraction)
+                        if (Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score > score)
                         {
-                            doOut = true;
+                            found = true;
                             action = 2;
-                            Attack_Or_Occupied_pos = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
-                            fraction = Fog_Fraction[(int)occupied.player_pos.x, (int)occupied.player_pos.y].fraction;
+                            TargetTile = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].Fog;
+                            score = Fog_Scores[(int)occupied.player_pos.x, (int)occupied.player_pos.y].score;
                         }
                     }
                 }
 
-                if (doOut)
+                if (found)
                 {
                     Debug.Log(moving);
                     unitInfo.Unit.MovingForc = moving;
                     return 2;
                 }
             }
-            if (!doOut)
+            if (!found)
             {
                 unitInfo.Unit.MovingForc = moving;
                 return 3;
             }
 
         }
-        return doOut ? action : 4;
+        return found ? action : 4;
     }
 
-    public IEnumerator Reply(UnitInfo UnitInfo)
+    public IEnumerator Recover(UnitInfo UnitInfo)
     {
         if (UnitInfo.Unit.MovingForc >= 1)
         {
             Debug.Log("回复");
             UnitInfo.SetMovingForc(0);
-            bool Is_City = false;
+            bool inOwnCity = false;
             foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
             {
                 if (City.CityInfo.Tile.Position == UnitInfo.Tile.Position)
                 {
                     if (City.CityInfo.info.Camp == UnitInfo.Unit.Camp)
                     {
-                        Is_City = true;
+                        inOwnCity = true;
                         if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.4f * UnitInfo.Unit.HP))
                         {
                             UnitInfo.AddHp(Mathf.RoundToInt(0.4f * UnitInfo.Unit.HP));
@@ -3712,7 +3707,7 @@ public class GameAI : MonoBehaviour
                     }
                 }
             }
-            if (!Is_City)
+            if (!inOwnCity)
             {
                 if (UnitInfo.Unit.life >= Mathf.RoundToInt(1.2f * UnitInfo.Unit.HP))
                 {
@@ -3735,58 +3730,58 @@ public class GameAI : MonoBehaviour
         {
             if (Mathf.Abs(UnitInfo.Tile.Position.y - UnitInfo.UnitInfoAI.GoPos.y) != 1)
             {
-                bool ishave = true;
-                int s = 0;
-                List<Tile> tmp_unit = new List<Tile>();
+                bool searching = true;
+                int ring = 0;
+                List<Tile> enemies = new List<Tile>();
                 do
                 {
-                    for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+                    for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - ring; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + ring; x++)
                     {
-                        for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                        for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - ring; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + ring; y++)
                         {
                             if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                             {
-                                if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                                if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - ring || x == (int)UnitInfo.UnitInfoAI.GoPos.x + ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y - ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y + ring)
                                 {
                                     if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                                     {
                                         if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
                                         {
-                                            tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                            enemies.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
                                         }
                                     }
                                 }
                             }
                         }
                     }
-                    if (tmp_unit.Count == 0)
+                    if (enemies.Count == 0)
                     {
-                        if (s >= 4)
+                        if (ring >= 4)
                         {
-                            ishave = false;
+                            searching = false;
                         }
                         else
                         {
-                            s++;
+                            ring++;
                         }
                     }
                     else
                     {
-                        ishave = false;
+                        searching = false;
                     }
 
-                } while (ishave);
-                Debug.Log(tmp_unit.Count);
-                if (tmp_unit.Count != 0)
+                } while (searching);
+                Debug.Log(enemies.Count);
+                if (enemies.Count != 0)
                 {
-                    Tile Tile = tmp_unit[0];
+                    Tile nearest = enemies[0];
                     float Distance = 100;
-                    foreach (Tile tmp in tmp_unit)
+                    foreach (Tile enemy in enemies)
                     {
-                        if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(enemy.Position, UnitInfo.Tile.Position)) < Distance)
                         {
-                            Tile = tmp;
-                            Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+                            nearest = enemy;
+                            Distance = Mathf.Abs(Vector3.Distance(nearest.Position, UnitInfo.Tile.Position));
                         }
                     }
 
@@ -3797,20 +3792,20 @@ public class GameAI : MonoBehaviour
                     Distance = 100;
                     foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                     {
-                        if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position)) < Distance)
                         {
                             AI_Highlights = occupied;
                             isMove = false;
-                            Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+                            Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position));
                         }
                     }
                     foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
                     {
-                        if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+                        if (Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position)) < Distance)
                         {
                             AI_Highlights = mobile;
                             isMove = true;
-                            Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+                            Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position));
                         }
                     }
                     if (AI_Highlights != null)
@@ -3832,7 +3827,7 @@ public class GameAI : MonoBehaviour
         }
         if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
         {
-            StartCoroutine(Reply(UnitInfo));
+            StartCoroutine(Recover(UnitInfo));
         }
     }
     public IEnumerator SupplementaryMovement(UnitInfo UnitInfo)
@@ -3844,7 +3839,7 @@ public class GameAI : MonoBehaviour
     public IEnumerator EscapeAction(UnitInfo UnitInfo)
     {
         Debug.Log("逃跑");
-        if (Escapebool)
+        if (HasEscape)
         {
             MapGenerator.Instance.AttackRange(UnitInfo);
             float Distance = 100;
@@ -3879,11 +3874,11 @@ public class GameAI : MonoBehaviour
         }
         else
         {
-            yield return StartCoroutine(MobileReply(UnitInfo));
+            yield return StartCoroutine(MoveOrRecover(UnitInfo));
         }
         Debug.Log("如果不能逃跑 就进行回复");
     }
-    public IEnumerator MobileReply(UnitInfo UnitInfo)
+    public IEnumerator MoveOrRecover(UnitInfo UnitInfo)
     {
         if (MapGenerator.Instance.GridMap.CityZ[(int)UnitInfo.Tile.Position.x * MapGenerator.Instance.height + (int)UnitInfo.Tile.Position.y] != null)
         {
@@ -3894,52 +3889,50 @@ public class GameAI : MonoBehaviour
                     if (UnitInfo.Unit.MovingForc >= 1)
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
-                        int s = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
+                        int pick = UnityEngine.Random.Range(0, MapGenerator.Instance.mobile.Count);
                         if (MapGenerator.Instance.mobile.Count > 0)
                         {
-                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[s].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[s].mobile));
+                            yield return StartCoroutine(MobileAttack.instance.GoPos(MapGenerator.Instance.mobile[pick].player_pos, UnitInfo.Tile, MapGenerator.Instance.mobile[pick].mobile));
                         }
                     }
                     else
                     {
-                        yield return StartCoroutine(Reply(UnitInfo));
+                        yield return StartCoroutine(Recover(UnitInfo));
                     }
                 }
                 else
                 {
-                    yield return StartCoroutine(Reply(UnitInfo));
+                    yield return StartCoroutine(Recover(UnitInfo));
                 }
                 yield break;
             }
         }
-        yield return StartCoroutine(Reply(UnitInfo));
+        yield return StartCoroutine(Recover(UnitInfo));
     }
     public IEnumerator Attack(UnitInfo unitInfo)
     {
         Debug.Log("攻击" + unitInfo.Unit.MovingForc);
-        if (Attack_Or_Occupied_pos != null)
+        if (TargetTile != null)
         {
             int mobile = 0;
-            Vector3 Attack = new Vector3();
-            bool attack_one = true;
+            Vector3 attackFrom = new Vector3();
             foreach (GameData.AI_Highlights AI_Highlights in MapGenerator.Instance.attack)
             {
-                if (AI_Highlights.player_pos == Attack_Or_Occupied_pos.Position)
+                if (AI_Highlights.player_pos == TargetTile.Position)
                 {
-                    attack_one = false;
                     mobile = AI_Highlights.Attack_pos_Mobile;
-                    Attack = AI_Highlights.attack;
+                    attackFrom = AI_Highlights.attack;
                 }
             }
-            Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)Attack_Or_Occupied_pos.Position.x * MapGenerator.Instance.height + (int)Attack_Or_Occupied_pos.Position.y].name);
-            yield return StartCoroutine(MobileAttack.instance.GoAttack(Attack_Or_Occupied_pos.Position, unitInfo.Tile, Attack, mobile));
+            Debug.Log(MapGenerator.Instance.GridMap.UnitZ[(int)TargetTile.Position.x * MapGenerator.Instance.height + (int)TargetTile.Position.y].name);
+            yield return StartCoroutine(MobileAttack.instance.GoAttack(TargetTile.Position, unitInfo.Tile, attackFrom, mobile));
             if (unitInfo != null)
             {
                 if (unitInfo.Unit.MovingForc >= 1)
                 {
                     if (unitInfo.Unit.HP > 0)
                     {
-                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Attack)] == null)
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(attackFrom)] == null)
                         {
                             if (unitInfo.Unit.ISAttack)
                             {
@@ -3954,18 +3947,18 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator Occupied(UnitInfo unitInfo)
     {
-        Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + Attack_Or_Occupied_pos.Position);
-        if (unitInfo.Tile.Position != Attack_Or_Occupied_pos.Position)
+        Debug.Log("去占领坐标" + unitInfo + "当前坐标" + unitInfo.Tile.Position + " 去的坐标" + TargetTile.Position);
+        if (unitInfo.Tile.Position != TargetTile.Position)
         {
             int mobile = 0;
             foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
             {
-                if (occupied.player_pos == Attack_Or_Occupied_pos.Position)
+                if (occupied.player_pos == TargetTile.Position)
                 {
                     mobile = occupied.mobile;
                 }
             }
-            yield return StartCoroutine(MobileAttack.instance.GoOccupation(Attack_Or_Occupied_pos.Position, unitInfo.Tile, mobile));
+            yield return StartCoroutine(MobileAttack.instance.GoOccupation(TargetTile.Position, unitInfo.Tile, mobile));
         }
         else
         {
@@ -3981,8 +3974,7 @@ public class GameAI : MonoBehaviour
             Debug.Log("占领S");
             yield return new WaitUntil(() =>
             {
-                bool Out = true;
-                return Instance.up == Out;
+                return Instance.CanContinue;
             });
         }
         Debug.Log(unitInfo.Unit.MovingForc >= 1);
@@ -3998,55 +3990,55 @@ public class GameAI : MonoBehaviour
     public IEnumerator GoCity_4_Unit(UnitInfo UnitInfo)
     {
         Debug.Log("向目标敌人单位移动（城市距离4以内分数最高的敌人单位）");
-        bool ishave = true;
-        int s = 0;
-        List<Tile> tmp_unit = new List<Tile>();
+        bool searching = true;
+        int ring = 0;
+        List<Tile> enemies = new List<Tile>();
         do
         {
-            for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - s; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + s; x++)
+            for (int x = (int)UnitInfo.UnitInfoAI.GoPos.x - ring; x <= (int)UnitInfo.UnitInfoAI.GoPos.x + ring; x++)
             {
-                for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - s; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + s; y++)
+                for (int y = (int)UnitInfo.UnitInfoAI.GoPos.y - ring; y <= (int)UnitInfo.UnitInfoAI.GoPos.y + ring; y++)
                 {
                     if (x >= 0 && x < MapGenerator.Instance.width && y >= 0 && y < MapGenerator.Instance.height)
                     {
-                        if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - s || x == (int)UnitInfo.UnitInfoAI.GoPos.x + s || y == (int)UnitInfo.UnitInfoAI.GoPos.y - s || y == (int)UnitInfo.UnitInfoAI.GoPos.y + s)
+                        if (x == (int)UnitInfo.UnitInfoAI.GoPos.x - ring || x == (int)UnitInfo.UnitInfoAI.GoPos.x + ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y - ring || y == (int)UnitInfo.UnitInfoAI.GoPos.y + ring)
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y] != null)
                             {
                                 if (MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y].UnitInfo.Unit.Camp != UnitInfo.Unit.Camp)
                                 {
-                                    tmp_unit.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
+                                    enemies.Add(MapGenerator.Instance.GridMap.UnitZ[x * MapGenerator.Instance.height + y]);
                                 }
                             }
                         }
                     }
                 }
             }
-            if (tmp_unit.Count == 0)
+            if (enemies.Count == 0)
             {
-                if (s >= 4)
+                if (ring >= 4)
                 {
-                    ishave = false;
+                    searching = false;
                 }
                 else
                 {
-                    s++;
+                    ring++;
                 }
             }
             else
             {
-                ishave = false;
+                searching = false;
             }
 
-        } while (ishave);
-        Tile Tile = null;
+        } while (searching);
+        Tile nearest = null;
         float Distance = 100;
-        foreach (Tile tmp in tmp_unit)
+        foreach (Tile enemy in enemies)
         {
-            if (Mathf.Abs(Vector3.Distance(tmp.Position, UnitInfo.Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(enemy.Position, UnitInfo.Tile.Position)) < Distance)
             {
-                Tile = tmp;
-                Distance = Mathf.Abs(Vector3.Distance(Tile.Position, UnitInfo.Tile.Position));
+                nearest = enemy;
+                Distance = Mathf.Abs(Vector3.Distance(nearest.Position, UnitInfo.Tile.Position));
             }
         }
         MapGenerator.Instance.AttackRange(UnitInfo);
@@ -4055,20 +4047,20 @@ public class GameAI : MonoBehaviour
         Distance = 100;
         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
         {
-            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position)) < Distance)
             {
                 AI_Highlights = occupied;
                 isMove = false;
-                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, Tile.Position));
+                Distance = Mathf.Abs(Vector3.Distance(occupied.player_pos, nearest.Position));
             }
         }
         foreach (GameData.AI_Highlights mobile in MapGenerator.Instance.mobile)
         {
-            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position)) < Distance)
+            if (Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position)) < Distance)
             {
                 AI_Highlights = mobile;
                 isMove = true;
-                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, Tile.Position));
+                Distance = Mathf.Abs(Vector3.Distance(mobile.player_pos, nearest.Position));
             }
         }
         if (AI_Highlights != null && Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, AI_Highlights.player_pos)) < Mathf.Abs(Vector3.Distance(UnitInfo.Tile.Position, UnitInfo.UnitInfoAI.GoPos)))
@@ -4086,7 +4078,7 @@ public class GameAI : MonoBehaviour
         {
             if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
             {
-                StartCoroutine(MobileReply(UnitInfo));
+                StartCoroutine(MoveOrRecover(UnitInfo));
             }
         }
         yield return null;
@@ -4131,7 +4123,7 @@ public class GameAI : MonoBehaviour
         {
             if (UnitInfo.Unit.HP != UnitInfo.Unit.life)
             {
-                StartCoroutine(MobileReply(UnitInfo));
+                StartCoroutine(MoveOrRecover(UnitInfo));
             }
         }
         yield return null;
@@ -4212,7 +4204,7 @@ public class GameAI : MonoBehaviour
                         {
                             if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)] != UnitInfo)
                             {
-                                Attack_Or_Occupied_pos = MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)];
+                                TargetTile = MapGenerator.Instance.GridMap.CityZ[MapGenerator.Instance.GridMap.Get(UnitInfo.Tile.Position)];
                                 yield return StartCoroutine(Occupied(UnitInfo));
                                 yield break;
                             }
@@ -4222,7 +4214,7 @@ public class GameAI : MonoBehaviour
                     {
                         MapGenerator.Instance.AttackRange(UnitInfo);
 
-                        Occupied_Fraction.Clear();
+                        Occupied_Scores.Clear();
                         foreach (GameData.AI_Highlights occupied in MapGenerator.Instance.occupied)
                         {
                             GameData.Occupied_AI Occupied_AI = new GameData.Occupied_AI();
@@ -4234,13 +4226,13 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                                     {
-                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                        Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                                     }
                                     if (occupied.player_pos == UnitInfo.Tile.Position)
                                     {
-                                        Occupied_AI.fraction += 3;
+                                        Occupied_AI.score += 3;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                             }
                             else
@@ -4249,13 +4241,13 @@ public class GameAI : MonoBehaviour
                                 {
                                     if (MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Camp != GameManager.Instance.CurrentCamp())
                                     {
-                                        Occupied_AI.fraction += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
+                                        Occupied_AI.score += 3 + MapGenerator.Instance.GridMap.CityZ[(int)occupied.player_pos.x * MapGenerator.Instance.height + (int)occupied.player_pos.y].CityInfo.info.Grade + 1;
                                     }
                                     if (occupied.player_pos == UnitInfo.Tile.Position)
                                     {
-                                        Occupied_AI.fraction += 3;
+                                        Occupied_AI.score += 3;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                                 else if (Occupied_AI.Tile.MapInfo.ResourcePoint != GameData.ResourcePoint.DoesNotExist)
                                 {
@@ -4263,27 +4255,27 @@ public class GameAI : MonoBehaviour
                                     {
                                         case GameData.ResourcePoint.MagicalRelics:
                                         case GameData.ResourcePoint.Tribe:
-                                            Occupied_AI.fraction += 3; break;
+                                            Occupied_AI.score += 3; break;
                                         default: break;
                                     }
-                                    Occupied_Fraction.Add(Occupied_AI);
+                                    Occupied_Scores.Add(Occupied_AI);
                                 }
                             }
                         }
-                        Occupied_Fraction.Sort(
+                        Occupied_Scores.Sort(
                        (GameData.Occupied_AI a, GameData.Occupied_AI b) =>
                        {
-                           return a.fraction > b.fraction ? -1 : 1;
+                           return a.score > b.score ? -1 : 1;
                        }
                        );
                     }
-                    if (Occupied_Fraction.Count > 0)
+                    if (Occupied_Scores.Count > 0)
                     {
-                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Fraction[0].Tile.Position)] == null)
+                        if (MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(Occupied_Scores[0].Tile.Position)] == null)
                         {
-                            Debug.Log(Occupied_Fraction[0].Tile);
-                            Attack_Or_Occupied_pos = Occupied_Fraction[0].Tile;
-                            Occupied_Fraction.Clear();
+                            Debug.Log(Occupied_Scores[0].Tile);
+                            TargetTile = Occupied_Scores[0].Tile;
+                            Occupied_Scores.Clear();
                             yield return StartCoroutine(Occupied(UnitInfo));
                         }
                     }
