@@ -61,7 +61,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 资源记录
     /// </summary>
-    public int tmpgold, tmpcrystal;
+    public int VirtualGold, VirtualCrystal;
     public int PopulationDifference;
     public int ActualPopulation;
     public bool TMP;
@@ -1759,8 +1759,8 @@ public class Game : MonoBehaviour
     /// </summary>
     public void InitVirtualResources()
     {
-        tmpgold = GetGold();
-        tmpcrystal = GetCrystal();
+        VirtualGold = GetGold();
+        VirtualCrystal = GetCrystal();
         PopulationDifference = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population;
         ActualPopulation = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation;
     }
@@ -1825,7 +1825,7 @@ public class Game : MonoBehaviour
                         }
                     }
 
-                    if (GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo).Gold < tmpgold)
+                    if (GameHelper.Instance.Price(CityInfo.info.Buildinglist[j].Building[i], CityInfo).Gold < VirtualGold)
                     {
                         result.PutUp.Add(CityInfo.info.Buildinglist[j].Building[i]);
                         result.PutUpPriority.Add(GameHelper.Instance.CityTybe.CityPriority[CityInfo.info.Buildinglist[j].Building[i]]);
@@ -1843,7 +1843,7 @@ public class Game : MonoBehaviour
             {
                 InitUnit initUnit = GameHelper.Instance.Price(false, unitID, i, CityInfo);
                 unitID++;
-                if (tmpgold >= initUnit.Gold && tmpcrystal >= initUnit.Crystal && PopulationDifference - ActualPopulation >= initUnit.Population)
+                if (VirtualGold >= initUnit.Gold && VirtualCrystal >= initUnit.Crystal && PopulationDifference - ActualPopulation >= initUnit.Population)
                 {
                     result.Training.Add(CityInfo.info.Camp * 4 + initUnit.ID);
                     result.TrainingPriority.Add(GameHelper.Instance.CityTybe.UnitPriority[CityInfo.info.Camp * 4 + initUnit.ID]);

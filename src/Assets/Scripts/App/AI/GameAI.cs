@@ -1210,7 +1210,7 @@ public class GameAI : MonoBehaviour
             Priority++;
         }
         //人口优先级
-        if (Game.Instance.tmpgold > 25)
+        if (Game.Instance.VirtualGold > 25)
         {
             if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
             {
@@ -1349,18 +1349,18 @@ public class GameAI : MonoBehaviour
             }
         }
         have = false;
-        if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.tmpcrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
+        if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.VirtualCrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
                     have = true;
                 }
             }
             else
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
                 {
                     have = true;
                 }
@@ -1393,20 +1393,20 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
                     CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
-                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
-                    Game.Instance.tmpgold -= (int)(CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f);
+                    Game.Instance.VirtualCrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.VirtualGold -= (int)(CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f);
                 }
             }
             else
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
                 {
                     CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
-                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
-                    Game.Instance.tmpgold -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
+                    Game.Instance.VirtualCrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.VirtualGold -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
                 }
             }
         }
@@ -1448,8 +1448,8 @@ public class GameAI : MonoBehaviour
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.Training;
                             CityInfo.CityInfoAI.id = id - (CityInfo.info.Camp * 4);
                             GameData.InitUnit InitUnit = GameHelper.Instance.Price(false, id - (CityInfo.info.Camp * 4), id - (CityInfo.info.Camp * 4), CityInfo);
-                            Game.Instance.tmpgold -= InitUnit.Gold;
-                            Game.Instance.tmpcrystal -= InitUnit.Crystal;
+                            Game.Instance.VirtualGold -= InitUnit.Gold;
+                            Game.Instance.VirtualCrystal -= InitUnit.Crystal;
                             Game.Instance.ActualPopulation += InitUnit.Population;
                         }
                         TrainingCount++;
@@ -1469,8 +1469,8 @@ public class GameAI : MonoBehaviour
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.PutUp;
                             GameData.IniuBuilding InitBuilding = GameHelper.Instance.Price(id, CityInfo);
                             CityInfo.CityInfoAI.id = id;
-                            Game.Instance.tmpgold -= InitBuilding.Gold;
-                            Game.Instance.tmpcrystal -= InitBuilding.Crystal;
+                            Game.Instance.VirtualGold -= InitBuilding.Gold;
+                            Game.Instance.VirtualCrystal -= InitBuilding.Crystal;
                         }
                         PutUpCount++;
                     }
