@@ -6,7 +6,7 @@ public class UnitInfoAI : MonoBehaviour
     public bool Confirm = false;
     public Vector3 GoPos = new Vector3();
 
-    public bool Gopops = false;
+    public bool HasGoPos = false;
     public bool Stationed = false;
 
 
@@ -14,7 +14,7 @@ public class UnitInfoAI : MonoBehaviour
     {
         ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
         Confirm = false;
-        Gopops = false;
+        HasGoPos = false;
         Stationed = false;
     }
 }

@@ -113,7 +113,7 @@ public class GameAI : MonoBehaviour
         {
             Unit.UnitInfo.UnitInfoAI.Confirm = false;
             Unit.UnitInfo.UnitInfoAI.Stationed = false;
-            if (Unit.UnitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore && !ExplorePos.Contains(Unit.UnitInfo.UnitInfoAI.GoPos) && Unit.UnitInfo.UnitInfoAI.Gopops)
+            if (Unit.UnitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore && !ExplorePos.Contains(Unit.UnitInfo.UnitInfoAI.GoPos) && Unit.UnitInfo.UnitInfoAI.HasGoPos)
             {
                 ExplorePos.Add(Unit.UnitInfo.UnitInfoAI.GoPos);
             }
@@ -654,7 +654,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Defense_City_AI.Unit)
                 {
                     Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    Unit.UnitInfoAI.Gopops = false;
+                    Unit.UnitInfoAI.HasGoPos = false;
                 }
                 AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Remove(Defense_City_AI);
                 break;
@@ -1051,7 +1051,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Attack_City_AI_2.Attack_Units)
                 {
                     Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    Unit.UnitInfoAI.Gopops = false;
+                    Unit.UnitInfoAI.HasGoPos = false;
                 }
                 AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI.Remove(Attack_City_AI_2);
                 break;
@@ -1958,7 +1958,7 @@ public class GameAI : MonoBehaviour
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.GoPos = Explore_Pos;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                         }
                         else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                         {
@@ -2013,7 +2013,7 @@ public class GameAI : MonoBehaviour
                     {
                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                         unitInfo.UnitInfoAI.GoPos = Explore_Pos;
-                        unitInfo.UnitInfoAI.Gopops = true;
+                        unitInfo.UnitInfoAI.HasGoPos = true;
                     }
                     else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                     {
@@ -2065,7 +2065,7 @@ public class GameAI : MonoBehaviour
                 {
                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                     unitInfo.UnitInfoAI.GoPos = Explore_Pos;
-                    unitInfo.UnitInfoAI.Gopops = true;
+                    unitInfo.UnitInfoAI.HasGoPos = true;
                 }
                 else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                 {
@@ -2191,7 +2191,7 @@ public class GameAI : MonoBehaviour
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.GoPos = Explore_Pos;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                         }
                         else
                         {
@@ -2228,7 +2228,7 @@ public class GameAI : MonoBehaviour
                             break;
                         case 2:
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                             unitInfo.UnitInfoAI.GoPos = Attack_Or_Occupied_pos.Position;
                             yield return StartCoroutine(GoExplore(unitInfo));
                             break;
@@ -2253,7 +2253,7 @@ public class GameAI : MonoBehaviour
                                 if (explore)
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                    unitInfo.UnitInfoAI.Gopops = true;
+                                    unitInfo.UnitInfoAI.HasGoPos = true;
                                     unitInfo.UnitInfoAI.GoPos = Explore_Pos;
                                     yield return StartCoroutine(GoExplore(unitInfo));
                                 }
@@ -2297,7 +2297,7 @@ public class GameAI : MonoBehaviour
                                     if (Explore(unitInfo))
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.HasGoPos = true;
                                         unitInfo.UnitInfoAI.GoPos = Explore_Pos;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
@@ -2384,7 +2384,7 @@ public class GameAI : MonoBehaviour
                                     if (explore)
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.HasGoPos = true;
                                         unitInfo.UnitInfoAI.GoPos = Explore_Pos;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
@@ -4138,7 +4138,7 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator GoExplore(UnitInfo UnitInfo)
     {
-        if (UnitInfo.UnitInfoAI.Gopops)
+        if (UnitInfo.UnitInfoAI.HasGoPos)
         {
             bool continued = true;
             MapGenerator.Instance.AttackRange(UnitInfo);
