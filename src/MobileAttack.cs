@@ -10,8 +10,8 @@ public class MobileAttack : MonoBehaviour
     public GameData.OccupationResourcePoint[] OccupationResourcePoints = new GameData.OccupationResourcePoint[4];
     public static MobileAttack instance;
     public float speed = 10;
-    public float tmp_Attackspeed = 3;
-    public float tmp_AttackParticlesspeed = 1;
+    public float attackSpeedDivisor = 3;
+    public float attackParticlesSpeedDivisor = 1;
     private bool UpMobile = false;
     private bool Reverse = false;
     private bool inSight = false;
@@ -319,7 +319,7 @@ public class MobileAttack : MonoBehaviour
                     break;
                 }
             }
-            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_Attackspeed);
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / attackSpeedDivisor);
             if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttack = false;
@@ -350,7 +350,7 @@ public class MobileAttack : MonoBehaviour
                     break;
                 }
             }
-            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_AttackParticlesspeed);
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / attackParticlesSpeedDivisor);
             if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttackParticles = false;
