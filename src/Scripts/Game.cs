@@ -16,7 +16,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 打开菜单标志
     /// </summary>
-    public bool Menu = false;
+    public bool MenuOpen = false;
     /// <summary>
     /// 选择的单位
     /// </summary>
@@ -457,7 +457,7 @@ public class Game : MonoBehaviour
         if (camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI && GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.NotAssigned >= 1)
         {
             Instance.UiMenu.PolicyRed = true;
-            if (Instance.Menu)
+            if (Instance.MenuOpen)
             {
                 TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuPage>();
             }

@@ -116,7 +116,7 @@ public class UIGameMenuPage : TTUIPage
 
     public override void Refresh()
     {
-        Game.Instance.Menu = true;
+        Game.Instance.MenuOpen = true;
         if (!Game.Instance.UiMenu.open)
         {
             Menu.interactable = false;
@@ -196,6 +196,6 @@ public class UIGameMenuPage : TTUIPage
     public override void Hide()
     {
         base.Hide();
-        Game.Instance.Menu = false;
+        Game.Instance.MenuOpen = false;
     }
 }
