@@ -64,7 +64,7 @@ public class Game : MonoBehaviour
     public int VirtualGold, VirtualCrystal;
     public int PopulationDifference;
     public int ActualPopulation;
-    public bool TMP;
+    public bool DisplayAchievementPending;
     private void Awake()
     {
         if (PlayerPrefs.HasKey("ronds"))
@@ -2180,9 +2180,9 @@ public class Game : MonoBehaviour
     }
     private void Update()
     {
-        if (TMP)
+        if (DisplayAchievementPending)
         {
-            TMP = false;
+            DisplayAchievementPending = false;
             if (!achievementDisplay.up)
             {
                 achievementDisplay.Display();
