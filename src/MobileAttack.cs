@@ -874,7 +874,7 @@ public class MobileAttack : MonoBehaviour
                 break;
         }
 
-        if (Game.Instance.STOP)
+        if (Game.Instance.DefeatShown)
         {
             return;
         }

@@ -48,7 +48,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 字符展示待机
     /// </summary>
-    public bool STOP;
+    public bool DefeatShown;
     /// <summary>
     /// 成就队列
     /// </summary>

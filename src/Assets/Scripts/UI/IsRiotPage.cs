@@ -299,7 +299,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
         if (Game.Instance.List[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
         {
             Game.Instance.Camp = CityInfo.info.Havecity;
-            Game.Instance.STOP = true;
+            Game.Instance.DefeatShown = true;
             TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
         }
     }

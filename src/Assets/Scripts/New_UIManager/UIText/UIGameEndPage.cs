@@ -706,7 +706,7 @@ public class UIGameEndPage : TTUIPage
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             Game.Instance.DestroyPlayer(Game.Instance.Camp);
             GameAI.Instance.up = true;
-            Game.Instance.STOP = false;
+            Game.Instance.DefeatShown = false;
             panels[2].SetActive(false);
             Hide();
         });
