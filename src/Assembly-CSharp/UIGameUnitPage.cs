@@ -61,7 +61,7 @@ public class UIGameUnitPage : TTUIPage
                 Restorebutton.interactable = false;
                 //恢复  HP
                 bool city = false;
-                foreach (Tile tile in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
+                foreach (Tile tile in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City)
                 {
                     if (tile.Position == UnitInfo.Tile.Position)
                     {

@@ -24,8 +24,8 @@ public class UINoviceUnoiActionPage : TTUIPage
         {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             ClosePage<UIGameMenuPage>();
-            CameraController.Instance.Selected = Game.Instance.List[0].Unit[0].gameObject;
-            ShowPage<UIGameUnitPage>(Game.Instance.List[0].Unit[0].UnitInfo);
+            CameraController.Instance.Selected = Game.Instance.Players[0].Unit[0].gameObject;
+            ShowPage<UIGameUnitPage>(Game.Instance.Players[0].Unit[0].UnitInfo);
 
             if (GameManager.Instance.iPhone == GameData.IPhone.iPhoneX)
             {

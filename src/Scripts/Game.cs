@@ -57,7 +57,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 用户
     /// </summary>
-    public List<PlayerUnit> List = new List<PlayerUnit>();
+    public List<PlayerUnit> Players = new List<PlayerUnit>();
     /// <summary>
     /// 资源记录
     /// </summary>
@@ -139,11 +139,11 @@ public class Game : MonoBehaviour
         }
         TTUIPage.allPages.Clear();
         TTUIPage.ClearNodes();
-        List.Clear();
+        Players.Clear();
         GameAI.AI_Task.Clear();
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
-            List.Add(new PlayerUnit());
+            Players.Add(new PlayerUnit());
             GameAI.AI_Task.Add(new AI_Task());
         }
         CameraController.Instance.Generate();
@@ -168,22 +168,22 @@ public class Game : MonoBehaviour
             case 3:
                 for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && List[i].City.Count >= 1)
+                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && Players[i].City.Count >= 1)
                     {
-                        List[i].City[0].CityInfo.info.Buildings.Add(0);
+                        Players[i].City[0].CityInfo.info.Buildings.Add(0);
                         GameManager.Instance.Completefile.Playeinfo[i].Population += 2;
-                        List[i].City[0].CityInfo.setGrade(1);
+                        Players[i].City[0].CityInfo.setGrade(1);
                     }
                 }
                 break;
             case 4:
                 for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo.Count; i++)
                 {
-                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && List[i].City.Count >= 1)
+                    if (GameManager.Instance.Completefile.Playeinfo[i].AI && Players[i].City.Count >= 1)
                     {
-                        List[i].City[0].CityInfo.info.Buildings.Add(0);
+                        Players[i].City[0].CityInfo.info.Buildings.Add(0);
                         GameManager.Instance.Completefile.Playeinfo[i].Population += 2;
-                        List[i].City[0].CityInfo.setGrade(2);
+                        Players[i].City[0].CityInfo.setGrade(2);
                     }
                 }
                 break;
@@ -212,7 +212,7 @@ public class Game : MonoBehaviour
     public void GetCampAt(CityInfo cityInfo)
     {
         var player = GameManager.Instance.GetPlayerOfCamp(cityInfo.info.Camp);
-        List[player].City.Add(cityInfo.Tile);
+        Players[player].City.Add(cityInfo.Tile);
         if (!cityInfo.info.Riot)
         {
             foreach (var i in cityInfo.info.Buildings)
@@ -274,7 +274,7 @@ public class Game : MonoBehaviour
     public void GetCampAt(UnitInfo UnitInfo)
     {
         var player = GameManager.Instance.GetPlayerOfCamp(UnitInfo.Unit.Camp);
-        List[player].Unit.Add(UnitInfo.Tile);
+        Players[player].Unit.Add(UnitInfo.Tile);
         GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation += UnitInfo.Unit.Population;
         if (UnitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
@@ -492,7 +492,7 @@ public class Game : MonoBehaviour
     /// </summary>
     public void OnUnit()
     {
-        if (List[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
+        if (Players[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
         {
             return;
         }
@@ -500,12 +500,12 @@ public class Game : MonoBehaviour
         do
         {
             selectedUnit++;
-            var index = selectedUnit % List[GameManager.Instance.CurrentPlayer()].Unit.Count;
+            var index = selectedUnit % Players[GameManager.Instance.CurrentPlayer()].Unit.Count;
             var determine = false;
             switch (UnitDisplay)
             {
                 case UnitDisplay.NoAction:
-                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    foreach (var i in Players[GameManager.Instance.CurrentPlayer()].Unit)
                     {
                         if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.Outline == Outline.Initial)
                         {
@@ -514,14 +514,14 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.Outline == Outline.Initial)
+                        if (!Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.Outline == Outline.Initial)
                         {
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -537,7 +537,7 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case UnitDisplay.InAction:
-                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    foreach (var i in Players[GameManager.Instance.CurrentPlayer()].Unit)
                     {
                         if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.MovingForc > 0)
                         {
@@ -546,15 +546,15 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc > 0)
+                        if (!Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc > 0)
                         {
-                            Debug.Log(List[GameManager.Instance.CurrentPlayer()].Unit[index]);
+                            Debug.Log(Players[GameManager.Instance.CurrentPlayer()].Unit[index]);
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -569,7 +569,7 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case UnitDisplay.EndOfAction:
-                    foreach (var i in List[GameManager.Instance.CurrentPlayer()].Unit)
+                    foreach (var i in Players[GameManager.Instance.CurrentPlayer()].Unit)
                     {
                         if (!i.UnitInfo.Unit.rest && i.UnitInfo.Unit.MovingForc <= 0)
                         {
@@ -578,14 +578,14 @@ public class Game : MonoBehaviour
                     }
                     if (determine)
                     {
-                        if (!List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc <= 0)
+                        if (!Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.rest && Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo.Unit.MovingForc <= 0)
                         {
                             AudioManager.Instance.PlayNewSound("checked");
                             TTUIPage.ClosePage<UIGameMenuPage>();
-                            TTUIPage.ShowPage<UIGameUnitPage>(List[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
-                            CameraController.Instance.Selected = List[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
+                            TTUIPage.ShowPage<UIGameUnitPage>(Players[GameManager.Instance.CurrentPlayer()].Unit[index].UnitInfo);
+                            CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
-                            CameraController.Instance.setPOS(List[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
+                            CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
                             skil = false;
                         }
                         else
@@ -683,7 +683,7 @@ public class Game : MonoBehaviour
     {
         bool healing = false;
         List<int> populations = new List<int>();
-        foreach (var i in List[player].Unit)
+        foreach (var i in Players[player].Unit)
         {
             populations.Add(i.UnitInfo.Unit.Population);
             foreach (var j in i.UnitInfo.Unit.SKill)
@@ -719,7 +719,7 @@ public class Game : MonoBehaviour
         bool Delete = false;
         List<int> populations = new List<int>();
         int[] unitNumber = new int[4] { 0, 0, 0, 0 };
-        foreach (var i in List[player].Unit)
+        foreach (var i in Players[player].Unit)
         {
             populations.Add(i.UnitInfo.Unit.Population);
         }
@@ -766,9 +766,9 @@ public class Game : MonoBehaviour
                             largestPopulation = populations[i];
                         }
                     }
-                    Debug.Log(List[player].Unit[largest].UnitInfo.Unit.ID);
-                    unitNumber[List[player].Unit[largest].UnitInfo.Unit.ID]++;
-                    DestroyUnit(List[player].Unit[largest].UnitInfo);
+                    Debug.Log(Players[player].Unit[largest].UnitInfo.Unit.ID);
+                    unitNumber[Players[player].Unit[largest].UnitInfo.Unit.ID]++;
+                    DestroyUnit(Players[player].Unit[largest].UnitInfo);
                     populations.RemoveAt(largest);
                     Delete = true;
                 }
@@ -825,7 +825,7 @@ public class Game : MonoBehaviour
             AddGold(Mathf.RoundToInt((GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population - GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].ActualPopulation) * 0.5f), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
         }
         SetAddResearchNumber(1, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
-        foreach (var i in List[player].City)
+        foreach (var i in Players[player].City)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
             {
@@ -1040,7 +1040,7 @@ public class Game : MonoBehaviour
                 i.UnitInfo.Unit.Counterattack = true;
             }
         }
-        foreach (var i in List[player].Unit)
+        foreach (var i in Players[player].Unit)
         {
             if (!i.UnitInfo.Unit.SKill.Contains(4))
             {
@@ -1107,7 +1107,7 @@ public class Game : MonoBehaviour
             }
         }
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
-        foreach (var i in List[player].Farmland)
+        foreach (var i in Players[player].Farmland)
         {
             if (camp == 0)
             {
@@ -1117,7 +1117,7 @@ public class Game : MonoBehaviour
                 }
             }
         }
-        foreach (var i in List[player].GoldMine)
+        foreach (var i in Players[player].GoldMine)
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[2])
             {
@@ -1128,7 +1128,7 @@ public class Game : MonoBehaviour
                 AddGold(2, GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
             }
         }
-        foreach (var i in List[player].CrystalMine)
+        foreach (var i in Players[player].CrystalMine)
         {
             if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[3])
             {
@@ -1286,7 +1286,7 @@ public class Game : MonoBehaviour
                             case 4:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[0] == true || GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[1] == true)
                                 {
-                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
+                                    GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Instance.Players[GameManager.Instance.CurrentPlayer()].Farmland.Count;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_1[choices[randomIndex].id] = true;
                                     GameManager.Instance.Completefile.Playeinfo[player].SkillTree.NotAssigned -= 1;
                                 }
@@ -1382,7 +1382,7 @@ public class Game : MonoBehaviour
                             case 6:
                                 if (GameManager.Instance.Completefile.Playeinfo[player].SkillTree.Skil_3[1] == true)
                                 {
-                                    foreach (var i in Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                                    foreach (var i in Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                                     {
                                         bool have = false;
                                         foreach (var j in i.UnitInfo.Unit.SKill)
@@ -1452,13 +1452,13 @@ public class Game : MonoBehaviour
             switch (resourcePoint)
             {
                 case ResourcePoint.CrystalMine:
-                    List[occupier].CrystalMine.Add(tile);
+                    Players[occupier].CrystalMine.Add(tile);
                     break;
                 case ResourcePoint.Farm:
-                    List[occupier].Farmland.Add(tile);
+                    Players[occupier].Farmland.Add(tile);
                     break;
                 case ResourcePoint.GoldMine:
-                    List[occupier].GoldMine.Add(tile);
+                    Players[occupier].GoldMine.Add(tile);
                     break;
                 default:
                     break;
@@ -1480,14 +1480,14 @@ public class Game : MonoBehaviour
             switch (resourcePoint)
             {
                 case ResourcePoint.CrystalMine:
-                    if (List[owner].CrystalMine.Count != 0)
+                    if (Players[owner].CrystalMine.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[owner].CrystalMine.Count; i++)
+                        for (int i = 0; i < Instance.Players[owner].CrystalMine.Count; i++)
                         {
-                            if (tile.Position == Instance.List[owner].CrystalMine[i].Position)
+                            if (tile.Position == Instance.Players[owner].CrystalMine[i].Position)
                             {
-                                Instance.List[owner].CrystalMine.RemoveAt(i);
-                                Instance.List[occupier].CrystalMine.Add(tile);
+                                Instance.Players[owner].CrystalMine.RemoveAt(i);
+                                Instance.Players[occupier].CrystalMine.Add(tile);
 
                                 break;
                             }
@@ -1495,11 +1495,11 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case ResourcePoint.Farm:
-                    if (List[owner].Farmland.Count != 0)
+                    if (Players[owner].Farmland.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[owner].Farmland.Count; i++)
+                        for (int i = 0; i < Instance.Players[owner].Farmland.Count; i++)
                         {
-                            if (tile.Position == Instance.List[owner].Farmland[i].Position)
+                            if (tile.Position == Instance.Players[owner].Farmland[i].Position)
                             {
                                 if (GameManager.Instance.Completefile.Playeinfo[owner].SkillTree.Skil_1[4])
                                 {
@@ -1509,8 +1509,8 @@ public class Game : MonoBehaviour
                                 {
                                     GameManager.Instance.Completefile.Playeinfo[owner].Population -= 1;
                                 }
-                                Instance.List[owner].Farmland.RemoveAt(i);
-                                Instance.List[occupier].Farmland.Add(tile);
+                                Instance.Players[owner].Farmland.RemoveAt(i);
+                                Instance.Players[occupier].Farmland.Add(tile);
 
                                 break;
                             }
@@ -1518,14 +1518,14 @@ public class Game : MonoBehaviour
                     }
                     break;
                 case ResourcePoint.GoldMine:
-                    if (List[owner].GoldMine.Count != 0)
+                    if (Players[owner].GoldMine.Count != 0)
                     {
-                        for (int i = 0; i < Instance.List[owner].GoldMine.Count; i++)
+                        for (int i = 0; i < Instance.Players[owner].GoldMine.Count; i++)
                         {
-                            if (tile.Position == Instance.List[owner].GoldMine[i].Position)
+                            if (tile.Position == Instance.Players[owner].GoldMine[i].Position)
                             {
-                                Instance.List[owner].GoldMine.RemoveAt(i);
-                                Instance.List[occupier].GoldMine.Add(tile);
+                                Instance.Players[owner].GoldMine.RemoveAt(i);
+                                Instance.Players[occupier].GoldMine.Add(tile);
                                 break;
                             }
                         }
@@ -1574,13 +1574,13 @@ public class Game : MonoBehaviour
         }
         else
         {
-            if (Instance.List[owner].City.Count != 0)
+            if (Instance.Players[owner].City.Count != 0)
             {
-                for (int i = 0; i < Instance.List[owner].City.Count; i++)
+                for (int i = 0; i < Instance.Players[owner].City.Count; i++)
                 {
-                    if (cityInfo.info.id == Instance.List[owner].City[i].CityInfo.info.id)
+                    if (cityInfo.info.id == Instance.Players[owner].City[i].CityInfo.info.id)
                     {
-                        Instance.List[owner].City.RemoveAt(i);
+                        Instance.Players[owner].City.RemoveAt(i);
                         if (GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints > GetVictoryPoints(cityInfo.info.Grade))
                         {
                             GameManager.Instance.Completefile.Playeinfo[owner].VictoryPoints -= GetVictoryPoints(cityInfo.info.Grade);
@@ -1739,7 +1739,7 @@ public class Game : MonoBehaviour
                                 cityInfo.info.Camp = camp;
                             }
                             cityInfo.Activation(cityInfo.Tile.Activation);
-                            if (Instance.List[owner].City.Count == 0)
+                            if (Instance.Players[owner].City.Count == 0)
                             {
                                 Instance.Camp = GameManager.Instance.Completefile.Playeinfo[owner].Camp;
                                 TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
@@ -1876,7 +1876,7 @@ public class Game : MonoBehaviour
             }
         }
         GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
-        List[player].Unit.Remove(unitInfo.Tile);
+        Players[player].Unit.Remove(unitInfo.Tile);
         MapGenerator.Instance.GridMap.Unit.Remove(unitInfo.Tile);
         MapGenerator.Instance.GridMap.UnitZ[MapGenerator.Instance.GridMap.Get(unitInfo.Tile.Position)] = null;
         if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
@@ -1905,7 +1905,7 @@ public class Game : MonoBehaviour
         }
         GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
         GameManager.Instance.Completefile.Playeinfo[player].lossUnit++;
-        List[player].Unit.Remove(unitInfo.Tile);
+        Players[player].Unit.Remove(unitInfo.Tile);
         if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
@@ -1985,7 +1985,7 @@ public class Game : MonoBehaviour
         }
         GameManager.Instance.Completefile.Playeinfo[player].ActualPopulation -= unitInfo.Unit.Population;
         GameManager.Instance.Completefile.Playeinfo[player].lossUnit++;
-        List[player].Unit.Remove(unitInfo.Tile);
+        Players[player].Unit.Remove(unitInfo.Tile);
         if (unitInfo.Unit.Camp == GameManager.Instance.CurrentCamp() && !GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIGameMenuInfoPage>();
@@ -1999,12 +1999,12 @@ public class Game : MonoBehaviour
     public void DestroyPlayer(int camp)
     {
         int player = GameManager.Instance.GetPlayerOfCamp(camp);
-        for (int i = 0; i < List[player].City.Count; i++)
+        for (int i = 0; i < Players[player].City.Count; i++)
         {
-            List[player].City[i].CityInfo.OnReset();
+            Players[player].City[i].CityInfo.OnReset();
         }
         var unitlist = new List<UnitInfo>();
-        foreach (var i in Game.Instance.List[player].Unit)
+        foreach (var i in Game.Instance.Players[player].Unit)
         {
             unitlist.Add(i.UnitInfo);
         }
@@ -2023,34 +2023,34 @@ public class Game : MonoBehaviour
             }
             Instance.DestroyUnit(arr[i]);
         }
-        for (int j = 0; j < Instance.List[player].GoldMine.Count; j++)
+        for (int j = 0; j < Instance.Players[player].GoldMine.Count; j++)
         {
-            Instance.List[player].GoldMine[j].MapInfo.Camp = -1;
+            Instance.Players[player].GoldMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].GoldMine[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.Players[player].GoldMine[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].BannerInfo.Init(-1);
             }
         }
-        for (int j = 0; j < Instance.List[player].CrystalMine.Count; j++)
+        for (int j = 0; j < Instance.Players[player].CrystalMine.Count; j++)
         {
-            Instance.List[player].CrystalMine[j].MapInfo.Camp = -1;
+            Instance.Players[player].CrystalMine[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].CrystalMine[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.Players[player].CrystalMine[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].BannerInfo.Init(-1);
             }
         }
-        for (int j = 0; j < Instance.List[player].Farmland.Count; j++)
+        for (int j = 0; j < Instance.Players[player].Farmland.Count; j++)
         {
-            Instance.List[player].Farmland[j].MapInfo.Camp = -1;
+            Instance.Players[player].Farmland[j].MapInfo.Camp = -1;
             for (int k = 0; k < MapGenerator.Instance.GridMap.Banner.Count; k++)
             {
-                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.List[player].Farmland[j].Position)
+                if (MapGenerator.Instance.GridMap.Banner[k].Position == Instance.Players[player].Farmland[j].Position)
                     MapGenerator.Instance.GridMap.Banner[k].GetComponent<BannerInfo>().Init(-1);
             }
         }
-        List.RemoveAt(player);
+        Players.RemoveAt(player);
         int currentCamp = GameManager.Instance.CurrentCamp();
         GameManager.Instance.Completefile.Playeinfo.RemoveAt(player);
         GameAI.Instance.AI_Task.RemoveAt(player);

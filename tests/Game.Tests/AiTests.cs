@@ -27,8 +27,8 @@ public class AiTests
     }
 
     static GridMap Map => MapGenerator.Instance.GridMap;
-    static Vector3 HumanCity => Game.Instance.List[0].City[0].Position;
-    static Vector3 AiCity => Game.Instance.List[1].City[0].Position;
+    static Vector3 HumanCity => Game.Instance.Players[0].City[0].Position;
+    static Vector3 AiCity => Game.Instance.Players[1].City[0].Position;
     static int Far(Vector3 a, Vector3 b) => (int)System.Math.Max(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y));
 
     // 两个部落（人类 0，AI 1，12×12）；地图随机，直到有一块合适的空地（陆地、无兵种、2 格内无城市）
@@ -86,7 +86,7 @@ public class AiTests
     // 人类主城的兵种被解散，AI 看得见这座空城；离它 3 格放一个 AI 兵种
     static UnitInfo MarchOnEmptyCity(Vector3 at)
     {
-        Game.Instance.Recycling(Game.Instance.List[0].Unit[0].UnitInfo);
+        Game.Instance.Recycling(Game.Instance.Players[0].Unit[0].UnitInfo);
         GameManager.Instance.Completefile.Playeinfo[1].Fog[(int)HumanCity.x, (int)HumanCity.y] = 1;
         return Put(1, at);
     }
@@ -101,7 +101,7 @@ public class AiTests
     public void AiPlayersTrainMoveAndHandTheTurnBack()
     {
         using var run = SingleGame();
-        PlayerUnit ai = Game.Instance.List[1];
+        PlayerUnit ai = Game.Instance.Players[1];
         UnitInfo first = ai.Unit[0].UnitInfo;
         Vector3 start = first.Tile.Position;
         for (int turn = 0; turn < 3; turn++) EndTurn(run);
@@ -112,7 +112,7 @@ public class AiTests
         Assert.True(ai.Unit.Count > 1);                      // 城市训练了兵种
         Assert.True(first == null || first.Tile.Position != start); // 初始兵种动过
         int[,] fog = game.Playeinfo[0].Fog;                  // 人类视野外的 AI 兵种不显示
-        Assert.All(ai.Unit.Concat(Game.Instance.List[2].Unit), u => Assert.Equal(fog[(int)u.Position.x, (int)u.Position.y] == 1, u.Activation));
+        Assert.All(ai.Unit.Concat(Game.Instance.Players[2].Unit), u => Assert.Equal(fog[(int)u.Position.x, (int)u.Position.y] == 1, u.Activation));
     }
 
     [Fact]
@@ -120,7 +120,7 @@ public class AiTests
     {
         using var run = SingleGame();
         GridMap grid = MapGenerator.Instance.GridMap;
-        Tile human = Game.Instance.List[0].Unit[0], enemy = Game.Instance.List[1].Unit[0];
+        Tile human = Game.Instance.Players[0].Unit[0], enemy = Game.Instance.Players[1].Unit[0];
         int[,] water = GameManager.Instance.Completefile.GameSettings.MapWaterAndland;
         Vector3 next = Enumerable.Range(0, 9).Select(i => enemy.Position + new Vector3(i / 3 - 1, i % 3 - 1, 0))
             .First(p => p.x >= 0 && p.y >= 0 && p.x < MapGenerator.Instance.width && p.y < MapGenerator.Instance.height
@@ -146,7 +146,7 @@ public class AiTests
     public void NightmareHeadStartIsGivenOnceNotAgainOnLoad()
     {
         using var run = SingleGame("Difficulty5");
-        Assert.Equal(2, Game.Instance.List[1].City[0].CityInfo.info.Grade);
+        Assert.Equal(2, Game.Instance.Players[1].City[0].CityInfo.info.Grade);
         int population = GameManager.Instance.Completefile.Playeinfo[1].Population;
 
         run.Start();
@@ -154,7 +154,7 @@ public class AiTests
         Engine.RunUntilIdle();
 
         Assert.Equal(population, GameManager.Instance.Completefile.Playeinfo[1].Population);
-        Assert.Equal(1, Game.Instance.List[1].City[0].CityInfo.info.Buildings.Count(b => b == 0));
+        Assert.Equal(1, Game.Instance.Players[1].City[0].CityInfo.info.Buildings.Count(b => b == 0));
     }
 
     // 探索中的 AI 兵种够得着一个满血的敌方兵种（分数不高）：也去打（两座主城不在它眼前，左下角留在 AI 的迷雾里）
@@ -189,7 +189,7 @@ public class AiTests
     public void AiAttackersMarchOnTheCitysWoundedGuard()
     {
         using var run = TwoTribes(NearHumanCity, out Vector3 at);
-        Game.Instance.List[0].Unit[0].UnitInfo.Unit.HP = 4;
+        Game.Instance.Players[0].Unit[0].UnitInfo.Unit.HP = 4;
         GameManager.Instance.Completefile.Playeinfo[1].Fog[(int)HumanCity.x, (int)HumanCity.y] = 1;
         UnitInfo unit = Put(1, at);
 

@@ -19,7 +19,7 @@ public class CityTests
     }
 
     static GridMap Map => MapGenerator.Instance.GridMap;
-    static CityInfo Capital => Game.Instance.List[0].City[0].CityInfo;
+    static CityInfo Capital => Game.Instance.Players[0].City[0].CityInfo;
     static Playeinfo Human => GameManager.Instance.Completefile.Playeinfo[0];
 
     // 点城市（先关掉开着的城市页面）；城上有兵种时先选中兵种，再点一下看脚下的城市
@@ -39,7 +39,7 @@ public class CityTests
     // 底栏 Unit 选中主城上的兵种，点一个移动标记让它离开主城
     static void MoveCapitalUnitAway()
     {
-        Tile unit = Game.Instance.List[0].Unit[0];
+        Tile unit = Game.Instance.Players[0].Unit[0];
         Click(GameObject.Find("UIRoot/NormalRoot/UI_1_Down(Clone)/Unit").GetComponent<Button>());
         // 走最远的标记，用完移动力，兵种面板随之关闭
         Tap(Map.Vision.Where(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == GameData.AttackInfoTyle.Action && t.Position != unit.Position)
@@ -61,7 +61,7 @@ public class CityTests
         Assert.Equal(2, Human.ActualPopulation);
         Tile trained = Map.UnitZ[Map.Get(Capital.Tile.Position)];
         Assert.Equal(0, trained.UnitInfo.Unit.Camp);
-        Assert.Contains(trained, Game.Instance.List[0].Unit);
+        Assert.Contains(trained, Game.Instance.Players[0].Unit);
         Assert.True(Capital.info.use);
         Assert.Null(run.Page<UIGameCityPage>());
         Assert.NotNull(run.Page<UIGameMenuPage>());
@@ -216,7 +216,7 @@ public class CityTests
         Click(Labelled(OpenCity(run, Capital), "recycling"));
 
         Assert.Null(Map.UnitZ[Map.Get(Capital.Tile.Position)]);
-        Assert.Empty(Game.Instance.List[0].Unit);
+        Assert.Empty(Game.Instance.Players[0].Unit);
         Assert.Equal(7, Human.Crystal);
         Assert.Equal(0, Human.ActualPopulation);
         Assert.True(Capital.info.use);
@@ -306,8 +306,8 @@ public class CityTests
         Assert.True(city.info.Riot);
         Assert.Equal(ravage ? 3 : 1, city.info.RtotTime);
         Assert.Equal(ravage ? 2 : 0, Human.Gold - gold);           // 掠夺：2 + 等级×3 金
-        Assert.Contains(city.Tile, Game.Instance.List[0].City);
-        Assert.DoesNotContain(city.Tile, Game.Instance.List[1].City);
+        Assert.Contains(city.Tile, Game.Instance.Players[0].City);
+        Assert.DoesNotContain(city.Tile, Game.Instance.Players[1].City);
         UIGameCityPage page = OpenCity(run, city);
         Assert.True(page.Riot.gameObject.activeSelf);
         Click(page.Riot);
@@ -369,7 +369,7 @@ public class CityTests
         Assert.Equal(city.info.Name + " " + LocalizationManager.Get("recovery"), recovery.Info.text);
         Assert.Equal(1, city.info.Camp);
         Assert.False(city.info.Riot);
-        Assert.Contains(city.Tile, Game.Instance.List[1].City);
+        Assert.Contains(city.Tile, Game.Instance.Players[1].City);
         Assert.Equal(population, other.Population);
         bool moves = Map.UnitZ[Map.Get(city.Tile.Position)].UnitInfo.Unit.MovingForc > 0;
         Click(recovery.Back);

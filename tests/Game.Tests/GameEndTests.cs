@@ -25,7 +25,7 @@ public class GameEndTests
     {
         GridMap map = MapGenerator.Instance.GridMap;
         int p = GameManager.Instance.GetPlayerOfCamp(owner);
-        CityInfo city = Game.Instance.List[p].City[0].CityInfo;
+        CityInfo city = Game.Instance.Players[p].City[0].CityInfo;
         if (map.UnitZ[map.Get(city.Tile.Position)] is Tile old) Game.Instance.Recycling(old.UnitInfo);
         map.initTestUnit(false, city.Tile.Position, camp, 0, 0, new List<int>(), true);
         GameManager.Instance.Completefile.Player = GameManager.Instance.GetPlayerOfCamp(camp);
@@ -51,7 +51,7 @@ public class GameEndTests
         run.Click(End + "Defeated/Continue");                     // 还剩一个 AI：移除阵营 1，继续
         Assert.Null(run.Page<UIGameEndPage>());
         Assert.Equal(new[] { 0, 2 }, GameManager.Instance.Completefile.GameSettings.Camps);
-        Assert.Equal(2, Game.Instance.List.Count);
+        Assert.Equal(2, Game.Instance.Players.Count);
 
         TakeCapital(0, 2);
         run.Click("UIRoot/NormalRoot/UIisRiot(Clone)/Image/Peace");

@@ -17,13 +17,13 @@ public class GameSceneTests
         using var run = StartGame(numberOfCamps, GameData.GameTybe.Single);
         GridMap map = MapGenerator.Instance.GridMap;
         Assert.Equal(size * size, map.Map.Length);
-        Assert.All(Game.Instance.List, p => { Assert.Single(p.City); Assert.Single(p.Unit); });
+        Assert.All(Game.Instance.Players, p => { Assert.Single(p.City); Assert.Single(p.Unit); });
         Assert.Equal(map.City.Count, map.City.Select(c => c.CityInfo.info.Name).Distinct().Count());
         // 只有人类玩家的主城周围没有迷雾
-        Tile own = Game.Instance.List[0].City[0];
+        Tile own = Game.Instance.Players[0].City[0];
         Assert.Equal(GameData.Fog.NO, map.Map[map.Get(own.Position)].MapInfo.Fog);
         Assert.True(own.Activation);
-        Assert.False(Game.Instance.List[1].City[0].Activation);
+        Assert.False(Game.Instance.Players[1].City[0].Activation);
         Assert.Contains("20", run.Texts());
         Assert.Contains("1/3", run.Texts());
     }

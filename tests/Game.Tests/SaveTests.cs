@@ -43,10 +43,10 @@ public class SaveTests
             run.Click("UIRoot/NormalRoot/UI_1_Down(Clone)/NEXT");
             run.Click("UIRoot/NormalRoot/UIGameTips(Clone)/Image/Determine");
         }
-        Tile own = Game.Instance.List[0].Unit[0];
+        Tile own = Game.Instance.Players[0].Unit[0];
         own.UnitInfo.Unit.HP = 3;
         own.UnitInfo.SetHp(3, own.UnitInfo.Unit.life);
-        Game.Instance.List[0].City[0].CityInfo.setGrade(1);
+        Game.Instance.Players[0].City[0].CityInfo.setGrade(1);
         Playeinfo me = GameManager.Instance.Completefile.Playeinfo[0];
         var before = (me.Gold, me.Crystal, GameManager.Instance.Completefile.GameSettings.Round, Units(), Cities());
         Assert.Equal(3, before.Round);

@@ -47,8 +47,8 @@ public class TurnTests
         run.Click(Root + "UIGameTips(Clone)/Image/Cancel");
         Assert.Equal(1, GameManager.Instance.Completefile.GameSettings.Round);
 
-        GameData.City city = Game.Instance.List[0].City[0].CityInfo.info;
-        UnitInfo unit = Game.Instance.List[0].Unit[0].UnitInfo;
+        GameData.City city = Game.Instance.Players[0].City[0].CityInfo.info;
+        UnitInfo unit = Game.Instance.Players[0].Unit[0].UnitInfo;
         unit.Unit.MovingForc = 0;
         int gold = Me.Gold, research = Me.SkillTree.ResearchNumber;
         // 城市等级 +1，图书馆(3)、剧院(14) 各 +2
@@ -143,7 +143,7 @@ public class TurnTests
         SkillTree tree = GameManager.Instance.Completefile.Playeinfo[1].SkillTree;
         foreach (bool[] node in new[] { tree.Skil_1, tree.Skil_2, tree.Skil_3 }) Array.Fill(node, true);
         tree.NotAssigned = 2;
-        GameData.City city = Game.Instance.List[1].City[0].CityInfo.info;
+        GameData.City city = Game.Instance.Players[1].City[0].CityInfo.info;
         city.Riot = true;
         city.RtotTime = 3;
         EndTurn(run);
@@ -159,12 +159,12 @@ public class TurnTests
         Me.Gold = 0;
         EndTurn(run);       // 收入 3，维持费 3
         Assert.Equal(0, Me.Gold);
-        Assert.Single(Game.Instance.List[0].Unit);
+        Assert.Single(Game.Instance.Players[0].Unit);
         Assert.Null(run.Page<UIUnitDeletePage>());
 
         Me.Population = -1; // 超出 2 人口要 6 金币：遣散兵种，剩下的 1 人口照付
         EndTurn(run);
-        Assert.Empty(Game.Instance.List[0].Unit);
+        Assert.Empty(Game.Instance.Players[0].Unit);
         Assert.Equal(0, Me.ActualPopulation);
         Assert.Equal(0, Me.Gold);
         Assert.Equal("Militia X 1\n", Shown(run, "UIRoot/PopupRoot/UIUnitDelete(Clone)/Image/Text"));
@@ -209,8 +209,8 @@ public class TurnTests
         Playeinfo bob = game.Playeinfo[1];
         GridMap map = MapGenerator.Instance.GridMap;
         Assert.All(map.Map, t => Assert.Equal(bob.Fog[(int)t.Position.x, (int)t.Position.y] == 1, t.MapInfo.Fog == GameData.Fog.NO));
-        Assert.True(Game.Instance.List[1].City[0].Activation);
-        Assert.False(Game.Instance.List[0].City[0].Activation);
+        Assert.True(Game.Instance.Players[1].City[0].Activation);
+        Assert.False(Game.Instance.Players[0].City[0].Activation);
         Assert.Equal(bob.CameraPos, CameraController.Instance.Camerapos);
         Assert.Equal(bob.Gold.ToString(), Shown(run, "UIRoot/FixedRoot/UI_1_Up(Clone)/GoldText"));
         Assert.Null(run.Page<UIDominatePromptPage>());
@@ -221,7 +221,7 @@ public class TurnTests
         Assert.Equal(0, game.Player);
         Assert.Equal(2, game.GameSettings.Round);
         Assert.True(Me.Gold > gold);
-        Assert.True(Game.Instance.List[0].City[0].Activation);
+        Assert.True(Game.Instance.Players[0].City[0].Activation);
         Assert.Equal("Your turn", Shown(run, "UIRoot/PopupRoot/UIDominatePrompt(Clone)/DominatePrompt"));
     }
 }

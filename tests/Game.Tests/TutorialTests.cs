@@ -26,7 +26,7 @@ public class TutorialTests
         run.Click("UIRoot/NormalRoot/UIMain(Clone)/NewGame");
         run.Click("UIRoot/NormalRoot/UINoviceTeaching2(Clone)/Tutorial");
         Assert.Contains("Tap your warrior to select it.", run.Texts());
-        Tile warrior = Game.Instance.List[0].Unit[0];
+        Tile warrior = Game.Instance.Players[0].Unit[0];
         foreach (string step in new[] { "NoviceClickPage(Clone)/Click", "NoviceClickPage(Clone)/Click", "NoviceClickPage(Clone)/Click",
                      "IntroducePage(Clone)/Click2", "IntroducePage(Clone)/Mask", "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click",
                      "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click", "IntroducePage(Clone)/Click",
@@ -38,7 +38,7 @@ public class TutorialTests
         Assert.Equal(new Vector3(3, 6, 0), warrior.Position);
         Assert.Equal(8 - 3, map.UnitZ[map.Get(new Vector3(4, 6, 0))].UnitInfo.Unit.HP);
         Assert.Equal(10 - 1, warrior.UnitInfo.Unit.HP);
-        Assert.Equal(2, Game.Instance.List[0].Unit.Count);
+        Assert.Equal(2, Game.Instance.Players[0].Unit.Count);
         Assert.True(GameManager.Instance.Completefile.Playeinfo[0].SkillTree.Skil_1[0]);
         // 自己把战士带到 (5,6) 的中立城市
         Vector3 city = new Vector3(5, 6, 0);
@@ -57,7 +57,7 @@ public class TutorialTests
         run.Click(Popup + "NoviceputupPage(Clone)/Click");
         Assert.True(item != null);                                 // 第三下只打开建筑页面，不再重开城市页面
         run.Click(Popup + "NoviceputupPage(Clone)/Click");
-        Assert.Contains(Game.Instance.List[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Count > 0);
+        Assert.Contains(Game.Instance.Players[0].City, t => t.Position == city && t.CityInfo.info.Buildings.Count > 0);
         run.Click(Popup + "NoviceputupPage(Clone)/Text/Button");
         run.Click(Menu + "Menu");
         run.Click(Popup + "UIMenuSettings(Clone)/BaceUI");

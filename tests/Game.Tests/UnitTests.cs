@@ -15,7 +15,7 @@ public class UnitTests
     static void Tap(Vector3 world) => GameRun.Tap(world);
 
     static GridMap Map => MapGenerator.Instance.GridMap;
-    static Tile Capital => Game.Instance.List[0].Unit[0];
+    static Tile Capital => Game.Instance.Players[0].Unit[0];
 
     static void TapMark(GameData.AttackInfoTyle type, Vector3 pos) =>
         Tap(Map.Vision.First(t => t.AttackInfo != null && t.AttackInfo.AttackInfoTyle == type && t.Position == pos).transform.position);
@@ -104,7 +104,7 @@ public class UnitTests
         TapMark(GameData.AttackInfoTyle.Attack, at);
         Assert.DoesNotContain(enemy.Tile, Map.Unit);
         Assert.False(enemy.gameObject.activeSelf);                 // 回到对象池
-        Assert.DoesNotContain(enemy.Tile, Game.Instance.List[1].Unit);
+        Assert.DoesNotContain(enemy.Tile, Game.Instance.Players[1].Unit);
         Assert.Equal(at, second.Tile.Position);                    // 近战兵种进入空出的格子
         Assert.Same(second.Tile, Map.UnitZ[Map.Get(at)]);
         Assert.Equal(1, GameManager.Instance.Completefile.Playeinfo[0].AnnihilatedUnit);
@@ -129,7 +129,7 @@ public class UnitTests
 
         Tile tile = Map.Map[Map.Get(farm)];
         Assert.Equal(0, tile.MapInfo.Camp);
-        Assert.Contains(tile, Game.Instance.List[0].Farmland);
+        Assert.Contains(tile, Game.Instance.Players[0].Farmland);
         Assert.Equal(population + 1, GameManager.Instance.Completefile.Playeinfo[0].Population);
         Assert.Empty(Map.Bubble);
         Assert.Equal(3 - 1 - 1, unit.Unit.MovingForc);              // 走一格、占领各用一点

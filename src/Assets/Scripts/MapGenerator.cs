@@ -548,7 +548,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].City.Add(tile);
+                Game.Instance.Players[i].City.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].Unit.Length; j++)
             {
@@ -561,7 +561,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].Unit.Add(tile);
+                Game.Instance.Players[i].Unit.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].CrystalMine.Length; j++)
             {
@@ -574,7 +574,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].CrystalMine.Add(tile);
+                Game.Instance.Players[i].CrystalMine.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].Farmland.Length; j++)
             {
@@ -587,7 +587,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].Farmland.Add(tile);
+                Game.Instance.Players[i].Farmland.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].GoldMine.Length; j++)
             {
@@ -601,7 +601,7 @@ public class MapGenerator : MonoBehaviour
                     }
 
                 }
-                Game.Instance.List[i].GoldMine.Add(tile);
+                Game.Instance.Players[i].GoldMine.Add(tile);
             }
         }
     }

@@ -136,7 +136,7 @@ public class GameManager : MonoBehaviour
             tybe = t.BubbleInfo.bubble,
             activation = t.BubbleInfo.SpriteRenderer.enabled
         }).ToArray();
-        settings.ContactArchive = Game.Instance.List.Select(p => new ContactArchive
+        settings.ContactArchive = Game.Instance.Players.Select(p => new ContactArchive
         {
             City = p.City.Select(t => t.Position).ToArray(),
             Unit = p.Unit.Select(t => t.Position).ToArray(),

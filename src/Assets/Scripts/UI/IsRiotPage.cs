@@ -296,7 +296,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
     public void End()
     {
         CityInfo.Init(true);
-        if (Game.Instance.List[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
+        if (Game.Instance.Players[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
         {
             Game.Instance.Camp = CityInfo.info.Havecity;
             Game.Instance.DefeatShown = true;

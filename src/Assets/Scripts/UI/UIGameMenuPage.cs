@@ -134,14 +134,14 @@ public class UIGameMenuPage : TTUIPage
 
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
         {
-            if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
+            if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
             {
                 Game.Instance.UiMenu.NextRed = true;
             }
             else
             {
                 bool canAct = false;
-                foreach (Tile v in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile v in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
                     if (!v.UnitInfo.Unit.rest)
@@ -150,7 +150,7 @@ public class UIGameMenuPage : TTUIPage
                         break;
                     }
                 }
-                foreach (Tile v in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile v in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
                     if (v.UnitInfo.Unit.MovingForc > 0)

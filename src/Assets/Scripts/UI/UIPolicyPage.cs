@@ -590,7 +590,7 @@ public class UIPolicyPage : TTUIPage
                                     Unlock_Unlock.onClick.AddListener(delegate ()
                                     {
                                         AudioManager.Instance.PlayNewSound("unlock", false);
-                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Game.Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
+                                        GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population += Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Farmland.Count;
                                         SkillTree.Skil_1[SerialNumber] = true;
                                         SkillTree.NotAssigned--;
                                         Refresh();
@@ -764,7 +764,7 @@ public class UIPolicyPage : TTUIPage
                                     Unlock_Unlock.onClick.AddListener(delegate ()
                                     {
                                         AudioManager.Instance.PlayNewSound("unlock", false);
-                                        foreach (var item in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                                        foreach (var item in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                                         {
                                             if (!item.UnitInfo.Unit.SKill.Contains(15))
                                             {
@@ -883,7 +883,7 @@ public class UIPolicyPage : TTUIPage
                         {
                             if(i == 4)
                             {
-                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population -= Game.Instance.List[GameManager.Instance.CurrentPlayer()].Farmland.Count;
+                                GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Population -= Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Farmland.Count;
                             }
                             unlockedCount++;
                             SkillTree.Skil_1[i] = false;
@@ -925,7 +925,7 @@ public class UIPolicyPage : TTUIPage
                             }
                             if (i == 6)
                             {
-                                foreach (var item in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                                foreach (var item in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                                 {
                                     if (!item.UnitInfo.Unit.sk15)
                                     {
@@ -1396,7 +1396,7 @@ public class UIPolicyPage : TTUIPage
         }
 
         int researchPerTurn = 1;
-        foreach (var item in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
+        foreach (var item in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City)
         {
             foreach (var item2 in item.CityInfo.info.Buildings)
             {

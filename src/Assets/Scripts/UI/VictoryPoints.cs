@@ -38,7 +38,7 @@ public class VictoryPoints : MonoBehaviour
     //资源点：0 金矿，1 水晶矿，2 农田
     public void ShowResource(int i)
     {
-        PlayerUnit unit = Game.Instance.List[GameManager.Instance.CurrentPlayer()];
+        PlayerUnit unit = Game.Instance.Players[GameManager.Instance.CurrentPlayer()];
         int[] icon = { 1, 2, 4 };
         int[] count = { unit.GoldMine.Count, unit.CrystalMine.Count, unit.Farmland.Count };
         transform.GetChild(0).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.CityUI[icon[i]];
@@ -49,7 +49,7 @@ public class VictoryPoints : MonoBehaviour
     public void ShowStats(int i)
     {
         Playeinfo info = GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()];
-        PlayerUnit unit = Game.Instance.List[GameManager.Instance.CurrentPlayer()];
+        PlayerUnit unit = Game.Instance.Players[GameManager.Instance.CurrentPlayer()];
         string[] value = new string[4];
         switch (i)
         {

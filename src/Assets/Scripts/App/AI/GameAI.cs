@@ -43,7 +43,7 @@ public class GameAI : MonoBehaviour
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
             bool up = false;
-            foreach (Tile Tile in Game.Instance.List[0].City)
+            foreach (Tile Tile in Game.Instance.Players[0].City)
             {
                 if (Tile.Position == new Vector3(5, 6, 0) && Tile.CityInfo.info.Buildings.Contains(0))
                 {
@@ -109,7 +109,7 @@ public class GameAI : MonoBehaviour
             AI_Task[player].Defense_City_AI[i].Fraction = 0;
 
         }
-        foreach (Tile Unit in Game.Instance.List[player].Unit)
+        foreach (Tile Unit in Game.Instance.Players[player].Unit)
         {
             Unit.UnitInfo.UnitInfoAI.Confirm = false;
             Unit.UnitInfo.UnitInfoAI.Stationed = false;
@@ -118,7 +118,7 @@ public class GameAI : MonoBehaviour
                 ExplorePos.Add(Unit.UnitInfo.UnitInfoAI.GoPos);
             }
         }
-        foreach (Tile City in Game.Instance.List[player].City)
+        foreach (Tile City in Game.Instance.Players[player].City)
         {
             City.CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.StandBy;
             City.CityInfo.CityInfoAI.Confirm = false;
@@ -133,7 +133,7 @@ public class GameAI : MonoBehaviour
     }
     public void Front(int player)
     {
-        foreach (Tile city in Game.Instance.List[player].City)
+        foreach (Tile city in Game.Instance.Players[player].City)
         {
             GameData.City_AI City_AI = new GameData.City_AI();
             City_AI.city = city.CityInfo;
@@ -439,7 +439,7 @@ public class GameAI : MonoBehaviour
             {
                 GameData.City_NearbyL_AI NearbyL_AI = new GameData.City_NearbyL_AI();
                 NearbyL_AI.pos = City.Position;
-                foreach (Tile Tile in Game.Instance.List[player].City)
+                foreach (Tile Tile in Game.Instance.Players[player].City)
                 {
                     for (int i = 0; i < NearbyLlist.Count; i++)
                     {
@@ -524,7 +524,7 @@ public class GameAI : MonoBehaviour
                 });
 
 
-                if (unit_enemy - unit_me_s > 9 && Game.Instance.List[player].City.Count >= 2)
+                if (unit_enemy - unit_me_s > 9 && Game.Instance.Players[player].City.Count >= 2)
                 {
                     Defense_Task_delete(City_AI);
                     continue;
@@ -1079,7 +1079,7 @@ public class GameAI : MonoBehaviour
         {
             yield return StartCoroutine(Stationed(AI_Task[player].Defense_City_AI[i]));
         }
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.CityInfoAI.Confirm)
             {
@@ -1212,13 +1212,13 @@ public class GameAI : MonoBehaviour
         //人口优先级
         if (Game.Instance.VirtualGold > 25)
         {
-            if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
+            if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City.Count)
             {
                 Priority += 2;
             }
         }
         //是否危险
-        if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count > 6)
+        if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City.Count > 6)
         {
             have = false;
             for (int x = (int)CityInfo.Tile.Position.x - 5; x <= (int)CityInfo.Tile.Position.x + 5; x++)
@@ -1325,7 +1325,7 @@ public class GameAI : MonoBehaviour
             }
         }
         int[] Number = new int[4];
-        foreach (Tile Unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+        foreach (Tile Unit in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
         {
             Number[Unit.UnitInfo.Unit.ID]++;
         }
@@ -1582,7 +1582,7 @@ public class GameAI : MonoBehaviour
 
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         List<UnitInfo> units = new List<UnitInfo>();
-        foreach (Tile Tile2 in Game.Instance.List[player].Unit)
+        foreach (Tile Tile2 in Game.Instance.Players[player].Unit)
         {
             Tile2.UnitInfo.UnitInfoAI.Confirm = true;
             units.Add(Tile2.UnitInfo);
@@ -1681,7 +1681,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为2" + player);
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
@@ -1704,7 +1704,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为3" + player);
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
@@ -3693,7 +3693,7 @@ public class GameAI : MonoBehaviour
             Debug.Log("回复");
             UnitInfo.SetMovingForc(0);
             bool Is_City = false;
-            foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
+            foreach (Tile City in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City)
             {
                 if (City.CityInfo.Tile.Position == UnitInfo.Tile.Position)
                 {

@@ -52,9 +52,9 @@ public class UIGameEndPage : TTUIPage
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Game.Instance.Camp)].AI)
             {
                     int playersWithCities = 0;
-                    for (int i = 0; i < Game.Instance.List.Count; i++)
+                    for (int i = 0; i < Game.Instance.Players.Count; i++)
                     {
-                        if (Game.Instance.List[i].City.Count > 0)
+                        if (Game.Instance.Players[i].City.Count > 0)
                         {
                             playersWithCities++;
                         }
@@ -341,7 +341,7 @@ public class UIGameEndPage : TTUIPage
                 }
             }
             int i1 = 0, i2 = 0, i3 = 0, i4 = 0;
-            foreach (var item in Game.Instance.List[Index].Unit)
+            foreach (var item in Game.Instance.Players[Index].Unit)
             {
                 switch (item.UnitInfo.Unit.ID)
                 {
@@ -664,7 +664,7 @@ public class UIGameEndPage : TTUIPage
                 PlayerPrefs.SetInt("win", 1);
             }
             int i1 = 0, i2 = 0, i3 = 0, i4 = 0;
-            foreach (var item in Game.Instance.List[playerIndex].Unit)
+            foreach (var item in Game.Instance.Players[playerIndex].Unit)
             {
                 switch (item.UnitInfo.Unit.ID)
                 {

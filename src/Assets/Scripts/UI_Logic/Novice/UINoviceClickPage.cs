@@ -22,8 +22,8 @@ public class UINoviceClickPage : TTUIPage
         {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
             ClosePage<UIGameMenuPage>();
-            ShowPage<UIGameUnitPage>(Game.Instance.List[0].Unit[0].UnitInfo);
-            CameraController.Instance.Selected = Game.Instance.List[0].Unit[0].gameObject;
+            ShowPage<UIGameUnitPage>(Game.Instance.Players[0].Unit[0].UnitInfo);
+            CameraController.Instance.Selected = Game.Instance.Players[0].Unit[0].gameObject;
             CameraController.Instance.stratification = GameData.Stratification.Unit;
             Click();
         });
@@ -59,8 +59,8 @@ public class UINoviceClickPage : TTUIPage
     }
     public void ClickOccupiedAction()
     {
-        MobileAttack.instance.UIOccupied(Game.Instance.List[0].Unit[0].Position);
-        if (Game.Instance.List[0].Unit[0].UnitInfo.Unit.MovingForc > 0) Refresh();
+        MobileAttack.instance.UIOccupied(Game.Instance.Players[0].Unit[0].Position);
+        if (Game.Instance.Players[0].Unit[0].UnitInfo.Unit.MovingForc > 0) Refresh();
         else
         {
             ClosePage<UIGameUnitPage>();

@@ -25,8 +25,8 @@ public class UINoviceIntroducePage : TTUIPage {
             Click.onClick.RemoveAllListeners();
             AudioManager.Instance.PlayNewSound("checked");
             TTUIPage.ClosePage<UIGameMenuPage>();
-            CameraController.Instance.Selected = Game.Instance.List[0].City[0].gameObject;
-            TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.List[0].City[0].GetComponent<CityInfo>());
+            CameraController.Instance.Selected = Game.Instance.Players[0].City[0].gameObject;
+            TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.Players[0].City[0].GetComponent<CityInfo>());
             GameObject target = Instantiate(GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).gameObject, GameObject.Find("UIRoot/NormalRoot/").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetChild(1).transform.parent);
             target.transform.parent = Click.transform.parent;
             Click.transform.position = target.transform.position;

@@ -29,7 +29,7 @@ public class UINoviceputupPage : TTUIPage
             TTUIPage.ClosePage<UIGameMapinfoPage>();
             TTUIPage.ClosePage<UIGameCityPage>();
             AudioManager.Instance.PlayNewSound("checked");
-            foreach (var item in Game.Instance.List[0].Unit)
+            foreach (var item in Game.Instance.Players[0].Unit)
             {
                 Debug.Log(item.Position);
                 if (item.Position.x==5&& item.Position.y == 6)
@@ -46,16 +46,16 @@ public class UINoviceputupPage : TTUIPage
     {
         Click.onClick.RemoveAllListeners();
         Click.onClick.AddListener(delegate () {
-            for (int i = 0; i < Game.Instance.List[0].City.Count; i++)
+            for (int i = 0; i < Game.Instance.Players[0].City.Count; i++)
             {
-                if (Game.Instance.List[0].City[i].Position == new Vector3(5, 6, 0))
+                if (Game.Instance.Players[0].City[i].Position == new Vector3(5, 6, 0))
                 {
-                    TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.List[0].City[i].GetComponent<CityInfo>());
+                    TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.Players[0].City[i].GetComponent<CityInfo>());
                     TTUIPage.ClosePage<UIGameUnitPage>();
                     TTUIPage.ClosePage<UIGameMenuPage>();
                     AudioManager.Instance.PlayNewSound("checked");
-                    TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.List[0].City[i].GetComponent<CityInfo>());
-                    CameraController.Instance.Selected = Game.Instance.List[0].City[i].gameObject;
+                    TTUIPage.ShowPage<UIGameCityPage>(Game.Instance.Players[0].City[i].GetComponent<CityInfo>());
+                    CameraController.Instance.Selected = Game.Instance.Players[0].City[i].gameObject;
                     CameraController.Instance.stratification = GameData.Stratification.IsUnit;
                 }
             }
