@@ -669,9 +669,9 @@ public class MobileAttack : MonoBehaviour
                 MapGenerator.Instance.GridMap.Bubble[i].BubbleInfo.Unit.UnitInfo.SubMovingForc(1);
                 if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
-                    foreach (var s in GameManager.Instance.Completefile.Playeinfo)
+                    foreach (var player in GameManager.Instance.Completefile.Playeinfo)
                     {
-                        if (!s.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == s.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
+                        if (!player.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == player.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
                         {
                             Speed(GameData.UnitSpeed.Normal);
                             Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
@@ -839,9 +839,9 @@ public class MobileAttack : MonoBehaviour
                 break;
             case GameData.ResourcePoint.GoldMine:
                 hasBanner = true;
-                foreach (int he in Unit.UnitInfo.Unit.SKill)
+                foreach (int skill in Unit.UnitInfo.Unit.SKill)
                 {
-                    if (he == 6)
+                    if (skill == 6)
                     {
                         plunder = true;
                         break;
@@ -1039,9 +1039,9 @@ public class MobileAttack : MonoBehaviour
         }
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            foreach (var s in GameManager.Instance.Completefile.Playeinfo)
+            foreach (var player in GameManager.Instance.Completefile.Playeinfo)
             {
-                if (!s.AI && MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].UnitInfo.Unit.Camp == s.Camp)
+                if (!player.AI && MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].UnitInfo.Unit.Camp == player.Camp)
                 {
                     Speed(GameData.UnitSpeed.Normal);
                     Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,

@@ -394,10 +394,10 @@ public class Game : MonoBehaviour
     public void SetAddResearchNumber(int Number, int camp)
     {
         GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber += Number;
-        bool skil;
+        bool repeat;
         do
         {
-            skil = false;
+            repeat = false;
             switch (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Number)
             {
                 case 0:
@@ -441,10 +441,10 @@ public class Game : MonoBehaviour
                 }
                 if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.ResearchNumber >= GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].SkillTree.Ratio)
                 {
-                    skil = true;
+                    repeat = true;
                 }
             }
-        } while (skil);
+        } while (repeat);
         int player = -1;
         for (var i = 0; i < GameManager.Instance.Completefile.GameSettings.Camps.Length; i++)
         {
@@ -496,7 +496,7 @@ public class Game : MonoBehaviour
         {
             return;
         }
-        bool skil = false;
+        bool repeat = false;
         do
         {
             selectedUnit++;
@@ -522,18 +522,18 @@ public class Game : MonoBehaviour
                             CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
                             CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
-                            skil = false;
+                            repeat = false;
                         }
                         else
                         {
-                            skil = true;
+                            repeat = true;
                         }
 
                     }
                     else
                     {
                         UnitDisplay = UnitDisplay.InAction;
-                        skil = true;
+                        repeat = true;
                     }
                     break;
                 case UnitDisplay.InAction:
@@ -555,17 +555,17 @@ public class Game : MonoBehaviour
                             CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
                             CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
-                            skil = false;
+                            repeat = false;
                         }
                         else
                         {
-                            skil = true;
+                            repeat = true;
                         }
                     }
                     else
                     {
                         UnitDisplay = UnitDisplay.EndOfAction;
-                        skil = true;
+                        repeat = true;
                     }
                     break;
                 case UnitDisplay.EndOfAction:
@@ -586,11 +586,11 @@ public class Game : MonoBehaviour
                             CameraController.Instance.Selected = Players[GameManager.Instance.CurrentPlayer()].Unit[index].gameObject;
                             CameraController.Instance.stratification = Stratification.Unit;
                             CameraController.Instance.setPOS(Players[GameManager.Instance.CurrentPlayer()].Unit[index].GetComponent<Transform>().position);
-                            skil = false;
+                            repeat = false;
                         }
                         else
                         {
-                            skil = true;
+                            repeat = true;
                         }
                     }
                     else
@@ -601,7 +601,7 @@ public class Game : MonoBehaviour
                 default:
                     break;
             }
-        } while (skil);
+        } while (repeat);
     }
     /// <summary>
     /// 下个回合
@@ -1058,7 +1058,7 @@ public class Game : MonoBehaviour
                     j--;
                 }
             }
-            var fozen = false;
+            var frozen = false;
             foreach (var j in i.UnitInfo.Unit.Status)
             {
                 switch (j.Tybe)
@@ -1070,7 +1070,7 @@ public class Game : MonoBehaviour
                         i.UnitInfo.Unit.MovingForc = 0;
                         i.UnitInfo.Unit.Counterattack = false;
                         i.UnitInfo.Unit.IsMobile = false;
-                        fozen = true;
+                        frozen = true;
                         break;
                     case 3:
                         i.UnitInfo.Unit.MovingForc = 0;
@@ -1085,7 +1085,7 @@ public class Game : MonoBehaviour
             }
             if (i.UnitInfo.Unit.MovingForc > 0)
             {
-                if (fozen)
+                if (frozen)
                 {
                     if (i.UnitInfo.Unit.Outline != Outline.Frozen)
                     {
