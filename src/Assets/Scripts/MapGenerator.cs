@@ -39,56 +39,56 @@ public class MapGenerator : MonoBehaviour
         GameManager.Instance.Completefile.GameSettings.Round = 1;
         GameManager.Instance.Completefile.GameSettings.Order = new int[] { 1,5};
         GameManager.Instance.Completefile.GameSettings.Camps = new int[] { 0,4};
-        int Length = (int)Mathf.Sqrt(NoviceMap.TMPMapWaterAndland.Length);
-        GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[Length, Length];
+        int size = (int)Mathf.Sqrt(NoviceMap.TMPMapWaterAndland.Length);
+        GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapWaterAndland.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / (Length);
-            z = i % (Length);
-            GameManager.Instance.Completefile.GameSettings.MapWaterAndland[h, z] = NoviceMap.TMPMapWaterAndland[i];
+            int x = 0, y = 0;
+            x = i / (size);
+            y = i % (size);
+            GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] = NoviceMap.TMPMapWaterAndland[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapCity = new int[Length, Length];
+        GameManager.Instance.Completefile.GameSettings.MapCity = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapCity.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapCity[h, z] = NoviceMap.TMPMapCity[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = NoviceMap.TMPMapCity[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands = new int[Length, Length];
+        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapMountainsAndWoodlands.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[h, z] = NoviceMap.TMPMapMountainsAndWoodlands[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[x, y] = NoviceMap.TMPMapMountainsAndWoodlands[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapResourcePoint = new int[Length, Length];
-        int NewResources=0;
+        GameManager.Instance.Completefile.GameSettings.MapResourcePoint = new int[size, size];
+        int resourceCount=0;
         for (int i = 0; i < NoviceMap.TMPMapResourcePoint.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] = NoviceMap.TMPMapResourcePoint[i];
-            if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] != 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] != 6)
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] = NoviceMap.TMPMapResourcePoint[i];
+            if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] != 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] != 6)
             {
-                NewResources++;
+                resourceCount++;
             }
         }
-        GameManager.Instance.Completefile.GameSettings.Resources =new int[NewResources];
+        GameManager.Instance.Completefile.GameSettings.Resources =new int[resourceCount];
         for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Resources.Length; i++)
         {
             GameManager.Instance.Completefile.GameSettings.Resources[i] = -1;
         }
-        GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[Length,Length];
+        GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[size,size];
         for (int i = 0; i < NoviceMap.TMPMapParcelColor.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapParcelColor[h,z]=NoviceMap.TMPMapParcelColor[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapParcelColor[x,y]=NoviceMap.TMPMapParcelColor[i];
         }
         GameManager.Instance.Completefile.Playeinfo=new List<Playeinfo>();
         for (int i = 0; i < 2; i++)
@@ -121,13 +121,13 @@ public class MapGenerator : MonoBehaviour
 
         for (int j = 0; j < GameManager.Instance.Completefile.Playeinfo.Count; j++)
         {
-            GameManager.Instance.Completefile.Playeinfo[j].Fog = new int[Length, Length];
+            GameManager.Instance.Completefile.Playeinfo[j].Fog = new int[size, size];
             for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[j].Fog.Length; i++)
             {
-                int h = 0, z = 0;
-                h = i / Length;
-                z = i % Length;
-                GameManager.Instance.Completefile.Playeinfo[j].Fog[h, z] = GameManager.Instance.Completefile.Playeinfo[j].TMPFog[i];
+                int x = 0, y = 0;
+                x = i / size;
+                y = i % size;
+                GameManager.Instance.Completefile.Playeinfo[j].Fog[x, y] = GameManager.Instance.Completefile.Playeinfo[j].TMPFog[i];
             }
         }
         
