@@ -1227,14 +1227,14 @@ public class MapGenerator : MonoBehaviour
     /// <param name="camp"></param>
     public void ResetFog(Vector3 vector3, int camp)
     {
-        int v = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
-        if (v == 0|| v == 1)
+        int radius = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
+        if (radius == 0|| radius == 1)
         {
-            v = 1;
+            radius = 1;
         }
-        for (int i = (int)vector3.x - v; i <= (int)vector3.x + v; i++)
+        for (int i = (int)vector3.x - radius; i <= (int)vector3.x + radius; i++)
         {
-            for (int j = (int)vector3.y - v; j <= (int)vector3.y + v; j++)
+            for (int j = (int)vector3.y - radius; j <= (int)vector3.y + radius; j++)
             {
                 if (i >= 0 && i < width && j >= 0 && j < height)
                 {
@@ -1690,18 +1690,18 @@ public class MapGenerator : MonoBehaviour
             return;
         if (unitInfo.Unit.IsMobile)
         {
-            int mobile1 = unitInfo.Unit.MovingForc;
+            int moves = unitInfo.Unit.MovingForc;
             Vector3 vector3 = unitInfo.Tile.Position;
-            if (mobile1 < 0)
+            if (moves < 0)
             {
-                mobile1 = 0;
+                moves = 0;
             }
-            int[,] moveCost = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
+            int[,] moveCost = new int[moves * 2 + 1, moves * 2 + 1];
             Vector2 offset = new Vector2(-vector3.x, -vector3.y);
             #region 初始化这个二位数组数据
-            for (int i = (int)vector3.x - mobile1; i <= (int)vector3.x + mobile1; i++)
+            for (int i = (int)vector3.x - moves; i <= (int)vector3.x + moves; i++)
             {
-                for (int j = (int)vector3.y - mobile1; j <= (int)vector3.y + mobile1; j++)
+                for (int j = (int)vector3.y - moves; j <= (int)vector3.y + moves; j++)
                 {
                     if (i >= 0 && i < width && j >= 0
                      && j < height && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
@@ -1710,11 +1710,11 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 || GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 1)
                             {
-                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
+                                moveCost[i + (int)offset.x + moves, j + (int)offset.y + moves] = 1;
                             }
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
                             {
-                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
+                                moveCost[i + (int)offset.x + moves, j + (int)offset.y + moves] = 2;
                             }
                         }
                     }
@@ -1730,9 +1730,9 @@ public class MapGenerator : MonoBehaviour
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
@@ -1742,12 +1742,12 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1755,18 +1755,18 @@ public class MapGenerator : MonoBehaviour
                                 {
                                     if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                     {
-                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));  //可占点的位置
+                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));  //可占点的位置
                                     }
                                     else
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1779,14 +1779,14 @@ public class MapGenerator : MonoBehaviour
             }
             #endregion
             #region 城市
-            bool MobileNumPortal = false;
+            bool onPortal = false;
             foreach (var item in GridMap.City)
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
@@ -1796,13 +1796,13 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
                                             UnityEngine.Debug.Log(GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y]);
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1812,18 +1812,18 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
                                             UnityEngine.Debug.LogWarning(item.gameObject.name);
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                     else
                                     {
-                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));  //可占点的位置
+                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));  //可占点的位置
                                     }
                                 }
                             }
@@ -1838,13 +1838,13 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (items == 8)
                             {
-                                MobileNumPortal = true;
+                                onPortal = true;
                             }
                         }
                     }
                 }
             }
-            if (MobileNumPortal && mobile1 > 1)
+            if (onPortal && moves > 1)
             {
                 foreach (var item in GridMap.City)
                 {
@@ -1857,7 +1857,7 @@ public class MapGenerator : MonoBehaviour
                                 if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                 {
                                     GameData.AI_Highlights portal = new GameData.AI_Highlights();
-                                    portal.mobile = mobile1 - 1;
+                                    portal.mobile = moves - 1;
                                     portal.player_pos = item.Position;
                                     portal.level = 3;
                                     mobile.Add(portal);
@@ -1874,32 +1874,32 @@ public class MapGenerator : MonoBehaviour
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1 + unitInfo.Unit.AttackRange - 1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves + unitInfo.Unit.AttackRange - 1)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1 + unitInfo.Unit.AttackRange - 1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves + unitInfo.Unit.AttackRange - 1)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
                                 if (item.UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                 {
-                                    attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                    attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                 }
                                 else
                                 {
-                                    if (!attack_pos.Contains(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1)))
+                                    if (!attack_pos.Contains(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves)))
                                     {
-                                        attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                        attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                     }
 
-                                    if ((int)item.Position.x - (int)vector3.x + mobile1 >= 0)
+                                    if ((int)item.Position.x - (int)vector3.x + moves >= 0)
                                     {
-                                        if ((int)item.Position.x - (int)vector3.x + mobile1 < mobile1 * 2 + 1)
+                                        if ((int)item.Position.x - (int)vector3.x + moves < moves * 2 + 1)
                                         {
-                                            if ((int)item.Position.y - (int)vector3.y + mobile1 >= 0)
+                                            if ((int)item.Position.y - (int)vector3.y + moves >= 0)
                                             {
-                                                if ((int)item.Position.y - (int)vector3.y + mobile1 < mobile1 * 2 + 1)
+                                                if ((int)item.Position.y - (int)vector3.y + moves < moves * 2 + 1)
                                                 {
-                                                    moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
+                                                    moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0;  //减去占领地面的权重
                                                 }
                                             }
                                         }
@@ -1914,16 +1914,16 @@ public class MapGenerator : MonoBehaviour
             #endregion
             #endregion
             #region 算出可移动范围的权重
-            int[,] moveType = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
-            for (int i = 0; i < mobile1 * 2 + 1; i++)
+            int[,] moveType = new int[moves * 2 + 1, moves * 2 + 1];
+            for (int i = 0; i < moves * 2 + 1; i++)
             {
-                for (int j = 0; j < mobile1 * 2 + 1; j++)
+                for (int j = 0; j < moves * 2 + 1; j++)
                 {
                     moveType[i, j] = -2;
                 }
             }
             //开始从自己走到的距离上网外拓展
-            for (int for_begin = 0; for_begin <= mobile1; for_begin++)
+            for (int for_begin = 0; for_begin <= moves; for_begin++)
             {
                 for (int i = (int)vector3.x - for_begin; i <= (int)vector3.x + for_begin; i++)
                 {
@@ -1931,17 +1931,17 @@ public class MapGenerator : MonoBehaviour
                     {
                         if (i == (int)vector3.x - for_begin || i == (int)vector3.x + for_begin || j == (int)vector3.y - for_begin || j == (int)vector3.y + for_begin)
                         {
-                            int x = i + (int)offset.x + mobile1;
-                            int y = j + (int)offset.y + mobile1;
+                            int x = i + (int)offset.x + moves;
+                            int y = j + (int)offset.y + moves;
                             switch (for_begin)
                             {
                                 case 0:
-                                    moveType[x, y] = mobile1;
+                                    moveType[x, y] = moves;
                                     break;
                                 case 1:
                                     if (moveCost[x, y] != 0)
                                     {
-                                        moveType[x, y] = mobile1 - moveCost[x, y];
+                                        moveType[x, y] = moves - moveCost[x, y];
                                     }
                                     break;
                                 default:
@@ -2067,8 +2067,8 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (i == (int)vector3.x - for_begin || i == (int)vector3.x + for_begin || j == (int)vector3.y - for_begin || j == (int)vector3.y + for_begin)
                             {
-                                int x = i + (int)offset.x + mobile1;
-                                int y = j + (int)offset.y + mobile1;
+                                int x = i + (int)offset.x + moves;
+                                int y = j + (int)offset.y + moves;
                                 switch (for_begin)
                                 {
                                     case 0:
@@ -2158,12 +2158,12 @@ public class MapGenerator : MonoBehaviour
             #endregion
             #region 输出可移动范围
             player.player_pos = vector3;
-            player.mobile = mobile1;
-            for (int i = 0; i < mobile1 * 2 + 1; i++)
+            player.mobile = moves;
+            for (int i = 0; i < moves * 2 + 1; i++)
             {
-                for (int j = 0; j < mobile1 * 2 + 1; j++)
+                for (int j = 0; j < moves * 2 + 1; j++)
                 {
-                    if (moveType[i, j] > -2 && moveType[i, j] != mobile1)
+                    if (moveType[i, j] > -2 && moveType[i, j] != moves)
                     {
                         bool colider = false;
                         Vector2 vector2 = new Vector2(i, j);
@@ -2186,7 +2186,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                             newAI_Highlights.mobile = moveType[i, j];
-                            newAI_Highlights.player_pos = new Vector3(i - mobile1 - offset.x, j - mobile1 - offset.y, 0);
+                            newAI_Highlights.player_pos = new Vector3(i - moves - offset.x, j - moves - offset.y, 0);
                             newAI_Highlights.level = 2;
                             mobile.Add(newAI_Highlights);
                         }
@@ -2195,7 +2195,7 @@ public class MapGenerator : MonoBehaviour
             }
             #endregion
             #region 用权略值算出可攻击范围
-            if (!unitInfo.Unit.ISAttack && mobile1 >= 1)
+            if (!unitInfo.Unit.ISAttack && moves >= 1)
             {//可以攻击范围判定
                 foreach (Vector2 vector in attack_pos)
                 {
@@ -2210,7 +2210,7 @@ public class MapGenerator : MonoBehaviour
                     {
                         for (int j = (int)vector.y - unitInfo.Unit.AttackRange; j <= (int)vector.y + unitInfo.Unit.AttackRange; j++)
                         {
-                            if (i >= 0 && i < mobile1 * 2 + 1 && j >= 0 && j < mobile1 * 2 + 1)//判定可以i，j 是否合法赋值 在可攻击单位的范围值内
+                            if (i >= 0 && i < moves * 2 + 1 && j >= 0 && j < moves * 2 + 1)//判定可以i，j 是否合法赋值 在可攻击单位的范围值内
                             {
                                 Vector2 attack_pos_v = new Vector2(i, j);
                                 if (moveType[i, j] >= 1)//判定是否可以移动
@@ -2229,8 +2229,8 @@ public class MapGenerator : MonoBehaviour
                                         if (max < moveType[i, j])//判定最大权值 
                                         {
                                             max = moveType[i, j];
-                                            min_maneuver = new Vector3(vector.x - mobile1 - offset.x, vector.y - mobile1 - offset.y, 0);
-                                            min_attack_pos = new Vector3(i - mobile1 - offset.x, j - mobile1 - offset.y, 0);
+                                            min_maneuver = new Vector3(vector.x - moves - offset.x, vector.y - moves - offset.y, 0);
+                                            min_attack_pos = new Vector3(i - moves - offset.x, j - moves - offset.y, 0);
                                             mobile_num = moveType[i, j];
                                         }
                                     }
@@ -2265,8 +2265,8 @@ public class MapGenerator : MonoBehaviour
                 {
                     for (int j = (int)vector2.y - 1; j <= (int)vector2.y + 1; j++)
                     {
-                        if (i >= 0 && i < mobile1 * 2 + 1
-                         && j >= 0 && j < mobile1 * 2 + 1)//判定是否在合法赋值范围
+                        if (i >= 0 && i < moves * 2 + 1
+                         && j >= 0 && j < moves * 2 + 1)//判定是否在合法赋值范围
                         {
                             if (moveType[i, j] >= 1)
                             {
@@ -2278,10 +2278,10 @@ public class MapGenerator : MonoBehaviour
                 }
                 if (colider)
                 {
-                    if (v2.x - mobile1 - offset.x != vector3.x || v2.y - mobile1 - offset.y != vector3.y)
+                    if (v2.x - moves - offset.x != vector3.x || v2.y - moves - offset.y != vector3.y)
                     {
                         GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
-                        newAI_Highlights.player_pos = new Vector3(v2.x - mobile1 - offset.x, v2.y - mobile1 - offset.y, 0);
+                        newAI_Highlights.player_pos = new Vector3(v2.x - moves - offset.x, v2.y - moves - offset.y, 0);
                         Debug.Log(newAI_Highlights.player_pos);
                         newAI_Highlights.mobile = moveType[(int)vector2.x, (int)vector2.y];
                         occupied.Add(newAI_Highlights);
@@ -2299,7 +2299,7 @@ public class MapGenerator : MonoBehaviour
                     {
                         GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                         newAI_Highlights.player_pos = vector3;
-                        newAI_Highlights.mobile = mobile1;
+                        newAI_Highlights.mobile = moves;
                         occupied.Add(newAI_Highlights);
                         Debug.Log("AI 模式当前位置补充");
                     }
@@ -2313,7 +2313,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                             newAI_Highlights.player_pos = vector3;
-                            newAI_Highlights.mobile = mobile1;
+                            newAI_Highlights.mobile = moves;
                             occupied.Add(newAI_Highlights);
                             Debug.Log("AI 模式当前位置补充");
                         }
