@@ -387,8 +387,7 @@ public class MobileAttack : MonoBehaviour
     {
         Vector2 departure = new Vector2(startingPoint.x, startingPoint.y);
         Vector2 end = new Vector2(endPoint.x, endPoint.y);
-        Vector2 fx = new Vector2(0.0f, 0.0f) - departure;
-        Vector2 attackDir = end + fx;
+        Vector2 attackDir = end + (new Vector2(0.0f, 0.0f) - departure);
         return VectorAngle(new Vector2(0f, 1), attackDir) * -1;
     }
     float VectorAngle(Vector2 from, Vector2 to)

@@ -275,8 +275,7 @@ public class GridMap : MonoBehaviour
         t.transform.parent = gameObject.transform;//设置对象的父类
         Tile Tile = t.GetComponent<Tile>();
         Tile.TileYybe = GameData.TileYybe.Bubble;
-        Vector3 bubbleInfopos = new Vector3(bubbleInfoArchive.vector.x, bubbleInfoArchive.vector.y, bubbleInfoArchive.vector.z);
-        Tile.Position = Vector3.Scale(bubbleInfopos, tileSize);
+        Tile.Position = Vector3.Scale(new Vector3(bubbleInfoArchive.vector.x, bubbleInfoArchive.vector.y, bubbleInfoArchive.vector.z), tileSize);
         Tile.BubbleInfo.Tile = Map[(int)(bubbleInfoArchive.vector.x - 1) * (int)mapSize.x + (int)(bubbleInfoArchive.vector.y - 0.5f)];
         Tile.BubbleInfo.Unit = UnitZ[(int)(bubbleInfoArchive.vector.x - 1) * (int)mapSize.x + (int)(bubbleInfoArchive.vector.y - 0.5f)];
         t.name = "BubbleInfo" + (bubbleInfoArchive.vector.x - 1) + " " + (bubbleInfoArchive.vector.y - 0.5f);
@@ -309,8 +308,7 @@ public class GridMap : MonoBehaviour
         Tile Tile = t.GetComponent<Tile>();
         t.GetComponent<IsoObject>().enabled = true;
         Tile.TileYybe = GameData.TileYybe.Bubble;
-        Vector3 bubbleInfopos = new Vector3(pos.x + 1, pos.y + 0.5f, pos.z);
-        Tile.Position = Vector3.Scale(bubbleInfopos, tileSize);
+        Tile.Position = Vector3.Scale(new Vector3(pos.x + 1, pos.y + 0.5f, pos.z), tileSize);
         t.GetComponent<IsoObject>().enabled = false;
         t.transform.localPosition = new Vector3(t.transform.localPosition.x, t.transform.localPosition.y, t.transform.localPosition.z - 10);
         Tile.BubbleInfo.Tile = Map[(int)pos.x * (int)mapSize.x + (int)pos.y];

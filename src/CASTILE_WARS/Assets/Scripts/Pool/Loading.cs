@@ -415,8 +415,7 @@ public class Loading : MonoBehaviour {
                 }
                 else if (Quadrant_1_and_2 == Quadrant) //相同
                 {
-                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
-                    if (Quadrant_one == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         do
                         {
@@ -857,8 +856,7 @@ public class Loading : MonoBehaviour {
                 }
                 else if (Quadrant_16_9_4 == Quadrant_8_7_11)
                 {
-                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
-                    if (Quadrant_one == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         x = UnityEngine.Random.Range(1, 5);
                         y = UnityEngine.Random.Range(1, 5);
@@ -1377,8 +1375,7 @@ public class Loading : MonoBehaviour {
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] != 0)
                                     {
-                                        int shaker = UnityEngine.Random.Range(0, 2);
-                                        if (shaker == 0)
+                                        if (UnityEngine.Random.Range(0, 2) == 0)
                                         {
                                             GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = camps[0];
                                         }
@@ -1427,16 +1424,14 @@ public class Loading : MonoBehaviour {
 
                 if (surroundingWallCount > 4)
                 {
-                    int shaker = UnityEngine.Random.Range(0, 2);
-                    if (shaker ==0)
+                    if (UnityEngine.Random.Range(0, 2) ==0)
                     {
                         map[x, y] = 1;
                     }
                 }
                 else if (surroundingWallCount < 4)
                 {
-                    int shaker = UnityEngine.Random.Range(0, 2);
-                    if (shaker == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         map[x, y] = 0;
                     }
@@ -1484,8 +1479,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1508,8 +1502,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1532,8 +1525,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1556,8 +1548,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1580,8 +1571,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
