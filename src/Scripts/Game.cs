@@ -1640,7 +1640,7 @@ public class Game : MonoBehaviour
                                     riotTime -= 1;
                                     if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                                     {
-                                        MapGenerator.Instance.GridMap.Camp_4_Riot(cityInfo.Tile.Position);
+                                        MapGenerator.Instance.GridMap.SpawnRiotGhosts(cityInfo.Tile.Position);
                                     }
                                 }
                                 cityInfo.info.RtotTime = riotTime;

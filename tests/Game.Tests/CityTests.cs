@@ -325,7 +325,7 @@ public class CityTests
             for (int y = (int)c.y - 1; y <= c.y + 1; y++)
                 if (x >= 0 && y >= 0 && x < MapGenerator.Instance.width && y < MapGenerator.Instance.height)
                     water[x, y] = x != c.x && y != c.y ? 1 : 0;
-        Map.Camp_4_Riot(c);
+        Map.SpawnRiotGhosts(c);
         List<Tile> rebels = Map.Unit.Where(t => t.UnitInfo.Unit.Camp == 4).ToList();
         Assert.NotEmpty(rebels);
         Assert.All(rebels, t => Assert.Equal(1, Math.Abs(t.Position.x - c.x) + Math.Abs(t.Position.y - c.y)));

@@ -62,7 +62,7 @@ public class CityInfo : MonoBehaviour {
     }
     public void SetName()
     {
-        info.NameId = GameHelper.Instance.GetCityName();
+        info.NameId = GameHelper.Instance.RandomCityNameId();
         info.Name = GameHelper.Instance.CityNames[info.NameId];
         Name.text = info.Name;
         GameHelper.Instance.CityNames.RemoveAt(info.NameId);

@@ -542,7 +542,7 @@ public class GridMap : MonoBehaviour
     }
 
     //施放噬元魔，设置施放位置，需要是空地才可以施放，没有可施放的话就不用施放了
-    public void Camp_4_Riot(Vector3 vector3)
+    public void SpawnRiotGhosts(Vector3 vector3)
     {
         Debug.Log(vector3);
         List<Vector2> AddressList = new List<Vector2>();

@@ -41,7 +41,7 @@ public class GameHelper : MonoBehaviour
         }
     }
 
-    internal int GetCityName()
+    internal int RandomCityNameId()
     {
         return Random.Range(0,CityNames.Count);
     }

@@ -42,7 +42,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 riotTime--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
-                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.SpawnRiotGhosts(CityInfo.Tile.Position);
                 }
             }
             CityInfo.info.RtotTime = riotTime;
@@ -166,7 +166,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 riotTime--;
                 if (GameManager.Instance.CurrentCamp() == 4)
                 {
-                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.SpawnRiotGhosts(CityInfo.Tile.Position);
                 }
             }
             Game.Instance.AddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
