@@ -1769,7 +1769,7 @@ public class Game : MonoBehaviour
     /// </summary>
     /// <param name="CityInfo"></param>
     /// <returns></returns>
-    public Ai_back_init CityImit(CityInfo CityInfo)
+    public Ai_back_init SimulateCity(CityInfo CityInfo)
     {
         Ai_back_init result = new Ai_back_init();
         //按照城市等级遍历建筑

@@ -184,7 +184,7 @@ public class CityTests
         Capital.info.Grade = 2;
         Capital.info.Buildings.Add(3);
         Game.Instance.InitVirtualResources();
-        Assert.Contains(8, Game.Instance.CityImit(Capital).PutUp);
+        Assert.Contains(8, Game.Instance.SimulateCity(Capital).PutUp);
     }
 
     // 城市详情的金币产出就是下一回合的收入（剧院 14 为 +2）

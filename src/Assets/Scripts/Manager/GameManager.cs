@@ -256,7 +256,7 @@ public class GameManager : MonoBehaviour
     #endregion
 
     #region 设置
-    public void _setlanguages(global::GameData.languages languages)
+    public void SetLanguage(global::GameData.languages languages)
     {
         SettingsDate.language = languages;
         SaveSettings();

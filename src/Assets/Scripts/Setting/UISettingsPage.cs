@@ -75,7 +75,7 @@ public class UISettingsPage : TTUIPage
         CN.onClick.AddListener(() =>
         {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, AudioTybe.Sound);
-            GameManager.Instance._setlanguages(languages.Chinese);
+            GameManager.Instance.SetLanguage(languages.Chinese);
             CN.enabled = false;
             CN.GetComponent<Image>().sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Button;
             CN.GetComponent<Image>().color = new Color(1, 1, 1, 1);
@@ -87,7 +87,7 @@ public class UISettingsPage : TTUIPage
         EN.onClick.AddListener(() =>
         {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, AudioTybe.Sound);
-            GameManager.Instance._setlanguages(languages.English);
+            GameManager.Instance.SetLanguage(languages.English);
             EN.enabled = false;
             EN.GetComponent<Image>().sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Button;
             EN.GetComponent<Image>().color = new Color(1, 1, 1, 1);

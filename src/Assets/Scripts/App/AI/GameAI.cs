@@ -1098,7 +1098,7 @@ public class GameAI : MonoBehaviour
         Debug.Log(CityInfo.info.Name);
         int Priority = 4;
         CityInfo.CityInfoAI.Confirm = true;
-        ai_Back_Init = Game.Instance.CityImit(CityInfo);
+        ai_Back_Init = Game.Instance.SimulateCity(CityInfo);
         if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && Game.Instance.Roundlimit - GameManager.Instance.Completefile.GameSettings.Round <= 5)
         {
             for (int i = 0; i < ai_Back_Init.PutUpPriority.Count; i++)
