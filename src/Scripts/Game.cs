@@ -44,7 +44,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 打败
     /// </summary>
-    public int Camp;
+    public int DefeatedCamp;
     /// <summary>
     /// 字符展示待机
     /// </summary>
@@ -1741,7 +1741,7 @@ public class Game : MonoBehaviour
                             cityInfo.Activation(cityInfo.Tile.Activation);
                             if (Instance.Players[owner].City.Count == 0)
                             {
-                                Instance.Camp = GameManager.Instance.Completefile.Playeinfo[owner].Camp;
+                                Instance.DefeatedCamp = GameManager.Instance.Completefile.Playeinfo[owner].Camp;
                                 TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
                             }
 

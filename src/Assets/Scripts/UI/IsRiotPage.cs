@@ -298,7 +298,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
         CityInfo.Init(true);
         if (Game.Instance.Players[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
         {
-            Game.Instance.Camp = CityInfo.info.Havecity;
+            Game.Instance.DefeatedCamp = CityInfo.info.Havecity;
             Game.Instance.DefeatShown = true;
             TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
         }

@@ -49,7 +49,7 @@ public class UIGameEndPage : TTUIPage
                 SingleTimeArrival();
                 return;
             }
-            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Game.Instance.Camp)].AI)
+            if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(Game.Instance.DefeatedCamp)].AI)
             {
                     int playersWithCities = 0;
                     for (int i = 0; i < Game.Instance.Players.Count; i++)
@@ -393,7 +393,7 @@ public class UIGameEndPage : TTUIPage
         Game.Instance.Ending = true;
         panels[1].transform.GetChild(0).GetComponent<Text>().text=LocalizationManager.Get("failure4").Replace("\\n", "\n");
         panels[1].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
-        panels[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[1].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.DefeatedCamp];
         panels[1].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=> {
             Quit();
         });
@@ -407,13 +407,13 @@ public class UIGameEndPage : TTUIPage
     public void transitionAI()
     {
         Game.Instance.Ending = true;
-        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_"+Game.Instance.Camp) + LocalizationManager.Get("failure5");
-        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_"+Game.Instance.DefeatedCamp) + LocalizationManager.Get("failure5");
+        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.DefeatedCamp];
         panels[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
         panels[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
         panels[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-            Game.Instance.DestroyPlayer(Game.Instance.Camp);
+            Game.Instance.DestroyPlayer(Game.Instance.DefeatedCamp);
             panels[2].SetActive(false);
             SingleMode0Win();
         });
@@ -698,13 +698,13 @@ public class UIGameEndPage : TTUIPage
     public void SingleAIFailure()
     {
         GameAI.Instance.up = false;
-        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.Camp) + LocalizationManager.Get("failure5");
-        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.Camp];
+        panels[2].transform.GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("camp_" + Game.Instance.DefeatedCamp) + LocalizationManager.Get("failure5");
+        panels[2].transform.GetChild(1).GetComponent<Image>().sprite = GameHelper.Instance.GameSprites.UI.City[Game.Instance.DefeatedCamp];
         panels[2].transform.GetChild(2).GetChild(0).GetComponent<Text>().text = LocalizationManager.Get("continue");
         panels[2].transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
         panels[2].transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             AudioManager.Instance.PlayNewSound("checked", false, false, null, GameData.AudioTybe.Sound);
-            Game.Instance.DestroyPlayer(Game.Instance.Camp);
+            Game.Instance.DestroyPlayer(Game.Instance.DefeatedCamp);
             GameAI.Instance.up = true;
             Game.Instance.DefeatShown = false;
             panels[2].SetActive(false);
