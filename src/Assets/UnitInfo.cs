@@ -319,7 +319,7 @@ public class UnitInfo : MonoBehaviour
             {
                 return false;
             }
-            bool stop = false;
+            bool repeat = false;
 
             Unit.Exp += exp;
             if (Unit.Exp > 3)
@@ -329,7 +329,7 @@ public class UnitInfo : MonoBehaviour
 
             do
             {
-                stop = false;
+                repeat = false;
                 switch (Unit.Grade)
                 {
                     case 0:
@@ -373,15 +373,15 @@ public class UnitInfo : MonoBehaviour
                     }
                     if (Unit.Exp > Unit.UpExp)
                     {
-                        stop = true;
+                        repeat = true;
                     }
                     else if (Unit.Exp == Unit.UpExp)
                     {
-                        stop = false;
+                        repeat = false;
                     }
                 }
             }
-            while (stop);
+            while (repeat);
         }
         if (upgraded)
         {
