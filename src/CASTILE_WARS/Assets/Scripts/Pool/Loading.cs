@@ -373,7 +373,7 @@ public class Loading : MonoBehaviour {
                     }
                 }
                 Debug.Log(Quadrant_1_and_2 + "     " + Quadrant);
-                bool Cycle = false;
+                bool retry = false;
                 int x = 0; int y = 0;
                 if (Quadrant_1_and_2 > Quadrant) //1和 2 象限多
                 { 
@@ -383,13 +383,13 @@ public class Loading : MonoBehaviour {
                         y = UnityEngine.Random.Range(1, 5);
                         if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                         {
-                            Cycle = true;
+                            retry = true;
                         }
                         else
                         {
-                            Cycle = false;
+                            retry = false;
                         }
-                    } while (Cycle);
+                    } while (retry);
                     GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
                     //左右
@@ -402,13 +402,13 @@ public class Loading : MonoBehaviour {
                         y = UnityEngine.Random.Range(7, 11);
                         if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                         {
-                            Cycle = true;
+                            retry = true;
                         }
                         else
                         {
-                            Cycle = false;
+                            retry = false;
                         }
-                    } while (Cycle ); 
+                    } while (retry ); 
                     GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range, y - range] = 2;
                     //上 下
@@ -423,13 +423,13 @@ public class Loading : MonoBehaviour {
                             y = UnityEngine.Random.Range(7, 11);
                             if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                             {
-                                Cycle = true;
+                                retry = true;
                             }
                             else
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y - range] = 2;
                     }
@@ -441,13 +441,13 @@ public class Loading : MonoBehaviour {
                             y = UnityEngine.Random.Range(1, 5);
                             if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                             {
-                                Cycle = true;
+                                retry = true;
                             }
                             else
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
                     }
@@ -591,135 +591,135 @@ public class Loading : MonoBehaviour {
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x+o<1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x+dx<1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y+p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //1  17
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y+dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //1  17
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 1.5 + p >=14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y + range * 1.5) + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 1.5 + dy >=14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + dx, (int)(y + range * 1.5) + dy] = 2;
 
                     do
                     {
-                        o =UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 1.5 + o >=14);
+                        dx =UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + dx >=14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + 1 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o),y +1+ p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + 1 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx),y +1+ dy] = 3;
                 }
                 else if (Quadrant_9_6_3 == s[3])
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //9
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //9
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - range * 1.5 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y - range * 1.5) + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range * 1.5 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + dx, (int)(y - range * 1.5) + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o >=14);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx >=14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - 1 + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - 1 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - 1 + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx), y - 1 + dy] = 3;
                     Debug.Log("Quadrant_7_2_9  ");
                 }
                 else if (Quadrant_7_8_5 == s[3])
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //7
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //7
 
-                    p = UnityEngine.Random.Range(-1, 2);
+                    dy = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 1.5 + o >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - range / 2 + p] = 2;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + dx >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx), y - range / 2 + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + 1 + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + 1 + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(y - range * 1.5 )+ p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + 1 + o, (int)(y - range * 1.5) + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5 )+ dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + 1 + dx, (int)(y - range * 1.5) + dy] = 3;
                     Debug.Log("Quadrant_7_6_1");
                 }
                 else if (Quadrant_3_2_1 == s[3])
                 {
                     x = UnityEngine.Random.Range(10, 14);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o >= 14);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx >= 14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //3
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //3
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(x - range * 1.5) + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(x - range * 1.5) + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - range / 2 - 1 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x - range * 1.5) + o, y - range / 2 - 1 + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range / 2 - 1 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x - range * 1.5) + dx, y - range / 2 - 1 + dy] = 2;
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(y - range * 1.5) + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range / 2 + o + 1, (int)(y - range * 1.5) + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5) + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range / 2 + dx + 1, (int)(y - range * 1.5) + dy] = 3;
                     Debug.Log("Quadrant_9_4_3");
                 }
                 break;
@@ -812,47 +812,47 @@ public class Loading : MonoBehaviour {
                 { 
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 2 + o >= 17);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + dx >= 17);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y  + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o,y + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y  + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx,y + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2  + p >= 17);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2  + dy >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 2 + o >= 17);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + dx >= 17);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + range * 2 + dy] = 4;
                 }
                 else if (Quadrant_16_9_4 == Quadrant_8_7_11)
                 {
@@ -860,120 +860,120 @@ public class Loading : MonoBehaviour {
                     {
                         x = UnityEngine.Random.Range(1, 5);
                         y = UnityEngine.Random.Range(1, 5);
-                        int o = 0;
-                        int p = 0;
+                        int dx = 0;
+                        int dy = 0;
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + o < 1);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + dx < 1);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range * 2 + o >= 17);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + dx >= 17);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + p] = 2;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + dy] = 2;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + o < 1);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + dx < 1);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range * 2 + o >= 17);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + dx >= 17);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + range * 2 + dy] = 4;
                     }
                     else
                     {
                         x = UnityEngine.Random.Range(7, 12);
                         y = UnityEngine.Random.Range(1, 5);
-                        int o = 0;
-                        int p = 0;
-                        o = UnityEngine.Random.Range(-1, 2);
+                        int dx = 0;
+                        int dy = 0;
+                        dx = UnityEngine.Random.Range(-1, 2);
                         do
                         {
-                             p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                             dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                         do
                         {
-                             o = UnityEngine.Random.Range(-1, 2);
-                        } while (x- range + o <1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o,  y + range] = 2;
+                             dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x- range + dx <1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x - range + dx,  y + range] = 2;
 
-                        o = UnityEngine.Random.Range(-1, 2);
+                        dx = UnityEngine.Random.Range(-1, 2);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o,y + range * 2 + p] = 3;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx,y + range * 2 + dy] = 3;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range + o >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p] = 4;
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range + dx >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range + dx, y + range + dy] = 4;
                     }
                 }
                 if (Quadrant_16_9_4 < Quadrant_8_7_11)//11
                 { //左右
                     x = UnityEngine.Random.Range(7, 12);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
-                    o = UnityEngine.Random.Range(-1, 2);
+                    int dx = 0;
+                    int dy = 0;
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x - range + o < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o, y + range] = 2;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x - range + dx < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range + dx, y + range] = 2;
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2 + p >= 17);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + dy >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range + o >= 17);
-                    p = UnityEngine.Random.Range(-1, 2);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p ] = 4;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range + dx >= 17);
+                    dy = UnityEngine.Random.Range(-1, 2);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range + dx, y + range + dy ] = 4;
                 }
 
                 break;
             case 5:
                 range = 9;
                 float startAngle = UnityEngine.Random.value;
-                 Cycle = true;
+                 retry = true;
                  int cityX=0;
                  int cityY=0;
                 do {
@@ -982,20 +982,20 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 1;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do { 
                     cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 2;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1003,10 +1003,10 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 3;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1014,10 +1014,10 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 4;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1025,9 +1025,9 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 5;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
+                } while (retry);
                 break;
             case 6:
                 int layout = UnityEngine.Random.Range(0, 2);
@@ -1039,7 +1039,7 @@ public class Loading : MonoBehaviour {
                     startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
-                        Cycle = true;
+                        retry = true;
                         do
                         {
                             switch (i)
@@ -1071,9 +1071,9 @@ public class Loading : MonoBehaviour {
                             }
                             if (cityX > 0 && cityX < 25 && cityY > 0 && cityY < 25)
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
@@ -1084,7 +1084,7 @@ public class Loading : MonoBehaviour {
                     startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
-                        Cycle = true;
+                        retry = true;
                         range = 10;
                         do
                         {
@@ -1117,14 +1117,14 @@ public class Loading : MonoBehaviour {
                             }
                             if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                             {
-                                Cycle = false;
+                                retry = false;
                             }
                             tries++;
                             if (tries >= 10)
                             {
                                 range-=1; 
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
