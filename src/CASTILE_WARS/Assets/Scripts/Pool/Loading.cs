@@ -24,7 +24,7 @@ public class Loading : MonoBehaviour {
     [HideInInspector]
     public int randomFillPercent;
     [HideInInspector]
-    public int bout;
+    public int maxTries;
     [HideInInspector]
     public int smooth;
     [HideInInspector]
@@ -52,7 +52,7 @@ public class Loading : MonoBehaviour {
     public Text Text;
     int City;
     int Resource;
-    int ResourceS;
+    int AllResources;
 
     public bool Scene = true;
     void Awake()
@@ -100,7 +100,7 @@ public class Loading : MonoBehaviour {
                 GameManager.Instance. Completefile.Playeinfo[i].VictoryPoints++;
             }
             Generate();
-            Util_PoolLoading.OnPoolAwake(width, height, City, Resource, ResourceS);
+            Util_PoolLoading.OnPoolAwake(width, height, City, Resource, AllResources);
         }
         else
         {
@@ -134,11 +134,11 @@ public class Loading : MonoBehaviour {
                     }
                     if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
                     {
-                        ResourceS++;
+                        AllResources++;
                     }
                 } 
             } 
-            Util_PoolLoading.OnPoolAwake(width, height, GameManager.Instance.Completefile.GameSettings.City.Length, Resource, ResourceS);
+            Util_PoolLoading.OnPoolAwake(width, height, GameManager.Instance.Completefile.GameSettings.City.Length, Resource, AllResources);
         }
     }
     public void Generate() //生成地图
@@ -201,12 +201,12 @@ public class Loading : MonoBehaviour {
         useRandomSeed = true;
         randomFillPercent =  UnityEngine.Random.Range(19, 22);
         smooth = 5;
-        bout = 10;
+        maxTries = 10;
         GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[width, height];
         List<int[,]> data = new List<int[,]>();
         List<float> deviations = new List<float>();
         int tries = 0;
-        for (int i = 0; i < bout; i++)
+        for (int i = 0; i < maxTries; i++)
         {
             tries++;
             int[,] maps = new int[width, height];
@@ -228,9 +228,9 @@ public class Loading : MonoBehaviour {
             }
             data.Add(maps);
             deviations.Add(Mathf.Abs(((float)count / (width * height)) - 0.25f));
-            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || tries>= bout)
+            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || tries>= maxTries)
             { 
-                if (tries >= bout)
+                if (tries >= maxTries)
                 {
                     int best = 0;
                     float smallest =deviations[0];
@@ -1947,7 +1947,7 @@ public class Loading : MonoBehaviour {
                 }
                 if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
                 {
-                    ResourceS += 1;
+                    AllResources += 1;
                 }
                 if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 6)
                 {

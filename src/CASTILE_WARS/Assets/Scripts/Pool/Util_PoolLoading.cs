@@ -16,8 +16,8 @@ public class Util_PoolLoading : MonoBehaviour
     /// <param name="height">地图高</param>
     /// <param name="City">城市数量</param>
     /// <param name="Resource">有旗帜的资源点数量</param>
-    /// <param name="ResourceS">全部资源点数量</param>
-    public void OnPoolAwake(int width, int height, int City, int Resource, int ResourceS)
+    /// <param name="AllResources">全部资源点数量</param>
+    public void OnPoolAwake(int width, int height, int City, int Resource, int AllResources)
     {
         //上一局的对象池（对象已随游戏场景销毁或留有旧状态）不再使用
         if (pooling != null)
@@ -29,7 +29,7 @@ public class Util_PoolLoading : MonoBehaviour
         Util_PoolManagerDatabase database = pooling.AddComponent<Util_PoolManagerDatabase>();
         StartCoroutine(Fill(database, new string[] { "Prefab/Map", "Prefab/Banner", "Prefab/City", "Prefab/Unit", "Prefab/Bubble",
             "Prefab/Display", "Prefab/Buff", "Prefab/Attack", "Prefab/Fog", "Prefab/AttackParticles" },
-            new int[] { width * height, Resource, City, City * 2, ResourceS, 10, 10, 30, 25, 5 }));
+            new int[] { width * height, Resource, City, City * 2, AllResources, 10, 10, 30, 25, 5 }));
     }
 
     IEnumerator Fill(Util_PoolManagerDatabase database, string[] keys, int[] counts)
