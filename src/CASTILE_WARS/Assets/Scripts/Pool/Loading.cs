@@ -1138,14 +1138,14 @@ public class Loading : MonoBehaviour {
                 if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
                 {
                     City++;
-                    int rotation = 1;
+                    int radius = 1;
                     int count = 0;
                     do
                     {
                         count = 0;
-                        for (int k = i - rotation; k <= i + rotation; k++)
+                        for (int k = i - radius; k <= i + radius; k++)
                         {
-                            for (int l = j - rotation; l <= j + rotation; l++)
+                            for (int l = j - radius; l <= j + radius; l++)
                             {
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
@@ -1153,14 +1153,14 @@ public class Loading : MonoBehaviour {
                                 }
                             }
                         }
-                        rotation += 1;
-                        for (int k = i - rotation; k <= i + rotation; k++)
+                        radius += 1;
+                        for (int k = i - radius; k <= i + radius; k++)
                         {
-                            for (int l = j - rotation; l <= j + rotation; l++)
+                            for (int l = j - radius; l <= j + radius; l++)
                             {
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
-                                    if (k == i + rotation || k == i - rotation)
+                                    if (k == i + radius || k == i - radius)
                                     {
                                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
                                         {
@@ -1168,7 +1168,7 @@ public class Loading : MonoBehaviour {
                                         }
                                         continue;
                                     }
-                                    else if (l == j - rotation || l == j + rotation)
+                                    else if (l == j - radius || l == j + radius)
                                     {
                                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
                                         {
@@ -1258,7 +1258,7 @@ public class Loading : MonoBehaviour {
                     }
                     if (found == false)
                     {
-                        int Dimension = UnityEngine.Random.Range(1, count);
+                        int pick = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
@@ -1270,7 +1270,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height )
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == pick)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 1;
                                         found = true;
@@ -1313,7 +1313,7 @@ public class Loading : MonoBehaviour {
                     }
                     if (found == false)
                     {
-                        int Dimension = UnityEngine.Random.Range(1, count);
+                        int pick = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
@@ -1325,7 +1325,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == pick)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 0;
                                         found = true;
@@ -1360,7 +1360,7 @@ public class Loading : MonoBehaviour {
                     int[,] map = new int[range * 2 + 1, range * 2 + 1];
                     map = RandomColorMap(map, range);
                     //细胞炎处理数据迭代  实现主城周围障碍物
-                    for (int j7 = 0; j7 < smooth; j7++)
+                    for (int pass = 0; pass < smooth; pass++)
                     {
                         map = SmoothColorMap(map, range);
                     }
@@ -1608,7 +1608,7 @@ public class Loading : MonoBehaviour {
                             }
                         }
                     }
-                    int Dimension = UnityEngine.Random.Range(1, count);
+                    int pick = UnityEngine.Random.Range(1, count);
                     count = 0;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
@@ -1619,7 +1619,7 @@ public class Loading : MonoBehaviour {
                               if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 2)
                                 {
                                     count++;
-                                    if (Dimension == count)
+                                    if (pick == count)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 1;
                                     }
@@ -1651,7 +1651,7 @@ public class Loading : MonoBehaviour {
                             }
                         }
                     }
-                    int Dimension = UnityEngine.Random.Range(1, count);
+                    int pick = UnityEngine.Random.Range(1, count);
                     count = 0;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
@@ -1662,7 +1662,7 @@ public class Loading : MonoBehaviour {
                                 if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
                                 {
                                     count++;
-                                    if (Dimension == count)
+                                    if (pick == count)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 2;
                                     }
