@@ -4,15 +4,15 @@ using UnityEngine.UI;
 public class AchievementList : MonoBehaviour {
     public int ID;
     public Image image;
-    public Text Text1;
-    public Text Text2;
+    public Text ProgressText;
+    public Text DescriptionText;
 
     public void Init(int id)
     {
         ID = id;
         image = transform.GetChild(0).GetComponent<Image>();
-        Text1 = transform.GetChild(1).GetComponent<Text>();
-        Text2 = transform.GetChild(2).GetComponent<Text>();
+        ProgressText = transform.GetChild(1).GetComponent<Text>();
+        DescriptionText = transform.GetChild(2).GetComponent<Text>();
     }
     public void Display()
     {
@@ -21,29 +21,29 @@ public class AchievementList : MonoBehaviour {
             case 0:
                if (GameManager.Instance.GameAchievements.achievementlist[ID])
                 {
-                    Text1.text = "(3/3)";
+                    ProgressText.text = "(3/3)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Achievement[ID];
                 }else
                 {
-                    Text1.text = "(" + PlayerPrefs.GetInt("win", 0) + "/3)";
+                    ProgressText.text = "(" + PlayerPrefs.GetInt("win", 0) + "/3)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.NoAchievement[ID];
                 }
                 break;
             case 1:
                 if (GameManager.Instance.GameAchievements.achievementlist[ID])
                 {
-                    Text1.text = "(10/10)";
+                    ProgressText.text = "(10/10)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Achievement[ID];
                 }else
                 {
-                    Text1.text = "(" +  PlayerPrefs.GetInt("Conquer",0) + "/10)";
+                    ProgressText.text = "(" +  PlayerPrefs.GetInt("Conquer",0) + "/10)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.NoAchievement[ID];
                 }
                 break;
             case 5:
                 if (GameManager.Instance.GameAchievements.achievementlist[ID])
                 {
-                    Text1.text = "(4/4)";
+                    ProgressText.text = "(4/4)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Achievement[ID];
                 }
                 else
@@ -65,19 +65,19 @@ public class AchievementList : MonoBehaviour {
                     {
                         i++;
                     }
-                    Text1.text = "(" + i + "/4)";
+                    ProgressText.text = "(" + i + "/4)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.NoAchievement[ID];
                 }
                 break;
             case 6:
                 if (GameManager.Instance.GameAchievements.achievementlist[ID])
                 {
-                    Text1.text = "(99/99)";
+                    ProgressText.text = "(99/99)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Achievement[ID];
                 }
                 else
                 {
-                    Text1.text = "(" + PlayerPrefs.GetInt("win", 0) + "/99)";
+                    ProgressText.text = "(" + PlayerPrefs.GetInt("win", 0) + "/99)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.NoAchievement[ID];
                 }
                 break;
@@ -90,19 +90,19 @@ public class AchievementList : MonoBehaviour {
             case 10:
                 if (GameManager.Instance.GameAchievements.achievementlist[ID])
                 {
-                    Text1.text = "(1/1)";
+                    ProgressText.text = "(1/1)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.Achievement[ID];
                 }
                 else
                 {
-                    Text1.text = "(0/1)";
+                    ProgressText.text = "(0/1)";
                     image.sprite = Camera.main.GetComponent<MuenUI>().MuenUISprites.NoAchievement[ID];
                 }
                 break;
             default:
                 break;
         }
-        Text2.text = LocalizationManager.Get("achievement_"+(ID+1).ToString()) + "\n"
+        DescriptionText.text = LocalizationManager.Get("achievement_"+(ID+1).ToString()) + "\n"
             + LocalizationManager.Get("achievement_describe_"+ (ID + 1).ToString());
         if (!gameObject.activeSelf)
         {
