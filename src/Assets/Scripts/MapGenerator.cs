@@ -1128,8 +1128,6 @@ public class MapGenerator : MonoBehaviour
                 {
                     
                     yield return StartCoroutine(GameAI.Instance.GamePlayerAI(playerIndex));
-                    playerIndex = GameManager.Instance.GetPlayerOfCamp(GameManager.Instance.Completefile.Player);
-                    int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
                     Game.Instance.DeleteUnit(GameManager.Instance.CurrentPlayer());
