@@ -669,7 +669,7 @@ public class Game : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(MapGenerator.Instance.AIgo());
+                    StartCoroutine(MapGenerator.Instance.RunAITurns());
                     Next = false;
                 }
             } while (Next);

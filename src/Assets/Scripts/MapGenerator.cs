@@ -1108,7 +1108,7 @@ public class MapGenerator : MonoBehaviour
         Game.Instance.Open(playerIndex);
     }
     #region AI执行
-    public IEnumerator AIgo()
+    public IEnumerator RunAITurns()
     {
         Debug.LogWarning("AI");
         if (GameManager.Instance.Completefile.GameSettings.GameTybe != GameTybe.HotSeat)
