@@ -778,7 +778,6 @@ public class Game : MonoBehaviour
         } while (Delete);
         if (!GameManager.Instance.Completefile.Playeinfo[player].AI)
         {
-            bool Prompt = false;
             foreach (var j in unitNumber)
             {
                 if (j != 0)

@@ -9,7 +9,6 @@ public class Loading : MonoBehaviour {
     public static Loading instance;
     Slider Slider;
     public int schedule = 0;
-    int progress = 0;
     AsyncOperation async;
     [HideInInspector]
     public int width;
