@@ -10,8 +10,8 @@ public class MobileAttack : MonoBehaviour
     public GameData.OccupationResourcePoint[] OccupationResourcePoints = new GameData.OccupationResourcePoint[4];
     public static MobileAttack instance;
     public float speed = 10;
-    public float tmp_Attackspeed = 3;
-    public float tmp_AttackParticlesspeed = 1;
+    public float attackSpeedDivisor = 3;
+    public float attackParticlesSpeedDivisor = 1;
     private bool UpMobile = false;
     private bool Reverse = false;
     private bool inSight = false;
@@ -319,7 +319,7 @@ public class MobileAttack : MonoBehaviour
                     break;
                 }
             }
-            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_Attackspeed);
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / attackSpeedDivisor);
             if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttack = false;
@@ -350,7 +350,7 @@ public class MobileAttack : MonoBehaviour
                     break;
                 }
             }
-            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / tmp_AttackParticlesspeed);
+            this.movingTile.Position = Vector3.MoveTowards(this.movingTile.Position, this.movingTarget, Time.deltaTime * speed / attackParticlesSpeedDivisor);
             if (this.movingTile.Position == this.movingTarget)
             {
                 UpAttackParticles = false;
@@ -387,8 +387,7 @@ public class MobileAttack : MonoBehaviour
     {
         Vector2 departure = new Vector2(startingPoint.x, startingPoint.y);
         Vector2 end = new Vector2(endPoint.x, endPoint.y);
-        Vector2 fx = new Vector2(0.0f, 0.0f) - departure;
-        Vector2 attackDir = end + fx;
+        Vector2 attackDir = end + (new Vector2(0.0f, 0.0f) - departure);
         return VectorAngle(new Vector2(0f, 1), attackDir) * -1;
     }
     float VectorAngle(Vector2 from, Vector2 to)
@@ -669,9 +668,9 @@ public class MobileAttack : MonoBehaviour
                 MapGenerator.Instance.GridMap.Bubble[i].BubbleInfo.Unit.UnitInfo.SubMovingForc(1);
                 if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
                 {
-                    foreach (var s in GameManager.Instance.Completefile.Playeinfo)
+                    foreach (var player in GameManager.Instance.Completefile.Playeinfo)
                     {
-                        if (!s.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == s.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
+                        if (!player.AI && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.Camp == player.Camp && MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].MapInfo.City)
                         {
                             Speed(GameData.UnitSpeed.Normal);
                             Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.Map[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,
@@ -839,9 +838,9 @@ public class MobileAttack : MonoBehaviour
                 break;
             case GameData.ResourcePoint.GoldMine:
                 hasBanner = true;
-                foreach (int he in Unit.UnitInfo.Unit.SKill)
+                foreach (int skill in Unit.UnitInfo.Unit.SKill)
                 {
-                    if (he == 6)
+                    if (skill == 6)
                     {
                         plunder = true;
                         break;
@@ -874,7 +873,7 @@ public class MobileAttack : MonoBehaviour
                 break;
         }
 
-        if (Game.Instance.STOP)
+        if (Game.Instance.DefeatShown)
         {
             return;
         }
@@ -1039,9 +1038,9 @@ public class MobileAttack : MonoBehaviour
         }
         if (GameManager.Instance.Completefile.GameSettings.GameTybe == GameData.GameTybe.Single)
         {
-            foreach (var s in GameManager.Instance.Completefile.Playeinfo)
+            foreach (var player in GameManager.Instance.Completefile.Playeinfo)
             {
-                if (!s.AI && MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].UnitInfo.Unit.Camp == s.Camp)
+                if (!player.AI && MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].UnitInfo.Unit.Camp == player.Camp)
                 {
                     Speed(GameData.UnitSpeed.Normal);
                     Vector3 cameraTarget = new Vector3(MapGenerator.Instance.GridMap.UnitZ[((int)position.x) * MapGenerator.Instance.width + (int)position.y].GetComponent<Transform>().localPosition.x,

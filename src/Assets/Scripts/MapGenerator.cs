@@ -39,56 +39,56 @@ public class MapGenerator : MonoBehaviour
         GameManager.Instance.Completefile.GameSettings.Round = 1;
         GameManager.Instance.Completefile.GameSettings.Order = new int[] { 1,5};
         GameManager.Instance.Completefile.GameSettings.Camps = new int[] { 0,4};
-        int Length = (int)Mathf.Sqrt(NoviceMap.TMPMapWaterAndland.Length);
-        GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[Length, Length];
+        int size = (int)Mathf.Sqrt(NoviceMap.TMPMapWaterAndland.Length);
+        GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapWaterAndland.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / (Length);
-            z = i % (Length);
-            GameManager.Instance.Completefile.GameSettings.MapWaterAndland[h, z] = NoviceMap.TMPMapWaterAndland[i];
+            int x = 0, y = 0;
+            x = i / (size);
+            y = i % (size);
+            GameManager.Instance.Completefile.GameSettings.MapWaterAndland[x, y] = NoviceMap.TMPMapWaterAndland[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapCity = new int[Length, Length];
+        GameManager.Instance.Completefile.GameSettings.MapCity = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapCity.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapCity[h, z] = NoviceMap.TMPMapCity[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = NoviceMap.TMPMapCity[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands = new int[Length, Length];
+        GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands = new int[size, size];
         for (int i = 0; i < NoviceMap.TMPMapMountainsAndWoodlands.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[h, z] = NoviceMap.TMPMapMountainsAndWoodlands[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[x, y] = NoviceMap.TMPMapMountainsAndWoodlands[i];
         }
-        GameManager.Instance.Completefile.GameSettings.MapResourcePoint = new int[Length, Length];
-        int NewResources=0;
+        GameManager.Instance.Completefile.GameSettings.MapResourcePoint = new int[size, size];
+        int resourceCount=0;
         for (int i = 0; i < NoviceMap.TMPMapResourcePoint.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] = NoviceMap.TMPMapResourcePoint[i];
-            if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] != 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[h, z] != 6)
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] = NoviceMap.TMPMapResourcePoint[i];
+            if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] != 0 && GameManager.Instance.Completefile.GameSettings.MapResourcePoint[x, y] != 6)
             {
-                NewResources++;
+                resourceCount++;
             }
         }
-        GameManager.Instance.Completefile.GameSettings.Resources =new int[NewResources];
+        GameManager.Instance.Completefile.GameSettings.Resources =new int[resourceCount];
         for (int i = 0; i < GameManager.Instance.Completefile.GameSettings.Resources.Length; i++)
         {
             GameManager.Instance.Completefile.GameSettings.Resources[i] = -1;
         }
-        GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[Length,Length];
+        GameManager.Instance.Completefile.GameSettings.MapParcelColor = new int[size,size];
         for (int i = 0; i < NoviceMap.TMPMapParcelColor.Length; i++)
         {
-            int h = 0, z = 0;
-            h = i / Length;
-            z = i % Length;
-            GameManager.Instance.Completefile.GameSettings.MapParcelColor[h,z]=NoviceMap.TMPMapParcelColor[i];
+            int x = 0, y = 0;
+            x = i / size;
+            y = i % size;
+            GameManager.Instance.Completefile.GameSettings.MapParcelColor[x,y]=NoviceMap.TMPMapParcelColor[i];
         }
         GameManager.Instance.Completefile.Playeinfo=new List<Playeinfo>();
         for (int i = 0; i < 2; i++)
@@ -121,13 +121,13 @@ public class MapGenerator : MonoBehaviour
 
         for (int j = 0; j < GameManager.Instance.Completefile.Playeinfo.Count; j++)
         {
-            GameManager.Instance.Completefile.Playeinfo[j].Fog = new int[Length, Length];
+            GameManager.Instance.Completefile.Playeinfo[j].Fog = new int[size, size];
             for (int i = 0; i < GameManager.Instance.Completefile.Playeinfo[j].Fog.Length; i++)
             {
-                int h = 0, z = 0;
-                h = i / Length;
-                z = i % Length;
-                GameManager.Instance.Completefile.Playeinfo[j].Fog[h, z] = GameManager.Instance.Completefile.Playeinfo[j].TMPFog[i];
+                int x = 0, y = 0;
+                x = i / size;
+                y = i % size;
+                GameManager.Instance.Completefile.Playeinfo[j].Fog[x, y] = GameManager.Instance.Completefile.Playeinfo[j].TMPFog[i];
             }
         }
         
@@ -548,7 +548,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].City.Add(tile);
+                Game.Instance.Players[i].City.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].Unit.Length; j++)
             {
@@ -561,7 +561,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].Unit.Add(tile);
+                Game.Instance.Players[i].Unit.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].CrystalMine.Length; j++)
             {
@@ -574,7 +574,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].CrystalMine.Add(tile);
+                Game.Instance.Players[i].CrystalMine.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].Farmland.Length; j++)
             {
@@ -587,7 +587,7 @@ public class MapGenerator : MonoBehaviour
                         break;
                     }
                 }
-                Game.Instance.List[i].Farmland.Add(tile);
+                Game.Instance.Players[i].Farmland.Add(tile);
             }
             for (int j = 0; j < GameManager.Instance.Completefile.GameSettings.ContactArchive[i].GoldMine.Length; j++)
             {
@@ -601,7 +601,7 @@ public class MapGenerator : MonoBehaviour
                     }
 
                 }
-                Game.Instance.List[i].GoldMine.Add(tile);
+                Game.Instance.Players[i].GoldMine.Add(tile);
             }
         }
     }
@@ -1108,7 +1108,7 @@ public class MapGenerator : MonoBehaviour
         Game.Instance.Open(playerIndex);
     }
     #region AI执行
-    public IEnumerator AIgo()
+    public IEnumerator RunAITurns()
     {
         Debug.LogWarning("AI");
         if (GameManager.Instance.Completefile.GameSettings.GameTybe != GameTybe.HotSeat)
@@ -1128,8 +1128,6 @@ public class MapGenerator : MonoBehaviour
                 {
                     
                     yield return StartCoroutine(GameAI.Instance.GamePlayerAI(playerIndex));
-                    playerIndex = GameManager.Instance.GetPlayerOfCamp(GameManager.Instance.Completefile.Player);
-                    int Camp = GameManager.Instance.Completefile.Playeinfo[playerIndex].Camp;
                     yield return StartCoroutine(Game.Instance.DealBeforeTurn(GameManager.Instance.CurrentPlayer()));
 
                     Game.Instance.DeleteUnit(GameManager.Instance.CurrentPlayer());
@@ -1227,14 +1225,14 @@ public class MapGenerator : MonoBehaviour
     /// <param name="camp"></param>
     public void ResetFog(Vector3 vector3, int camp)
     {
-        int v = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
-        if (v == 0|| v == 1)
+        int radius = GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[(int)vector3.x, (int)vector3.y];
+        if (radius == 0|| radius == 1)
         {
-            v = 1;
+            radius = 1;
         }
-        for (int i = (int)vector3.x - v; i <= (int)vector3.x + v; i++)
+        for (int i = (int)vector3.x - radius; i <= (int)vector3.x + radius; i++)
         {
-            for (int j = (int)vector3.y - v; j <= (int)vector3.y + v; j++)
+            for (int j = (int)vector3.y - radius; j <= (int)vector3.y + radius; j++)
             {
                 if (i >= 0 && i < width && j >= 0 && j < height)
                 {
@@ -1690,18 +1688,18 @@ public class MapGenerator : MonoBehaviour
             return;
         if (unitInfo.Unit.IsMobile)
         {
-            int mobile1 = unitInfo.Unit.MovingForc;
+            int moves = unitInfo.Unit.MovingForc;
             Vector3 vector3 = unitInfo.Tile.Position;
-            if (mobile1 < 0)
+            if (moves < 0)
             {
-                mobile1 = 0;
+                moves = 0;
             }
-            int[,] moveCost = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
+            int[,] moveCost = new int[moves * 2 + 1, moves * 2 + 1];
             Vector2 offset = new Vector2(-vector3.x, -vector3.y);
             #region 初始化这个二位数组数据
-            for (int i = (int)vector3.x - mobile1; i <= (int)vector3.x + mobile1; i++)
+            for (int i = (int)vector3.x - moves; i <= (int)vector3.x + moves; i++)
             {
-                for (int j = (int)vector3.y - mobile1; j <= (int)vector3.y + mobile1; j++)
+                for (int j = (int)vector3.y - moves; j <= (int)vector3.y + moves; j++)
                 {
                     if (i >= 0 && i < width && j >= 0
                      && j < height && GameManager.Instance.Completefile.GameSettings.MapWaterAndland[i, j] == 0)
@@ -1710,11 +1708,11 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 0 || GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 1)
                             {
-                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 1;
+                                moveCost[i + (int)offset.x + moves, j + (int)offset.y + moves] = 1;
                             }
                             if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[i, j] == 2)
                             {
-                                moveCost[i + (int)offset.x + mobile1, j + (int)offset.y + mobile1] = 2;
+                                moveCost[i + (int)offset.x + moves, j + (int)offset.y + moves] = 2;
                             }
                         }
                     }
@@ -1730,9 +1728,9 @@ public class MapGenerator : MonoBehaviour
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
@@ -1742,12 +1740,12 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1755,18 +1753,18 @@ public class MapGenerator : MonoBehaviour
                                 {
                                     if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                     {
-                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));  //可占点的位置
+                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));  //可占点的位置
                                     }
                                     else
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1779,14 +1777,14 @@ public class MapGenerator : MonoBehaviour
             }
             #endregion
             #region 城市
-            bool MobileNumPortal = false;
+            bool onPortal = false;
             foreach (var item in GridMap.City)
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
@@ -1796,13 +1794,13 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
                                             UnityEngine.Debug.Log(GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y]);
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                 }
@@ -1812,18 +1810,18 @@ public class MapGenerator : MonoBehaviour
                                     {
                                         if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y].UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                         {
-                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                            attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                         }
                                         else
                                         {
                                             UnityEngine.Debug.LogWarning(item.gameObject.name);
-                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
-                                            moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0; //减去占领地面的权重
+                                            attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
+                                            moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0; //减去占领地面的权重
                                         }
                                     }
                                     else
                                     {
-                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));  //可占点的位置
+                                        occupied_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));  //可占点的位置
                                     }
                                 }
                             }
@@ -1838,13 +1836,13 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (items == 8)
                             {
-                                MobileNumPortal = true;
+                                onPortal = true;
                             }
                         }
                     }
                 }
             }
-            if (MobileNumPortal && mobile1 > 1)
+            if (onPortal && moves > 1)
             {
                 foreach (var item in GridMap.City)
                 {
@@ -1857,7 +1855,7 @@ public class MapGenerator : MonoBehaviour
                                 if (GridMap.UnitZ[(int)item.Position.x * width + (int)item.Position.y] == null)
                                 {
                                     GameData.AI_Highlights portal = new GameData.AI_Highlights();
-                                    portal.mobile = mobile1 - 1;
+                                    portal.mobile = moves - 1;
                                     portal.player_pos = item.Position;
                                     portal.level = 3;
                                     mobile.Add(portal);
@@ -1874,32 +1872,32 @@ public class MapGenerator : MonoBehaviour
             {
                 if (item.Position != vector3)
                 {
-                    if (Mathf.Abs(item.Position.x - vector3.x) <= mobile1 + unitInfo.Unit.AttackRange - 1)
+                    if (Mathf.Abs(item.Position.x - vector3.x) <= moves + unitInfo.Unit.AttackRange - 1)
                     {
-                        if (Mathf.Abs(item.Position.y - vector3.y) <= mobile1 + unitInfo.Unit.AttackRange - 1)
+                        if (Mathf.Abs(item.Position.y - vector3.y) <= moves + unitInfo.Unit.AttackRange - 1)
                         {
                             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Fog[(int)item.Position.x, (int)item.Position.y] == 1)
                             {
                                 if (item.UnitInfo.Unit.Camp == unitInfo.Unit.Camp)
                                 {
-                                    attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                    attack_pos_Friendly.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                 }
                                 else
                                 {
-                                    if (!attack_pos.Contains(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1)))
+                                    if (!attack_pos.Contains(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves)))
                                     {
-                                        attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1));
+                                        attack_pos.Add(new Vector2((int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves));
                                     }
 
-                                    if ((int)item.Position.x - (int)vector3.x + mobile1 >= 0)
+                                    if ((int)item.Position.x - (int)vector3.x + moves >= 0)
                                     {
-                                        if ((int)item.Position.x - (int)vector3.x + mobile1 < mobile1 * 2 + 1)
+                                        if ((int)item.Position.x - (int)vector3.x + moves < moves * 2 + 1)
                                         {
-                                            if ((int)item.Position.y - (int)vector3.y + mobile1 >= 0)
+                                            if ((int)item.Position.y - (int)vector3.y + moves >= 0)
                                             {
-                                                if ((int)item.Position.y - (int)vector3.y + mobile1 < mobile1 * 2 + 1)
+                                                if ((int)item.Position.y - (int)vector3.y + moves < moves * 2 + 1)
                                                 {
-                                                    moveCost[(int)item.Position.x - (int)vector3.x + mobile1, (int)item.Position.y - (int)vector3.y + mobile1] = 0;  //减去占领地面的权重
+                                                    moveCost[(int)item.Position.x - (int)vector3.x + moves, (int)item.Position.y - (int)vector3.y + moves] = 0;  //减去占领地面的权重
                                                 }
                                             }
                                         }
@@ -1914,16 +1912,16 @@ public class MapGenerator : MonoBehaviour
             #endregion
             #endregion
             #region 算出可移动范围的权重
-            int[,] moveType = new int[mobile1 * 2 + 1, mobile1 * 2 + 1];
-            for (int i = 0; i < mobile1 * 2 + 1; i++)
+            int[,] moveType = new int[moves * 2 + 1, moves * 2 + 1];
+            for (int i = 0; i < moves * 2 + 1; i++)
             {
-                for (int j = 0; j < mobile1 * 2 + 1; j++)
+                for (int j = 0; j < moves * 2 + 1; j++)
                 {
                     moveType[i, j] = -2;
                 }
             }
             //开始从自己走到的距离上网外拓展
-            for (int for_begin = 0; for_begin <= mobile1; for_begin++)
+            for (int for_begin = 0; for_begin <= moves; for_begin++)
             {
                 for (int i = (int)vector3.x - for_begin; i <= (int)vector3.x + for_begin; i++)
                 {
@@ -1931,17 +1929,17 @@ public class MapGenerator : MonoBehaviour
                     {
                         if (i == (int)vector3.x - for_begin || i == (int)vector3.x + for_begin || j == (int)vector3.y - for_begin || j == (int)vector3.y + for_begin)
                         {
-                            int x = i + (int)offset.x + mobile1;
-                            int y = j + (int)offset.y + mobile1;
+                            int x = i + (int)offset.x + moves;
+                            int y = j + (int)offset.y + moves;
                             switch (for_begin)
                             {
                                 case 0:
-                                    moveType[x, y] = mobile1;
+                                    moveType[x, y] = moves;
                                     break;
                                 case 1:
                                     if (moveCost[x, y] != 0)
                                     {
-                                        moveType[x, y] = mobile1 - moveCost[x, y];
+                                        moveType[x, y] = moves - moveCost[x, y];
                                     }
                                     break;
                                 default:
@@ -2067,8 +2065,8 @@ public class MapGenerator : MonoBehaviour
                         {
                             if (i == (int)vector3.x - for_begin || i == (int)vector3.x + for_begin || j == (int)vector3.y - for_begin || j == (int)vector3.y + for_begin)
                             {
-                                int x = i + (int)offset.x + mobile1;
-                                int y = j + (int)offset.y + mobile1;
+                                int x = i + (int)offset.x + moves;
+                                int y = j + (int)offset.y + moves;
                                 switch (for_begin)
                                 {
                                     case 0:
@@ -2158,12 +2156,12 @@ public class MapGenerator : MonoBehaviour
             #endregion
             #region 输出可移动范围
             player.player_pos = vector3;
-            player.mobile = mobile1;
-            for (int i = 0; i < mobile1 * 2 + 1; i++)
+            player.mobile = moves;
+            for (int i = 0; i < moves * 2 + 1; i++)
             {
-                for (int j = 0; j < mobile1 * 2 + 1; j++)
+                for (int j = 0; j < moves * 2 + 1; j++)
                 {
-                    if (moveType[i, j] > -2 && moveType[i, j] != mobile1)
+                    if (moveType[i, j] > -2 && moveType[i, j] != moves)
                     {
                         bool colider = false;
                         Vector2 vector2 = new Vector2(i, j);
@@ -2186,7 +2184,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                             newAI_Highlights.mobile = moveType[i, j];
-                            newAI_Highlights.player_pos = new Vector3(i - mobile1 - offset.x, j - mobile1 - offset.y, 0);
+                            newAI_Highlights.player_pos = new Vector3(i - moves - offset.x, j - moves - offset.y, 0);
                             newAI_Highlights.level = 2;
                             mobile.Add(newAI_Highlights);
                         }
@@ -2195,7 +2193,7 @@ public class MapGenerator : MonoBehaviour
             }
             #endregion
             #region 用权略值算出可攻击范围
-            if (!unitInfo.Unit.ISAttack && mobile1 >= 1)
+            if (!unitInfo.Unit.ISAttack && moves >= 1)
             {//可以攻击范围判定
                 foreach (Vector2 vector in attack_pos)
                 {
@@ -2210,7 +2208,7 @@ public class MapGenerator : MonoBehaviour
                     {
                         for (int j = (int)vector.y - unitInfo.Unit.AttackRange; j <= (int)vector.y + unitInfo.Unit.AttackRange; j++)
                         {
-                            if (i >= 0 && i < mobile1 * 2 + 1 && j >= 0 && j < mobile1 * 2 + 1)//判定可以i，j 是否合法赋值 在可攻击单位的范围值内
+                            if (i >= 0 && i < moves * 2 + 1 && j >= 0 && j < moves * 2 + 1)//判定可以i，j 是否合法赋值 在可攻击单位的范围值内
                             {
                                 Vector2 attack_pos_v = new Vector2(i, j);
                                 if (moveType[i, j] >= 1)//判定是否可以移动
@@ -2229,8 +2227,8 @@ public class MapGenerator : MonoBehaviour
                                         if (max < moveType[i, j])//判定最大权值 
                                         {
                                             max = moveType[i, j];
-                                            min_maneuver = new Vector3(vector.x - mobile1 - offset.x, vector.y - mobile1 - offset.y, 0);
-                                            min_attack_pos = new Vector3(i - mobile1 - offset.x, j - mobile1 - offset.y, 0);
+                                            min_maneuver = new Vector3(vector.x - moves - offset.x, vector.y - moves - offset.y, 0);
+                                            min_attack_pos = new Vector3(i - moves - offset.x, j - moves - offset.y, 0);
                                             mobile_num = moveType[i, j];
                                         }
                                     }
@@ -2265,8 +2263,8 @@ public class MapGenerator : MonoBehaviour
                 {
                     for (int j = (int)vector2.y - 1; j <= (int)vector2.y + 1; j++)
                     {
-                        if (i >= 0 && i < mobile1 * 2 + 1
-                         && j >= 0 && j < mobile1 * 2 + 1)//判定是否在合法赋值范围
+                        if (i >= 0 && i < moves * 2 + 1
+                         && j >= 0 && j < moves * 2 + 1)//判定是否在合法赋值范围
                         {
                             if (moveType[i, j] >= 1)
                             {
@@ -2278,10 +2276,10 @@ public class MapGenerator : MonoBehaviour
                 }
                 if (colider)
                 {
-                    if (v2.x - mobile1 - offset.x != vector3.x || v2.y - mobile1 - offset.y != vector3.y)
+                    if (v2.x - moves - offset.x != vector3.x || v2.y - moves - offset.y != vector3.y)
                     {
                         GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
-                        newAI_Highlights.player_pos = new Vector3(v2.x - mobile1 - offset.x, v2.y - mobile1 - offset.y, 0);
+                        newAI_Highlights.player_pos = new Vector3(v2.x - moves - offset.x, v2.y - moves - offset.y, 0);
                         Debug.Log(newAI_Highlights.player_pos);
                         newAI_Highlights.mobile = moveType[(int)vector2.x, (int)vector2.y];
                         occupied.Add(newAI_Highlights);
@@ -2299,7 +2297,7 @@ public class MapGenerator : MonoBehaviour
                     {
                         GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                         newAI_Highlights.player_pos = vector3;
-                        newAI_Highlights.mobile = mobile1;
+                        newAI_Highlights.mobile = moves;
                         occupied.Add(newAI_Highlights);
                         Debug.Log("AI 模式当前位置补充");
                     }
@@ -2313,7 +2311,7 @@ public class MapGenerator : MonoBehaviour
                         {
                             GameData.AI_Highlights newAI_Highlights = new GameData.AI_Highlights();
                             newAI_Highlights.player_pos = vector3;
-                            newAI_Highlights.mobile = mobile1;
+                            newAI_Highlights.mobile = moves;
                             occupied.Add(newAI_Highlights);
                             Debug.Log("AI 模式当前位置补充");
                         }

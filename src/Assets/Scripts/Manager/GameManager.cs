@@ -136,7 +136,7 @@ public class GameManager : MonoBehaviour
             tybe = t.BubbleInfo.bubble,
             activation = t.BubbleInfo.SpriteRenderer.enabled
         }).ToArray();
-        settings.ContactArchive = Game.Instance.List.Select(p => new ContactArchive
+        settings.ContactArchive = Game.Instance.Players.Select(p => new ContactArchive
         {
             City = p.City.Select(t => t.Position).ToArray(),
             Unit = p.Unit.Select(t => t.Position).ToArray(),
@@ -256,7 +256,7 @@ public class GameManager : MonoBehaviour
     #endregion
 
     #region 设置
-    public void _setlanguages(global::GameData.languages languages)
+    public void SetLanguage(global::GameData.languages languages)
     {
         SettingsDate.language = languages;
         SaveSettings();

@@ -42,7 +42,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 riotTime--;
                 if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                 {
-                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.SpawnRiotGhosts(CityInfo.Tile.Position);
                 }
             }
             CityInfo.info.RtotTime = riotTime;
@@ -166,7 +166,7 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
                 riotTime--;
                 if (GameManager.Instance.CurrentCamp() == (int)Camps.ghost)
                 {
-                    MapGenerator.Instance.GridMap.Camp_4_Riot(CityInfo.Tile.Position);
+                    MapGenerator.Instance.GridMap.SpawnRiotGhosts(CityInfo.Tile.Position);
                 }
             }
             Game.Instance.AddGold(2 + (CityInfo.info.Grade * 3), GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].Camp);
@@ -296,10 +296,10 @@ public class UIIsRiotPage : TinyTeam.UI.TTUIPage
     public void End()
     {
         CityInfo.Init(true);
-        if (Game.Instance.List[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
+        if (Game.Instance.Players[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.PreviousCamp)].City.Count == 0)
         {
-            Game.Instance.Camp = CityInfo.info.Havecity;
-            Game.Instance.STOP = true;
+            Game.Instance.DefeatedCamp = CityInfo.info.Havecity;
+            Game.Instance.DefeatShown = true;
             TinyTeam.UI.TTUIPage.ShowPage<UIGameEndPage>();
         }
     }

@@ -116,7 +116,7 @@ public class UIGameMenuPage : TTUIPage
 
     public override void Refresh()
     {
-        Game.Instance.Menu = true;
+        Game.Instance.MenuOpen = true;
         if (!Game.Instance.UiMenu.open)
         {
             Menu.interactable = false;
@@ -134,14 +134,14 @@ public class UIGameMenuPage : TTUIPage
 
         if (!GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.CurrentPlayer()].AI)
         {
-            if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
+            if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit.Count == 0)
             {
                 Game.Instance.UiMenu.NextRed = true;
             }
             else
             {
                 bool canAct = false;
-                foreach (Tile unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile unit in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
                     if (!unit.UnitInfo.Unit.rest)
@@ -150,7 +150,7 @@ public class UIGameMenuPage : TTUIPage
                         break;
                     }
                 }
-                foreach (Tile unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+                foreach (Tile unit in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
                 {
 
                     if (unit.UnitInfo.Unit.MovingForc > 0)
@@ -196,6 +196,6 @@ public class UIGameMenuPage : TTUIPage
     public override void Hide()
     {
         base.Hide();
-        Game.Instance.Menu = false;
+        Game.Instance.MenuOpen = false;
     }
 }

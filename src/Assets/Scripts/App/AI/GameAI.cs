@@ -43,7 +43,7 @@ public class GameAI : MonoBehaviour
         if (GameManager.Instance.SettingsDate.NoviceTeaching)
         {
             bool built = false;
-            foreach (Tile Tile in Game.Instance.List[0].City)
+            foreach (Tile Tile in Game.Instance.Players[0].City)
             {
                 if (Tile.Position == new Vector3(5, 6, 0) && Tile.CityInfo.info.Buildings.Contains(0))
                 {
@@ -109,16 +109,16 @@ public class GameAI : MonoBehaviour
             AI_Task[player].Defense_City_AI[i].Score = 0;
 
         }
-        foreach (Tile Unit in Game.Instance.List[player].Unit)
+        foreach (Tile Unit in Game.Instance.Players[player].Unit)
         {
             Unit.UnitInfo.UnitInfoAI.Confirm = false;
             Unit.UnitInfo.UnitInfoAI.Stationed = false;
-            if (Unit.UnitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore && !ExplorePos.Contains(Unit.UnitInfo.UnitInfoAI.GoPos) && Unit.UnitInfo.UnitInfoAI.Gopops)
+            if (Unit.UnitInfo.UnitInfoAI.ai_Unit_Task == GameData.Ai_Unit_Task.Explore && !ExplorePos.Contains(Unit.UnitInfo.UnitInfoAI.GoPos) && Unit.UnitInfo.UnitInfoAI.HasGoPos)
             {
                 ExplorePos.Add(Unit.UnitInfo.UnitInfoAI.GoPos);
             }
         }
-        foreach (Tile City in Game.Instance.List[player].City)
+        foreach (Tile City in Game.Instance.Players[player].City)
         {
             City.CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.StandBy;
             City.CityInfo.CityInfoAI.Confirm = false;
@@ -133,7 +133,7 @@ public class GameAI : MonoBehaviour
     }
     public void ScoreMap(int player)
     {
-        foreach (Tile city in Game.Instance.List[player].City)
+        foreach (Tile city in Game.Instance.Players[player].City)
         {
             GameData.City_AI City_AI = new GameData.City_AI();
             City_AI.city = city.CityInfo;
@@ -439,7 +439,7 @@ public class GameAI : MonoBehaviour
             {
                 GameData.City_NearbyL_AI NearbyL_AI = new GameData.City_NearbyL_AI();
                 NearbyL_AI.pos = City.Position;
-                foreach (Tile Tile in Game.Instance.List[player].City)
+                foreach (Tile Tile in Game.Instance.Players[player].City)
                 {
                     for (int i = 0; i < NearbyRanges.Count; i++)
                     {
@@ -524,7 +524,7 @@ public class GameAI : MonoBehaviour
                 });
 
 
-                if (enemyPower - availablePower > 9 && Game.Instance.List[player].City.Count >= 2)
+                if (enemyPower - availablePower > 9 && Game.Instance.Players[player].City.Count >= 2)
                 {
                     Defense_Task_delete(City_AI);
                     continue;
@@ -654,7 +654,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Defense_City_AI.Unit)
                 {
                     Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    Unit.UnitInfoAI.Gopops = false;
+                    Unit.UnitInfoAI.HasGoPos = false;
                 }
                 AI_Task[GameManager.Instance.CurrentPlayer()].Defense_City_AI.Remove(Defense_City_AI);
                 break;
@@ -1051,7 +1051,7 @@ public class GameAI : MonoBehaviour
                 foreach (UnitInfo Unit in Attack_City_AI_2.Attack_Units)
                 {
                     Unit.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                    Unit.UnitInfoAI.Gopops = false;
+                    Unit.UnitInfoAI.HasGoPos = false;
                 }
                 AI_Task[GameManager.Instance.CurrentPlayer()].Attack_City_AI.Remove(Attack_City_AI_2);
                 break;
@@ -1079,7 +1079,7 @@ public class GameAI : MonoBehaviour
         {
             yield return StartCoroutine(Stationed(AI_Task[player].Defense_City_AI[i]));
         }
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.CityInfoAI.Confirm)
             {
@@ -1098,7 +1098,7 @@ public class GameAI : MonoBehaviour
         Debug.Log(CityInfo.info.Name);
         int cityUpPriority = 4;
         CityInfo.CityInfoAI.Confirm = true;
-        ai_Back_Init = Game.Instance.CityImit(CityInfo);
+        ai_Back_Init = Game.Instance.SimulateCity(CityInfo);
         if (GameManager.Instance.Completefile.GameSettings.GameMode == GameData.GameMode.Dominate && Game.Instance.Roundlimit - GameManager.Instance.Completefile.GameSettings.Round <= 5)
         {
             for (int i = 0; i < ai_Back_Init.PutUpPriority.Count; i++)
@@ -1210,15 +1210,15 @@ public class GameAI : MonoBehaviour
             cityUpPriority++;
         }
         //人口优先级
-        if (Game.Instance.tmpgold > 25)
+        if (Game.Instance.VirtualGold > 25)
         {
-            if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count)
+            if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit.Count > Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City.Count)
             {
                 cityUpPriority += 2;
             }
         }
         //是否危险
-        if (Game.Instance.List[GameManager.Instance.CurrentPlayer()].City.Count > 6)
+        if (Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City.Count > 6)
         {
             have = false;
             for (int x = (int)CityInfo.Tile.Position.x - 5; x <= (int)CityInfo.Tile.Position.x + 5; x++)
@@ -1325,7 +1325,7 @@ public class GameAI : MonoBehaviour
             }
         }
         int[] unitCount = new int[4];
-        foreach (Tile Unit in Game.Instance.List[GameManager.Instance.CurrentPlayer()].Unit)
+        foreach (Tile Unit in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].Unit)
         {
             unitCount[Unit.UnitInfo.Unit.ID]++;
         }
@@ -1349,18 +1349,18 @@ public class GameAI : MonoBehaviour
             }
         }
         have = false;
-        if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.tmpcrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
+        if (CityInfo.info.Grade + 1 <= 3 && Game.Instance.VirtualCrystal >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal)
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
                     have = true;
                 }
             }
             else
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
                 {
                     have = true;
                 }
@@ -1393,20 +1393,20 @@ public class GameAI : MonoBehaviour
         {
             if (GameManager.Instance.Completefile.Playeinfo[GameManager.Instance.GetPlayerOfCamp(CityInfo.info.Camp)].SkillTree.Skil_2[3])
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f)
                 {
                     CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
-                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
-                    Game.Instance.tmpgold -= (int)(CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f);
+                    Game.Instance.VirtualCrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.VirtualGold -= (int)(CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold * 0.7f);
                 }
             }
             else
             {
-                if (Game.Instance.tmpgold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
+                if (Game.Instance.VirtualGold >= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold)
                 {
                     CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.CityUp;
-                    Game.Instance.tmpcrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
-                    Game.Instance.tmpgold -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
+                    Game.Instance.VirtualCrystal -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupcrystal;
+                    Game.Instance.VirtualGold -= CityInfo.info.Buildinglist[CityInfo.info.Grade + 1].CityUpResources.cityupgold;
                 }
             }
         }
@@ -1448,8 +1448,8 @@ public class GameAI : MonoBehaviour
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.Training;
                             CityInfo.CityInfoAI.id = id - (CityInfo.info.Camp * 4);
                             GameData.InitUnit InitUnit = GameHelper.Instance.Price(false, id - (CityInfo.info.Camp * 4), id - (CityInfo.info.Camp * 4), CityInfo);
-                            Game.Instance.tmpgold -= InitUnit.Gold;
-                            Game.Instance.tmpcrystal -= InitUnit.Crystal;
+                            Game.Instance.VirtualGold -= InitUnit.Gold;
+                            Game.Instance.VirtualCrystal -= InitUnit.Crystal;
                             Game.Instance.ActualPopulation += InitUnit.Population;
                         }
                         TrainingCount++;
@@ -1469,8 +1469,8 @@ public class GameAI : MonoBehaviour
                             CityInfo.CityInfoAI.CityStatus = GameData.CityStatus.PutUp;
                             GameData.IniuBuilding InitBuilding = GameHelper.Instance.Price(id, CityInfo);
                             CityInfo.CityInfoAI.id = id;
-                            Game.Instance.tmpgold -= InitBuilding.Gold;
-                            Game.Instance.tmpcrystal -= InitBuilding.Crystal;
+                            Game.Instance.VirtualGold -= InitBuilding.Gold;
+                            Game.Instance.VirtualCrystal -= InitBuilding.Crystal;
                         }
                         PutUpCount++;
                     }
@@ -1582,7 +1582,7 @@ public class GameAI : MonoBehaviour
 
         int camp = GameManager.Instance.Completefile.Playeinfo[player].Camp;
         List<UnitInfo> units = new List<UnitInfo>();
-        foreach (Tile unitTile in Game.Instance.List[player].Unit)
+        foreach (Tile unitTile in Game.Instance.Players[player].Unit)
         {
             unitTile.UnitInfo.UnitInfoAI.Confirm = true;
             units.Add(unitTile.UnitInfo);
@@ -1681,7 +1681,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为2" + player);
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
@@ -1704,7 +1704,7 @@ public class GameAI : MonoBehaviour
             }
         }
         Debug.Log("城市行为3" + player);
-        foreach (Tile Tile in Game.Instance.List[player].City)
+        foreach (Tile Tile in Game.Instance.Players[player].City)
         {
             if (!Tile.CityInfo.info.use)
             {
@@ -1958,7 +1958,7 @@ public class GameAI : MonoBehaviour
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.GoPos = ExploreTarget;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                         }
                         else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                         {
@@ -2011,7 +2011,7 @@ public class GameAI : MonoBehaviour
                     {
                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                         unitInfo.UnitInfoAI.GoPos = ExploreTarget;
-                        unitInfo.UnitInfoAI.Gopops = true;
+                        unitInfo.UnitInfoAI.HasGoPos = true;
                     }
                     else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                     {
@@ -2062,7 +2062,7 @@ public class GameAI : MonoBehaviour
                 {
                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                     unitInfo.UnitInfoAI.GoPos = ExploreTarget;
-                    unitInfo.UnitInfoAI.Gopops = true;
+                    unitInfo.UnitInfoAI.HasGoPos = true;
                 }
                 else if (unitInfo.Unit.HP != unitInfo.Unit.life)
                 {
@@ -2186,7 +2186,7 @@ public class GameAI : MonoBehaviour
                         {
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
                             unitInfo.UnitInfoAI.GoPos = ExploreTarget;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                         }
                         else
                         {
@@ -2223,7 +2223,7 @@ public class GameAI : MonoBehaviour
                             break;
                         case 2:
                             unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                            unitInfo.UnitInfoAI.Gopops = true;
+                            unitInfo.UnitInfoAI.HasGoPos = true;
                             unitInfo.UnitInfoAI.GoPos = TargetTile.Position;
                             yield return StartCoroutine(GoExplore(unitInfo));
                             break;
@@ -2248,7 +2248,7 @@ public class GameAI : MonoBehaviour
                                 if (explore)
                                 {
                                     unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                    unitInfo.UnitInfoAI.Gopops = true;
+                                    unitInfo.UnitInfoAI.HasGoPos = true;
                                     unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                     yield return StartCoroutine(GoExplore(unitInfo));
                                 }
@@ -2292,7 +2292,7 @@ public class GameAI : MonoBehaviour
                                     if (Explore(unitInfo))
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.HasGoPos = true;
                                         unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
@@ -2379,7 +2379,7 @@ public class GameAI : MonoBehaviour
                                     if (explore)
                                     {
                                         unitInfo.UnitInfoAI.ai_Unit_Task = GameData.Ai_Unit_Task.Explore;
-                                        unitInfo.UnitInfoAI.Gopops = true;
+                                        unitInfo.UnitInfoAI.HasGoPos = true;
                                         unitInfo.UnitInfoAI.GoPos = ExploreTarget;
                                         yield return StartCoroutine(GoExplore(unitInfo));
                                     }
@@ -3688,7 +3688,7 @@ public class GameAI : MonoBehaviour
             Debug.Log("回复");
             UnitInfo.SetMovingForc(0);
             bool inOwnCity = false;
-            foreach (Tile City in Game.Instance.List[GameManager.Instance.CurrentPlayer()].City)
+            foreach (Tile City in Game.Instance.Players[GameManager.Instance.CurrentPlayer()].City)
             {
                 if (City.CityInfo.Tile.Position == UnitInfo.Tile.Position)
                 {
@@ -4130,7 +4130,7 @@ public class GameAI : MonoBehaviour
     }
     public IEnumerator GoExplore(UnitInfo UnitInfo)
     {
-        if (UnitInfo.UnitInfoAI.Gopops)
+        if (UnitInfo.UnitInfoAI.HasGoPos)
         {
             bool continued = true;
             MapGenerator.Instance.AttackRange(UnitInfo);

@@ -9,7 +9,6 @@ public class Loading : MonoBehaviour {
     public static Loading instance;
     Slider Slider;
     public int schedule = 0;
-    int progress = 0;
     AsyncOperation async;
     [HideInInspector]
     public int width;
@@ -24,7 +23,7 @@ public class Loading : MonoBehaviour {
     [HideInInspector]
     public int randomFillPercent;
     [HideInInspector]
-    public int bout;
+    public int maxTries;
     [HideInInspector]
     public int smooth;
     [HideInInspector]
@@ -52,7 +51,7 @@ public class Loading : MonoBehaviour {
     public Text Text;
     int City;
     int Resource;
-    int ResourceS;
+    int AllResources;
 
     public bool Scene = true;
     void Awake()
@@ -100,7 +99,7 @@ public class Loading : MonoBehaviour {
                 GameManager.Instance. Completefile.Playeinfo[i].VictoryPoints++;
             }
             Generate();
-            Util_PoolLoading.OnPoolAwake(width, height, City, Resource, ResourceS);
+            Util_PoolLoading.OnPoolAwake(width, height, City, Resource, AllResources);
         }
         else
         {
@@ -134,11 +133,11 @@ public class Loading : MonoBehaviour {
                     }
                     if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
                     {
-                        ResourceS++;
+                        AllResources++;
                     }
                 } 
             } 
-            Util_PoolLoading.OnPoolAwake(width, height, GameManager.Instance.Completefile.GameSettings.City.Length, Resource, ResourceS);
+            Util_PoolLoading.OnPoolAwake(width, height, GameManager.Instance.Completefile.GameSettings.City.Length, Resource, AllResources);
         }
     }
     public void Generate() //生成地图
@@ -201,12 +200,12 @@ public class Loading : MonoBehaviour {
         useRandomSeed = true;
         randomFillPercent =  UnityEngine.Random.Range(19, 22);
         smooth = 5;
-        bout = 10;
+        maxTries = 10;
         GameManager.Instance.Completefile.GameSettings.MapWaterAndland = new int[width, height];
         List<int[,]> data = new List<int[,]>();
         List<float> deviations = new List<float>();
         int tries = 0;
-        for (int i = 0; i < bout; i++)
+        for (int i = 0; i < maxTries; i++)
         {
             tries++;
             int[,] maps = new int[width, height];
@@ -228,9 +227,9 @@ public class Loading : MonoBehaviour {
             }
             data.Add(maps);
             deviations.Add(Mathf.Abs(((float)count / (width * height)) - 0.25f));
-            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || tries>= bout)
+            if (randomFillPercent / 100f < (float)count / (width * height) && (float)count / (width * height) < (randomFillPercent + 10) / 100f || tries>= maxTries)
             { 
-                if (tries >= bout)
+                if (tries >= maxTries)
                 {
                     int best = 0;
                     float smallest =deviations[0];
@@ -373,7 +372,7 @@ public class Loading : MonoBehaviour {
                     }
                 }
                 Debug.Log(Quadrant_1_and_2 + "     " + Quadrant);
-                bool Cycle = false;
+                bool retry = false;
                 int x = 0; int y = 0;
                 if (Quadrant_1_and_2 > Quadrant) //1和 2 象限多
                 { 
@@ -383,13 +382,13 @@ public class Loading : MonoBehaviour {
                         y = UnityEngine.Random.Range(1, 5);
                         if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                         {
-                            Cycle = true;
+                            retry = true;
                         }
                         else
                         {
-                            Cycle = false;
+                            retry = false;
                         }
-                    } while (Cycle);
+                    } while (retry);
                     GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
                     //左右
@@ -402,21 +401,20 @@ public class Loading : MonoBehaviour {
                         y = UnityEngine.Random.Range(7, 11);
                         if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                         {
-                            Cycle = true;
+                            retry = true;
                         }
                         else
                         {
-                            Cycle = false;
+                            retry = false;
                         }
-                    } while (Cycle ); 
+                    } while (retry ); 
                     GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                     GameManager.Instance.Completefile.GameSettings.MapCity[x + range, y - range] = 2;
                     //上 下
                 }
                 else if (Quadrant_1_and_2 == Quadrant) //相同
                 {
-                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
-                    if (Quadrant_one == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         do
                         {
@@ -424,13 +422,13 @@ public class Loading : MonoBehaviour {
                             y = UnityEngine.Random.Range(7, 11);
                             if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                             {
-                                Cycle = true;
+                                retry = true;
                             }
                             else
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y - range] = 2;
                     }
@@ -442,13 +440,13 @@ public class Loading : MonoBehaviour {
                             y = UnityEngine.Random.Range(1, 5);
                             if (x + range >= 11 && x + range < 0 || y + range < 0 && y + range >= 11)
                             {
-                                Cycle = true;
+                                retry = true;
                             }
                             else
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[x, y] = 1;
                         GameManager.Instance.Completefile.GameSettings.MapCity[x + range , y + range] = 2;
                     }
@@ -592,135 +590,135 @@ public class Loading : MonoBehaviour {
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x+o<1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x+dx<1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y+p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //1  17
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y+dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //1  17
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 1.5 + p >=14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y + range * 1.5) + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 1.5 + dy >=14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + dx, (int)(y + range * 1.5) + dy] = 2;
 
                     do
                     {
-                        o =UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 1.5 + o >=14);
+                        dx =UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + dx >=14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + 1 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o),y +1+ p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + 1 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx),y +1+ dy] = 3;
                 }
                 else if (Quadrant_9_6_3 == s[3])
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //9
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //9
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - range * 1.5 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + o, (int)(y - range * 1.5) + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range * 1.5 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range / 2 + dx, (int)(y - range * 1.5) + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o >=14);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx >=14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - 1 + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - 1 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - 1 + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx), y - 1 + dy] = 3;
                     Debug.Log("Quadrant_7_2_9  ");
                 }
                 else if (Quadrant_7_8_5 == s[3])
                 {
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //7
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //7
 
-                    p = UnityEngine.Random.Range(-1, 2);
+                    dy = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 1.5 + o >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + o), y - range / 2 + p] = 2;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 1.5 + dx >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x + range * 1.5 + dx), y - range / 2 + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + 1 + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + 1 + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(y - range * 1.5 )+ p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + 1 + o, (int)(y - range * 1.5) + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5 )+ dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + 1 + dx, (int)(y - range * 1.5) + dy] = 3;
                     Debug.Log("Quadrant_7_6_1");
                 }
                 else if (Quadrant_3_2_1 == s[3])
                 {
                     x = UnityEngine.Random.Range(10, 14);
                     y = UnityEngine.Random.Range(10, 14);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o >= 14);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx >= 14);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p >= 14);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1; //3
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy >= 14);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1; //3
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(x - range * 1.5) + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(x - range * 1.5) + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y - range / 2 - 1 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x - range * 1.5) + o, y - range / 2 - 1 + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y - range / 2 - 1 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[(int)(x - range * 1.5) + dx, y - range / 2 - 1 + dy] = 2;
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while ((int)(y - range * 1.5) + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range / 2 + o + 1, (int)(y - range * 1.5) + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while ((int)(y - range * 1.5) + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range / 2 + dx + 1, (int)(y - range * 1.5) + dy] = 3;
                     Debug.Log("Quadrant_9_4_3");
                 }
                 break;
@@ -813,169 +811,168 @@ public class Loading : MonoBehaviour {
                 { 
                     x = UnityEngine.Random.Range(1, 5);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
+                    int dx = 0;
+                    int dy = 0;
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 2 + o >= 17);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + dx >= 17);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y  + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o,y + p] = 2;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y  + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx,y + dy] = 2;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + o < 1);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + dx < 1);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2  + p >= 17);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2  + dy >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range * 2 + o >= 17);
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range * 2 + dx >= 17);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2 + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + range * 2 + dy] = 4;
                 }
                 else if (Quadrant_16_9_4 == Quadrant_8_7_11)
                 {
-                    int Quadrant_one = UnityEngine.Random.Range(0, 2);
-                    if (Quadrant_one == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         x = UnityEngine.Random.Range(1, 5);
                         y = UnityEngine.Random.Range(1, 5);
-                        int o = 0;
-                        int p = 0;
+                        int dx = 0;
+                        int dy = 0;
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + o < 1);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + dx < 1);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range * 2 + o >= 17);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + dx >= 17);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + p] = 2;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + dy] = 2;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + o < 1);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + dx < 1);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range * 2 + o >= 17);
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range * 2 + dx >= 17);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + o, y + range * 2 + p] = 4;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range * 2 + dx, y + range * 2 + dy] = 4;
                     }
                     else
                     {
                         x = UnityEngine.Random.Range(7, 12);
                         y = UnityEngine.Random.Range(1, 5);
-                        int o = 0;
-                        int p = 0;
-                        o = UnityEngine.Random.Range(-1, 2);
+                        int dx = 0;
+                        int dy = 0;
+                        dx = UnityEngine.Random.Range(-1, 2);
                         do
                         {
-                             p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + p < 1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                             dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + dy < 1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                         do
                         {
-                             o = UnityEngine.Random.Range(-1, 2);
-                        } while (x- range + o <1);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o,  y + range] = 2;
+                             dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x- range + dx <1);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x - range + dx,  y + range] = 2;
 
-                        o = UnityEngine.Random.Range(-1, 2);
+                        dx = UnityEngine.Random.Range(-1, 2);
                         do
                         {
-                            p = UnityEngine.Random.Range(-1, 2);
-                        } while (y + range * 2 + p >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + o,y + range * 2 + p] = 3;
+                            dy = UnityEngine.Random.Range(-1, 2);
+                        } while (y + range * 2 + dy >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + dx,y + range * 2 + dy] = 3;
 
                         do
                         {
-                            o = UnityEngine.Random.Range(-1, 2);
-                        } while (x + range + o >= 17);
-                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p] = 4;
+                            dx = UnityEngine.Random.Range(-1, 2);
+                        } while (x + range + dx >= 17);
+                        GameManager.Instance.Completefile.GameSettings.MapCity[x + range + dx, y + range + dy] = 4;
                     }
                 }
                 if (Quadrant_16_9_4 < Quadrant_8_7_11)//11
                 { //左右
                     x = UnityEngine.Random.Range(7, 12);
                     y = UnityEngine.Random.Range(1, 5);
-                    int o = 0;
-                    int p = 0;
-                    o = UnityEngine.Random.Range(-1, 2);
+                    int dx = 0;
+                    int dy = 0;
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + p < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + p] = 1;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + dy < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + dy] = 1;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x - range + o < 1);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range + o, y + range] = 2;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x - range + dx < 1);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x - range + dx, y + range] = 2;
 
-                    o = UnityEngine.Random.Range(-1, 2);
+                    dx = UnityEngine.Random.Range(-1, 2);
                     do
                     {
-                        p = UnityEngine.Random.Range(-1, 2);
-                    } while (y + range * 2 + p >= 17);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + o, y + range * 2 + p] = 3;
+                        dy = UnityEngine.Random.Range(-1, 2);
+                    } while (y + range * 2 + dy >= 17);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + dx, y + range * 2 + dy] = 3;
 
                     do
                     {
-                        o = UnityEngine.Random.Range(-1, 2);
-                    } while (x + range + o >= 17);
-                    p = UnityEngine.Random.Range(-1, 2);
-                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range + o, y + range + p ] = 4;
+                        dx = UnityEngine.Random.Range(-1, 2);
+                    } while (x + range + dx >= 17);
+                    dy = UnityEngine.Random.Range(-1, 2);
+                    GameManager.Instance.Completefile.GameSettings.MapCity[x + range + dx, y + range + dy ] = 4;
                 }
 
                 break;
             case 5:
                 range = 9;
                 float startAngle = UnityEngine.Random.value;
-                 Cycle = true;
+                 retry = true;
                  int cityX=0;
                  int cityY=0;
                 do {
@@ -984,20 +981,20 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 1;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do { 
                     cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     cityY = (int)(11 + range * Mathf.Cos(Mathf.PI / 2.5f + startAngle)) + UnityEngine.Random.Range(-1, 0);
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 2;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range * Mathf.Sin(Mathf.PI / 1.25f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1005,10 +1002,10 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 3;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.2f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1016,10 +1013,10 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 4;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
-                Cycle = true;
+                } while (retry);
+                retry = true;
                 do
                 {
                     cityX = (int)(11 + range* Mathf.Sin(Mathf.PI * 1.6f + startAngle)) + UnityEngine.Random.Range(-1, 0);
@@ -1027,9 +1024,9 @@ public class Loading : MonoBehaviour {
                     if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                     {
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = 5;
-                        Cycle = false;
+                        retry = false;
                     }
-                } while (Cycle);
+                } while (retry);
                 break;
             case 6:
                 int layout = UnityEngine.Random.Range(0, 2);
@@ -1041,7 +1038,7 @@ public class Loading : MonoBehaviour {
                     startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
-                        Cycle = true;
+                        retry = true;
                         do
                         {
                             switch (i)
@@ -1073,9 +1070,9 @@ public class Loading : MonoBehaviour {
                             }
                             if (cityX > 0 && cityX < 25 && cityY > 0 && cityY < 25)
                             {
-                                Cycle = false;
+                                retry = false;
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
@@ -1086,7 +1083,7 @@ public class Loading : MonoBehaviour {
                     startAngle = UnityEngine.Random.value;
                     for (int i = 1; i < 7; i++)
                     {
-                        Cycle = true;
+                        retry = true;
                         range = 10;
                         do
                         {
@@ -1119,14 +1116,14 @@ public class Loading : MonoBehaviour {
                             }
                             if (cityX > 0 && cityX < 21 && cityY > 0 && cityY < 21)
                             {
-                                Cycle = false;
+                                retry = false;
                             }
                             tries++;
                             if (tries >= 10)
                             {
                                 range-=1; 
                             }
-                        } while (Cycle);
+                        } while (retry);
                         GameManager.Instance.Completefile.GameSettings.MapCity[cityX, cityY] = i;
                     }
                 }
@@ -1140,14 +1137,14 @@ public class Loading : MonoBehaviour {
                 if (GameManager.Instance.Completefile.GameSettings.MapCity[i, j] != 0)
                 {
                     City++;
-                    int rotation = 1;
+                    int radius = 1;
                     int count = 0;
                     do
                     {
                         count = 0;
-                        for (int k = i - rotation; k <= i + rotation; k++)
+                        for (int k = i - radius; k <= i + radius; k++)
                         {
-                            for (int l = j - rotation; l <= j + rotation; l++)
+                            for (int l = j - radius; l <= j + radius; l++)
                             {
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
@@ -1155,14 +1152,14 @@ public class Loading : MonoBehaviour {
                                 }
                             }
                         }
-                        rotation += 1;
-                        for (int k = i - rotation; k <= i + rotation; k++)
+                        radius += 1;
+                        for (int k = i - radius; k <= i + radius; k++)
                         {
-                            for (int l = j - rotation; l <= j + rotation; l++)
+                            for (int l = j - radius; l <= j + radius; l++)
                             {
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
-                                    if (k == i + rotation || k == i - rotation)
+                                    if (k == i + radius || k == i - radius)
                                     {
                                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
                                         {
@@ -1170,7 +1167,7 @@ public class Loading : MonoBehaviour {
                                         }
                                         continue;
                                     }
-                                    else if (l == j - rotation || l == j + rotation)
+                                    else if (l == j - radius || l == j + radius)
                                     {
                                         if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0)
                                         {
@@ -1260,7 +1257,7 @@ public class Loading : MonoBehaviour {
                     }
                     if (found == false)
                     {
-                        int Dimension = UnityEngine.Random.Range(1, count);
+                        int pick = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
@@ -1272,7 +1269,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height )
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == pick)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 1;
                                         found = true;
@@ -1315,7 +1312,7 @@ public class Loading : MonoBehaviour {
                     }
                     if (found == false)
                     {
-                        int Dimension = UnityEngine.Random.Range(1, count);
+                        int pick = UnityEngine.Random.Range(1, count);
                         count = 0;
                         for (int k = i - 3; k <= i + 3; k++)
                         {
@@ -1327,7 +1324,7 @@ public class Loading : MonoBehaviour {
                                     break;
                                 if (k >= 0 && k < width && l >= 0 && l < height)
                                 {
-                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == Dimension)
+                                    if (GameManager.Instance.Completefile.GameSettings.MapWaterAndland[k, l] == 0 && GameManager.Instance.Completefile.GameSettings.MapCity[k, l] == 0 && ++count == pick)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] = 0;
                                         found = true;
@@ -1362,7 +1359,7 @@ public class Loading : MonoBehaviour {
                     int[,] map = new int[range * 2 + 1, range * 2 + 1];
                     map = RandomColorMap(map, range);
                     //细胞炎处理数据迭代  实现主城周围障碍物
-                    for (int j7 = 0; j7 < smooth; j7++)
+                    for (int pass = 0; pass < smooth; pass++)
                     {
                         map = SmoothColorMap(map, range);
                     }
@@ -1377,8 +1374,7 @@ public class Loading : MonoBehaviour {
                                 {
                                     if (GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] != 0)
                                     {
-                                        int shaker = UnityEngine.Random.Range(0, 2);
-                                        if (shaker == 0)
+                                        if (UnityEngine.Random.Range(0, 2) == 0)
                                         {
                                             GameManager.Instance.Completefile.GameSettings.MapParcelColor[k, l] = camps[0];
                                         }
@@ -1427,16 +1423,14 @@ public class Loading : MonoBehaviour {
 
                 if (surroundingWallCount > 4)
                 {
-                    int shaker = UnityEngine.Random.Range(0, 2);
-                    if (shaker ==0)
+                    if (UnityEngine.Random.Range(0, 2) ==0)
                     {
                         map[x, y] = 1;
                     }
                 }
                 else if (surroundingWallCount < 4)
                 {
-                    int shaker = UnityEngine.Random.Range(0, 2);
-                    if (shaker == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         map[x, y] = 0;
                     }
@@ -1484,8 +1478,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1508,8 +1501,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1532,8 +1524,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1556,8 +1547,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1580,8 +1570,7 @@ public class Loading : MonoBehaviour {
 
                 for (int i = 0; i < mount; i++)
                 {
-                    int roleStatePos = UnityEngine.Random.Range(0, 3);
-                    switch (roleStatePos)
+                    switch (UnityEngine.Random.Range(0, 3))
                     {
                         case 0:
                             CrystalMine += 1; break;
@@ -1618,7 +1607,7 @@ public class Loading : MonoBehaviour {
                             }
                         }
                     }
-                    int Dimension = UnityEngine.Random.Range(1, count);
+                    int pick = UnityEngine.Random.Range(1, count);
                     count = 0;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
@@ -1629,7 +1618,7 @@ public class Loading : MonoBehaviour {
                               if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 2)
                                 {
                                     count++;
-                                    if (Dimension == count)
+                                    if (pick == count)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 1;
                                     }
@@ -1661,7 +1650,7 @@ public class Loading : MonoBehaviour {
                             }
                         }
                     }
-                    int Dimension = UnityEngine.Random.Range(1, count);
+                    int pick = UnityEngine.Random.Range(1, count);
                     count = 0;
                     for (int k = i - 3; k <= i + 3; k++)
                     {
@@ -1672,7 +1661,7 @@ public class Loading : MonoBehaviour {
                                 if (GameManager.Instance.Completefile.GameSettings.MapMountainsAndWoodlands[k, l] == 0)
                                 {
                                     count++;
-                                    if (Dimension == count)
+                                    if (pick == count)
                                     {
                                         GameManager.Instance.Completefile.GameSettings.MapResourcePoint[k, l] = 2;
                                     }
@@ -1957,7 +1946,7 @@ public class Loading : MonoBehaviour {
                 }
                 if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] != 0)
                 {
-                    ResourceS += 1;
+                    AllResources += 1;
                 }
                 if (GameManager.Instance.Completefile.GameSettings.MapResourcePoint[i, j] == 6)
                 {
